@@ -1,0 +1,14 @@
+namespace SelvaTor
+{
+    public delegate void AccountProcessorProgressHandler(object sender, AccountProcessorProgress e);
+
+    /// <summary>
+    /// COMPLETED is 0, so a default-initialized value reads as completed.
+    /// </summary>
+    public enum AccountProcessorProgressEnum
+    {
+        COMPLETED = 0,
+        FAILED = 1,
+        IN_PROGRESS = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelvaTor
+{
+    public class ServiceResult
+    {
+        public int code { get; set; }
+        public string message { get; set; }
+        public string result { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace FenroNex.AppCode
+{
+    public delegate void HireProgressHandler(object sender, int progress, String message);
+}

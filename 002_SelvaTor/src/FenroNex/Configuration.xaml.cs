@@ -1,0 +1,56 @@
+using System.Windows;
+using SelvaTor;
+using FenroNex;
+
+namespace FenroNex {
+    public partial class Configuration : System.Windows.Window {
+        public Configuration() {
+            this.InitializeComponent();
+
+
+
+        }
+
+        /// <summary>
+        /// Writes every checkbox back to the shared PersistSetting instance, then persists them all
+        /// with one SaveSetting call. Closing the window any other way keeps the earlier settings.
+        /// </summary>
+        private void buttonShowHideSAVE_Click_1(object sender, RoutedEventArgs e) {
+            PersistSetting setting = PersistSetting.getInstance();
+            setting.setITSystemEnabled(IdentConstants.OnPremisesAD, this.checkBoxActiveDirectory.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.OnPremisesExchange, this.checkBoxExchange.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.OnPremisesExchangeUM, this.checkBoxExchangeUM.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.OnPremisesLync2010, this.checkBoxLync2010.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.OnPremisesCustomScript, this.checkBoxCustomScript.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.CloudOffice365, this.checkBoxOffice365.IsChecked ?? true);
+            setting.setITSystemEnabled(IdentConstants.CloudSalesForce, this.checkBoxSalesForce.IsChecked ?? true);
+            setting.setGenerateUserSummary(this.checkBoxGenerateUserSummaryInformation.IsChecked ?? true);
+            setting.setPreviewUserSummary(this.checkBoxPreviewUserInformation.IsChecked ?? true);
+            setting.SaveSetting();
+            Close();
+        }
+
+        /// <summary>
+        /// Loads each checkbox from the PersistSetting singleton, so the dialog opens showing the
+        /// saved choices. The set of systems here must match the set written on Save.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e) {
+
+            PersistSetting setting = PersistSetting.getInstance();
+            this.checkBoxActiveDirectory.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesAD);
+            this.checkBoxExchange.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesExchange);
+            this.checkBoxExchangeUM.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesExchangeUM);
+            this.checkBoxLync2010.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesLync2010);
+            this.checkBoxCustomScript.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesCustomScript);
+            this.checkBoxOffice365.IsChecked = setting.isITSytemEnabled(IdentConstants.CloudOffice365);
+            this.checkBoxSalesForce.IsChecked = setting.isITSytemEnabled(IdentConstants.CloudSalesForce);
+            this.checkBoxGenerateUserSummaryInformation.IsChecked = setting.isGenerateUserSummary();
+            this.checkBoxPreviewUserInformation.IsChecked = setting.isPreviewUserSummary();
+
+
+        }
+
+
+    }
+
+}

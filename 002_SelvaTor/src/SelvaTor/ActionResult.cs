@@ -1,0 +1,4 @@
+namespace SelvaTor
+{
+    public enum ActionResult { SUCCEDED, FAILED, CANCELLED }
+}
