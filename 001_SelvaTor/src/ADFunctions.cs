@@ -660,7 +660,7 @@ namespace SelvaTor
                             }
 
                             // The body is HTML built with <br/> separators.
-                            smtp.sendMail(null, "Z-Hire Data Sync Summary", sb.ToString());
+                            smtp.sendMail((string[])null, "Z-Hire Data Sync Summary", sb.ToString());
                             sw.WriteLine("Email Sent to SysAdmin");
                         }
                         else
@@ -679,7 +679,7 @@ namespace SelvaTor
                     sw.WriteLine("Invalid Paramter. File not found: " + csvFile);
                     if (smtp != null)
                     {
-                        smtp.sendMail(null, "Z-Hire Data Sync Summary", "Task Failed: " + csvFile + Environment.NewLine + "File not found: ");
+                        smtp.sendMail((string[])null, "Z-Hire Data Sync Summary", "Task Failed: " + csvFile + Environment.NewLine + "File not found: ");
                         sw.WriteLine("Email Sent to SysAdmin");
                     }
                     else
@@ -696,7 +696,7 @@ namespace SelvaTor
                 {
                     if (smtp != null)
                     {
-                        smtp.sendMail(null, "Z-Hire Data Sync Summary", "Task Failed: " + csvFile, null, null, null);
+                        smtp.sendMail((string[])null, "Z-Hire Data Sync Summary", "Task Failed: " + csvFile, null, null, null);
                         sw.WriteLine("Email Sent to SysAdmin");
                     }
                     else

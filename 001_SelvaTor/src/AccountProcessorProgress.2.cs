@@ -1,6 +1,5 @@
 namespace SelvaTor
 {
-    public delegate void AccountProcessorProgressHandler(object sender, AccountProcessorProgress e);
 
     /// <summary>
     /// COMPLETED is 0, so a default-initialized value reads as completed.

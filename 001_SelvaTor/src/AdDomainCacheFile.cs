@@ -12,7 +12,7 @@ namespace SelvaTor
     /// Per-domain cache handler: imports directory data through the retriever, then writes it to
     /// the shared CacheManager so it can be read back without a directory query.
     /// </summary>
-    public class AdDomainCacheFile : AdDomainCacheStore
+    public partial class AdDomainCacheFile : AdDomainCacheStore
     {
         private AdDomainDataRetriever dataRetriever;
         public AdDomainConfig DomainConfig { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.DirectoryServices;
-using VelriDor;
+using ZNLogManager;
 using System.DirectoryServices.ActiveDirectory;
 using System.Collections.Concurrent;
 using DirectoryEntry = System.DirectoryServices.DirectoryEntry;

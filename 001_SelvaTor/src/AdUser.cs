@@ -74,6 +74,10 @@ namespace SelvaTor
         public String azureID
         { get; internal set; }
 
+        // The directory the user was found in (Active Directory, Office 365 or Google).
+        public String Source
+        { get; set; }
+
         /// <summary>
         /// Equals is overridden but GetHashCode is not, so equal users can hash differently in
         /// hashed collections.

@@ -110,6 +110,23 @@ namespace SelvaTor
         }
 
         /// <summary>
+        /// Sets the value at a path that begins with the account name, e.g. "jdoe/ActiveDirectory/mail",
+        /// and writes the exports at once, since the term window that calls this form never calls save.
+        /// </summary>
+        public void PutSetting(string accountPath, string value)
+        {
+            string path = accountPath.Trim(new char[] { '/' });
+            int slash = path.IndexOf('/');
+            PutSetting(path.Substring(0, slash), path.Substring(slash + 1), value);
+            save();
+        }
+
+        public void PutSetting(string accountPath, int value)
+        {
+            PutSetting(accountPath, Convert.ToString(value));
+        }
+
+        /// <summary>
         /// Walks the path one name at a time and creates each missing step, so "a/b" under an empty
         /// user adds a then b. Only plain element names are expected, without predicates or axes.
         /// </summary>

@@ -5,7 +5,6 @@ using Google.Apis.Admin.Directory.directory_v1;
 using Google.Apis.Admin.Directory.directory_v1.Data;
 using Google.Apis.Calendar.v3;
 using Google.Apis.Drive.v3;
-using Google.Apis.Gmail.v1;
 using Google.Apis.Services;
 
 namespace SelvaTor

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.DirectoryServices.AccountManagement;
 using System.DirectoryServices.ActiveDirectory;
 using System.Management.Automation;
-using ZNCommon.ZNToolBox;
-using ZNCommon.ZNToolBox.Helpers;
 
 namespace SelvaTor {
     /// <summary>

@@ -833,6 +833,11 @@ namespace SelvaTor
         /// This is a single combined label that covers several Exchange server versions.
         /// </summary>
         public static string Exchange_2010_2013 = "Exchange 2010/2013/2016";
+        /// <summary>
+        /// The Microsoft Online Services Module for PowerShell (MSOnline); Office 365 steps check
+        /// that it is installed before they import it.
+        /// </summary>
+        public static string MOSPSFile = @"C:\Windows\System32\WindowsPowerShell\v1.0\Modules\MSOnline\Microsoft.Online.Administration.Automation.PSModule.dll";
 
         public static string Exchange_2013 = "Exchange 2013";
         public static string Exchange_2016 = "Exchange 2016";
@@ -870,6 +875,7 @@ namespace SelvaTor
         public static string TasksExchange2010DisableIMAP4 = "TasksExchange2010DisableIMAP4";
 
         public static string TasksExchange2010ExchangeCustomAttribute = "TasksExchange2010ExchangeCustomAttribute";
+        public static string TasksExchange2010ExchangeCustomAttribute1 = "TasksExchange2010ExchangeCustomAttribute1";
         public static string TasksExchange2010ExchangeCustomAttribute2 = "TasksExchange2010ExchangeCustomAttribute2";
         public static string TasksExchange2010ExchangeCustomAttribute3 = "TasksExchange2010ExchangeCustomAttribute3";
         public static string TasksExchange2010ExchangeCustomAttribute4 = "TasksExchange2010ExchangeCustomAttribute4";

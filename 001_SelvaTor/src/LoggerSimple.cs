@@ -1,5 +1,5 @@
 using System;
-using VelriDor;
+using ZNLogManager;
 
 namespace SelvaTor
 {

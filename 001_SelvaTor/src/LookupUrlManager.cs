@@ -1,5 +1,6 @@
 using System.Collections.Generic;
-using VelriDor;
+using ZNLogManager;
+using FenroNex.AppCode;
 
 namespace SelvaTor
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using AD_Utils;
 using Newtonsoft.Json;
 
 namespace SelvaTor
@@ -365,7 +364,7 @@ namespace SelvaTor
             return null;
         }
 
-        public string computeMacro(AD_Utils.AdUserProperty kk, Template template)
+        public string computeMacro(AdUserProperty kk, Template template)
         {
             string nameFormat = getMappedAdFormat(kk);
             if (string.IsNullOrWhiteSpace(nameFormat))

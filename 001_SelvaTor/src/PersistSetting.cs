@@ -93,6 +93,7 @@ namespace SelvaTor
                 File.Move(oldDocumentPath, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZHireV4Settings.xml.old"));
             }
 
+            IsFirstRun = !File.Exists(documentPath);
             try
             {
                 if (File.Exists(documentPath))
@@ -122,6 +123,11 @@ namespace SelvaTor
                 this.CommonSettings = new ZNCommonSettings();
             }
         }
+
+        /// <summary>
+        /// True when no settings file existed when the settings were loaded.
+        /// </summary>
+        public bool IsFirstRun { get; private set; }
 
         public void SaveSetting()
         {
@@ -761,7 +767,7 @@ namespace SelvaTor
                 {
                     var oneElem = ifesfElem.Element(IdentConstants.DATA_SYNC_IF_PART);
 
-                    IFpart ifpart;
+                    IFpart ifpart = new IFpart();
                     ifpart.columnName = (string)oneElem.Element(IdentConstants.DATA_SYNC_IF_COL);
                     string Operator = (string)oneElem.Element(IdentConstants.DATA_SYNC_IF_OPERATOR);
                     ifpart.op = (Operators)Enum.Parse(typeof(Operators), Operator);
@@ -773,7 +779,7 @@ namespace SelvaTor
                 {
                     var thenPart = thensElem.Element(IdentConstants.DATA_SYNC_THEN_PART);
                     
-                    THENpart oneTHEN;
+                    THENpart oneTHEN = new THENpart();
                     
                     var adattr = thenPart.Element(IdentConstants.DATA_SYNC_THEN_AD_ATTRIBUTE);
                     ActiveDirectoryAttribute ADattribute = new ActiveDirectoryAttribute();
@@ -1431,6 +1437,12 @@ namespace SelvaTor
         #region Fields&Properties
 
         public bool AllowReuseSamAccountName { get; set; }
+
+        /// <summary>
+        /// Whether the older term program names the account to its Exchange, Lync and Office 365
+        /// commands by sAMAccountName (the default, the name it is given) or by its UPN.
+        /// </summary>
+        public bool UseSamAccountName { get; set; } = true;
          
 
         public bool extensionAttributes { get; set; }

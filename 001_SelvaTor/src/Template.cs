@@ -52,6 +52,14 @@ namespace SelvaTor
             addTemplateItem(name, system, val, "");
         }
 
+        /// <summary>
+        /// The older two-argument form (FenroNex): the item is stored without a system name.
+        /// </summary>
+        public void addTemplateItem(string name, object val)
+        {
+            addTemplateItem(name, null, val, "");
+        }
+
         public void addTemplateItem(string name, string system, XElement rele)
         {
             addTemplateItem(name, system, rele.ToString(), "");

@@ -154,6 +154,16 @@ namespace SelvaTor
             return getDataAsString(map, key, "");
         }
 
+        public static bool getDataAsBool(IDictionary<string, Object> map, string key)
+        {
+            return getDataAsBool(map, key, false);
+        }
+
+        public static int getDataAsInt(IDictionary<string, Object> map, string key)
+        {
+            return getDataAsInt(map, key, 0);
+        }
+
         public static DateTime getDataAsDateTime(IDictionary<string, Object> map, string key)
         {
             Object      val;

@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
+using FenroNex.AppCode;
 
 namespace SelvaTor
 {

@@ -134,7 +134,7 @@ namespace BelneZo
 
                 Office365Manager manager = Office365Manager.getInstance();
                 manager.Offices = AllOffices;
-                manager.Mailboxes = AllMailbox;
+                manager.Mailboxes = new BlockingCollection<string>(new ConcurrentQueue<string>(AllMailbox));
             }
             catch (Exception ex)
             {
@@ -225,7 +225,7 @@ namespace BelneZo
 
                 Office365Manager manager = Office365Manager.getInstance();
                 manager.Offices = AllOffices;
-                manager.Mailboxes = AllMailbox;
+                manager.Mailboxes = new BlockingCollection<string>(new ConcurrentQueue<string>(AllMailbox));
 
                 return manager.Offices;
             }
@@ -483,7 +483,7 @@ namespace BelneZo
                     if (pipeLineObjects != null)
                     {
                         Office365Manager manager = Office365Manager.getInstance();
-                        manager.Mailboxes = new System.Collections.Generic.List<string>();
+                        manager.Mailboxes = new BlockingCollection<string>();
                         manager.CustomAttributes = new BlockingCollection < String>();
 
                         HashSet<string> allCustomAttribute = new HashSet<string>();

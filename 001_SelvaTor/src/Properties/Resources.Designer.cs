@@ -119,5 +119,14 @@ namespace SelvaTor.Properties {
                 return ResourceManager.GetString("SettingToText", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to one &quot;skuId,product name&quot; pair per line.
+        /// </summary>
+        internal static string office365_names {
+            get {
+                return ResourceManager.GetString("office365_names", resourceCulture);
+            }
+        }
     }
 }

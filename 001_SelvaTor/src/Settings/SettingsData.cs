@@ -31,7 +31,7 @@ namespace SelvaTor.Settings
         public IList<string> RequitedItems { get; set; }
         public IList<string> HiddenItems { get; set; }
         private string licenseFileName = "znconfig.dat";
-        public TorbeTroSettings CommonSettings { set; get; }      
+        public ZNCommonSettings CommonSettings { set; get; }      
         public ICollection<Template> Templates{get;set;}
 
     }
@@ -60,11 +60,11 @@ namespace SelvaTor.Settings
             if (File.Exists(commonDataPath))
             {
                 string dataContent = File.ReadAllText(commonDataPath);
-                settingData.CommonSettings = JsonConvert.DeserializeObject<TorbeTroSettings>(dataContent);
+                settingData.CommonSettings = JsonConvert.DeserializeObject<ZNCommonSettings>(dataContent);
             }
             else 
             {
-                settingData.CommonSettings = new TorbeTroSettings();
+                settingData.CommonSettings = new ZNCommonSettings();
             }
             settingData.AllowReuseSamAccountName = psetting.AllowReuseSamAccountName;
             settingData.AutoDeprovConfig = psetting.AutoDeprovConfig;

@@ -74,7 +74,7 @@ namespace BelneZo
         {
             // Command and parameter logging is skipped unless the level is DEBUG, so parameter
             // values only reach the log at that level.
-            if (logger.getLvel() == LogLevel.DEBUG)
+            if (logger.getLogLevel() == LogLevel.DEBUG)
             {
                 logger.Debug("Trying to invoke PowerShell commands");
                 foreach (Command command in pipeLine.Commands)

@@ -9,8 +9,8 @@ using System.Security.AccessControl;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Threading;
-using ZNCommon;
 using SelvaTor;
+using FenroNex.AppCode;
 
 namespace BelneZo
 {
@@ -115,11 +115,11 @@ namespace BelneZo
         /// </summary>
         private static IList<AdUserProperty> processedProperties = new List<AdUserProperty>()
         {
-                AdUserProperty.CN,
-                AdUserProperty.HomeDirectory,
-                AdUserProperty.HomeDrive,
+                AdUserProperty.cn,
+                AdUserProperty.homeDirectory,
+                AdUserProperty.homeDrive,
                 AdUserProperty.manager,
-                AdUserProperty.samAccountName,
+                AdUserProperty.sAMAccountName,
                 AdUserProperty.l,
                 AdUserProperty.c,
                 AdUserProperty.proxyAddresses,
@@ -136,7 +136,7 @@ namespace BelneZo
         /// </summary>
         public void createAdUser(bool allowSameUser)
         {
-            samAccountName = currentHire.getAdPropertyAsString(AdUserProperty.samAccountName);
+            samAccountName = currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName);
             
             LoggerSimple.LogInfo(samAccountName, "Start to create AD user");
             reportProgress(10, "Start to create AD user");
@@ -147,7 +147,7 @@ namespace BelneZo
                 throw new Exception("Trying to create AD account but samAccountName is missing");
             }
 
-            if (string.IsNullOrWhiteSpace(currentHire.getAdPropertyAsString(AdUserProperty.CN)))
+            if (string.IsNullOrWhiteSpace(currentHire.getAdPropertyAsString(AdUserProperty.cn)))
             {
                 LoggerSimple.LogError("Missing CN for newaccount");
                 reportProgress(10, "Missing CN");
@@ -167,7 +167,7 @@ namespace BelneZo
                 samAccountName = currentHire.SAMAccountName_Generated;
                 LoggerSimple.LogDebug("Settin SAMAccountName: " + samAccountName);
                 string newCN = currentHire.CN_Generated;
-                currentHire.setAdProperty(AdUserProperty.CN, newCN);
+                currentHire.setAdProperty(AdUserProperty.cn, newCN);
                 LoggerSimple.LogDebug("Settin CN: " + newCN);
                 // The UPN is rebuilt from the new sAMAccountName so that it matches the renamed
                 // account.
@@ -197,7 +197,7 @@ namespace BelneZo
                     LoggerSimple.LogInfo(samAccountName, "Start to add new user to Active Directory: " + newUserDirectoryEntry.Path);
                     // CN special characters are escaped because the value becomes part of the
                     // relative distinguished name "CN=...".
-                    string cname = normalizeCName(currentHire.getAdPropertyAsString(AdUserProperty.CN));
+                    string cname = normalizeCName(currentHire.getAdPropertyAsString(AdUserProperty.cn));
                     reportProgress(10, "Add user with CN: " + cname + ". samAccountName: " + samAccountName);
                     DirectoryEntry newUser = null;
                     // first check if user exits
@@ -335,7 +335,7 @@ namespace BelneZo
             if (currentHire.AD_Include_Unix_Attr && !string.IsNullOrWhiteSpace(currentHire.AD_Nis_Domain))
             {
                 dirEntry.Properties[AdUserProperty.msSFU30NisDomain.ToString()].Add(currentHire.AD_Nis_Domain);
-                dirEntry.Properties[AdUserProperty.msSFU30Name.ToString()].Add(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName));
+                dirEntry.Properties[AdUserProperty.msSFU30Name.ToString()].Add(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                 dirEntry.Properties[AdUserProperty.msSFU30UidNumber.ToString()].Add(currentHire.AD_Nis_UID);
                 dirEntry.Properties[AdUserProperty.gidNumber.ToString()].Add(currentHire.AD_Nis_GidNumber);
                 dirEntry.Properties[AdUserProperty.loginShell.ToString()].Add(currentHire.AD_Nis_LoginShell);
@@ -459,7 +459,7 @@ namespace BelneZo
 
         private void enableAccount(DirectoryEntry newUser)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory account to Enabled");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory account to Enabled");
             reportProgress(15, "Enable AD user");
             // "Put" goes through the ADSI interface and takes effect at the next CommitChanges on
             // this entry.
@@ -480,14 +480,14 @@ namespace BelneZo
             {
                 if (currentHire.AD_RAS_Radio == "AllowAccess")
                 {
-                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory msNPAllowDialin to TRUE");
+                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory msNPAllowDialin to TRUE");
                     reportProgress(15, "Setting AD user RAS allowed");
                     newUser.Properties["msNPAllowDialin"].Add(true);
                 }
 
                 if (currentHire.AD_RAS_Radio == "DenyAccess")
                 {
-                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory msNPAllowDialin to FALSE");
+                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory msNPAllowDialin to FALSE");
                     reportProgress(15, "Setting AD user RAS denied");
                     newUser.Properties["msNPAllowDialin"].Add(false);
                 }
@@ -565,7 +565,7 @@ namespace BelneZo
             bool mustchangePasswordAtNextLogon = currentHire.MustchangePasswordAtNextLogon;
             if (mustchangePasswordAtNextLogon)
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory pwdLastSet to 0");
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory pwdLastSet to 0");
                 reportProgress(12, "Setting must-change-password flag");
                 // pwdLastSet = 0 makes the user change the password at the next logon. This must
                 // stay after the SetPassword call, because setting a password updates pwdLastSet.
@@ -577,7 +577,7 @@ namespace BelneZo
             }
             if (currentHire.AD_AccountExpiresIsSet)
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory AccountExpires to " + currentHire.AD_AccountExpiresValue.Date.ToString());
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory AccountExpires to " + currentHire.AD_AccountExpiresValue.Date.ToString());
                 reportProgress(12, "Setting account expiration date");
                 // One day is added so the account stays usable through the whole chosen date.
                 // accountExpires holds Windows file time, which counts 100 ns ticks since 1601
@@ -689,12 +689,12 @@ namespace BelneZo
                 }
             }
 
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Active Directory Password check results - Meet PWD length:" + text + " Meet PWD complexity:" + flag);
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Active Directory Password check results - Meet PWD length:" + text + " Meet PWD complexity:" + flag);
             // The non-short-circuit "&" is used, but both operands are plain comparisons, so the
             // result is the same as with "&&".
             if (text == "yes" & flag == "yes")
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory password");
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory password");
                 newUser.Invoke("SetPassword", new object[]
                 {
                     tmpDefPassword
@@ -707,7 +707,7 @@ namespace BelneZo
                 // check that failed. It also always has all four classes.
                 tmpDefPassword = generateRandomPassword(minPasswordLength);
                 notificationMessageStore.getUserStore(CurrentUserName).addSummaryMessage("Password doesn't meet your domain requirements. Password for " + samAccountName + " is automatically set to: " + tmpDefPassword);
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory Password");
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory Password");
                 newUser.Invoke("SetPassword", new object[]
                 {
                     tmpDefPassword
@@ -736,7 +736,7 @@ namespace BelneZo
 
             if (currentHire.AdGroups != null && currentHire.AdGroups.Count > 0)
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory groups ");
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory groups ");
                 foreach (string selectedgroup in currentHire.AdGroups)
                 {
                     if (string.IsNullOrWhiteSpace(selectedgroup))
@@ -751,7 +751,7 @@ namespace BelneZo
 
                     try
                     {
-                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Adding user to Active Directory group: " + selectedgroup);
+                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Adding user to Active Directory group: " + selectedgroup);
                         DirectorySearcher searcher = new DirectorySearcher(child1);
                         searcher.SearchRoot = child1;
                         searcher.Filter = "(&(objectClass=group)(cn=" + EscapeLdapFilterValue(selectedgroup) + "))";
@@ -781,7 +781,7 @@ namespace BelneZo
                     }
                     catch (Exception ex)
                     {
-                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Failed to set groups for user", ex);
+                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to set groups for user", ex);
                         reportProgress(20, "Failed to add AD user to group: " + ex.Message);
                     }
                 }
@@ -813,7 +813,7 @@ namespace BelneZo
 
                 if (groupResult == null)
                 {
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Trying to set group for user, but invalid group name: " + selectedgroup);
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Trying to set group for user, but invalid group name: " + selectedgroup);
                     return;
                 }
 
@@ -833,7 +833,7 @@ namespace BelneZo
 
                     if (groupResult == null)
                     {
-                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Waiting for the new user to be replicated to GC");
+                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Waiting for the new user to be replicated to GC");
                         reportProgress(20, "Waiting for the new user to be replicated to GC");
                         Thread.Sleep(10*1000);
                         continue;
@@ -847,7 +847,7 @@ namespace BelneZo
                 if (!foundUser)
                 {
                     reportProgress(20, "The new user is not found on GC. No way to add it to group: " + group.Name + " now Please add it manually after replication is complete.");
-                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "The new user is not found on GC. No way to add it to group: " + group.Name + " now Please add it manually after replication is complete.");
+                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "The new user is not found on GC. No way to add it to group: " + group.Name + " now Please add it manually after replication is complete.");
                 }
 
                 // groupPath is built but not used afterwards.
@@ -887,7 +887,7 @@ namespace BelneZo
                         }
                         catch (Exception e)
                         {
-                            LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Failed to add user to group.", e);
+                            LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to add user to group.", e);
                         }
 
                     }
@@ -900,7 +900,7 @@ namespace BelneZo
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Failed to set groups for user", ex);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to set groups for user", ex);
                 reportProgress(20, "Failed to add AD user to group: " + ex.Message);
             }
         }
@@ -921,7 +921,7 @@ namespace BelneZo
         {
             if (!string.IsNullOrWhiteSpace(currentHire.ADPhotoPath))
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory jpegPhoto and thumbnailPhoto to " + currentHire.ADPhotoPath.ToString());
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory jpegPhoto and thumbnailPhoto to " + currentHire.ADPhotoPath.ToString());
                 reportProgress(20, "Setting AD user photo: " + currentHire.ADPhotoPath);
                 // The same normalized bytes are stored in both jpegPhoto and thumbnailPhoto. A
                 // missing file throws out of createAdUser.
@@ -953,27 +953,27 @@ namespace BelneZo
                 {
                     try
                     {
-                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Creating folder " + homeFolderDir);
+                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Creating folder " + homeFolderDir);
                         reportProgress(15, "Creating home folder: " + homeFolderDir);
                         DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(homeFolderDir);
 
                         if (HomeFolderPermission == "Modify Access")
                         {
-                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Modify permission on folder " + homeFolderDir);
+                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Modify permission on folder " + homeFolderDir);
                             reportProgress(15, "Setting AD user home folder modify permission");
-                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), homeFolderDir, FileSystemRights.Modify);
+                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), homeFolderDir, FileSystemRights.Modify);
                         }
 
                         if (HomeFolderPermission == "Full Access")
                         {
-                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Full permission on folder " + homeFolderDir);
+                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Full permission on folder " + homeFolderDir);
                             reportProgress(15, "Setting AD user home folder full access permission");
-                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), homeFolderDir, FileSystemRights.FullControl);
+                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), homeFolderDir, FileSystemRights.FullControl);
                         }
                     }
                     catch (Exception ex)
                     {
-                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Failed to create home directory", ex);
+                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create home directory", ex);
                         reportProgress(15, "Failed to create home folder: " + ex.Message);
                         return false;
                     }
@@ -984,21 +984,21 @@ namespace BelneZo
 
         private string setNewUserHomeFolder(DirectoryEntry newUser)
         {
-            string homeDir = currentHire.getAdPropertyAsString(AdUserProperty.HomeDirectory);
+            string homeDir = currentHire.getAdPropertyAsString(AdUserProperty.homeDirectory);
             if (!string.IsNullOrWhiteSpace(homeDir))
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory homedirectory to " + homeDir);
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory homedirectory to " + homeDir);
                 reportProgress(12, "Setting home folder for the new AD user to: " + homeDir);
                 newUser.Properties["homedirectory"].Add(homeDir);
             }
-            string homeDrive = currentHire.getAdPropertyAsString(AdUserProperty.HomeDrive);
+            string homeDrive = currentHire.getAdPropertyAsString(AdUserProperty.homeDrive);
             if (!string.IsNullOrWhiteSpace(homeDrive))
             {
                 // The drive value can arrive as the ToString of a WPF ComboBoxItem, so that prefix
                 // is removed to keep just the drive text.
                 homeDrive = homeDrive.Replace("System.Windows.Controls.ComboBoxItem: ", "");
                 reportProgress(12, "Setting home drive for the new AD user to: " + homeDrive);
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.HomeDrive), "Setting Active Directory homedrive to " + homeDrive);
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.homeDrive), "Setting Active Directory homedrive to " + homeDrive);
                 newUser.Properties["homedrive"].Add(homeDrive);
             }
             return homeDir;
@@ -1020,7 +1020,7 @@ namespace BelneZo
 
             if (!string.IsNullOrWhiteSpace(managerAlias))
             {
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Active Directory manager to " + managerAlias);
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Active Directory manager to " + managerAlias);
                 reportProgress(20, "Setting AD user manager to: " + managerAlias);
                 DirectorySearcher searchADManager = new DirectorySearcher(child1);
                 searchADManager.SearchRoot = child1;
@@ -1045,7 +1045,7 @@ namespace BelneZo
                 }
                 if (resultADManager == null)
                 {
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Unable to find Manager in AD. Manager wil not be assigned");
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Unable to find Manager in AD. Manager wil not be assigned");
                     reportProgress(20, "Cannot find AD user manager: " + managerAlias);
                 }
             }
@@ -1057,32 +1057,32 @@ namespace BelneZo
         /// </summary>
         public void createUserProfileAndSetPermission()
         {
-            if (!string.IsNullOrWhiteSpace(currentHire.getAdPropertyAsString(AdUserProperty.ProfilePath)))
+            if (!string.IsNullOrWhiteSpace(currentHire.getAdPropertyAsString(AdUserProperty.profilePath)))
             {
-                string userProfilePath = currentHire.getAdPropertyAsString(AdUserProperty.ProfilePath);
+                string userProfilePath = currentHire.getAdPropertyAsString(AdUserProperty.profilePath);
                 if (!System.IO.Directory.Exists(userProfilePath))
                 {
                     try
                     {
-                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Creating folder " + userProfilePath);
+                        LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Creating folder " + userProfilePath);
                         reportProgress(15, "Creating AD user profile folder: " + userProfilePath);
                         DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(userProfilePath);
 
                         if (currentHire.AD_UserProfilePathPermission == "Modify Access")
                         {
-                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Modify permission on folder " + userProfilePath);
-                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), userProfilePath, FileSystemRights.Modify);
+                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Modify permission on folder " + userProfilePath);
+                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), userProfilePath, FileSystemRights.Modify);
                         }
 
                         if (currentHire.AD_UserProfilePathPermission == "Full Access")
                         {
-                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Setting Full permission on folder " + userProfilePath);
-                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), userProfilePath, FileSystemRights.FullControl);
+                            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Setting Full permission on folder " + userProfilePath);
+                            SetFolderACL(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), userProfilePath, FileSystemRights.FullControl);
                         }
                     }
                     catch (Exception ex)
                     {
-                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Failed to create user profile path.", ex);
+                        LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create user profile path.", ex);
                         reportProgress(15, "Failed to create AD user profile folder: " + ex.Message);
                     }
                 }
@@ -1374,13 +1374,13 @@ namespace BelneZo
         private void addAdditionalSmtpAddress()
         {
 
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Info: Exchange: Adding additional SMTP address ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Adding additional SMTP address ");
             DirectoryEntry child1 = getChildDirectoryEntry(currentHire.DomainConfig.DefaultNamingContext);
 
             DirectorySearcher searcher = new DirectorySearcher(child1);
             searcher.SearchRoot = child1;
 
-            searcher.Filter = "(&(objectClass=user)(samAccountName=" + EscapeLdapFilterValue(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName)) + "))";
+            searcher.Filter = "(&(objectClass=user)(samAccountName=" + EscapeLdapFilterValue(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName)) + "))";
             SearchResult mySearchResult = null;
             mySearchResult = searcher.FindOne();
             if (mySearchResult != null)
@@ -1393,7 +1393,7 @@ namespace BelneZo
             }
             else
             {
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName), "Info: Exchange: Unable to find SamAccountname in Active Directory. Additional SMTP address will not be added");
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Unable to find SamAccountname in Active Directory. Additional SMTP address will not be added");
                 throw new Exception("Unable to find SamAccountname in Active Directory. Additional SMTP address will not be added");
             }
             child1.Close();
@@ -1411,7 +1411,7 @@ namespace BelneZo
             DirectorySearcher searcher = new DirectorySearcher(child1);
             SearchResult mySearchResult = null;
 
-            searcher.Filter = "(&(objectClass=user)(SamAccountName=" + EscapeLdapFilterValue(currentHire.getAdPropertyAsString(AdUserProperty.samAccountName)) + "))";
+            searcher.Filter = "(&(objectClass=user)(SamAccountName=" + EscapeLdapFilterValue(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName)) + "))";
             searcher.PageSize = 999999;
             searcher.CacheResults = false;
 
@@ -1490,7 +1490,7 @@ namespace BelneZo
             }
             if (mySearchResult == null)
             {
-                UserSummaryLogger.Log("User not found in AD: " + currentHire.getAdPropertyAsString(AdUserProperty.samAccountName));
+                UserSummaryLogger.Log("User not found in AD: " + currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
             }
         }
         #endregion

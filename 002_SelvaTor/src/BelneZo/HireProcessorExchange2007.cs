@@ -45,7 +45,7 @@ namespace BelneZo{
             
             // at least giving the database name
             Command myCommand = new Command("enable-mailbox");
-            myCommand.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.email));
+            myCommand.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             myCommand.Parameters.Add("Database", mailboxDatabase);
             if ( mailboxManagementPolicy != null )
             {
@@ -68,7 +68,7 @@ namespace BelneZo{
             Pipeline pipeline2 = runspace.CreatePipeline();
             Command myCommand2 = new Command("set-mailbox");
 
-            myCommand2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.email));
+            myCommand2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
 
             // Every setting below is added only when present, so an unset field leaves the server
             // default in place rather than clearing it.
@@ -134,7 +134,7 @@ namespace BelneZo{
                 Command myCommand3 = new Command("Add-MailboxPermission");
                 // Permission is granted by account name, while the earlier calls identify the
                 // mailbox by email.
-                myCommand3.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.samAccountName));
+                myCommand3.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                 myCommand3.Parameters.Add("User", currentHire.GrantFullAccessPermissionTo);
                 myCommand3.Parameters.Add("AccessRights", "fullaccess");
                 // AutoMapping adds the mailbox to the grantee's client automatically when true.

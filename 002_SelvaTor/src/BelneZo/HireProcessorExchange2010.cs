@@ -22,14 +22,14 @@ namespace BelneZo
 
         public void createExchange2010Mailbox(string username, string password)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), 
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), 
                 "Info: Exchange: Connecting to " + currentHire.Exchange2010Server);
 
-            string homeMDB = AdUtil.getUserAttrFromSamAccountName("homeMDB", currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), null);
+            string homeMDB = AdUtil.getUserAttrFromSamAccountName("homeMDB", currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), null);
 
             if (!String.IsNullOrWhiteSpace(homeMDB))
             {
-                var msg = "Exchange mailbox for user: " + currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity) + " existed already. Skip Exhcange mailbox creation";
+                var msg = "Exchange mailbox for user: " + currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName) + " existed already. Skip Exhcange mailbox creation";
                 LoggerSimple.LogWarn(msg);
                 notificationMessageStore.getUserStore(CurrentUserName).addSummaryMessage(msg);
                 return;
@@ -40,20 +40,20 @@ namespace BelneZo
                 bool DOEStheUSERexist = false;
                 for (int i = 0; i < 100; ++i) //check once per 5 seconds. Do the best we can
                 {
-                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Info: Exchange: Verifying Exchange can see the AD object ");
+                    LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Verifying Exchange can see the AD object ");
                     DOEStheUSERexist = waitForAdUserSeenOnExchange(rs, DOEStheUSERexist);
                     if (DOEStheUSERexist)
                     {
-                        LoggerSimple.LogInfo("Found AD user from Exchange server: " + currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity));
+                        LoggerSimple.LogInfo("Found AD user from Exchange server: " + currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                         break;
                     }
                     this.reportProgress(36, "Waiting AD user to be seen on Exchange server");
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity),
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName),
                         "Exchange: AD object NOT found. Sleeping for 5 seconds and will check again. ");
                     System.Threading.Thread.Sleep(5000);
                 }
 
-                this.reportProgress(35, "Enabling mailbox for Exchange 2010 for user: " + currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity));
+                this.reportProgress(35, "Enabling mailbox for Exchange 2010 for user: " + currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                 enableExchange2010MailboxeForUser(rs);
 
                 //set archive database
@@ -108,9 +108,9 @@ namespace BelneZo
 
         private void enableUMForExchange2010Mailbox(Runspace runspace)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Info: Exchange: Running Enable-UMMailbox for " + currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Running Enable-UMMailbox for " + currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             Command command = new Command("Enable-UMMailbox");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command.Parameters.Add("DomainController", this.getSpecifiedDC());
             command.Parameters.Add("UMMailboxPolicy", currentHire.ExchangeUM_MailboxPolicy);
             if (!string.IsNullOrWhiteSpace(currentHire.ExchangeUM_Extensions))
@@ -165,7 +165,7 @@ namespace BelneZo
                         s += "\r\n";
                     }
                 }
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s);
                 throw new Exception("Failed with pipeline error: " + s);
             }
             pipeline.Dispose();
@@ -174,9 +174,9 @@ namespace BelneZo
             //this must be set after waiting for few seconds
             System.Threading.Thread.Sleep(5000);
 
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Info: Exchange: Running Set-UMMailbox for " + currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Running Set-UMMailbox for " + currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             Command command1 = new Command("Set-UMMailbox");
-            command1.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command1.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command1.Parameters.Add("DomainController", this.getSpecifiedDC());
             if (!string.IsNullOrWhiteSpace(currentHire.ExchangeUM_AirSyncNumbers))
             {
@@ -314,7 +314,7 @@ namespace BelneZo
                         s += "\r\n";
                     }
                 }
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s);
                 throw new Exception("Failed with pipeline error: " + s);
             }
             pipeline1.Dispose();
@@ -322,9 +322,9 @@ namespace BelneZo
 
         private void grantExchange2010MailboxPermission(Runspace runspace)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Running Add-MailboxPermission for " + currentHire.GrantFullAccessPermissionTo);
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Running Add-MailboxPermission for " + currentHire.GrantFullAccessPermissionTo);
             Command command = new Command("Add-MailboxPermission");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command.Parameters.Add("DomainController", this.getSpecifiedDC());
             command.Parameters.Add("User", currentHire.GrantFullAccessPermissionTo);
             command.Parameters.Add("AccessRights", "fullaccess");
@@ -346,7 +346,7 @@ namespace BelneZo
                         s += "\r\n";
                     }
                 }
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s);
                 throw new Exception("Failed with pipeline error: " + s);
             }
             pipeline.Dispose();
@@ -359,9 +359,9 @@ namespace BelneZo
                 return;
             }
 
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Set OWA policy. Running Set-CASMailbox ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Set OWA policy. Running Set-CASMailbox ");
             Command command = new Command("Set-CASMailbox");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command.Parameters.Add("OwaMailboxPolicy", currentHire.Exchange2010OWAPolicy);
             if (!String.IsNullOrWhiteSpace(currentHire.EnvironmentConfig_AD_DC))
             {
@@ -386,7 +386,7 @@ namespace BelneZo
                             s1 += "\r\n";
                         }
                     }
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s1);
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s1);
                     this.reportProgress(30, "Failed to set CASMailbox attributes: " + s1);
                     throw new Exception("Failed with pipeline error: " + s1);
                 }
@@ -394,9 +394,9 @@ namespace BelneZo
         }
         private void setExchange2010MaiboxSetting(Runspace runspace)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Running Set-Mailbox ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Running Set-Mailbox ");
             Command command = new Command("Set-Mailbox");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command.Parameters.Add("DomainController", this.getSpecifiedDC());
             if (currentHire.HiddenfromGAL)
             {
@@ -582,7 +582,7 @@ namespace BelneZo
                             s1 += "\r\n";
                         }
                     }
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s1);
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s1);
                     this.reportProgress(30, "Failed to set Mailbox attributes: " + s1);
                     throw new Exception("Failed with pipeline error: " + s1);
                 }
@@ -595,12 +595,12 @@ namespace BelneZo
             this.reportProgress(30, "Trying to set ArchiveDatabase to: " + currentHire.Exchange2010ArchiveDatabase);
             Command command = new Command("Enable-Mailbox");
             command.Parameters.Add("DomainController", this.getSpecifiedDC());
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
             command.Parameters.Add("Archive");
             command.Parameters.Add("ArchiveDatabase", currentHire.Exchange2010ArchiveDatabase);
             Pipeline pipeline = runspace.CreatePipeline();
             pipeline.Commands.Add(command);
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Running Enable-Mailbox -Archive ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Running Enable-Mailbox -Archive ");
             Collection<PSObject> results = AdUtil.invokePipeLine(pipeline);
             //check pipeline error.
             if (pipeline.Error.Count > 0)
@@ -615,7 +615,7 @@ namespace BelneZo
                         s1 += "\r\n";
                     }
                 }
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s1);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s1);
                 this.reportProgress(30, "Failed to set ArchiveDatabase: " + s1);
                 throw new Exception("Failed with pipeline error: " + s1);
             }
@@ -625,11 +625,11 @@ namespace BelneZo
         }
         private void enableExchange2010MailboxeForUser(Runspace runspace)
         {
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Enabling mailbox ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Enabling mailbox ");
             Command command = new Command("Enable-Mailbox");
             command.Parameters.Add("DomainController", this.getSpecifiedDC());
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
-            command.Parameters.Add("Alias", currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
+            command.Parameters.Add("Alias", currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
 
             if (!String.IsNullOrWhiteSpace(currentHire.Exchange2010MailboxDatabase))
             {
@@ -658,14 +658,14 @@ namespace BelneZo
                             s += o.ToString();
                         }
                     }
-                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed with pipeline error: " + s);
+                    LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed with pipeline error: " + s);
                     throw new Exception("Failed with pipeline error: " + s);
                 }
                 pipeline.Dispose();
             }
             catch (Exception e)
             {
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Failed to enable mailbox", e);
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to enable mailbox", e);
                 throw;
             }
         }
@@ -673,7 +673,7 @@ namespace BelneZo
         private bool waitForAdUserSeenOnExchange(Runspace runspace, bool DOEStheUSERexist_Exchange)
         {
             Command command2 = new Command("Get-User");
-            command2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity));
+            command2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName));
             command2.Parameters.Add("DomainController", this.getSpecifiedDC());
 
             Pipeline pipeline = runspace.CreatePipeline();
@@ -682,7 +682,7 @@ namespace BelneZo
             if (results.Count != 0)
             {
                 DOEStheUSERexist_Exchange = true;
-                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: AD object found ");
+                LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: AD object found ");
             }
             return DOEStheUSERexist_Exchange;
         }
@@ -710,9 +710,9 @@ namespace BelneZo
             connectionInfo.SkipRevocationCheck = true;
             var runspace = RunspaceFactory.CreateRunspace(connectionInfo);
 
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Opening connection");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Opening connection");
             runspace.Open();
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Exchange: Connection open. ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Exchange: Connection open. ");
             return runspace;
         }
 
@@ -726,12 +726,12 @@ namespace BelneZo
             connectionInfo.SkipCNCheck = true;
             connectionInfo.SkipRevocationCheck = true;
             var runspace = RunspaceFactory.CreateRunspace(connectionInfo);
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Info: Exchange: Opening connection");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Opening connection");
             runspace.Open();
-            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Info: Exchange: Connection open. ");
+            LoggerSimple.LogInfo(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Info: Exchange: Connection open. ");
 
             Command command2 = new Command("Get-Mailbox");
-            command2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.UPN));
+            command2.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.userPrincipalName));
             command2.Parameters.Add("DomainController", this.getSpecifiedDC());
             Pipeline pipeline = runspace.CreatePipeline();
             pipeline.Commands.Add(command2);
@@ -748,7 +748,7 @@ namespace BelneZo
 
             if (results.Count == 0)
             {
-                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.SAMIdentity), "Error: Exchange: Cannot find user in Exchange for User summary generation ");
+                LoggerSimple.LogError(currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Error: Exchange: Cannot find user in Exchange for User summary generation ");
             }
             pipeline.Dispose();
             runspace.Close();

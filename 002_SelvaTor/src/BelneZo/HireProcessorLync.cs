@@ -37,7 +37,7 @@ namespace BelneZo
         {
             // The field is filled here and is used only as the log key. generateUserSummaryLync
             // does not set it, so its logs carry whatever an earlier createLyncAccount call left.
-            samAccountName = currentHire.getAdPropertyAsString(AdUserProperty.AD_SAM_NAME);
+            samAccountName = currentHire.getAdPropertyAsString(AdUserProperty.sAMAccountName);
 
             LoggerSimple.LogInfo(samAccountName, "Info: Lync 2010: Connecting to " + currentHire.LyncFEserver);
             using (Runspace lyncrunspace = openLyncRunSpace())
@@ -82,7 +82,7 @@ namespace BelneZo
                     // The existing-user check looks up by mail address, while the wait loop above
                     // uses the directory lookup. A hit here returns early, so a rerun for someone
                     // already enabled sets no telephony, line or policy values.
-                    Collection<PSObject> result_collection = getCsUserData(lyncrunspace, currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                    Collection<PSObject> result_collection = getCsUserData(lyncrunspace, currentHire.getAdPropertyAsString(AdUserProperty.mail));
                     if (result_collection.Count > 0)
                     {
                         base.reportProgress(55, "LynC user existed already, skip Lync account creation:" + samAccountName);
@@ -171,7 +171,7 @@ namespace BelneZo
         {
             // grant-CsVoicePolicy -Identity $ad_username -DomainController $domainController -PolicyName $voice_policy 
             Command command = new Command("Grant-CsVoicePolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user voice policy");
@@ -208,7 +208,7 @@ namespace BelneZo
         {
             // grant-CsDialPlan -Identity $ad_username -DomainController $domainController -PolicyName $dial_plan 
             Command command = new Command("Grant-CsDialPlan");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user dial plan policy");
@@ -241,7 +241,7 @@ namespace BelneZo
         {
             // grant-CsClientPolicy -Identity $ad_username -DomainController $domainController -PolicyName $client_policy 
             Command command = new Command("Grant-CsClientPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user client policy");
@@ -274,7 +274,7 @@ namespace BelneZo
         {
             // grant-CsLocationPolicy -Identity $ad_username -DomainController $domainController -PolicyName $location_policy 
             Command command = new Command("Grant-CsLocationPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user location policy");
@@ -307,7 +307,7 @@ namespace BelneZo
         {
             //set-csclientpin -Identity $ad_username  -Pin $custom_pin 
             Command command = new Command("Set-CsClientPin");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("Pin", currentHire.CustomPIN);
 
             base.reportProgress(55, "Setting Lync user PIN");
@@ -362,7 +362,7 @@ namespace BelneZo
         {
             // grant-CsPinPolicy -Identity $ad_username -DomainController $domainController -PolicyName $pin_policy
             Command command = new Command("Grant-CsPinPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user pin policy");
@@ -395,7 +395,7 @@ namespace BelneZo
         {
             // grant-csclientversionpolicy -Identity $ad_username -DomainController $domainController -PolicyName $clientversion_policy
             Command command = new Command("Grant-CsClientVersionPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user client version policy");
@@ -431,7 +431,7 @@ namespace BelneZo
             Thread.Sleep(2000);
             // grant-csarchivingpolicy -Identity $ad_username -DomainController $domainController -PolicyName $archiving_policy
             Command command = new Command("Grant-CsArchivingPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
 
             base.reportProgress(55, "Setting Lync user archive policy");
@@ -465,7 +465,7 @@ namespace BelneZo
             Thread.Sleep(2000);
             // Grant-CSExternalAccessPolicy -Identity $ad_username -DomainController $domainController -PolicyName $ext_access_policy
             Command command = new Command("Grant-CSExternalAccessPolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             command.Parameters.Add("PolicyName", currentHire.ExternalAccessPolicy);
 
@@ -498,7 +498,7 @@ namespace BelneZo
         {
             Thread.Sleep(2000);
             Command command = new Command("Grant-csConferencingpolicy");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             command.Parameters.Add("policyname", currentHire.ConferencingPolicy);
 
@@ -531,7 +531,7 @@ namespace BelneZo
         {
             LoggerSimple.LogInfo(this.samAccountName, "Info: Lync 2010: Running Set-CSUser");
             Command command = new Command("Set-CSUser");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             // The literal text "$null" is treated as "not given" here, so that value is never
             // passed to the cmdlet as a URI. PrivateLine has no such check.
@@ -583,7 +583,7 @@ namespace BelneZo
             LoggerSimple.LogInfo(this.samAccountName, "Lync Telephony: Remote Call Control Only");
 
             Command command = new Command("Set-CSUser");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             command.Parameters.Add("EnterpriseVoiceEnabled", false);
             command.Parameters.Add("RemoteCallControlTelephonyEnabled", true);
@@ -626,7 +626,7 @@ namespace BelneZo
 
 
                 Command command = new Command("Set-CSUser");
-                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
                 command.Parameters.Add("DomainController", base.getSpecifiedDC());
                 command.Parameters.Add("EnterpriseVoiceEnabled", true);
                 // Passing null sets the parameter to $null on the remote side, which clears the
@@ -664,7 +664,7 @@ namespace BelneZo
 
 
                 Command command = new Command("Set-CSUser");
-                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
                 command.Parameters.Add("DomainController", base.getSpecifiedDC());
                 command.Parameters.Add("EnterpriseVoiceEnabled", false);
                 command.Parameters.Add("RemoteCallControlTelephonyEnabled", true);
@@ -705,7 +705,7 @@ namespace BelneZo
                 LoggerSimple.LogInfo(this.samAccountName, "Info: Lync 2010: Running Set-CSUser -AudioVideoDisabled $false -LineServerUri $null -LineUri $null -RemoteCallControlTelephonyEnabled $false");
 
                 Command command = new Command("Set-CSUser");
-                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
                 command.Parameters.Add("DomainController", base.getSpecifiedDC());
                 command.Parameters.Add("AudioVideoDisabled", false);
                 command.Parameters.Add("RemoteCallControlTelephonyEnabled", false);
@@ -744,7 +744,7 @@ namespace BelneZo
 
 
                 Command command = new Command("Set-CSUser");
-                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
                 command.Parameters.Add("DomainController", base.getSpecifiedDC());
                 command.Parameters.Add("AudioVideoDisabled", true);
                 command.Parameters.Add("LineServerUri", null);
@@ -781,7 +781,7 @@ namespace BelneZo
         {
             LoggerSimple.LogInfo(this.samAccountName, "Info: Lync 2010: Running Enable-CSUser");
             Command command = new Command("Enable-CSUser");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             command.Parameters.Add("registrarpool", currentHire.RegistrarPool);
             // The mode strings are matched exactly. An unmatched or empty SipAddressType adds no
@@ -844,7 +844,7 @@ namespace BelneZo
                 // show up before the summary is silently skipped.
                 for (int i = 0; i < 5; i++)
                 {
-                    Collection<PSObject> result_Collection = getCsUserData(lyncrunspace, currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+                    Collection<PSObject> result_Collection = getCsUserData(lyncrunspace, currentHire.getAdPropertyAsString(AdUserProperty.mail));
                     if (result_Collection.Count == 0)
                     {
                         LoggerSimple.LogInfo(this.samAccountName, "Info: Lync 2010: User Object NOT found for User summary generation");
@@ -923,7 +923,7 @@ namespace BelneZo
         {
             LoggerSimple.LogInfo(this.samAccountName, "Info: Lync 2010: Verifying Lync can access AD object ");
             Command command = new Command("Get-CsAdUser");
-            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.AD_MAIL_NAME));
+            command.Parameters.Add("Identity", currentHire.getAdPropertyAsString(AdUserProperty.mail));
             command.Parameters.Add("DomainController", base.getSpecifiedDC());
             using (Pipeline pipeline = lyncrunspace.CreatePipeline())
             {

@@ -11,6 +11,7 @@ using System.Management.Automation.Runspaces;
 using System.Security;
 using SelvaTor.AppCode.OAuth;
 using SelvaTor;
+using FenroNex.AppCode;
 
 
 namespace BelneZo

@@ -17,13 +17,13 @@ namespace FenroNex {
         /// </summary>
         private void buttonShowHideSAVE_Click_1(object sender, RoutedEventArgs e) {
             PersistSetting setting = PersistSetting.getInstance();
-            setting.setITSystemEnabled(IdentConstants.OnPremisesAD, this.checkBoxActiveDirectory.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.OnPremisesExchange, this.checkBoxExchange.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.OnPremisesExchangeUM, this.checkBoxExchangeUM.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.OnPremisesLync2010, this.checkBoxLync2010.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.OnPremisesCustomScript, this.checkBoxCustomScript.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.CloudOffice365, this.checkBoxOffice365.IsChecked ?? true);
-            setting.setITSystemEnabled(IdentConstants.CloudSalesForce, this.checkBoxSalesForce.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.OnPremisesAD, this.checkBoxActiveDirectory.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.OnPremisesExchange, this.checkBoxExchange.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.OnPremisesExchangeUM, this.checkBoxExchangeUM.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.OnPremisesLync2010, this.checkBoxLync2010.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.OnPremisesCustomScript, this.checkBoxCustomScript.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.CloudOffice365, this.checkBoxOffice365.IsChecked ?? true);
+            setting.CommonSettings.setITSystemEnabled(ITSystem.CloudSalesForce, this.checkBoxSalesForce.IsChecked ?? true);
             setting.setGenerateUserSummary(this.checkBoxGenerateUserSummaryInformation.IsChecked ?? true);
             setting.setPreviewUserSummary(this.checkBoxPreviewUserInformation.IsChecked ?? true);
             setting.SaveSetting();
@@ -37,13 +37,13 @@ namespace FenroNex {
         private void Window_Loaded(object sender, RoutedEventArgs e) {
 
             PersistSetting setting = PersistSetting.getInstance();
-            this.checkBoxActiveDirectory.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesAD);
-            this.checkBoxExchange.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesExchange);
-            this.checkBoxExchangeUM.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesExchangeUM);
-            this.checkBoxLync2010.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesLync2010);
-            this.checkBoxCustomScript.IsChecked = setting.isITSytemEnabled(IdentConstants.OnPremisesCustomScript);
-            this.checkBoxOffice365.IsChecked = setting.isITSytemEnabled(IdentConstants.CloudOffice365);
-            this.checkBoxSalesForce.IsChecked = setting.isITSytemEnabled(IdentConstants.CloudSalesForce);
+            this.checkBoxActiveDirectory.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesAD);
+            this.checkBoxExchange.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesExchange);
+            this.checkBoxExchangeUM.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesExchangeUM);
+            this.checkBoxLync2010.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesLync2010);
+            this.checkBoxCustomScript.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesCustomScript);
+            this.checkBoxOffice365.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.CloudOffice365);
+            this.checkBoxSalesForce.IsChecked = setting.CommonSettings.isITSystemEnabled(ITSystem.CloudSalesForce);
             this.checkBoxGenerateUserSummaryInformation.IsChecked = setting.isGenerateUserSummary();
             this.checkBoxPreviewUserInformation.IsChecked = setting.isPreviewUserSummary();
 

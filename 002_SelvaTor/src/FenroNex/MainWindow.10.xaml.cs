@@ -437,6 +437,8 @@ namespace FenroNex
             l_objPropertyWindow.Owner = this;
             l_objPropertyWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             l_objPropertyWindow.ShowDialog();
+            if (l_objPropertyWindow.SelectionCOnfirmed)
+                textBoxTemplate1EnvironmentConfigADOU.Text = l_objPropertyWindow.SelectedOu;
         }
         private void buttonTemplate1ADGroups_Click(object sender, RoutedEventArgs e)
         {

@@ -141,7 +141,7 @@ namespace FenroNex
         {
             TemplateManager tempMgr = TemplateManager.getInstance();
 
-            Template newTemplate = new Template();
+            Template newTemplate = new Template(TemplateType.HIRE);
             // Reuses the typed combo text as the name only when no template has it yet; otherwise
             // a generated name keeps names unique.
             if (tempMgr.getTemplate(comboBoxTemplateSelection.Text) == null)
@@ -182,7 +182,7 @@ namespace FenroNex
                 }
                 else
                 {
-                    Template newTemplate = new Template();
+                    Template newTemplate = new Template(TemplateType.HIRE);
                     newTemplate.Name = textBox.Text;
                     tempMgr.addNewTemplate(newTemplate);
                     Utility.populateTemplateCombobox(comboBoxTemplateSelection);
@@ -250,7 +250,7 @@ namespace FenroNex
             }
             else
             {
-                Template newTemplate = new Template();
+                Template newTemplate = new Template(TemplateType.HIRE);
                 // Copies the settings into a fresh object so later edits to the copy do not change
                 // the source template.
                 selectedTemplate.copyTo(newTemplate);
@@ -291,7 +291,7 @@ namespace FenroNex
 
         private void buttonTemplateSearch_Click(object sender, RoutedEventArgs e)
         {
-            var searchTemplateDialog = new FenroNex.DialogBoxes.SearchTemplate();
+            var searchTemplateDialog = new SelvaTor.SearchTemplate();
             searchTemplateDialog.Owner = this;
             searchTemplateDialog.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
             searchTemplateDialog.ShowDialog();

@@ -4,14 +4,9 @@ using System.ComponentModel;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using System.Security.Principal;
-using ExchangeLib;
-using ActiveDirectoryLib;
 using SelvaTor;
 using System.Web.Services.Protocols;
 using System.Net.Mail;
-using OfficeLib;
-using AD_AD_ADAM_;
-using SalesForceLib;
 
 namespace FenroNex
 {

@@ -83,9 +83,9 @@ namespace FenroNex
 
             //License
             PersistSetting setting = PersistSetting.getInstance();
-            if (!setting.getLicense().isValid())
+            if (!PersistSettingCommon.getInstance().getLicense().isValid())
             {
-                LicenseKey license = new LicenseKey();
+                DialogBoxes.LicenseKey license = new DialogBoxes.LicenseKey();
                 // The owner is set so that CenterOwner can place the dialog over this window. The
                 // window is already loaded at this point, so it can act as the owner.
                 license.Owner = this;
@@ -362,7 +362,7 @@ namespace FenroNex
 
             PersistSetting setting = PersistSetting.getInstance();
             //OnPremises Ad
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.OnPremisesAD))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.OnPremisesAD))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvAd);
                 tabControl3TemplateUserConfig.Items.Add(tabItemUserAd);
@@ -380,7 +380,7 @@ namespace FenroNex
 
 
             //OnPremises Exchange 
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.OnPremisesExchange))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.OnPremisesExchange))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvExchange);
                 tabControl3TemplateUserConfig.Items.Add(tabItemUserExchange);
@@ -389,7 +389,7 @@ namespace FenroNex
 
 
             //OnPremises Lync 2010 
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.OnPremisesLync2010))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.OnPremisesLync2010))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvLync);
                 tabControl3TemplateUserConfig.Items.Add(tabItemUserLync);
@@ -398,7 +398,7 @@ namespace FenroNex
 
 
             //OnPremises Custom Script
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.OnPremisesCustomScript))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.OnPremisesCustomScript))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvCustomScript);
                 tabControl3TemplateUserConfig.Items.Add(tabItemUserCustomScript);
@@ -407,7 +407,7 @@ namespace FenroNex
 
 
             //Cloud Office 365
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.CloudOffice365))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.CloudOffice365))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvOffice365);
                 tabControl3TemplateUserConfig.Items.Add(tabITemUserOffice365);
@@ -419,7 +419,7 @@ namespace FenroNex
             }
 
             //Cloud Sales Force
-            if (setting.isITSytemEnabled(SelvaTor.IdentConstants.CloudSalesForce))
+            if (setting.CommonSettings.isITSystemEnabled(SelvaTor.ITSystem.CloudSalesForce))
             {
                 tabControlTemplateEnv.Items.Add(tabItemEnvSaleForce);
                 tabControl3TemplateUserConfig.Items.Add(tabItemUserSalesForce);
@@ -476,7 +476,7 @@ namespace FenroNex
                 // Unified messaging needs both a non-2007 version and the OnPremisesExchangeUM
                 // system to be enabled. The tab is removed again if the setting is turned off
                 // later.
-                if (PersistSetting.getInstance().isITSytemEnabled(IdentConstants.OnPremisesExchangeUM))
+                if (PersistSetting.getInstance().CommonSettings.isITSystemEnabled(ITSystem.OnPremisesExchangeUM))
                 {
                     if (!tabControlUserConfigExchange.Items.Contains(tabItemUserConfigExchangeUnifiedMessaging))
                     {

@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using System.Reflection;
 using System.DirectoryServices.AccountManagement;
 using SelvaTor;
+using ZTerm.Logging;
 
 
 
@@ -35,7 +36,9 @@ namespace FenroNex
 
             // Environment Config
 
-            TemplateItem i = t.getTemplateItem("EnvironmentConfig_AD_NewUserADOU");
+            // The core TemplateItem.Value is an object holding the stored text; read as dynamic it
+            // converts and compares as the string these assignments expect.
+            dynamic i = t.getTemplateItem("EnvironmentConfig_AD_NewUserADOU");
             // This pattern repeats throughout: a missing item becomes an empty string, so the box
             // is always overwritten and never keeps text from the previous template.
             textBoxTemplate1EnvironmentConfigADOU.Text = (i == null ? "" : i.Value);

@@ -18,12 +18,8 @@ using System.Security.Cryptography;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 
-using ZNUtil;
 using SelvaTor;
-using ZNMsOL;
-using ZNMsExch;
-using ZNADSI;
-using ZNMsLync;
+using ZTerm.Logging;
 
 
 namespace FenroNex
@@ -471,7 +467,7 @@ namespace FenroNex
 
             if (!String.IsNullOrWhiteSpace(textBoxTemplate1UserAccountFormat.Text))
             {
-                string result1 = expander.expadnNameMacro(textBoxTemplate1UserAccountFormat.Text,macros);
+                string result1 = new MacroExpander(macros).expandFormatMacro(textBoxTemplate1UserAccountFormat.Text);
                 textBoxTemplate1SamAccountName.Text = result1;
             }
 
@@ -482,7 +478,7 @@ namespace FenroNex
 
             if (!String.IsNullOrWhiteSpace(textBoxTemplate1DisplayNameFormat.Text))
             {
-                string result2 = expander.expadnNameMacro(textBoxTemplate1DisplayNameFormat.Text, macros);
+                string result2 = new MacroExpander(macros).expandFormatMacro(textBoxTemplate1DisplayNameFormat.Text);
                 textBoxTemplate1DisplayName.Text = result2;
             }
 
@@ -492,7 +488,7 @@ namespace FenroNex
 
             if (!String.IsNullOrWhiteSpace(textBoxTemplate1UserUPNformat.Text))
             {
-                string result3 = expander.expadnNameMacro(textBoxTemplate1UserUPNformat.Text, macros);
+                string result3 = new MacroExpander(macros).expandFormatMacro(textBoxTemplate1UserUPNformat.Text);
 
                 // The "@suffix" part is added only when a suffix exists. Without one, the UPN box
                 // receives the bare expanded template.
@@ -508,7 +504,7 @@ namespace FenroNex
 
             if (!String.IsNullOrWhiteSpace(textBoxTemplate1UserCNformat.Text))
             {
-                string result4 = expander.expadnNameMacro(textBoxTemplate1UserCNformat.Text, macros);
+                string result4 = new MacroExpander(macros).expandFormatMacro(textBoxTemplate1UserCNformat.Text);
                 textBoxTemplate1CN.Text = result4;
             }
         
@@ -526,7 +522,7 @@ namespace FenroNex
             bool result;
             do
             {
-                result = ZhireFunctions.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
+                result = BelneZo.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
                 if (result)
                 {
                     accountFound = true;
@@ -604,7 +600,7 @@ namespace FenroNex
             bool result;
             do
             {
-                result = ZhireFunctions.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
+                result = BelneZo.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
                 if (result)
                 {
                     accountFound = true;
@@ -931,6 +927,8 @@ namespace FenroNex
             HWB.Owner = this;
             HWB.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             HWB.ShowDialog();
+            if (HWB.Exchange2010hostname != null)
+                textBoxTemplate1Exchange2010server.Text = HWB.Exchange2010hostname;
         }
 
         private void buttonTemplate1Exchange2010MailboxDatabaseLookup_Click(object sender, RoutedEventArgs e)

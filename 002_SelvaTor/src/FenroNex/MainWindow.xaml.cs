@@ -18,7 +18,7 @@ namespace FenroNex
 			
             // Read the license to show its expiration date
             PersistSetting ps = PersistSetting.getInstance();
-            License lic = ps.getLicense();
+            License lic = PersistSettingCommon.getInstance().getLicense();
 
             // Check for license expiration and display accordingly
             if (lic.isValid()) 
@@ -42,7 +42,7 @@ namespace FenroNex
         private void buttonEnterLicense_Click(object sender, RoutedEventArgs e)
         {
             // Open up the Dialog asking to enter the license information
-            LicenseKey l = new LicenseKey();
+            DialogBoxes.LicenseKey l = new DialogBoxes.LicenseKey();
             // Set to false so the licence dialog can be closed without entering a key.
             l.RequireLicense = false;
             l.Owner = this;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using System.Xml.Linq;
-using VelriDor;
+using ZNLogManager;
 
 namespace SelvaTor {
     /// <summary>

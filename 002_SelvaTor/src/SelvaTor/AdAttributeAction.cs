@@ -164,7 +164,8 @@ namespace SelvaTor
         /// <summary>
         /// Not a directory attribute. It is a marker kept after the attribute names.
         /// </summary>
-        NOT_VALID
+        NOT_VALID,
+        msSFU30UidNumber
     }
 
     public enum CacheItemType
@@ -360,7 +361,20 @@ namespace SelvaTor
         OnPremisesCustomScript,
         CloudSalesForce,
         CloudOffice365,
-        CloudWebEx
+        CloudWebEx,
+        CloudGoogle,
+        // The same systems under the names the windows, settings and command lines use.
+        All = ALL, AllSystems = ALL, GENERIC = ALL,
+        AD = OnPremisesAD, ActiveDirectory = OnPremisesAD, ACTIVE_DIRECTORY = OnPremisesAD, Active_Directory = OnPremisesAD,
+        Exchange = OnPremisesExchange, EXCHANGE = OnPremisesExchange, Exchange2010 = OnPremisesExchange, OUT_LOOK_CORP = OnPremisesExchange, O365Exchange = OnPremisesExchange,
+        ExchangeUM = OnPremisesExchangeUM, UM = OnPremisesExchangeUM, O365ExchangeUM = OnPremisesExchangeUM,
+        Lync = OnPremisesLync2010, LYNC = OnPremisesLync2010, Lync2010 = OnPremisesLync2010, LYNC2010 = OnPremisesLync2010, LyncServer2010 = OnPremisesLync2010, SkypeForBusiness = OnPremisesLync2010,
+        File = OnPremiseFileOperations, FileOperation = OnPremiseFileOperations, FILEOPERATION = OnPremiseFileOperations, FileSystemOperation = OnPremiseFileOperations, File_Access = OnPremiseFileOperations,
+        CustomScript = OnPremisesCustomScript, CUSTOM_SCRIPT = OnPremisesCustomScript, Script = OnPremisesCustomScript, Scripts = OnPremisesCustomScript,
+        SalesForce = CloudSalesForce, Salesforce = CloudSalesForce, SaleForce = CloudSalesForce, SALESFORCE = CloudSalesForce, SALES_FORCE_CORP = CloudSalesForce,
+        Office365 = CloudOffice365, OFFICE365 = CloudOffice365, Office_365 = CloudOffice365, AzureAD = CloudOffice365, AZURE = CloudOffice365, EAzure = CloudOffice365, ExchangeOnline = CloudOffice365,
+        WebEx = CloudWebEx, WEB_EX = CloudWebEx,
+        Google = CloudGoogle, GOOGLE = CloudGoogle, GoogleAdminSDK = CloudGoogle
     }
 
 

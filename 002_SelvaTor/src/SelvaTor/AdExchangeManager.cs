@@ -10,7 +10,7 @@ namespace SelvaTor
     /// </summary>
     public class AdExchangeManager
     {
-        private static VelriDor.ILogger logger=VelriDor.LoggerManager.getLogger(typeof(AdExchangeManager));
+        private static ZNLogManager.ILogger logger=ZNLogManager.LoggerManager.getLogger(typeof(AdExchangeManager));
 
         /// <summary>
         /// Created lazily by getInstance with no lock, so two threads calling it first at the same

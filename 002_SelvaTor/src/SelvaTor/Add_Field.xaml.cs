@@ -78,7 +78,7 @@ namespace SelvaTor
             foreach (var item in valueArray)
             {
                 // ManagerName is never offered for pairing.
-                if (item != AdUserProperty.ManagerName)
+                if (item != AdUserProperty.manager)
                 {
                     AdAttribute att = new AdAttribute(item);
                     att.DisplayName = AdUserPropertyHelper.getDisplayName(item);

@@ -391,6 +391,17 @@ namespace SelvaTor
                         args.office365upn = argss[i];
 
                     }
+                    else if (argss[i].Equals("-initials", StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        if (i >= argss.Length - 1)
+                        {
+                            Console.WriteLine("Invalid parameters, missing initials value");
+                            LoggerSimple.LogError("Invalid parameters, missing initials");
+                            printHelpAndExit();
+                        }
+                        i++;
+                        args.AdProperties[AdUserProperty.Initials] = argss[i];
+                    }
                     else if (argss[i].Equals("-displayname", StringComparison.CurrentCultureIgnoreCase))
                     {
                         if (i >= argss.Length - 1)
@@ -1147,8 +1158,8 @@ namespace SelvaTor
                 if (accountData != null)
                 {
                     NotificationMessageStore notificationMessageStore = new NotificationMessageStore();
-                    // With no system options, every account is processed once with an empty system
-                    // list.
+                    // With no system options, every account is processed once with its own system
+                    // list (empty from the command line, the configured systems for auto-provisioning).
                     if (args.ActionSystems.Count == 0)
                     {
 
@@ -1156,7 +1167,6 @@ namespace SelvaTor
                         {
                             try
                             {
-                                adu.ActionSystems = args.ActionSystems;
                                 processHireOprations(adu, notificationMessageStore);
                             }
                             catch (Exception exe)

@@ -188,7 +188,7 @@ namespace SelvaTor
             }
 
             LoggerSimple.LogInfo("Running custom script: " + matchingScipt.ScriptPath + " with argument: " + matchingScipt.ParameterCurrentValue);
-            CustomScriptSystem.RunCustomPSscriptInteractive(matchingScipt.ScriptPath, matchingScipt.ParameterCurrentValue);
+            ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(matchingScipt.ScriptPath, matchingScipt.ParameterCurrentValue);
         }
     }
 }

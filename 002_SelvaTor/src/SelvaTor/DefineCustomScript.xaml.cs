@@ -1,4 +1,3 @@
-using ConnectorLib;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Windows;

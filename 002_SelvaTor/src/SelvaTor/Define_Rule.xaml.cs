@@ -53,8 +53,8 @@ namespace SelvaTor
             if (string.IsNullOrWhiteSpace(this.txtCsvValue.Text))
             {
                 string selectedOperator = comboOperator.SelectedValue as string;
-                if (selectedOperator != Operators.IsEmpty.ToString()
-                    && selectedOperator != Operators.IsNotEmpty.ToString())
+                if (selectedOperator != Operators.IS_EMPTY.ToString()
+                    && selectedOperator != Operators.IS_NOT_EMPTY.ToString())
                 {
                     MessageBox.Show("Condition value cannot be empty");
                     this.txtCsvValue.Focus();

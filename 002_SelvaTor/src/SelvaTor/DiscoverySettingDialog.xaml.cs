@@ -359,7 +359,7 @@ namespace SelvaTor
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             bool isManualMode = radioButtonManual.IsChecked == true;
-            PersistSetting.getInstance().setDiscoveryMode(isManualMode ? DiscoveryMode.Manual : DiscoveryMode.Auto);
+            PersistSetting.getInstance().setDiscoveryMode(isManualMode ? DiscoveryMode.MANUAL : DiscoveryMode.AUTO);
 
         }
     }

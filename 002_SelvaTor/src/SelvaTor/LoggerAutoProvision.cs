@@ -1,4 +1,4 @@
-using VelriDor;
+using ZNLogManager;
 
 namespace SelvaTor {
 	public class LoggerAutoProvision {

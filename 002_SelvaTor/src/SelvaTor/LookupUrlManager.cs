@@ -1,4 +1,4 @@
-using VelriDor;
+using ZNLogManager;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.ComponentModel;
 using System.Windows.Controls;
-using ZNCommon;
 
 namespace SelvaTor
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Management.Automation;
 using BelneZo;
+using CyvaRex.DialogBoxes;
 using System.Web.Services.Description;
 
 namespace SelvaTor

@@ -55,7 +55,7 @@ namespace SelvaTor
 
         public void syncOffice365Offices()
         {
-            Office365Sync sync = new Office365Sync();
+            Office365Sync sync = Office365Sync.getInstance();
 
             try
             {
@@ -122,7 +122,7 @@ namespace SelvaTor
 
         public void syncOffice365UPN()
         {
-            Office365Sync sync = new Office365Sync();
+            Office365Sync sync = Office365Sync.getInstance();
 
             try
             {
@@ -139,7 +139,7 @@ namespace SelvaTor
 
         public void syncOffice365Sku()
         {
-            Office365Sync sync = new Office365Sync();
+            Office365Sync sync = Office365Sync.getInstance();
 
             try
             {
@@ -154,7 +154,7 @@ namespace SelvaTor
 
         public IList<string> findOffice365Groups(string gname)
         {
-            Office365Sync sync = new Office365Sync();
+            Office365Sync sync = Office365Sync.getInstance();
             return sync.findOffice365Groups(gname);
         }
 
@@ -173,7 +173,7 @@ namespace SelvaTor
             // automatic run by 24 hours.
             this.lastDiscoveryTime = DateTime.Now;
 
-            Office365Sync sync = new Office365Sync();
+            Office365Sync sync = Office365Sync.getInstance();
 
             try
             {

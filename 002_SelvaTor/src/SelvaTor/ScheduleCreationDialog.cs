@@ -81,7 +81,7 @@ namespace SelvaTor
 
             if (scheduleTerminationDate.CompareTo(DateTime.Now.ToLocalTime()) < 0)
             {
-                ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.Failure, "Account creation cannot be scheduled to run in the past");
+                ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.FAILED, "Account creation cannot be scheduled to run in the past");
                 MessageBox.Show("You cannot schedule to run earlier than now. Currrent time is: " 
                     + DateTime.Now.ToLocalTime().ToString() + " but you are scheduling a task at " + scheduleTerminationDate.ToString()) ;
                 return;
@@ -132,7 +132,7 @@ namespace SelvaTor
                     exeProcess.WaitForExit();
                 }
                 LoggerSimple.LogInfo("Command Executed");
-                ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.Success, "Account termination is scheduled");
+                ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.SUCCEDED, "Account termination is scheduled");
                 MessageBox.Show("Scheduled. You can go to Windows task scheduler to verify or modify the scheduled task");
                 // Sent on a separate thread so the dialog can close without waiting for SMTP;
                 // dateValue becomes the date in the message.
@@ -187,7 +187,7 @@ namespace SelvaTor
             {
                 try
                 {   
-                    smtp.sendMail(null, "ZHire job scheduled", "A future job is scheduled to create user: " + TargetAccountName + " on " + param);
+                    smtp.sendMail((string[])null, "ZHire job scheduled", "A future job is scheduled to create user: " + TargetAccountName + " on " + param);
                 }
                 catch (Exception e)
                 {

@@ -373,7 +373,7 @@ namespace SelvaTor
                     proc.WaitForExit();
                 }
 
-                ActionLogManager.getInstance().addActionLog("AutoProvisioning", "Schedule AutoProvisioning", ZActionResult.SUCCESS, "Auto provisioning is scheduled");
+                ActionLogManager.getInstance().addActionLog("AutoProvisioning", "Schedule AutoProvisioning", ZActionResult.SUCCEDED, "Auto provisioning is scheduled");
 
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
@@ -437,7 +437,7 @@ namespace SelvaTor
             {
                 try
                 {
-                    smtp.sendMail(null, "Z-Hire auto provisioning job scheduled", "A future job is scheduled to auto-provision user");
+                    smtp.sendMail((string[])null, "Z-Hire auto provisioning job scheduled", "A future job is scheduled to auto-provision user");
                 }
                 catch (Exception ex)
                 {
@@ -499,8 +499,8 @@ namespace SelvaTor
 
             autoProvConfig.RunAsUserName = textboxUserName.Text;
             // The password is stored only in encrypted form. initFromConfig decrypts it with the
-            // matching Util.Crypto.decrypt.
-            autoProvConfig.RunAsUserPawword = Util.Crypto.encrypt(passwordBoxPassword.Password);
+            // matching Crypto.decrypt.
+            autoProvConfig.RunAsUserPawword = Crypto.encrypt(passwordBoxPassword.Password);
 
             // Copies the list, so later edits in the dialog do not change the returned
             // configuration.
@@ -570,7 +570,7 @@ namespace SelvaTor
             comboBoxAmPm.SelectedIndex = currentAutoProvConfig.RunAtPM == true ? 1 : 0;
 
             textboxUserName.Text = currentAutoProvConfig.RunAsUserName;
-            passwordBoxPassword.Password = Util.Crypto.decrypt(currentAutoProvConfig.RunAsUserPawword);
+            passwordBoxPassword.Password = Crypto.decrypt(currentAutoProvConfig.RunAsUserPawword);
 
             textboxUsernameRule.Text = currentAutoProvConfig.DuplicateUsernameMacroFormat;
             textBoxTemplate1UserCNformat.Text = currentAutoProvConfig.DuplicateCNMacroFormat;

@@ -68,7 +68,7 @@ namespace BelneZo
         {
             // Commands and parameters are only listed at debug level, and parameter values are
             // written as given.
-            if (logger.getLvel() == LogLevel.DEBUG)
+            if (logger.getLogLevel() == LogLevel.DEBUG)
             {
                 logger.Debug("Trying to invoke PowerShell commands");
 

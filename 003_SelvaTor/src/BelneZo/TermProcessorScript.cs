@@ -52,7 +52,7 @@ namespace BelneZo
 
                         LoggerSimple.LogDebug("Running custom script: " + command);
 
-                        TermCustomScriptSystem.RunCustomPSscriptInteractive(command);
+                        ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(command);
 
                         addNotificationMessage("Running custom script is done", currentTermUser);
 

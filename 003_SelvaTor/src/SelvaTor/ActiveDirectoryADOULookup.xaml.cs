@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SelvaTor;
-using ZNCommon;
 using System.ComponentModel;
 
 namespace SelvaTor

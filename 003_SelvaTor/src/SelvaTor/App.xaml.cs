@@ -165,6 +165,10 @@ namespace SelvaTor
 					{
 						cmdArgs.ActionSystems.Add(ITSystem.Office365);
 					}
+					else if (e.Args[i].Equals("-google", System.StringComparison.CurrentCultureIgnoreCase))
+					{
+						cmdArgs.ActionSystems.Add(ITSystem.Google);
+					}
 					else if (e.Args[i].Equals("-salesforce", System.StringComparison.CurrentCultureIgnoreCase))
 					{
 						cmdArgs.ActionSystems.Add(ITSystem.Salesforce);
@@ -225,6 +229,7 @@ namespace SelvaTor
 						System.Console.WriteLine("Unknown parameter: " + e.Args[i]);
 						LoggerSimple.LogError("Unknown parameter: " + e.Args[i]);
 						printHelpAndExit ();
+						return;
 					}
 
 				}
@@ -394,7 +399,9 @@ namespace SelvaTor
 		/// </summary>
 		private void printHelpAndExit()
 		{
-			LoggerSimple.LogInfo("Usage: z-term.exe -template TEMPLATE_NAME -userprincipalname SAM_ACCOUNT_NAME [-AD] [-Exchange] [-Lync] [-SalesForce] [-office365] [-File]");
+			string usage = "Usage: z-term.exe -template TEMPLATE_NAME -userprincipalname SAM_ACCOUNT_NAME [-AD] [-Exchange] [-Lync] [-SalesForce] [-office365] [-Google] [-File]";
+			System.Console.WriteLine(usage);
+			LoggerSimple.LogInfo(usage);
 			// Shutdown does not stop the caller, so callers that must halt have to return after
 			// this.
 			this.Shutdown(1);
@@ -489,6 +496,7 @@ namespace SelvaTor
 				termUserForAD.UserConfigExchangeMailbox = user.ActionSystems.Contains(ITSystem.Exchange);
 				termUserForAD.UserConfigLyncAccount = user.ActionSystems.Contains(ITSystem.Lync);
 				termUserForAD.UserConfigOffice365= user.ActionSystems.Contains(ITSystem.Office365);
+				termUserForAD.UserConfigGoogle = user.ActionSystems.Contains(ITSystem.Google);
 				termUserForAD.UserConfigSalesForce = user.ActionSystems.Contains(ITSystem.Salesforce);
 				termUserForAD.UserConfigFileOperations = user.ActionSystems.Contains(ITSystem.File);
 				//get data from username

@@ -310,7 +310,7 @@ namespace SelvaTor
             {
                 try
                 {
-                    smtpSetting.sendMail(null, "Z-Term auto deprovisioning job scheduled", "A future job is scheduled to auto-deprovision user");
+                    smtpSetting.sendMail((string[])null, "Z-Term auto deprovisioning job scheduled", "A future job is scheduled to auto-deprovision user");
                 }
                 catch (Exception ex)
                 {
@@ -372,7 +372,7 @@ namespace SelvaTor
             if (System.Windows.MessageBox.Show("Schedule to run Z-Hire auto deprovisioning at " + firstRunTimeString + "?", "Please confirm", System.Windows.MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.OK)
             {
                 Process.Start(proc);
-                ActionLogManager.getInstance().addActionLog("AutoDeprovisioning", "Schedule AutoDeprovisioning", ZActionResult.Success, "Auto deprovisioning is scheduled");
+                ActionLogManager.getInstance().addActionLog("AutoDeprovisioning", "Schedule AutoDeprovisioning", ZActionResult.SUCCEDED, "Auto deprovisioning is scheduled");
                 System.Windows.MessageBox.Show("Scheduled. Go to Windows task scheduler to verify or modify the scheduled task");
                 Thread t = new Thread(new ParameterizedThreadStart(this.sendNotification));
                 t.Start();

@@ -13,9 +13,6 @@ using System.DirectoryServices;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows.Threading;
-using VELBELIO.AD;
-using VELBELIO.ServiceLib;
-using VELBELIO.Imports;
 
 
 namespace SelvaTor
@@ -40,6 +37,9 @@ namespace SelvaTor
 			this.InitializeComponent();
 		}
 		MacroDefinition workingMacro;
+		public MacroFormatWindow(MacroDefinition macro) : this(macro, macro.FormatString, null)
+		{
+		}
         
         /// <summary>
         /// Creates instance of MacroFormatWindow form to be shown as dialog box.

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using identGUI;
 using Microsoft.Win32;
 using System.Xml.Serialization;
 

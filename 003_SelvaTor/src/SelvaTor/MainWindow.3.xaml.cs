@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Text;
 using SelvaTor.DialogBoxes;
 using System.Windows.Forms;
-using ManagedCommon;
-using ZNCommon.Google;
 using System.IO.Compression;
 
 namespace SelvaTor

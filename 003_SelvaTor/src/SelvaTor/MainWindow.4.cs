@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using identGUI;
 using Microsoft.Win32;
 using System.Xml.Serialization;
-using TorbeTro.UI;
 using SelvaTor.UICustomization;
 
 namespace SelvaTor

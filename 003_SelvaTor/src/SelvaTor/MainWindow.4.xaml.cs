@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
-using Utils;
 using System.Text;
 using Window = System.Windows.Window;
 using System.Windows;
@@ -21,9 +20,7 @@ using System.IO;
 using System.Management.Automation.Runspaces;
 using System.Management.Automation;
 using System.Security;
-using static SelvaTor.NtfsShareInfo;
 using Task = System.Threading.Tasks.Task;
-using TorbeTro;
 using Path = System.IO.Path;
 
 namespace SelvaTor
@@ -346,7 +343,7 @@ namespace SelvaTor
 
             // The macro definition is looked up by the text box's Name, so renaming the control
             // changes which definition is found.
-            UI.MacroFormatWindow formatWindow = new UI.MacroFormatWindow(MacroManager.getInstance().getMacroDefinitionByFieldName(this.textBoxEnvConfigOffice365UPNMacro.Name), text, textBoxEnvConfigOffice365UPNsuffix.Text);
+            MacroFormatWindow formatWindow = new MacroFormatWindow(MacroManager.getInstance().getMacroDefinitionByFieldName(this.textBoxEnvConfigOffice365UPNMacro.Name), text, textBoxEnvConfigOffice365UPNsuffix.Text);
             formatWindow.Owner = this;
             formatWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             formatWindow.ShowDialog();
@@ -364,7 +361,7 @@ namespace SelvaTor
                 text = text.Substring(0, text.IndexOf('@')); }
 
             // The macro definition is looked up by this text box's Name.
-            UI.MacroFormatWindow formatWindow = new UI.MacroFormatWindow(MacroManager.getInstance().getMacroDefinitionByFieldName(this.textBoxTemplate1GooglePrimaryEmailFormat.Name), text, textBoxEnvConfigGoogleDomain.Text);
+            MacroFormatWindow formatWindow = new MacroFormatWindow(MacroManager.getInstance().getMacroDefinitionByFieldName(this.textBoxTemplate1GooglePrimaryEmailFormat.Name), text, textBoxEnvConfigGoogleDomain.Text);
             formatWindow.Owner = this;
             formatWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             formatWindow.ShowDialog();
@@ -447,7 +444,7 @@ namespace SelvaTor
                 return; }
 
             // The current path is passed to the dialog along with the settings.
-            UI.SelectGoogleOrgUnit orgWindow = new UI.SelectGoogleOrgUnit(settings, this.textBoxTaskConfigGoogleMoveUserToOU.Text);
+            SelectGoogleOrgUnit orgWindow = new SelectGoogleOrgUnit(settings, this.textBoxTaskConfigGoogleMoveUserToOU.Text);
             orgWindow.Owner = this;
             orgWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             orgWindow.ShowDialog();
@@ -481,7 +478,7 @@ namespace SelvaTor
                     "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return; }
 
-            UI.SelectGoogleManager userWindow = new UI.SelectGoogleManager(settings, targetTextBox.Text);
+            SelectGoogleManager userWindow = new SelectGoogleManager(settings, targetTextBox.Text);
             userWindow.Owner = this;
             userWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             userWindow.ShowDialog();

@@ -9,6 +9,7 @@ using System.Management.Automation.Runspaces;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using ZTerm;
 
 
 namespace SelvaTor
@@ -483,7 +484,7 @@ namespace SelvaTor
 
         private void buttonTemplateAdd_Click(object sender, RoutedEventArgs e)
         {
-            SimpleIputbox entryWindow = new SimpleIputbox();
+            SimpleIputbox entryWindow = new SimpleIputbox("");
             entryWindow.setLabel("Enter name for the new template");
             entryWindow.Owner = this;
             entryWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -504,7 +505,7 @@ namespace SelvaTor
                 return;
             }
 
-            Template newTemplate = new Template(TemplateType.Full);
+            Template newTemplate = new Template(TemplateType.TERM);
 
             newTemplate.Name = entryWindow.Text;
             tm.addNewTemplate(newTemplate);
@@ -524,7 +525,7 @@ namespace SelvaTor
                 return;                
             }
 
-            SimpleIputbox entryWindow = new SimpleIputbox();
+            SimpleIputbox entryWindow = new SimpleIputbox("");
             entryWindow.setLabel("Enter new name for template: " + selectedTemplate.Name);
             entryWindow.Owner = this;
             entryWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -576,7 +577,7 @@ namespace SelvaTor
                 return;                
             }
 
-            Template copyTemplate = new Template(TemplateType.Full);
+            Template copyTemplate = new Template(TemplateType.TERM);
             // Settings go into a fresh Full template. The name is assigned after copying, so
             // whatever copyTo sets for the name is replaced.
             template.copyTo(copyTemplate);

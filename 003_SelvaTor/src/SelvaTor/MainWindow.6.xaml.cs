@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 
-using ZNCommon.UI;
 using SelvaTor.AppCode;
 using SelvaTor.AppCode.OAuth;
-using SelvaTor.Office365;
 using Application = System.Windows.Application;
 using Button = System.Windows.Controls.Button;
 using CheckBox = System.Windows.Controls.CheckBox;

@@ -18,9 +18,6 @@ using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Linq.Expressions;
 using System.Windows.Shell;
-using ZNCommon.Helpers;
-using ZNcommon.Helpers;
-using ZNCommon;
 using SelvaTor;
 
 namespace SelvaTor
@@ -531,7 +528,7 @@ namespace SelvaTor
         internal Button buttonScheduledZTermTasks = new Button();
 
         /// <summary>
-        /// Attaches handlers only. Every control field above already exists because field
+        /// Attaches handlers, then LayoutComponent puts the controls in the window. Every control field above already exists because field
         /// initializers run before any constructor body, so no subscription here meets a null. Each
         /// call adds a new subscription, so this must run once per window: a second call makes
         /// every handler fire twice. Window_Loaded and Window_Closing are hooked here too, so they
@@ -654,6 +651,7 @@ namespace SelvaTor
             buttonTermUser.Click += buttonTermUser_Click;
             buttonScheduleTermUser.Click += buttonScheduleTermUser_Click;
             buttonScheduledZTermTasks.Click += buttonScheduledZTermTasks_Click;
+            LayoutComponent();
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Management.Automation;
 using zsales;
 using System.Management.Automation.Runspaces;
-using ZNCommon;
 namespace SelvaTor
 {
     /// <summary>

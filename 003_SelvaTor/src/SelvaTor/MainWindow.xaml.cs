@@ -13,7 +13,6 @@ using ZSalesForceProcessor;
 using System.Windows.Threading;
 using SelvaTor.AppCode.OAuth;
 using Google.Apis.Admin.Directory.directory_v1.Data;
-using SelvaTor.GoogleTools;
 
 namespace SelvaTor
 {

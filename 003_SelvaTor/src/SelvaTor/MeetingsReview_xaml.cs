@@ -17,9 +17,7 @@ using System.DirectoryServices;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows.Threading;
-using VELBELIO.AD;
-using VELBELIO.Imports;
-using VELBELIO.ServiceLib;
+using ZTerm;
 
 
 namespace SelvaTor

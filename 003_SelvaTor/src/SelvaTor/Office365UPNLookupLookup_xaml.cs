@@ -10,14 +10,12 @@ using System.Net.Mime;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using System.Windows.Media.Animation;
-using VELBELIO.AD;
 using System.Security;
 using System.Windows.Markup;
 using System.DirectoryServices;
 using System.Management.Automation;
 using System.Timers;
 using System.Management.Automation.Runspaces;
-using ZNCommon;
 
 namespace SelvaTor
 {

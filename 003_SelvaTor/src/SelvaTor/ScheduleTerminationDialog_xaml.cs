@@ -17,9 +17,7 @@ using System.DirectoryServices;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows.Threading;
-using ZNCommon;
-using VELBELIO.AD;
-using VELBELIO.ServiceLib;
+using ZTerm.AppCode;
 
 namespace SelvaTor
 {
@@ -88,7 +86,7 @@ namespace SelvaTor
 			selectedTime = selectedTime.AddMinutes(minute);
 			if (selectedTime.CompareTo(DateTime.Now.ToLocalTime()) < 0)
 			{
-				ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.ScheduleTermination.ToString(), ZActionResult.Fail, "Account termination cannot be scheduled to run in the past");
+				ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.Schedule.ToString(), ZActionResult.FAILED, "Account termination cannot be scheduled to run in the past");
 				MessageBox.Show("You cannot schedule to run earlier than now. Currrent time is: " + DateTime.Now.ToLocalTime().ToString() + " but you are scheduling a task at " + selectedTime.ToString());
 				return;
 			}
@@ -136,8 +134,8 @@ namespace SelvaTor
 					p.WaitForExit();
 				}
 				LoggerSimple.LogInfo("Command Executed");
-				ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.ScheduleTermination.ToString(),
-				                                            ZActionResult.Success, "Account termination is scheduled");
+				ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.Schedule.ToString(),
+				                                            ZActionResult.SUCCEDED, "Account termination is scheduled");
 				MessageBox.Show("Scheduled. You can go to Windows task scheduler to verify or modify the scheduled task");
 				// The notice is sent on a separate thread so that the dialog can close without
 				// waiting for SMTP. Any failure message box is then raised from that thread.
@@ -182,7 +180,7 @@ namespace SelvaTor
 			var emailConfig = PersistSetting.getInstance().getSmtpSetting();
 			if ( emailConfig != null) {
 				try {
-				emailConfig.sendMail(null, "ZTerm job scheduled", "A future job is scheduled to terminate user: " + this.TargetAccountName + " on " + (param != null ? param.ToString() : null));
+				emailConfig.sendMail((string[])null, "ZTerm job scheduled", "A future job is scheduled to terminate user: " + this.TargetAccountName + " on " + (param != null ? param.ToString() : null));
 				}catch ( Exception err) {
 					MessageBox.Show("EMail notification failed: " + err.Message);
 				}

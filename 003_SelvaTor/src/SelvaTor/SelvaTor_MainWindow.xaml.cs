@@ -494,11 +494,11 @@ namespace SelvaTor
             IdentConstants.CompletedWithErrors = false;
             // Only the first entry of newTermDatas is used for the SalesForce decision and the
             // executing user. The whole list goes to processTermOprations.
-            MainWindow.CyvaRexData cyvarexData = e.Argument as MainWindow.CyvaRexData;
+            MainWindow.ZTermData cyvarexData = e.Argument as MainWindow.ZTermData;
 
             LoggerSimple.LogInfo("Start to terminate user.");
             TermProcessor tp = new TermProcessor();
-            tp.ProgressUpdateHandler += new CyvaRexProcessorProgressHandler(processor_ProgressUpdateHandler);
+            tp.ProgressUpdateHandler += new ZTermProcessorProgressHandler(processor_ProgressUpdateHandler);
             if (cyvarexData.newTermDatas[0].UserConfigSalesForce) // salesForce
             {
                 // SalesForce is handled before impersonation starts, so it runs under the

@@ -17,6 +17,7 @@ namespace SelvaTor
         private TermProcessorExchange2007 termProcessorExchange2007;
         private TermProcessorLync termProcessorLync;
         private TermProcessorOffice365 termProcessorOffice365;
+        private TermProcessorGoogle termProcessorGoogle;
         private BelneZo.TermProcessorScript termProcessorScript;
 
         private NotificationMessageStore termMessageStore = new NotificationMessageStore();
@@ -43,6 +44,7 @@ namespace SelvaTor
                     termProcessorExchange2007 = new TermProcessorExchange2007(currentTermUser, termDataExchange2007, termMessageStore, ProgressUpdateHandler);
                     termProcessorLync = new TermProcessorLync(currentTermUser, termMessageStore, ProgressUpdateHandler);
                     termProcessorOffice365 = new TermProcessorOffice365(currentTermUser, termMessageStore, ProgressUpdateHandler);
+                    termProcessorGoogle = new TermProcessorGoogle(currentTermUser, termMessageStore, ProgressUpdateHandler);
                     termProcessorScript = new BelneZo.TermProcessorScript(currentTermUser, termMessageStore, ProgressUpdateHandler);
                     addTaskNotifyMessage(currentTermUser);
                     // Order matters: the start script runs first, then files are handled while the
@@ -55,18 +57,19 @@ namespace SelvaTor
                     doExchangeOperation(currentTermUser);
                     termProcessorAd.doAdOperation(currentTermUser);
                     termProcessorOffice365.doOffice365Operation(currentTermUser);
+                    termProcessorGoogle.doGoogleOperation(currentTermUser);
                     termProcessorScript.runTermScript(currentTermUser, "End");
 
                     // Falls back to the principal name when the account name is null.
                     String username = currentTermUser.UserAdData.SAMAccountName ?? currentTermUser.UserAdData.PrincipalName;
-                    BelneZo.ActionLogManager.getInstance().addActionLog(username, BelneZo.ZTermActions.ZTERM_PROCESSED.ToString(), BelneZo.ZActionResult.SUCCESS,
+                    ActionLogManager.getInstance().addActionLog(username, ZTerm.AppCode.ZTermActions.ZTERM_PROCESSED.ToString(), ZActionResult.SUCCEDED,
                         "Account termination is done");
                     sendZTermRunNotification(username, null);
                 }
                 catch (Exception ex)
                 {
-                    BelneZo.ActionLogManager.getInstance().addActionLog(currentTermUser.UserAdData.SAMAccountName, BelneZo.ZTermActions.ZTERM_PROCESSED.ToString() , 
-                        BelneZo.ZActionResult.FAILED, "Account termination failed: " + ex.Message);
+                    ActionLogManager.getInstance().addActionLog(currentTermUser.UserAdData.SAMAccountName, ZTerm.AppCode.ZTermActions.ZTERM_PROCESSED.ToString() , 
+                        ZActionResult.FAILED, "Account termination failed: " + ex.Message);
                     LoggerSimple.LogError("ZTerm", "Account termination failed", ex);
                     IdentConstants.CompletedWithErrors = true;
                     // A null address list is passed, so the recipients are decided by the message
@@ -300,7 +303,7 @@ namespace SelvaTor
                 ReportProgress(5);
                 LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Info: Exporting settings to XML …");
 
-                var exportXml = new BelneZo.ExportSettings();
+                var exportXml = new ExportSettings();
                 termProcessorAd.exportAdDataToXml(exportXml, currentTermUser);
                 exportXml.save();
 

@@ -142,7 +142,7 @@ namespace SelvaTor
                     // Only the first existing value is combined with the new value. Any further
                     // values of a multi-valued attribute are replaced when Value is assigned
                     // below.
-                    if (mod.action == AdAttributeAction.append || mod.action == AdAttributeAction.prepend)
+                    if (mod.action == AdAttributeAction.Append || mod.action == AdAttributeAction.Prepend)
                     {
                         PropertyValueCollection existingValues = TermADUser.Properties[propName];
                         // When the attribute has no value yet, the new value is written alone, as
@@ -150,13 +150,13 @@ namespace SelvaTor
                         if (existingValues != null && existingValues.Count > 0)
                         {
                             string curVal = existingValues[0].ToString();
-                            if (mod.action == AdAttributeAction.prepend)
+                            if (mod.action == AdAttributeAction.Append)
                             {
                                 val = curVal + (val != null ? val.ToString() : null);
                             }
                             else
                             {
-                                // Append
+                                // Prepend
                                 val = (val != null ? val.ToString() : null) + curVal;
                             }
                         }
@@ -164,7 +164,7 @@ namespace SelvaTor
 
                     // The clear action ignores newValue, though the macro in it has already been
                     // expanded above.
-                    if (mod.action == AdAttributeAction.clear)
+                    if (mod.action == AdAttributeAction.Clear)
                     {
                         TermADUser.Properties[propName].Clear();
                     }
@@ -1044,7 +1044,7 @@ namespace SelvaTor
             // Known aliases are mapped to their AD attribute names. Unknown names are looked up
             // exactly as written.
             AdUserProperty alias = AdUserPropertyHelper.getMappedAlias(attribName);
-            if (alias != AdUserProperty.Undefined)
+            if (alias != AdUserProperty.NOT_VALID)
             {
                 attribName = alias.ToString();
             }

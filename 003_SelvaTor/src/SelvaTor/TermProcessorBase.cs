@@ -1,4 +1,3 @@
-using ZNCommon;
 
 namespace SelvaTor
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
-using ZNCommon;
 
 namespace SelvaTor
 {

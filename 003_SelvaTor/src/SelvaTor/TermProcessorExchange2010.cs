@@ -10,6 +10,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Principal;
 using System.Xml.Xsl;
+using ZTerm;
 
 namespace SelvaTor
 {

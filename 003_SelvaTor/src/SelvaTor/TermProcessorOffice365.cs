@@ -249,6 +249,8 @@ namespace SelvaTor
                 addNotificationMessage("Office 365 Operation failed. Error: " + ex.Message, currentTermUser);
             }
         }
+        private string managerDistinguishedName;
+
         /// <summary>
         /// Caches the manager DN in managerDistinguishedName after the first successful lookup.
         /// Later calls return the cached value whatever account name is passed.

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
-using SelvaTor.AppCode.Google;
 using SelvaTor.AppCode.OAuth;
 
 

@@ -20,8 +20,8 @@ using System.DirectoryServices;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using Microsoft.Exchange.WebServices.Data;
-using ZTerm.ZTermAccountManager;
-using ZTermConfig;
+using ZTermAccountManager;
+using XMLUserSettingsExport = SelvaTor;
 using Microsoft.Win32;
 using System.Xml;
 using ZTerm.Logging;
@@ -182,10 +182,10 @@ namespace ZTerm
                     // The SOAP login takes password and security token as one string, with spaces
                     // stripped from both, e.g. "pa ss" and "TO K" give "passTOK".
                     string adminPassword = vars.EnvConfigSalesForceAdminPassword.Replace(" ", "") + vars.EnvConfigSalesForceSecurityToken.Replace(" ", "");
-                    SalesForce.zsales.SforceService sfk = new SalesForce.zsales.SforceService();
+                    zsales.SforceService sfk = new zsales.SforceService();
                     // The timeout is in milliseconds, so 60000 allows each SOAP call one minute.
                     sfk.Timeout = 60000;
-                    SalesForce.zsales.LoginResult lr = null;
+                    zsales.LoginResult lr = null;
                     try
                     {
                         Logger.Log(vars.TaskConfigSalesForceUsername, "Connecting to SalesForce");
@@ -209,7 +209,7 @@ namespace ZTerm
                     // Login returns the instance URL and a session id; every later call must go to
                     // that URL and carry the id in the session header.
                     sfk.Url = lr.serverUrl;
-                    sfk.SessionHeaderValue = new SalesForce.zsales.SessionHeader();
+                    sfk.SessionHeaderValue = new zsales.SessionHeader();
                     sfk.SessionHeaderValue.sessionId = lr.sessionId;
 
                     if (vars.TaskConfigSalesForceDisableUser == true)
@@ -220,8 +220,8 @@ namespace ZTerm
                         XmlDocument xDoc = new XmlDocument();
                         XmlElement xEl = xDoc.CreateElement("IsActive");
                         xEl.InnerText = "false";
-                        SalesForce.zsales.QueryResult qr = null;
-                        sfk.QueryOptionsValue = new SalesForce.zsales.QueryOptions();
+                        zsales.QueryResult qr = null;
+                        sfk.QueryOptionsValue = new zsales.QueryOptions();
                         sfk.QueryOptionsValue.batchSize = 250;
                         sfk.QueryOptionsValue.batchSizeSpecified = true;
                         // Spaces are removed and backslashes doubled before quotes are escaped, so
@@ -231,9 +231,9 @@ namespace ZTerm
                         qr = sfk.query(q);
                         // Only the first matching record is deactivated.
                         qr.records[0].Any = new XmlElement[] { xEl };
-                        SalesForce.zsales.sObject[] mySobjects = new SalesForce.zsales.sObject[1];
+                        zsales.sObject[] mySobjects = new zsales.sObject[1];
                         mySobjects[0] = qr.records[0];
-                        SalesForce.zsales.SaveResult[] saveResults = new SalesForce.zsales.SaveResult[1];
+                        zsales.SaveResult[] saveResults = new zsales.SaveResult[1];
                         try
                         {
                             saveResults = sfk.update(mySobjects);

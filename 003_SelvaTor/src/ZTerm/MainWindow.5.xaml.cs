@@ -701,6 +701,7 @@ namespace ZTerm
             }
         }
 
+#if ZTERM_SECOND_ESCAPE_COPY // EscapeLdapFilterValue is built once, from MainWindow.3.xaml.cs
         /// <summary>
         /// Escapes the characters that have meaning inside an LDAP search filter value. Each
         /// character is handled exactly once, so a backslash is never escaped twice. For example,
@@ -723,6 +724,7 @@ namespace ZTerm
             }
             return escaped.ToString();
         }
+#endif
 
         /// <summary>
         /// While the account-name option is selected for the script argument, the argument box

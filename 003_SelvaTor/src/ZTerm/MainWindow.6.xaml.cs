@@ -167,7 +167,7 @@ namespace ZTerm
             // the template keeps whatever it already holds under that key.
             if (comboBoxTemplate1CustomScriptRunAt.SelectedItem != null)
             {
-                template.addTemplateItem("EnvironmentConfig_CustomScripts_Sequence", (String)comboBoxTemplate1CustomScriptRunAt.SelectedItem);
+                template.addTemplateItem(IdentConstants.TasksCustomScriptRunAt, (String)comboBoxTemplate1CustomScriptRunAt.SelectedItem);
             }
 
             // Resource mailboxes
@@ -273,7 +273,7 @@ namespace ZTerm
                 checkBoxTaskConfigOffice365HideUserFromGAL.IsChecked ?? false);
             template.addTemplateItem(IdentConstants.TaskConfigOffice365ChangeDLOwnerto,
                 textBoxTaskConfigOffice365ChangeDLOwnerto.Text);
-            template.addTemplateItem(IdentConstants.TaskConfigOffice365SetCustomAttribute5to,
+            template.addTemplateItem(IdentConstants.TaskConfigOffice365SetCustomAttribute,
                 textBoxTaskConfigOffice365SetCustomAttribute5to.Text);
             template.addTemplateItem(IdentConstants.TaskConfigOffice365SetOOOto,
                 textBoxTaskConfigOffice365SetOOOto.Text);
@@ -389,7 +389,7 @@ namespace ZTerm
 
             // If the template has no UserConfig_ADGroup item, it is treated as an empty string
             // instead of failing on a null item.
-            String temp_Groups = (g_count == null) ? "" : g_count.Value;
+            String temp_Groups = (g_count == null) ? "" : (String)g_count.Value;
 
             // Commas are the only separator, so a group name that contains a comma comes back as
             // several entries.

@@ -14,7 +14,6 @@ using ZTerm;
 using ZTerm.DialogBoxes;
 using QuickNDirtyXML;
 using SelvaTor;
-using ZTerm.Presentation_Classes;
 
 namespace ZTerm
 {   
@@ -53,9 +52,9 @@ namespace ZTerm
 
             // The license dialog is modal and loading only continues after it closes. Its result
             // is not checked here, so the rest of the window loads either way.
-            if (ps.hasValidLicense() == false)
+            if (SelvaTor.PersistSettingCommon.getInstance().getLicense().isValid() == false)
             {
-                var dialog2 = new ZTerm.DialogBoxes.LicenseKey() { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+                var dialog2 = new SelvaTor.LicenseKey() { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner };
                 dialog2.ShowDialog();
             }
 

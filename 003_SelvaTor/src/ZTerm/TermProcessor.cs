@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Security.Principal;
-using PribeLio.Exchange;
-using PribeLio;
 using System.DirectoryServices;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
@@ -263,7 +261,7 @@ namespace ZTerm
 
         // Logged as SUCCEEDED even when a sub-step failed and only wrote its error into the
         // report, because those steps catch their own exceptions.
-        ActionLogManager.getInstance().addActionLog(currentTermUser.UserConfigSamAccountName, AppCode.ZTermActions.Termination.ToString(), ActionResult.SUCCEDED, "Account termination is done");
+        ActionLogManager.getInstance().addActionLog(currentTermUser.UserConfigSamAccountName, AppCode.ZTermActions.Termination.ToString(), ZActionResult.SUCCEDED, "Account termination is done");
 
         // send ZTern run notification email
         sendZTermRunNotification();
@@ -274,7 +272,7 @@ namespace ZTerm
         if (this.domainDirectoryEntry != null) this.domainDirectoryEntry.Dispose();
       } catch (Exception e) { // catch any error for ZTerm tasks
         // write into log manager
-        ActionLogManager.getInstance().addActionLog(currentTermUser.UserConfigSamAccountName, AppCode.ZTermActions.Termination.ToString(), ActionResult.FAILED, "Account termination failed: " + e.Message);
+        ActionLogManager.getInstance().addActionLog(currentTermUser.UserConfigSamAccountName, AppCode.ZTermActions.Termination.ToString(), ZActionResult.FAILED, "Account termination failed: " + e.Message);
 
         // write into log files/event logger
         LoggerSimple.LogError("ZTerm", "Account termination failed", e);
@@ -311,7 +309,7 @@ namespace ZTerm
       // swallowed so they cannot turn a finished termination into a failure.
       if (smtpSetting != null) {
         try {
-          smtpSetting.sendMail(subject, body);
+          smtpSetting.sendMail((string[])null, subject, body);
         } catch (Exception e) {
           SelvaTor.LoggerSimple.LogError("EMail notification failed: " + e.Message);
         }
@@ -2350,7 +2348,7 @@ namespace ZTerm
       termData.TaskConfigOffice365RemoveUser = tp.getTemplateItemValueAsBool(IdentConstants.TaskConfigOffice365RemoveUser, false);
       termData.TaskConfigOffice365HideUserFromGAL = tp.getTemplateItemValueAsBool(IdentConstants.TaskConfigOffice365HideUserFromGAL, false);
       termData.TaskConfigOffice365ChangeDLOwnerto = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigOffice365ChangeDLOwnerto);
-      termData.TaskConfigOffice365SetCustomAttribute5to = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigOffice365SetCustomAttribute5to);
+      termData.TaskConfigOffice365SetCustomAttribute5to = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigOffice365SetCustomAttribute);
       termData.TaskConfigOffice365SetOOOto = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigOffice365SetOOOto);
       termData.TaskConfigOffice365ForwardEmailTo = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigOffice365ForwardEmailTo);
       termData.TaskConfigOffice365ClearOOO = tp.getTemplateItemValueAsBool(IdentConstants.TaskConfigOffice365ClearOOO, false);

@@ -8,6 +8,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
+using ZTerm.Logging;
 
 namespace ZTerm
 {

@@ -22,6 +22,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SelvaTor;
 using SelvaTor.AppCode;
+using FenroNex.AppCode;
 namespace SelvaTor.AppCode.OAuth
 {
     // Utility class for Office 365 provisioning related tasks
@@ -82,7 +83,7 @@ namespace SelvaTor.AppCode.OAuth
                                     "&state=" + state +
                                     "&redirect_uri=" + HttpServerConfig.GetLocalHttpAddress() + "/adminconsent";
                 LoggerSimple.LogInfo("Admin consent URL: " + authorizeUrl);
-                Process.Start(authorizeUrl);
+                System.Diagnostics.Process.Start(authorizeUrl);
             });
         }
         

@@ -3,8 +3,7 @@ using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using System.Security.Principal;
 using SelvaTor;
-using ZHire;
-using ZhireFunctions;
+using BelneZo;
 
 namespace FenroNex.AppCode
 {

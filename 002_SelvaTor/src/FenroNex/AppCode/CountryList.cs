@@ -7,7 +7,7 @@ namespace FenroNex.AppCode
     /// Country lookup keyed by an upper-case display name. Each Country holds a two-letter code, a
     /// name and a numeric code, following ISO 3166-1.
     /// </summary>
-    class CountryList //https://countrycode.org/
+    public class CountryList //https://countrycode.org/
     {
         /// <summary>
         /// SortedList keeps entries ordered by key, so enumerating yields names alphabetically
@@ -273,6 +273,37 @@ namespace FenroNex.AppCode
             countryList["YEMEN"] = new Country("YE", "YEMEN", 887);
             countryList["ZAMBIA"] = new Country("ZM", "ZAMBIA", 894);
             countryList["ZIMBABWE"] = new Country("ZW", "ZIMBABWE", 716);            
+        }
+
+        public static ICollection<Country> getCountryList()
+        {
+            return countryList.Values;
+        }
+
+        /// <summary>
+        /// Names are matched without regard to case, so "United States" finds "UNITED STATES". An
+        /// unknown or blank name gives null.
+        /// </summary>
+        public static Country getCountryByName(string name)
+        {
+            Country country;
+            if (string.IsNullOrWhiteSpace(name) || !countryList.TryGetValue(name.Trim().ToUpperInvariant(), out country))
+            {
+                return null;
+            }
+            return country;
+        }
+
+        public static Country getCountryByTwoDigitCode(string code)
+        {
+            foreach (Country country in countryList.Values)
+            {
+                if (string.Equals(country.TwoDigitCode, code == null ? null : code.Trim(), System.StringComparison.OrdinalIgnoreCase))
+                {
+                    return country;
+                }
+            }
+            return null;
         }
 
     }   

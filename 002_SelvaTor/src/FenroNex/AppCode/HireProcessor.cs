@@ -6,7 +6,8 @@ using System.Linq;
 using System.Text;
 using SelvaTor;
 using System.DirectoryServices;
-using ZhireFunctions;
+using BelneZo;
+using ZTermFunctions;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Web.Services.Protocols;
@@ -57,7 +58,7 @@ namespace FenroNex.AppCode
                         newHire.createExchange2007Mailbox();
                     }
 
-                    if (currentHire.ExchangeVersion == "Exchange 2010/2013")
+                    if (currentHire.ExchangeVersion == IdentConstants.Exchange_2010)
                     {
                         reportProgress(30, "Creating Exchange 2010 mailbox");
                         HireProcessorExchange2010 newHire = new HireProcessorExchange2010(currentHire, ProgressHandler);
@@ -121,7 +122,7 @@ namespace FenroNex.AppCode
                     {
                         generateUseSummaruAd();
                     }
-                    if (currentHire.ExchangeMailboxChecked == true && currentHire.ExchangeVersion == "Exchange 2010/2013")
+                    if (currentHire.ExchangeMailboxChecked == true && currentHire.ExchangeVersion == IdentConstants.Exchange_2010)
                     {
                         generateUserSummaryExchange();
                     }
@@ -199,7 +200,7 @@ namespace FenroNex.AppCode
             cmd.Parameters.Add("DomainController", getSpecifiedDC());
             Pipeline pipeLine = runspace.CreatePipeline();
             pipeLine.Commands.Add(cmd);
-            Collection<PSObject> user = BelneZo.AdUtil.invokePipeLine(pipeLine); 
+            Collection<PSObject> user = AdUtil.invokePipeLine(pipeLine); 
             if (user != null)
             {
                 foreach (PSObject psObject in user)
@@ -729,7 +730,7 @@ namespace FenroNex.AppCode
 
                 //Contact Language -keep default value if language is not defined
                 SelvaTor.LoggerSimple.LogInfo(currentHire.SamAccountName, "Setting SalesForce user Language to " + currentHire.UserConfig_SalesForce_Language);
-                string strLang = zsales.LanguageList.languageMap[currentHire.UserConfig_SalesForce_Language];
+                string strLang = LanguageList.languageMap[currentHire.UserConfig_SalesForce_Language];
 
                     if (strLang == null)
                     {

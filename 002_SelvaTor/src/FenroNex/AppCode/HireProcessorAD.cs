@@ -9,10 +9,8 @@ using System.IO;
 using System.DirectoryServices.AccountManagement;
 using System.Security.AccessControl;
 using System.DirectoryServices.ActiveDirectory;
-using ZhireFunctions;
 using SelvaTor;
 using System.Windows.Controls;
-using FenroNex.WebSvc;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using FenroNex.DialogBoxes;
@@ -343,10 +341,10 @@ namespace FenroNex.AppCode
         private void setUserGroups( DirectoryEntry child1,  DirectoryEntry newUser)
         {
             //Add Groups
-            if (currentHire.AdGroups != null)
+            if (currentHire.Groups != null)
             {
                 LoggerSimple.LogInfo(currentHire.SamAccountName, "Setting Active Directory groups ");
-                foreach (string groupname in currentHire.AdGroups)
+                foreach (string groupname in currentHire.Groups)
                 {
                     // Domain Users is skipped because a new user is already a member of it through
                     // its primary group.
@@ -619,7 +617,7 @@ namespace FenroNex.AppCode
             bool ADobjectFound = false; int ADobjectFoundCHECK = 1;
             do
             {
-                bool ADobjectFoundResults_ = ZhireFunctions.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
+                bool ADobjectFoundResults_ = BelneZo.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
 
                 if (ADobjectFoundResults_ == true) { ADobjectFound = true; }
                 if (ADobjectFoundResults_ == false) { System.Threading.Thread.Sleep(5000); LoggerSimple.LogInfo(accountName, "Info: SetFolderPermission: AD object NOT found. Sleeping for 5 seconds and will check again. "); ADobjectFoundCHECK = ADobjectFoundCHECK + 1; }
@@ -658,7 +656,7 @@ namespace FenroNex.AppCode
             bool ADobjectFound = false; int ADobjectFoundCHECK = 1;
             do
             {
-                bool ADobjectFoundResults_ = ZhireFunctions.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
+                bool ADobjectFoundResults_ = BelneZo.PreReqCheckTools.CheckifZhireCanSeeADuser(accountName);
 
                 if (ADobjectFoundResults_ == true)
                 {

@@ -1,8 +1,6 @@
 using System.DirectoryServices;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
-using ZHire;
-using ZhireFunctions;
 using SelvaTor;
 using BelneZo;
 

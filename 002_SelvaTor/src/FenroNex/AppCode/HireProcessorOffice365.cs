@@ -332,7 +332,7 @@ namespace FenroNex.AppCode
         /// </summary>
         private void addUserToOffice365DLs(Runspace runspaceOffice365)
         {
-            if (currentHire.Office365Groups.Count > 0)
+            if (currentHire.Groups.Count > 0)
             {
                 LoggerSimple.LogDebug("Adding Office365 DLs");
                 // Waits 20 seconds once before adding the new user to any distribution list. It is
@@ -342,9 +342,9 @@ namespace FenroNex.AppCode
                 // Blank or whitespace group names are skipped. Each remaining group is added in
                 // its own pipeline, so a failure stops at that group and the later groups are not
                 // added.
-                for (int y = 0; y <= currentHire.Office365Groups.Count - 1; y++)
+                for (int y = 0; y <= currentHire.Groups.Count - 1; y++)
                 {
-                    Office365DlName = currentHire.Office365Groups[y].ToString();
+                    Office365DlName = currentHire.Groups[y].ToString();
                     if (!String.IsNullOrWhiteSpace(Office365DlName))
                     {
                         Command cmd = new Command("Add-DistributionGroupMember");

@@ -126,6 +126,8 @@ namespace FenroNex.AppCode
         public string IssueWarningAt;
         public string ProhibitSendAt;
         public string ProhibitSendandReceiveAt;
+        public string ExchangeArchiveQuota;
+        public string ExchangeArchiveWarningQuota;
         public string Keepdeleteditemsfor;
         public string AdditionalSMTPAddress;
         public string PrimarySMTPAddress;
@@ -214,6 +216,14 @@ namespace FenroNex.AppCode
         public string UserConfig_Office365_AccessRights;
         public bool UserConfig_Office365_ArchiveMailbox;
         public string UserConfig_Office365_DefaultPassword;
+        /// <summary>
+        /// Read by the Office 365 processor; the window sets none of them, so a hire takes the
+        /// full (cloud account) provisioning path.
+        /// </summary>
+        public string UserConfig_Office365_Provisioning_Mode;
+        public string UserConfig_Office365_Sync_Server;
+        public string UserConfig_Office365_Hybrid_Server;
+        public string UserConfig_Office365_AccountUPN;
         public string EnvironmentConfig_SalesForce_AdminUserName;
         public string EnvironmentConfig_SalesForce_AdminPassword;
         /// <summary>

@@ -198,7 +198,7 @@ namespace FenroNex.DialogBoxes
 				return;
 			}
 			this._contentLoaded = true;
-            Uri resourceLocator = new Uri("/Z-Hire;component/dialogboxes/activedirectorysmtplookup.xaml", UriKind.Relative);
+            Uri resourceLocator = new Uri("/FenroNex;component/dialogboxes/activedirectorysmtplookup.xaml", UriKind.Relative);
 			Application.LoadComponent(this, resourceLocator);
 		}
 

@@ -185,7 +185,7 @@ namespace FenroNex.DialogBoxes
                     adDomainCacheFile.importAllOus();
 
                 if (!shouldStop)
-                    adDomainCacheFile.importUsers();
+                    adDomainCacheFile.importUsers(null);
 
                 this.adDiscoveryWorker.ReportProgress(0, "ActiveDirectory discovery finished");
             }
@@ -207,7 +207,7 @@ namespace FenroNex.DialogBoxes
                 exFile.Worker = adDiscoveryWorker;
 
                 if (!shouldStop)
-                    exFile.syncExchagneData();
+                    exFile.syncExchagneData1();
 
                 this.exchangeDiscoveryWorker.ReportProgress(0, "Exchange discovery finished");
             }
@@ -226,8 +226,6 @@ namespace FenroNex.DialogBoxes
                 this.lyncDiscoveryWorker.ReportProgress(0, "Lync discovery started");
 
                 AdLyncCacheFile lyncFile = AdLyncCacheFile.getInstance();
-
-                lyncFile.Worker = adDiscoveryWorker;
 
                 if (!shouldStop)
                     lyncFile.synClyncData();

@@ -19,6 +19,7 @@ namespace FenroNex.DialogBoxes
     /// </summary>
     public partial class Exchange2010GrantThispermissionLookup : Window
     {
+        BackgroundWorker backgroundWorker;
         List<string> EXResultArrayList = new List<string>();
         String exchange2010hostname = "";
         String SearchUser = "";

@@ -98,7 +98,7 @@ namespace FenroNex.DialogBoxes
 				return;
 			}
 			this._contentLoaded = true;
-            Uri resourceLocator = new Uri("/Z-Hire;component/dialogboxes/licensekey.xaml", UriKind.Relative);
+            Uri resourceLocator = new Uri("/FenroNex;component/dialogboxes/licensekey.xaml", UriKind.Relative);
 			Application.LoadComponent(this, resourceLocator);
 		}
 

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.ComponentModel;
-using FenroNex.AppCode;
+using SelvaTor;
 
 namespace FenroNex.DialogBoxes
 {

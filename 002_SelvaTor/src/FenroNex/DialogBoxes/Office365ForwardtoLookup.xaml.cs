@@ -19,6 +19,7 @@ namespace FenroNex.DialogBoxes
     /// </summary>
     public partial class Office365ForwardtoLookup : Window
     {
+        BackgroundWorker backgroundWorker;
         List<string> Office365ResultArrayList = new List<string>();
         String Office365_UserID = "";
         String Office365_PW = "";

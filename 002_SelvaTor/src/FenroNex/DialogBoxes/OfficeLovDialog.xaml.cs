@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ZHire;
 using SelvaTor;
 using System.Xml.Linq;
 using FenroNex.AppCode;

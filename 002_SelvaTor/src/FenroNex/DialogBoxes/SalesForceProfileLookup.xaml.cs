@@ -12,6 +12,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Web.Services;
 using System.Web.Services.Protocols;
+using ZTerm.Logging;
 
 namespace FenroNex.DialogBoxes
 {

@@ -1,3 +1,4 @@
+using ZTerm.Logging;
 namespace FenroNex.DialogBoxes
 {
     public partial class SalesForceRoleLookup : System.Windows.Window

@@ -209,7 +209,7 @@ namespace FenroNex.DialogBoxes
 				return;
 			}
 			this._contentLoaded = true;
-            Uri resourceLocator = new Uri("/Z-Hire;component/dialogboxes/selectoffice365groups.xaml", UriKind.Relative);
+            Uri resourceLocator = new Uri("/FenroNex;component/dialogboxes/selectoffice365groups.xaml", UriKind.Relative);
 			Application.LoadComponent(this, resourceLocator);
 		}
 

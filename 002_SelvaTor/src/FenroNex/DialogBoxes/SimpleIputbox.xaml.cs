@@ -5,7 +5,6 @@ namespace FenroNex.DialogBoxes {
     /// SimpleIputbox
     /// </summary>
     public partial class SimpleIputbox : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        private bool _contentLoaded;
         /// <summary>
         /// Confirmed Property
         /// </summary>

@@ -17,6 +17,7 @@ namespace FenroNex.DialogBoxes
     /// </summary>
     public partial class Lync2010ArchivingPolicyLookup : Window
     {
+        BackgroundWorker backgroundWorker;
         String lync2010hostname = "";
         List<string> LyncResultArrayList = new List<string>(); 
 

@@ -17,6 +17,7 @@ namespace FenroNex.DialogBoxes
     /// </summary>
     public partial class Lync2010ClientPolicyLookup : Window
     {
+        BackgroundWorker backgroundWorker;
         String lync2010hostname = "";
         List<string> LyncResultArrayList = new List<string>(); 
 

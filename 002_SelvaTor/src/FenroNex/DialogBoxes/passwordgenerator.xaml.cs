@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using ZhireFunctions;
+using SelvaTor;
 
 
 namespace FenroNex.DialogBoxes

@@ -65,7 +65,7 @@ namespace SelvaTor.DialogBoxes
 
                 ErrorPath = "MainWindow.xaml.cs->";
                 LoggerSimple.setUseDataSyncLogger();
-                LoggerSimple.setLogLevel(ZNLogManager.LogLevel.Debug);
+                LoggerSimple.setLogLevel(ZNLogManager.LogLevel.DEBUG);
 
                 LoggerSimple.LogInfo("Data Sync started.");
                 LoadConfigurationData();
@@ -919,7 +919,7 @@ namespace SelvaTor.DialogBoxes
                         SmtpBralafen z = SmtpBralafen.getSmtpSetting();
                         if (z != null)
                         {
-                            z.sendMail(null, "Z-Hire Data Sync Summary", email.ToString());
+                            z.sendMail((string[])null, "Z-Hire Data Sync Summary", email.ToString());
                         }
                         Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action<string, bool>(this.UpdateSyncStatus), "Completed", true);
 

@@ -5,6 +5,7 @@ namespace CyvaRex.DialogBoxes
     using System.Windows.Controls;
     using System.Windows.Resources;
     using CyvaRex;
+    using SelvaTor;
     using System.DirectoryServices;
     
 
@@ -73,7 +74,7 @@ namespace CyvaRex.DialogBoxes
             MainWindow mainWindow = (MainWindow)App.Current.MainWindow;
             if (listBox1.SelectedItem != null)
             {
-                mainWindow.textBoxEnvironmentConfigLyncServer.Text = listBox1.SelectedItem.ToString();
+                mainWindow.textBoxTemplate1Lync2010FEServer.Text = listBox1.SelectedItem.ToString();
                 Close();
             }
             else

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections;
-using CyvaRex.ExchCode;
 using System.ComponentModel;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;

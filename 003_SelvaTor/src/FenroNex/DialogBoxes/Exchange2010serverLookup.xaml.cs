@@ -38,7 +38,7 @@ namespace FenroNex.DialogBoxes
         /// </summary>
         private void BackgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            AdExchangeCacheFile.getInstance().syncExchagneServerData();
+            AdExchangeCacheFile.getInstance().syncExchagneServers();
         }
 
         /// <summary>

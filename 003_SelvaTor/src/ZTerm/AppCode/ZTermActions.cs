@@ -13,5 +13,5 @@ namespace ZTerm.AppCode
     /// <summary>
     /// Action names written to the action log through ToString.
     /// </summary>
-    public enum ZTermActions { Termination, Schedule }
+    public enum ZTermActions { Termination, Schedule, ZTERM_PROCESSED }
 }

@@ -138,7 +138,7 @@ namespace ZTerm.DialogBoxes
             // and logged as failed.
             if (dtNow.CompareTo(dtNow2.ToLocalTime()) < 0)
             {
-                ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ActionResult.FAILED, "Account termination cannot be scheduled to run in the past");
+                ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ZActionResult.FAILED, "Account termination cannot be scheduled to run in the past");
                 MessageBox.Show("You cannot schedule to run earlier than now. Currrent time is: " + DateTime.Now.ToLocalTime().ToString() + " but you are scheduling a task at " + dtNow.ToString());
                 return;
             }
@@ -163,7 +163,7 @@ namespace ZTerm.DialogBoxes
                 // The schtasks process is started without waiting for it, so success is logged and
                 // reported regardless of its exit code.
                 Process.Start(pi);
-                ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ActionResult.SUCCEDED, "Account termination is scheduled");
+                ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ZActionResult.SUCCEDED, "Account termination is scheduled");
                 MessageBox.Show("Scheduled. You can go to Windows task scheduler to verify or modify the scheduled task");
                 // The mail notice runs on a separate thread so a slow SMTP server does not hold
                 // the dialog open.
@@ -213,7 +213,7 @@ namespace ZTerm.DialogBoxes
             {
                 try
                 {
-                    sz.sendMail("ZTerm job scheduled"
+                    sz.sendMail((string[])null, "ZTerm job scheduled"
                         , "A future job is scheduled to terminate user: " + TargetAccountName + " on " + param);
                 }
                 catch (Exception ex)

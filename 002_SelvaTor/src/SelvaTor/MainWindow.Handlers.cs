@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Threading;
+
+namespace SelvaTor
+{
+    /// <summary>
+    /// The handlers the hire window wires (its menu and buttons) that no piece of window version G
+    /// holds; each opens its dialog in the form the other windows of the suite use.
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        #region "Menu"
+
+        private void MenuItem_ClickRenameTemplates(object sender, RoutedEventArgs e)
+        {
+            RenameTemplates dialog = new RenameTemplates();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+            PersistSetting.getInstance().SaveSetting();
+            Utility.populateTemplateCombobox(comboBoxTemplateSelection);
+        }
+
+        private void MenuItem_AutoProvisioning_Click(object sender, RoutedEventArgs e)
+        {
+            AutoProvisioningConfig dialog = new AutoProvisioningConfig();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        // Data Sync -> Scheduler Task Service
+        private void MenuItem_DataSync_Click(object sender, RoutedEventArgs e)
+        {
+            DataSync dialog = new DataSync();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        /// <summary>
+        /// Runs the dynamic groups job with the saved configuration, the same run that
+        /// "-dynamicGroup" starts from a scheduled task.
+        /// </summary>
+        private void MenuItem_Dynamic_Groups_Click(object sender, RoutedEventArgs e)
+        {
+            if (PersistSetting.getInstance().DynamicGroupConfiguration == null)
+            {
+                MessageBox.Show("No dynamic groups configuration has been saved.");
+                return;
+            }
+            Process.Start(new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "-dynamicGroup"));
+        }
+
+        private void MenuItem_ClickDiscoverySetting(object sender, RoutedEventArgs e)
+        {
+            DiscoverySettingDialog dialog = new DiscoverySettingDialog();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        private void MenuItem_ClickCloudConnect(object sender, RoutedEventArgs e)
+        {
+            CloudConnect dialog = new CloudConnect();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        private void MenuItemUICustomizations_Click(object sender, RoutedEventArgs e)
+        {
+            UICustomizations dialog = new UICustomizations();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+            showOrHideItSystem();
+        }
+
+        private void MenuItem_ClickCustomMacroMappings(object sender, RoutedEventArgs e)
+        {
+            CustomMacroMapping dialog = new CustomMacroMapping();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        private void MenuItem_ClickRunAs(object sender, RoutedEventArgs e)
+        {
+            RunAsConfig dialog = new RunAsConfig();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        private void MenuItem_ClickSmtpSetting(object sender, RoutedEventArgs e)
+        {
+            SmtpSettingDialog dialog = new SmtpSettingDialog();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
+        private void menuitemabout_Click(object sender, RoutedEventArgs e)
+        {
+            About about = new About();
+            about.Owner = this;
+            about.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            about.ShowDialog();
+        }
+
+        private void menuitemLicense_Click(object sender, RoutedEventArgs e)
+        {
+            LicenseKey licenseKeyDialog = new LicenseKey();
+            licenseKeyDialog.Owner = this;
+            licenseKeyDialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            licenseKeyDialog.ShowDialog();
+        }
+
+        private void OperatingInstructions_Click(object sender, RoutedEventArgs e)
+        {
+            HtmlHelpDialog help = new HtmlHelpDialog();
+            help.Show();
+        }
+
+        private async void updateMenu_Click(object sender, RoutedEventArgs e)
+        {
+            await DesktopUpdater.CheckForMsiUpdateAsync();
+        }
+
+        #endregion
+
+        #region "Buttons - OnClick"
+
+        private void buttonSaveTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            Click_Save_configuration(sender, e);
+        }
+
+        private void buttonEditMacro_Click(object sender, RoutedEventArgs e)
+        {
+            MacroEditor editor = new MacroEditor();
+            editor.Owner = this;
+            editor.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            editor.ShowDialog();
+        }
+
+        private void buttonCopyResults_Click(object sender, RoutedEventArgs e)
+        {
+            Clipboard.SetText(string.Join(Environment.NewLine, progressEntries));
+        }
+
+        private void buttonShowProgress_Click(object sender, RoutedEventArgs e)
+        {
+            progressWindows = new ShowProgressDialog(progressEntries);
+            progressWindows.Owner = this;
+            progressWindows.Show();
+        }
+
+        private void buttonUserEMailFormatLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1UserEMailFormat);
+        }
+
+        private void buttonUserProxyFormatLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1UserProxyformat);
+        }
+
+        private void buttonTemplate1Office365UPNLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1Office365UserAccountFormat);
+        }
+
+        private void buttonOffice365UserEMailFormatLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1Office365UserEMailFormat);
+        }
+
+        private void buttonUserAccountOffice365DisplayFormatLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1Office365DisplayNameFormat);
+        }
+
+        private void buttonTemplate1Office365RemoteAdressLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1Office365RemoteRoutingAddressFormat);
+        }
+
+        private void buttonEditCustomScriptArgumentMacro_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1CustomScriptCustomArgument);
+        }
+
+        private void buttonAddCustomAttribute_Click(object sender, RoutedEventArgs e)
+        {
+            AddCustomAttribute dialog = new AddCustomAttribute();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+            if (dialog.Confirmed)
+            {
+                CustomAttributeMap.Add(new KeyValuePair<string, string>(dialog.Name, dialog.Value));
+            }
+        }
+
+        private void buttonDeleteCustomAttribute_Click(object sender, RoutedEventArgs e)
+        {
+            if (listViewAdCustomAttributes.SelectedItem is KeyValuePair<string, string>)
+            {
+                CustomAttributeMap.Remove((KeyValuePair<string, string>)listViewAdCustomAttributes.SelectedItem);
+            }
+        }
+
+        /// <summary>
+        /// Adds the script chosen on the custom script tab to the template's script list; the
+        /// list is written to the template as TasksCustomScripts when the template is saved.
+        /// </summary>
+        private void btnCustomScriptAdd_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(textBoxtemplate1customscriptsscriptpath.Text) || comboScriptRunAt.SelectedItem == null || comboScriptItSystems.SelectedItem == null)
+            {
+                MessageBox.Show("Please select a script, when to run it and the system");
+                return;
+            }
+            CustomScript script = new CustomScript();
+            script.ScriptPath = textBoxtemplate1customscriptsscriptpath.Text;
+            script.RunAt = IdentConstants.Run_At_Start.Equals(comboScriptRunAt.SelectedItem) ? CustomScript.RUNAT.Start : CustomScript.RUNAT.End;
+            script.ItSystem = ((ITSystemInfo)comboScriptItSystems.SelectedItem).ItSystem;
+            script.ParameterValue = textBoxTemplate1CustomScriptCustomArgument.Text;
+            if (!_customScriptList.Contains(script))
+            {
+                _customScriptList.Add(script);
+            }
+        }
+
+        private void btnCustomScriptDelete_Click(object sender, RoutedEventArgs e)
+        {
+            CustomScript script = ListViewCustomScripts.SelectedItem as CustomScript;
+            if (script != null)
+            {
+                _customScriptList.Remove(script);
+            }
+        }
+
+        private void buttonTemplate1ScheduleCreateAccounts_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                ScheduleCreationDialog scheduleDialog = new ScheduleCreationDialog();
+                scheduleDialog.Owner = this;
+                scheduleDialog.RunCommandLine = this.constructZHireCommand();
+                scheduleDialog.TargetAccountName = textBoxTemplate1SamAccountName.Text;
+                scheduleDialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                scheduleDialog.ShowDialog();
+            }
+            catch (Exception E)
+            {
+                MessageBox.Show(E.Message);
+            }
+        }
+
+        /// <summary>
+        /// Builds the command line that creates the new hire shown in the window: the template, the
+        /// user's values and the chosen systems, with the option names App.OnStartup parses.
+        /// Quotes are escaped because the whole command is embedded in the quoted /TR argument.
+        /// </summary>
+        private string constructZHireCommand()
+        {
+            string cliCommand = System.Environment.GetCommandLineArgs()[0];
+            if (cliCommand.Contains(" "))
+                cliCommand = "\\\"" + cliCommand + "\\\"";
+            if (comboBoxTemplateSelection.SelectedItem == null)
+                throw new Exception("Please select a template first");
+            cliCommand = cliCommand + " -template \\\"" + this.comboBoxTemplateSelection.SelectedItem.ToString() + "\\\"";
+            KeyValuePair<string, TextBox>[] values = {
+                new KeyValuePair<string, TextBox>("-firstname", textBoxTemplate1FirstName),
+                new KeyValuePair<string, TextBox>("-lastname", textBoxTemplate1LastName),
+                new KeyValuePair<string, TextBox>("-samaccountname", textBoxTemplate1SamAccountName),
+                new KeyValuePair<string, TextBox>("-displayname", textBoxTemplate1DisplayName),
+                new KeyValuePair<string, TextBox>("-cn", textBoxTemplate1CN),
+                new KeyValuePair<string, TextBox>("-upn", textBoxTemplate1UPN),
+                new KeyValuePair<string, TextBox>("-email", textBoxTemplate1EMail),
+                new KeyValuePair<string, TextBox>("-proxy", textBoxTemplate1Proxy),
+                new KeyValuePair<string, TextBox>("-title", textBoxTemplate1Title),
+                new KeyValuePair<string, TextBox>("-deskphone", textBoxTemplate1DeskPhone),
+                new KeyValuePair<string, TextBox>("-mobile", textBoxTemplate1MobilePhone),
+                new KeyValuePair<string, TextBox>("-employeeid", textBoxTemplate1ADemployeeID),
+                new KeyValuePair<string, TextBox>("-employeenumber", textBoxTemplate1ADemployeeNumber),
+            };
+            foreach (KeyValuePair<string, TextBox> value in values)
+            {
+                if (!string.IsNullOrWhiteSpace(value.Value.Text))
+                    cliCommand = cliCommand + " " + value.Key + " \\\"" + value.Value.Text.Trim() + "\\\"";
+            }
+            bool atLeastOneSystemIsSelected = false;
+            KeyValuePair<string, CheckBox>[] systems = {
+                new KeyValuePair<string, CheckBox>(" -ad", checkBoxTemplate1ADaccount),
+                new KeyValuePair<string, CheckBox>(" -exchange", checkBoxTemplate1ExchangeMailbox),
+                new KeyValuePair<string, CheckBox>(" -lync", checkBoxTemplate1LyncAccount),
+                new KeyValuePair<string, CheckBox>(" -office365", checkBoxTemplate1CreateOffice365Account),
+                new KeyValuePair<string, CheckBox>(" -salesforce", checkBoxTemplate1CreateSalesForceAccount),
+                new KeyValuePair<string, CheckBox>(" -webex", checkBoxTemplate1CreateWebExeAccount),
+            };
+            foreach (KeyValuePair<string, CheckBox> system in systems)
+            {
+                if (system.Value.IsChecked.GetValueOrDefault())
+                {
+                    cliCommand = cliCommand + system.Key;
+                    atLeastOneSystemIsSelected = true;
+                }
+            }
+            if (checkBoxRunCustomScript.IsChecked.GetValueOrDefault())
+                cliCommand = cliCommand + " -runscript";
+            if (!atLeastOneSystemIsSelected)
+                throw new Exception("Please select at least one system");
+            return cliCommand;
+        }
+
+        #endregion
+
+        #region "Office 365"
+
+        private void buttonTemplate1Office365OAuth_Click(object sender, RoutedEventArgs e)
+        {
+            DesktopHTTPServer.getInstance().CheckAndStartLocalHttpServer();
+            // The handler is attached before consent is requested, so the callback is not missed.
+            DesktopHTTPServer.getInstance().RaiseHttpServerEvent += HandleHttpServerEvent;
+            OAuthHelper.getAdminConsent();
+        }
+
+        private void HandleHttpServerEvent(object sender, HttpServerEventArgs e)
+        {
+            OauthIdentity identity = new OauthIdentity();
+            identity.AdminConsent = true;
+            identity.Tenant = e.Data;
+            PersistSetting pSetting = PersistSetting.getInstance();
+            pSetting.CommonSettings.OauthIdentity = identity;
+            pSetting.SaveSetting();
+            // Raised on the HTTP server's thread: the UI refresh is posted to this window's dispatcher.
+            this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ParameterizedThreadStart(this.initOffice365AzureEnv), null);
+        }
+
+        private void checkBoxCloudOnly_Checked(object sender, RoutedEventArgs e)
+        {
+            PersistSetting.getInstance().CommonSettings.CloudOnlyEnvironment = this.checkBoxCloudOnly.IsChecked.GetValueOrDefault();
+            showOrHideItSystem();
+            tabItemEnvOffice365.IsSelected = true;
+        }
+
+        private void buttonTemplate1Office365ExchangeHybridLookup_Click(object sender, RoutedEventArgs e)
+        {
+            Exchange2010serverLookup dlg = new Exchange2010serverLookup();
+            dlg.Owner = this;
+            dlg.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dlg.ShowDialog();
+            if (!string.IsNullOrWhiteSpace(dlg.Exchange2010hostname))
+            {
+                textBoxTemplate1Office365HybridExchangeServer.Text = dlg.Exchange2010hostname;
+            }
+        }
+
+        private void buttonTemplate1Office365HybridTest_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(textBoxTemplate1Office365HybridExchangeServer.Text))
+            {
+                MessageBox.Show("Please enter a valid Exchange server name");
+                textBoxTemplate1Office365HybridExchangeServer.Focus();
+                return;
+            }
+            StatusBarItem1.Content = "Checking remote Exchange server. please wait";
+            string statusMessage = Utility.checkOpenExchange2010Runspace(textBoxTemplate1Office365HybridExchangeServer.Text);
+            StatusBarItem1.Content = "Ready";
+            MessageBox.Show(statusMessage);
+        }
+
+        /// <summary>
+        /// Shows the Office 365 tabs and user fields of the chosen mode (full provisioning, hybrid,
+        /// license only); the tabs are cleared and added again on every change.
+        /// </summary>
+        private void comboBoxTemplate1Office365Mode_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            this.tabControlUserConfigOffice365.Items.Clear();
+            this.buttonTemplate1Office365Groups.Visibility = Visibility.Visible;
+            bool hybrid = "Hybrid" == (string)this.comboBoxTemplate1Office365Mode.SelectedItem;
+            if ("Full Provisioning" == (string)this.comboBoxTemplate1Office365Mode.SelectedItem)
+            {
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msoluser);
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolexchange);
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolGroups);
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolAssignLicense);
+                this.tabControlUserConfigOffice365.SelectedItem = this.tabitem_msoluser;
+            }
+            else
+            {
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolAssignLicense);
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolDirSync);
+                if (hybrid)
+                {
+                    this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolMailAttributes);
+                }
+                this.tabControlUserConfigOffice365.Items.Add(this.tabitem_msolGroups);
+                this.tabitem_msolDirSync.Header = hybrid ? "Hybrid" : "Azure AD Connect Server";
+                Visibility h = hybrid ? Visibility.Visible : Visibility.Hidden;
+                this.labelOffice365ExchangeHybridserver.Visibility = h;
+                this.textBoxTemplate1Office365HybridExchangeServer.Visibility = h;
+                this.labelOffice365ExchangeHybridDomainController.Visibility = h;
+                this.textBoxTemplate1Office365HybridDomainController.Visibility = h;
+                this.buttonDCLookup.Visibility = h;
+                this.panelOffice365TestRemoteServer.Visibility = h;
+                this.tabControlUserConfigOffice365.SelectedItem = this.tabitem_msolAssignLicense;
+            }
+            // The remote routing address and its format are used in hybrid mode only; other modes
+            // clear it so no value from a hybrid setup carries over.
+            Visibility r = hybrid ? Visibility.Visible : Visibility.Hidden;
+            if (!hybrid)
+            {
+                this.textBoxTemplate1Office365RemoteRoutingAddress.Text = "";
+            }
+            this.textBoxTemplate1Office365RemoteRoutingAddress.Visibility = r;
+            this.labelUserInfoOffice365RemoteAddress.Visibility = r;
+            this.textBlockOffice36512.Visibility = r;
+            this.textBoxTemplate1Office365RemoteRoutingAddressFormat.Visibility = r;
+            this.buttonTemplate1Office365RemoteAddressLookup.Visibility = r;
+            this.textBoxTemplate1Office365LicenseUPN.Visibility = Visibility.Visible;
+            this.labelOffice365Upn.Visibility = Visibility.Visible;
+            this.tabControlUserConfigOffice365.Visibility = Visibility.Visible;
+        }
+
+        #endregion
+    }
+}

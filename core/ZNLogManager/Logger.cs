@@ -1,0 +1,126 @@
+using System;
+using log4net;
+
+namespace ZNLogManager
+{
+    /// <summary>
+    /// One named logger, written through log4net to its log file. A logger whose level was never
+    /// set follows DefaultLogLevel, so changing DefaultLogLevel changes every such logger at once.
+    /// </summary>
+    public class Logger : ILogger
+    {
+        /// <summary>
+        /// Set by the programs when they run from the command line: every message written is then
+        /// also printed to the console.
+        /// </summary>
+        public static bool RunningCommandLineMode { get; set; }
+
+        public static LogLevel DefaultLogLevel { get; set; } = LogLevel.INFO;
+
+        private readonly ILog log;
+        private readonly string filePath;
+        private LogLevel? level;
+
+        internal Logger(ILog log, string filePath)
+        {
+            this.log = log;
+            this.filePath = filePath;
+        }
+
+        public bool IsDebugEnabled
+        {
+            get { return isEnabled(LogLevel.DEBUG); }
+        }
+
+        public void setLevel(LogLevel level)
+        {
+            this.level = level;
+        }
+
+        public LogLevel getLogLevel()
+        {
+            return level ?? DefaultLogLevel;
+        }
+
+        public string getCurrentLogFilePath()
+        {
+            return filePath;
+        }
+
+        public void Debug(string message)
+        {
+            write(LogLevel.DEBUG, message, null);
+        }
+
+        public void DebugFormat(string format, params object[] args)
+        {
+            if (isEnabled(LogLevel.DEBUG))
+                write(LogLevel.DEBUG, string.Format(format, args), null);
+        }
+
+        public void Info(string message)
+        {
+            write(LogLevel.INFO, message, null);
+        }
+
+        public void InfoFormat(string format, params object[] args)
+        {
+            if (isEnabled(LogLevel.INFO))
+                write(LogLevel.INFO, string.Format(format, args), null);
+        }
+
+        public void Warn(string message)
+        {
+            write(LogLevel.WARN, message, null);
+        }
+
+        public void Warn(string message, Exception ex)
+        {
+            write(LogLevel.WARN, message, ex);
+        }
+
+        public void WarnFormat(string format, params object[] args)
+        {
+            if (isEnabled(LogLevel.WARN))
+                write(LogLevel.WARN, string.Format(format, args), null);
+        }
+
+        public void Error(string message)
+        {
+            write(LogLevel.ERROR, message, null);
+        }
+
+        public void Error(string message, Exception ex)
+        {
+            write(LogLevel.ERROR, message, ex);
+        }
+
+        public void ErrorFormat(string format, params object[] args)
+        {
+            if (isEnabled(LogLevel.ERROR))
+                write(LogLevel.ERROR, string.Format(format, args), null);
+        }
+
+        private bool isEnabled(LogLevel messageLevel)
+        {
+            return messageLevel >= getLogLevel();
+        }
+
+        private void write(LogLevel messageLevel, string message, Exception ex)
+        {
+            if (!isEnabled(messageLevel))
+                return;
+            switch (messageLevel)
+            {
+                case LogLevel.DEBUG: log.Debug(message, ex); break;
+                case LogLevel.INFO: log.Info(message, ex); break;
+                case LogLevel.WARN: log.Warn(message, ex); break;
+                default: log.Error(message, ex); break;
+            }
+            if (RunningCommandLineMode)
+            {
+                Console.WriteLine(messageLevel + " " + message + (ex == null ? "" : " " + ex.Message));
+            }
+        }
+    }
+}
