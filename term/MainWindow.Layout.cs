@@ -224,6 +224,8 @@ namespace SelvaTor
 
             // Paired environment and task tabs are matched by header, so these two must agree.
             tabItemEnvFileOperation.Header = tabItemTaskFileOPeration.Header = "File Operations";
+            tabItem1.Header = tabItemTask1.Header = "Account";
+            tabItemTask2.Header = "General";
             templateToolButton.Content = "Save";
             NameAndCaptionControls();
         }
@@ -243,7 +245,7 @@ namespace SelvaTor
                 }
                 element.Name = field.Name;
                 string caption = Regex.Replace(Regex.Replace(field.Name, "^(menuItem|MenuItem|menuitem|tabItemEnv|tabItemTask|tabItem|text1Block|t1extBlock|textBlock|Label|lebal|label|checkBox|CheckBox|radioButton|radio|groupBox|groupbox|expander|button)", ""),
-                    "(?<=[a-z])(?=[A-Z0-9])", " ");
+                    "(?<=[a-z])(?=[A-Z0-9])|(?<=[0-9])(?=[A-Z])", " ");
                 if (element is HeaderedContentControl headered && headered.Header == null) { headered.Header = caption; }
                 else if (element is MenuItem menuItem && menuItem.Header == null) { menuItem.Header = caption; }
                 else if (element is ContentControl control && !(element is HeaderedContentControl) && control.Content == null) { control.Content = caption; }

@@ -4,27 +4,27 @@ using log4net;
 namespace ZNLogManager
 {
     /// <summary>
-    /// One named logger, written through log4net to its log file. A logger whose level was never
-    /// set follows DefaultLogLevel, so changing DefaultLogLevel changes every such logger at once.
+    /// One named logger, written through log4net to its log file. The level belongs to the file:
+    /// the loggers that share the program's main log share its level. A file whose level was never
+    /// set follows DefaultLogLevel.
     /// </summary>
     public class Logger : ILogger
     {
         /// <summary>
-        /// Set by the programs when they run from the command line: every message written is then
-        /// also printed to the console.
+        /// Set by the programs when they run from the command line: warnings and errors written
+        /// to any log are then also printed to the console, beside the program's own output.
         /// </summary>
         public static bool RunningCommandLineMode { get; set; }
 
         public static LogLevel DefaultLogLevel { get; set; } = LogLevel.INFO;
 
         private readonly ILog log;
-        private readonly string filePath;
-        private LogLevel? level;
+        private readonly LogFile file;
 
-        internal Logger(ILog log, string filePath)
+        internal Logger(ILog log, LogFile file)
         {
             this.log = log;
-            this.filePath = filePath;
+            this.file = file;
         }
 
         public bool IsDebugEnabled
@@ -34,17 +34,17 @@ namespace ZNLogManager
 
         public void setLevel(LogLevel level)
         {
-            this.level = level;
+            file.Level = level;
         }
 
         public LogLevel getLogLevel()
         {
-            return level ?? DefaultLogLevel;
+            return file.Level ?? DefaultLogLevel;
         }
 
         public string getCurrentLogFilePath()
         {
-            return filePath;
+            return file.Path;
         }
 
         public void Debug(string message)
@@ -117,7 +117,7 @@ namespace ZNLogManager
                 case LogLevel.WARN: log.Warn(message, ex); break;
                 default: log.Error(message, ex); break;
             }
-            if (RunningCommandLineMode)
+            if (RunningCommandLineMode && messageLevel >= LogLevel.WARN)
             {
                 Console.WriteLine(messageLevel + " " + message + (ex == null ? "" : " " + ex.Message));
             }

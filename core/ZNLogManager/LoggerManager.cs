@@ -14,14 +14,14 @@ namespace ZNLogManager
     /// Hands out the named loggers. They write to the "logs" folder beside the program: a logger
     /// created with a file prefix writes to its own file (prefix + date + ".log"), all others
     /// share the program's main log (program name + "_" + date + ".log"). Asking twice for the
-    /// same name returns the same logger.
+    /// same name returns the same logger. Loggers that write to one file share its level.
     /// </summary>
     public static class LoggerManager
     {
         private const string RepositoryName = "ZNLogManager";
         private static readonly object sync = new object();
         private static readonly Dictionary<string, Logger> loggers = new Dictionary<string, Logger>();
-        private static readonly Dictionary<string, FileAppender> appenders = new Dictionary<string, FileAppender>();
+        private static readonly Dictionary<string, LogFile> files = new Dictionary<string, LogFile>();
         private static ILoggerRepository repository;
 
         public static ILogger getLogger(Type type)
@@ -46,14 +46,14 @@ namespace ZNLogManager
                     repository = LogManager.CreateRepository(RepositoryName);
 
                 string prefix = filePrefix ?? mainLogPrefix();
-                FileAppender appender;
-                if (!appenders.TryGetValue(prefix, out appender))
+                LogFile file;
+                if (!files.TryGetValue(prefix, out file))
                 {
                     string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs");
                     Directory.CreateDirectory(folder);
                     PatternLayout layout = new PatternLayout("%date [%thread] %-5level %logger - %message%newline%exception");
                     layout.ActivateOptions();
-                    appender = new FileAppender
+                    FileAppender appender = new FileAppender
                     {
                         Name = prefix,
                         File = Path.Combine(folder, prefix + DateTime.Now.ToString("yyyy-MM-dd") + ".log"),
@@ -64,16 +64,17 @@ namespace ZNLogManager
                         LockingModel = new FileAppender.MinimalLock()
                     };
                     appender.ActivateOptions();
-                    appenders[prefix] = appender;
+                    file = new LogFile { Path = appender.File, Appender = appender };
+                    files[prefix] = file;
                 }
 
                 log4net.Repository.Hierarchy.Logger target = (log4net.Repository.Hierarchy.Logger)((Hierarchy)repository).GetLogger(name);
                 target.Additivity = false;
                 target.Level = log4net.Core.Level.All;
-                target.AddAppender(appender);
+                target.AddAppender(file.Appender);
                 repository.Configured = true;
 
-                logger = new Logger(LogManager.GetLogger(RepositoryName, name), appender.File);
+                logger = new Logger(LogManager.GetLogger(RepositoryName, name), file);
                 loggers[name] = logger;
                 return logger;
             }

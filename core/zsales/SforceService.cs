@@ -21,9 +21,17 @@ namespace zsales {
         
         private QueryOptions queryOptionsValueField;
         
+        private static string urlSetting;
+        
+        /// <summary>
+        /// The login endpoint setting is read once, before the first client is made.
+        /// </summary>
+        static SforceService() {
+            urlSetting = ConfigurationManager.AppSettings["SforceServiceUrl"];
+        }
+        
         /// <remarks/>
         public SforceService() {
-            string urlSetting = ConfigurationManager.AppSettings["SforceServiceUrl"];
             if ((urlSetting != null)) {
                 this.Url = urlSetting;
             }

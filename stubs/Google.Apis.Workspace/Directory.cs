@@ -1,9 +1,9 @@
 // Stand-in for the Google Admin SDK Directory API client (Google.Apis.Admin.Directory.directory_v1), with only
 // the service members, request options and data fields the suite uses. Google Workspace is a server these
-// machines lack: users, aliases and group members that calls insert, patch or delete are kept in memory for
-// the run (see StandIn.cs), and so are role assignments; Get and List return what the run stored, else null / an empty list. Org units,
-// roles, schemas, domains and mobile devices are never stored by the suite, so their lists are empty; a device
-// action is kept and not answered. A group is known from the members stored in it.
+// machines lack: users, aliases, group members and role assignments that calls insert, patch or delete are
+// kept in memory for the run (see StandIn.cs); Get and List return what the run stored, else null / an empty
+// list. Org units, roles, schemas, domains and mobile devices are never stored by the suite, so their lists
+// are empty; a device action is kept and not answered. A group is known from the members stored in it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -467,6 +467,7 @@ namespace Google.Apis.Admin.Directory.directory_v1.Data
     {
         public string Id { get; set; }
         public string Email { get; set; }
+        public string Name { get; set; }
     }
 
     public class Groups
@@ -506,6 +507,7 @@ namespace Google.Apis.Admin.Directory.directory_v1.Data
     {
         public long? RoleId { get; set; }
         public string RoleName { get; set; }
+        public string RoleDescription { get; set; }
     }
 
     public class Roles

@@ -547,6 +547,7 @@ namespace FenroNex
 
             MenuItem toolsMenu = new MenuItem { Header = "T_ools" };
             toolsMenu.Items.Add(CreateMenuItem("Copy AD user", MenuItem_ClickCopyADUser));
+            toolsMenu.Items.Add(CreateMenuItem("Office 365 auto-discover", MenuItem_EnvironmentAutoDiscoverCloud));
             menu1.Items.Add(toolsMenu);
 
             MenuItem helpMenu = new MenuItem { Header = "_Help" };

@@ -228,7 +228,8 @@ namespace SelvaTor
     public enum ExchangeVersion
     {
         Exchange_2007,
-        Exchange_2010
+        Exchange_2010,
+        UNKNOWN
     }
 
     public enum GroupBase

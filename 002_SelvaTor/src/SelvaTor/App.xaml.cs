@@ -234,7 +234,7 @@ namespace SelvaTor
                         // The property options only fill the AdProperties dictionary. These values
                         // later override anything the template or its macros compute for the same
                         // property.
-                        args.AdProperties[AdUserProperty.SamaccountName] = argss[i];
+                        args.AdProperties[AdUserProperty.sAMAccountName] = argss[i];
                     }
                     else if (argss[i].Equals("-firstname", StringComparison.CurrentCultureIgnoreCase))
                     {
@@ -246,7 +246,7 @@ namespace SelvaTor
                         }
                         i++;
 
-                        args.AdProperties[AdUserProperty.FirstName] = argss[i];
+                        args.AdProperties[AdUserProperty.givenName] = argss[i];
                     }
                     else if (argss[i].Equals("-lastname", StringComparison.CurrentCultureIgnoreCase))
                     {
@@ -258,7 +258,7 @@ namespace SelvaTor
                         }
                         i++;
 
-                        args.AdProperties[AdUserProperty.LastName] = argss[i];
+                        args.AdProperties[AdUserProperty.sn] = argss[i];
                     }
                     else if (argss[i].Equals("-cn", StringComparison.CurrentCultureIgnoreCase))
                     {
@@ -269,7 +269,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.CN] = argss[i];
+                        args.AdProperties[AdUserProperty.cn] = argss[i];
 
                     }
                     else if (argss[i].Equals("-deskphone", StringComparison.CurrentCultureIgnoreCase))
@@ -281,7 +281,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.DeskPhone] = argss[i];
+                        args.AdProperties[AdUserProperty.telephoneNumber] = argss[i];
 
                     }
                     else if (argss[i].Equals("-mobile", StringComparison.CurrentCultureIgnoreCase))
@@ -293,7 +293,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.MobilePhone] = argss[i];
+                        args.AdProperties[AdUserProperty.mobile] = argss[i];
 
                     }
 
@@ -306,7 +306,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.Title] = argss[i];
+                        args.AdProperties[AdUserProperty.title] = argss[i];
 
                     }
 
@@ -319,7 +319,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.Email] = argss[i];
+                        args.AdProperties[AdUserProperty.mail] = argss[i];
 
                     }
 
@@ -333,7 +333,7 @@ namespace SelvaTor
                         }
 
                         i++;
-                        args.AdProperties[AdUserProperty.EmployeeID] = argss[i];
+                        args.AdProperties[AdUserProperty.employeeID] = argss[i];
 
 
                     }
@@ -348,7 +348,7 @@ namespace SelvaTor
 
                         i++;
 
-                        args.AdProperties[AdUserProperty.EmployeeNumber] = argss[i];
+                        args.AdProperties[AdUserProperty.employeeNumber] = argss[i];
 
                     }
                     else if (argss[i].Equals("-proxy", StringComparison.CurrentCultureIgnoreCase))
@@ -360,7 +360,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.ProxyAddress] = argss[i];
+                        args.AdProperties[AdUserProperty.proxyAddresses] = argss[i];
 
                     }
 
@@ -400,7 +400,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.Initials] = argss[i];
+                        args.AdProperties[AdUserProperty.initials] = argss[i];
                     }
                     else if (argss[i].Equals("-displayname", StringComparison.CurrentCultureIgnoreCase))
                     {
@@ -411,7 +411,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.DisplayName] = argss[i];
+                        args.AdProperties[AdUserProperty.displayName] = argss[i];
 
 
                     }
@@ -424,7 +424,7 @@ namespace SelvaTor
                             printHelpAndExit();
                         }
                         i++;
-                        args.AdProperties[AdUserProperty.UPN] = argss[i];
+                        args.AdProperties[AdUserProperty.userPrincipalName] = argss[i];
 
 
                     }
@@ -863,10 +863,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = office,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entOffice,
+                                        CheckedGroupName = CheckedGroupName.Office,
                                         ADUserForGroup = usersByOffice,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
 
                                     groupAttributes.Add(group1);
@@ -887,10 +887,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = department,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entDepartment,
+                                        CheckedGroupName = CheckedGroupName.Department,
                                         ADUserForGroup = usersByDepartment,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
                                     groupAttributes.Add(group2);
                                 }
@@ -906,10 +906,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = title,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entTitle,
+                                        CheckedGroupName = CheckedGroupName.Title,
                                         ADUserForGroup = usersByTitle,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
                                     groupAttributes.Add(group3);
                                 }
@@ -925,10 +925,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = country,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entCountry,
+                                        CheckedGroupName = CheckedGroupName.Country,
                                         ADUserForGroup = usersByCountry,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
                                     groupAttributes.Add(group4);
                                 }
@@ -944,10 +944,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = employeeType,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entEmployeeType,
+                                        CheckedGroupName = CheckedGroupName.EmployeeType,
                                         ADUserForGroup = usersByEmployeeType,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
                                     groupAttributes.Add(group5);
                                 }
@@ -963,10 +963,10 @@ namespace SelvaTor
                                         GroupScopeAndType = convertedGroupType,
                                         extensionAttribute4 = company,
                                         extensionAttribute5 = "ManagedByBralafen",
-                                        CheckedGroupName = CheckedGroupName.entCompany,
+                                        CheckedGroupName = CheckedGroupName.Company,
                                         ADUserForGroup = usersByCompany,
                                         OUPath = adLocation,
-                                        GroupBase = GroupBase.OU,
+                                        GroupBase = GroupBase.ADAttribute,
                                     };
                                     groupAttributes.Add(group6);
                                 }
@@ -1044,7 +1044,7 @@ namespace SelvaTor
                                         UsersForDirectReport = item.DirectReports,
                                         UsersForAllReport = item.AllReports,
                                         OUPath = officeScriptLocation,
-                                        GroupBase = GroupBase.Domain,
+                                        GroupBase = GroupBase.OrganizationStructure,
 
                                     };
                                     groupAttributes.Add(group7);
@@ -1063,7 +1063,7 @@ namespace SelvaTor
                                 LoggerSimple.LogDebug("Task completed successfully.");
                                 if (smtpSetting != null)
                                 {
-                                    smtpSetting.sendMail(null, "Z-Hire Dynamic Groups Summary", "Scheduled task completed successfully.", null, null, null);
+                                    smtpSetting.sendMail((string[])null, "Z-Hire Dynamic Groups Summary", "Scheduled task completed successfully.", null, null, null);
                                 }
 
                             }
@@ -1076,7 +1076,7 @@ namespace SelvaTor
                                 LoggerSimple.LogError(sche.StackTrace);
                                 if (smtpSetting != null)
                                 {
-                                    smtpSetting.sendMail(null, "Z-Hire Dynamic Groups Summary", "Scheduled task failed to run: " + Environment.NewLine + sche.StackTrace, null, null, null);
+                                    smtpSetting.sendMail((string[])null, "Z-Hire Dynamic Groups Summary", "Scheduled task failed to run: " + Environment.NewLine + sche.StackTrace, null, null, null);
                                 }
                             }
                         }
@@ -1332,12 +1332,12 @@ namespace SelvaTor
                         // AccountName is used as the "not mapped" result. The configured mapping
                         // is tried first, then the column name is tried as an AD attribute name.
                         AdUserProperty adProperty = autoProvisioningConfiguration.getMappedAdAttribute(autoProvisioningConfiguration.SourceFile.ColumnNames[j]);
-                        if ( adProperty == AdUserProperty.AccountName)
+                        if ( adProperty == AdUserProperty.NOT_VALID)
                         {
                             adProperty = AdUserPropertyHelper.getAdUserPropertyByName(autoProvisioningConfiguration.SourceFile.ColumnNames[j]);
 
                         }
-                        if (adProperty == AdUserProperty.AccountName)
+                        if (adProperty == AdUserProperty.NOT_VALID)
                         {
                             throw new Exception("Invalid column mapping: " +  autoProvisioningConfiguration.SourceFile.ColumnNames[j]);
                         }
@@ -1455,14 +1455,14 @@ namespace SelvaTor
                 // Bralafen aliases are tried first, then raw AD attribute names; AccountName means
                 // neither matched, and that stops the whole file.
                 columns[i] = AdUserPropertyHelper.getMappedAlias(columnsAr[i]);
-                if (columns[i] != AdUserProperty.AccountName)
+                if (columns[i] != AdUserProperty.NOT_VALID)
                 {
                     LoggerSimple.LogInfo("  Column " + i + " is using Bralafen Alias: " + columnsAr[i] + " for AD attibute: " + columns[i].ToString());
                     continue;
                 }
 
                 AdUserProperty ct = AdUserPropertyHelper.getAdUserPropertyByName(columnsAr[i]);
-                if (ct != AdUserProperty.AccountName)
+                if (ct != AdUserProperty.NOT_VALID)
                 {
                     columns[i] = ct;
                     LoggerSimple.LogInfo("  Column " + i + " is using AD attibute: " + columns[i].ToString());
@@ -1509,7 +1509,7 @@ namespace SelvaTor
                         {
                             // A redefinition line accepts only AD attribute names, not aliases.
                             columns[i] = AdUserPropertyHelper.getAdUserPropertyByName(colum[i]);
-                            if (columns[i] == AdUserProperty.AccountName)
+                            if (columns[i] == AdUserProperty.NOT_VALID)
                             {
                                 throw new Exception("INvalid column: " + colum[i]);
                             }
@@ -1556,35 +1556,35 @@ namespace SelvaTor
                 else
                 {
                     // In the fixed layout, the first two values are read without a count check.
-                    account.AdProperties[AdUserProperty.FirstName] = data[0];
-                    account.AdProperties[AdUserProperty.LastName] = data[1];
+                    account.AdProperties[AdUserProperty.givenName] = data[0];
+                    account.AdProperties[AdUserProperty.sn] = data[1];
                     if (data.Length > 2)
                     {
-                        account.AdProperties[AdUserProperty.Title] = data[2];
+                        account.AdProperties[AdUserProperty.title] = data[2];
                     }
                     if (data.Length > 3)
                     {
-                        account.AdProperties[AdUserProperty.DeskPhone] = data[3];
+                        account.AdProperties[AdUserProperty.telephoneNumber] = data[3];
                     }
                     if (data.Length > 4)
                     {
-                        account.AdProperties[AdUserProperty.MobilePhone] = data[4];
+                        account.AdProperties[AdUserProperty.mobile] = data[4];
                     }
                     if (data.Length > 5)
                     {
-                        account.AdProperties[AdUserProperty.SamaccountName] = data[5];
+                        account.AdProperties[AdUserProperty.sAMAccountName] = data[5];
                     }
                     if (data.Length > 6)
                     {
-                        account.AdProperties[AdUserProperty.CN] = data[6];
+                        account.AdProperties[AdUserProperty.cn] = data[6];
                     }
                     if (data.Length > 7)
                     {
-                        account.AdProperties[AdUserProperty.UPN] = data[7];
+                        account.AdProperties[AdUserProperty.userPrincipalName] = data[7];
                     }
                     if (data.Length > 8)
                     {
-                        account.AdProperties[AdUserProperty.DisplayName] = data[8];
+                        account.AdProperties[AdUserProperty.displayName] = data[8];
                     }
                 }
                 ret.Add(account);
@@ -1612,7 +1612,7 @@ namespace SelvaTor
             }
             foreach (AdUserProperty prop in args.AdProperties.Keys)
             {
-                LoggerSimple.LogDebug("Property: " + prop.ToString() + "=" + AdUtil.getDataAsString((IDictionary<AdUserProperty, object>)args.AdProperties, prop));
+                LoggerSimple.LogDebug("Property: " + prop.ToString() + "=" + AdUtil.getDataAsString(args.AdProperties, prop));
             }
 
             MacroManager macroManager = MacroManager.getInstance();
@@ -1645,7 +1645,7 @@ namespace SelvaTor
             }
 
 
-            string fname = AdUtil.getDataAsString((IDictionary<AdUserProperty, object>)args.AdProperties, AdUserProperty.FirstName);
+            string fname = AdUtil.getDataAsString(args.AdProperties, AdUserProperty.givenName);
             if (!String.IsNullOrWhiteSpace(fname))
             {
 
@@ -1654,7 +1654,7 @@ namespace SelvaTor
                 // initial "A".
                 macroManager.addMacroSourceValue("firstinitial", fname.Substring(0, 1));
             }
-            string lname = AdUtil.getDataAsString((IDictionary<AdUserProperty, object>)args.AdProperties, AdUserProperty.LastName);
+            string lname = AdUtil.getDataAsString(args.AdProperties, AdUserProperty.sn);
             if (!String.IsNullOrWhiteSpace(lname))
             {
                 macroManager.addMacroSourceValue("lastname", lname);
@@ -1662,11 +1662,11 @@ namespace SelvaTor
 
 
             }
-            string initials = AdUtil.getDataAsString((IDictionary<AdUserProperty, object>)args.AdProperties, AdUserProperty.Initials);
+            string initials = AdUtil.getDataAsString(args.AdProperties, AdUserProperty.initials);
             if (!String.IsNullOrWhiteSpace(initials))
             {
                 macroManager.addMacroSourceValue("initials", initials);
-                hireData.AdHireData.setAdProperty(AdUserProperty.Initials, initials);
+                hireData.AdHireData.setAdProperty(AdUserProperty.initials, initials);
             }
 
 
@@ -1741,7 +1741,7 @@ namespace SelvaTor
                 hireData.AdHireData.AD_Nis_Home_Directory = macroManager.computeMacro(hireData.AdHireData.AD_Nis_Home_Directory);
             }
 
-            String fname1 = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamaccountName);
+            String fname1 = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName);
             LoggerSimple.LogDebug("Processing  account name: " + fname1);
 
             CustomScriptManager customScriptManager = CustomScriptManager.getInstance();
@@ -1816,7 +1816,7 @@ namespace SelvaTor
                 // An existing directory mail address is preferred. Only if none is found is an
                 // address built from the first and last name, the configured domain name and
                 // ".com".
-                hireData.WebExData.EMailAddress = AdUtil.getUserAttrFromSamAccountName("mail", hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamaccountName), null);
+                hireData.WebExData.EMailAddress = AdUtil.getUserAttrFromSamAccountName("mail", hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), null);
                 if (String.IsNullOrWhiteSpace(hireData.WebExData.EMailAddress))
                 {
                     hireData.WebExData.EMailAddress = macroManager.computeMacro("%firstname%.%lastname%@") + hireData.WebExData.WebExConfig.DomainName + ".com";

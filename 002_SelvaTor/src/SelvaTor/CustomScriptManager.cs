@@ -103,7 +103,7 @@ namespace SelvaTor
         ///         </CustomScripts>
         /// </summary>
         /// <param name="cele"></param>
-        internal void saveCustomScipts(XElement cele)
+        public void saveCustomScipts(XElement cele)
         {
 
             
@@ -148,7 +148,7 @@ namespace SelvaTor
             }
         }
 
-        internal void initScripts(string scriptStr)
+        public void initScripts(string scriptStr)
         {
             scripts = new List<CustomScript>();
             if (string.IsNullOrWhiteSpace(scriptStr))
@@ -160,7 +160,7 @@ namespace SelvaTor
             parseCustomScipts(ele);
         }
 
-        internal void checkAndRunCustomScript(ITSystem iTSystem, CustomScript.RUNAT runAt)
+        public bool checkAndRunCustomScript(ITSystem iTSystem, CustomScript.RUNAT runAt)
         {
             LoggerSimple.LogDebug("Check custom script for system: " + iTSystem + " at " + runAt);
             CustomScript matchingScipt = null;
@@ -184,11 +184,12 @@ namespace SelvaTor
             if (matchingScipt == null)
             {
                 LoggerSimple.LogDebug("No custom script configured for system: " + iTSystem + " at " + runAt);
-                return;
+                return true;
             }
 
             LoggerSimple.LogInfo("Running custom script: " + matchingScipt.ScriptPath + " with argument: " + matchingScipt.ParameterCurrentValue);
             ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(matchingScipt.ScriptPath, matchingScipt.ParameterCurrentValue);
+            return true;
         }
     }
 }

@@ -124,7 +124,7 @@ namespace SelvaTor {
                 return;
             }
             this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Z-Hire;component/dialogboxes/exchange2010mailboxlookup.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/dialogboxes/exchange2010mailboxlookup.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
 

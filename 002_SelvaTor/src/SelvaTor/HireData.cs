@@ -45,6 +45,11 @@ namespace SelvaTor
             get;
             set;
         }
+        public Boolean GoogleAccountChecked
+        {
+            get;
+            set;
+        }
 
 
         public Boolean GenerateUserSummaryChecked

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using ZNCommon;
 using BelneZo;
 using ZSalesForceProcessor;
 
@@ -29,7 +28,7 @@ namespace SelvaTor
         {
             this.hireData = hire;
             this.notificationMessageStore = notificationMessageStore;
-            CurrentUserName = hire.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName);
+            CurrentUserName = hire.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName);
         }
 
         /// <summary>
@@ -66,7 +65,7 @@ namespace SelvaTor
                     // This all-systems start script sits inside the AD try block. A stop signal
                     // here therefore also skips AD creation, and it is logged, reported and
                     // e-mailed as an AD failure.
-                    if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.AllSystems, CustomScript.RUNAT.HIRE_START))
+                    if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.AllSystems, CustomScript.RUNAT.Start))
                     {
                         LoggerSimple.LogError("Custom script signaled to stop further execution at Start (ALL). Throwing to trigger catch.");
                         throw new Exception("Custom script returned stop signal.");
@@ -80,7 +79,7 @@ namespace SelvaTor
                     // Run custom script for AD start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.ActiveDirectory, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.ActiveDirectory, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (AD). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -93,7 +92,7 @@ namespace SelvaTor
                     // Run custom script for AD end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.ActiveDirectory, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.ActiveDirectory, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (AD). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -107,13 +106,13 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new AD account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new AD account", ex);
                 // Only the AD block sends a failure mail, and only when the SMTP settings come
                 // back non-null. The other systems only log and report.
                 SmtpBralafen smtpSecure = SmtpBralafen.getSmtpSetting();
                 if (smtpSecure != null)
                 {
-                    smtpSecure.sendMail(null, "ZalreRix Failed to create AD A/c: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "ZalreRix Auto Provisioning Failed to create AD Account: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName) + "\n Details are following:+\n" + ex.Message, null, null, null);
+                    smtpSecure.sendMail((string[])null, "ZalreRix Failed to create AD A/c: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "ZalreRix Auto Provisioning Failed to create AD Account: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName) + "\n Details are following:+\n" + ex.Message, null, null, null);
                 }
                 reportProgress(6, "AD account creation failed: " + ex.Message);
                 if (RunningInUIMode)
@@ -131,7 +130,7 @@ namespace SelvaTor
                     // Run custom script for Exchange start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Exchange, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Exchange, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (Exchange). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -156,7 +155,7 @@ namespace SelvaTor
                     // Run custom script for Exchange end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Exchange, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Exchange, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (Exchange). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -166,7 +165,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new Exchange account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new Exchange account", ex);
                 reportProgress(10, "Exchange account creation failed: " + ex.Message);
                 
                 if (RunningInUIMode)
@@ -182,7 +181,7 @@ namespace SelvaTor
                     // Run custom script for Lync start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.LyncServer2010, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.LyncServer2010, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (Lync). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -197,7 +196,7 @@ namespace SelvaTor
                     // Run custom script for Lync end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.LyncServer2010, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.LyncServer2010, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (Lync). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -208,7 +207,7 @@ namespace SelvaTor
             catch (Exception ex)
             {
 
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new Lync account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new Lync account", ex);
                 reportProgress(16, "Lync account creation failed: " + ex.Message);
                 if (RunningInUIMode)
                 {
@@ -223,7 +222,7 @@ namespace SelvaTor
                     // Run custom script for Office365 start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Office365, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Office365, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (Office365). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -237,7 +236,7 @@ namespace SelvaTor
                     // Run custom script for Office365 end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Office365, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.Office365, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (Office365). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -247,7 +246,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new Office365 account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new Office365 account", ex);
                 reportProgress(25, "Office365 account creation failed: " + ex.Message);
                 if (RunningInUIMode)
                 {
@@ -262,7 +261,7 @@ namespace SelvaTor
                     // Run custom script for Google start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.GoogleAdminSDK, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.GoogleAdminSDK, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (Google). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -276,7 +275,7 @@ namespace SelvaTor
                     // Run custom script for Google end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.GoogleAdminSDK, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.GoogleAdminSDK, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (Google). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -286,7 +285,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new Google Workspace account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new Google Workspace account", ex);
                 reportProgress(25, "Google Workspace account creation failed: " + ex.Message);
                 if (RunningInUIMode)
                 {
@@ -301,7 +300,7 @@ namespace SelvaTor
                     // Run custom script for SalesForce start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.SalesForce, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.SalesForce, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (SalesForce). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -318,7 +317,7 @@ namespace SelvaTor
                     // Run custom script for SalesForce end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.SalesForce, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.SalesForce, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (SalesForce). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -328,7 +327,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new SalesForce account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new SalesForce account", ex);
                 reportProgress(30, "SalesForce account creation failed: " + ex.Message);
                 if (RunningInUIMode)
                 {
@@ -343,7 +342,7 @@ namespace SelvaTor
                     // Run custom script for WebEx start
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.WebEx, CustomScript.RUNAT.HIRE_START))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.WebEx, CustomScript.RUNAT.Start))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at Start (WebEx). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -374,7 +373,7 @@ namespace SelvaTor
                     // Run custom script for WebEx end
                     if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                     {
-                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.WebEx, CustomScript.RUNAT.HIRE_END))
+                        if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.WebEx, CustomScript.RUNAT.End))
                         {
                             LoggerSimple.LogError("Custom script signaled to stop further execution at End (WebEx). Throwing to trigger catch.");
                             throw new Exception("Custom script returned stop signal.");
@@ -384,7 +383,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new WebEx account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new WebEx account", ex);
                 reportProgress(70, "WebEx account creation failed: " + ex.Message);
                 if (RunningInUIMode)
                 {
@@ -408,7 +407,7 @@ namespace SelvaTor
                 // summary is dropped.
                 UserSummaryLogger.clear();
                  
-                String userName = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName);
+                String userName = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName);
                     
                 // update summary information if user want so
                 if (this.hireData.GenerateUserSummaryChecked)
@@ -440,7 +439,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), "Failed to create new account", ex);
+                LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "Failed to create new account", ex);
 
                 if (RunningInUIMode)
                 {
@@ -453,10 +452,10 @@ namespace SelvaTor
             // completion report.
             if (null != hireProcessorAd && shouldCompleteAdSetup)
             {
-                if (!hireProcessorAd.waitForUserCreated(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName)))
+                if (!hireProcessorAd.waitForUserCreated(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName)))
                 {
                     String timeoutMessage = "Timed out waiting 3 minutes for the new AD user to become visible; home folder and profile setup skipped.";
-                    LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.SamAccountName), timeoutMessage);
+                    LoggerSimple.LogError(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), timeoutMessage);
                     reportProgress(100, "Failed to wait for new AD user: " + timeoutMessage);
                     // Thrown regardless of RunningInUIMode; per the message, home folder and
                     // profile setup are then skipped.
@@ -464,7 +463,7 @@ namespace SelvaTor
                 }
 
                 // lets try to set home folder permission if needed                
-                String homeFolderForUser = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.HomeDirectory);
+                String homeFolderForUser = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.homeDirectory);
                 String permission = hireData.AdHireData.HomeFolderPermission;                
                 if (!String.IsNullOrWhiteSpace(homeFolderForUser) && !String.IsNullOrWhiteSpace(permission))
                 {
@@ -494,7 +493,7 @@ namespace SelvaTor
             {
                  // Reached only when every step above returned. Unlike the per-system scripts, a
                  // stop signal here is not caught in this method and goes straight to the caller.
-                 if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.AllSystems, CustomScript.RUNAT.HIRE_END))
+                 if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.AllSystems, CustomScript.RUNAT.End))
                 {
                     LoggerSimple.LogError("Custom script signaled to stop further execution at End (ALL). Throwing to trigger catch.");
                     throw new Exception("Custom script returned stop signal.");

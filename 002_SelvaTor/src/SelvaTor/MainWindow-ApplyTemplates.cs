@@ -113,7 +113,7 @@ namespace SelvaTor
                 // When the hire has an office phone number, the typed value is thrown away.
                 // LineURI is then taken from the macro registered under this text box's Name, so
                 // the TEL: prefix added above does not carry over into that result.
-                if (CurrentNewHire.hasAdProperty(AdUserProperty.PhoneOfficeNumber))
+                if (CurrentNewHire.hasAdProperty(AdUserProperty.telephoneNumber))
                 {
                     CurrentNewHire.LineURI = macroManager.getMacroSourceValue(macroManager.getMacroDefinitionByFieldName(textBoxTemplate1LineURI.Name).Name);
                 }
@@ -121,7 +121,7 @@ namespace SelvaTor
                 // Without an office phone number a %deskphone% placeholder has nothing to resolve
                 // to, so LineURI is cleared to null rather than passed on with the raw
                 // placeholder. The text was lowercased first, so "%DESKPHONE%" is caught too.
-                if (!CurrentNewHire.hasAdProperty(AdUserProperty.PhoneOfficeNumber))
+                if (!CurrentNewHire.hasAdProperty(AdUserProperty.telephoneNumber))
                 {
                     if (CurrentNewHire.LineURI.Contains("%deskphone%"))
                     {

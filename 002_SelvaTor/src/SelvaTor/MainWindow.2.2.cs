@@ -8,20 +8,12 @@ using System.Management.Automation.Runspaces;
 using Microsoft.Win32;
 using System.Timers;
 using System.Net.Mail;
-using IxroVia.Model.MOD;
-using IxroVia.Controller.CON;
-using IxroVia.ViewModel.VM;
 using System.Data;
-using Talvivel.CSVFile;
 using System.Xml.Serialization;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
-using ValteNo.Model.MOD;
-using SelvaTor.Model.MOD.CredentialConfigurationModel;
 using System.Security.Permissions;
 using System.Windows.Markup;
-using SelvaTor.Model.MOD.OrganizationModel;
-using Ent = Talvivel.IdentityManagement.BusinessLogicLayer.Entities;
 
 namespace SelvaTor
 {
@@ -220,7 +212,7 @@ namespace SelvaTor
             _configuration.ShowDialog();
             showOrHideItSystem();
             // Runs after showOrHideItSystem so the saved settings match the systems now shown.
-            IxroVia.Controller.CON.PersistSetting.getInstance().SaveSetting();
+            PersistSetting.getInstance().SaveSetting();
         }
 
         /// <summary>

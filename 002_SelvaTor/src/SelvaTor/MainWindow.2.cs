@@ -661,7 +661,7 @@ namespace SelvaTor
                             if (index > 0)
                             {
                                 string aliasValue = hireValue.Substring(0, index);
-                                propertyToBeExpanded[AdUserProperty.mailNickname] = aliasValue;
+                                propertyToBeExpanded[AdUserProperty.mailNickName] = aliasValue;
                             }
                         }
                     }

@@ -431,7 +431,7 @@ namespace SelvaTor
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             TemplateManager tm = TemplateManager.getInstance();
-            Template t = new Template(TemplateType.USER);
+            Template t = new Template(TemplateType.HIRE);
             // The typed combo text becomes the name only if no template has it. Otherwise a
             // generated name is used and the typed text is dropped.
             if (tm.getTemplate(this.comboBoxTemplateSelection.Text) == null)
@@ -469,7 +469,7 @@ namespace SelvaTor
                 MessageBox.Show("Template: " + dialog.Text + " already exists");
                 return;
             }
-            Template t = new Template(TemplateType.USER);
+            Template t = new Template(TemplateType.HIRE);
             t.Name = dialog.Text;
             tm.addNewTemplate(t);
             Utility.populateTemplateCombobox(comboBoxTemplateSelection);
@@ -529,7 +529,7 @@ namespace SelvaTor
                 MessageBox.Show("Please select a template first");
                 return;
             }
-            Template newTemplate = new Template(TemplateType.USER);
+            Template newTemplate = new Template(TemplateType.HIRE);
             // The copy starts from a fresh USER template and is named after copyTo, so the copied
             // name is always replaced.
             current.copyTo(newTemplate);

@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using FenroNex.DialogBoxes;
 
 namespace SelvaTor
 {
@@ -795,7 +796,7 @@ namespace SelvaTor
             {
                 textBoxTemplate1Exchange2010server.Text = exchangeDBLookup.Exchange2010hostname;
                 AdExchangeManager.getInstance().ExchangeServerConfig.ServerName = exchangeDBLookup.Exchange2010hostname;
-                AdExchangeManager.getInstance().ExchangeServerConfig.Version = ExchangeVersion.EXCHANGE_2010_2013;
+                AdExchangeManager.getInstance().ExchangeServerConfig.Version = ExchangeVersion.Exchange_2010;
             }
         }
 

@@ -1,5 +1,4 @@
 using Google.Apis.Admin.Directory.directory_v1.Data;
-using IdentBatch;
 using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;
@@ -9,16 +8,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using ZNBusinessTier;
-using ZNCommon;
-using ZNDataAccess;
-using ZNGenericUI;
 using ZNLogManager;
-using ZNOffice365;
-using static ZNCommon.IdentConstants;
-using static ZNCommon.ZNAttributes;
-using static SelvaTor.ADControl;
-using static SelvaTor.ManageADAccounts;
 
 namespace SelvaTor {
   /// <summary>

@@ -14,7 +14,6 @@ using ZSalesForceProcessor;
 using System.Security.AccessControl;
 using System.DirectoryServices;
 using System.Management.Automation;
-using ZNCommon.Office365;
 
 namespace SelvaTor
 {

@@ -17,6 +17,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Web.Services.Description;
 using System.Windows.Media.Media3D;
+using FenroNex.AppCode;
 
 namespace SelvaTor
 {
@@ -36,7 +37,7 @@ namespace SelvaTor
             // only when the AD account option is checked.
             if (textBoxTemplate1FirstName.Text.Length > 0)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.FIRSTNAME, textBoxTemplate1FirstName.Text.Trim());
+                CurrentNewHire.setAdProperty(AdUserProperty.givenName, textBoxTemplate1FirstName.Text.Trim());
                 StrBuilderConfirmation.Append("First Name: " + textBoxTemplate1FirstName.Text.Trim()).AppendLine();
             }
             if (textBoxTemplate1ADDomain.Text.Length > 0)
@@ -46,32 +47,32 @@ namespace SelvaTor
             }
             if (textBoxTemplate1LastName.Text.Length > 0)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.LASTNAME, textBoxTemplate1LastName.Text.Trim());
+                CurrentNewHire.setAdProperty(AdUserProperty.sn, textBoxTemplate1LastName.Text.Trim());
                 StrBuilderConfirmation.Append("Last Name: " + textBoxTemplate1LastName.Text.Trim()).AppendLine();
             }
             if (textBoxTemplate1Initials.Text.Length > 0)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.INITIALS, textBoxTemplate1Initials.Text.Trim());
+                CurrentNewHire.setAdProperty(AdUserProperty.initials, textBoxTemplate1Initials.Text.Trim());
                 StrBuilderConfirmation.Append("Initials: " + textBoxTemplate1Initials.Text.Trim()).AppendLine();
             }
             // A one-character account name is not applied here.
             if (textBoxTemplate1SamAccountName.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.SAM_ACCOUNT_NAME, textBoxTemplate1SamAccountName.Text.Trim());
+                CurrentNewHire.setAdProperty(AdUserProperty.sAMAccountName, textBoxTemplate1SamAccountName.Text.Trim());
                 StrBuilderConfirmation.Append("SamAccountName: " + textBoxTemplate1SamAccountName.Text.Trim()).AppendLine();
             }
             // Stored as typed; only the confirmation line is trimmed.
             if (textBoxTemplate1DisplayName.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DISPLAYNAME, textBoxTemplate1DisplayName.Text);
-                StrBuilderConfirmation.Append("Display Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.DISPLAYNAME).Trim()).AppendLine();
+                CurrentNewHire.setAdProperty(AdUserProperty.displayName, textBoxTemplate1DisplayName.Text);
+                StrBuilderConfirmation.Append("Display Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.displayName).Trim()).AppendLine();
             }
             // When both display name boxes are filled, this value replaces the one above and the
             // confirmation shows two Display Name lines.
             if (textBoxTemplate1Office365DisplayName.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DISPLAYNAME, textBoxTemplate1Office365DisplayName.Text);
-                StrBuilderConfirmation.Append("Display Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.DISPLAYNAME).Trim()).AppendLine();
+                CurrentNewHire.setAdProperty(AdUserProperty.displayName, textBoxTemplate1Office365DisplayName.Text);
+                StrBuilderConfirmation.Append("Display Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.displayName).Trim()).AppendLine();
             }
             if (textBoxTemplate1EnvironmentConfigADOU.Text.Length > 1)
             {
@@ -83,18 +84,18 @@ namespace SelvaTor
             }
             if (textBoxTemplate1UPN.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.USERPRINCIPALNAME, textBoxTemplate1UPN.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.userPrincipalName, textBoxTemplate1UPN.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("UPN Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.USERPRINCIPALNAME).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("UPN Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.userPrincipalName).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1CN.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.CN, textBoxTemplate1CN.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.cn, textBoxTemplate1CN.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("CN Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.CN).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("CN Name: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.cn).Trim()).AppendLine();
                 }
             }
             // The profile path is set up to three times in this method. A non-blank value is
@@ -102,10 +103,10 @@ namespace SelvaTor
             // source value near the end.
             if (textBoxTemplate1ADUserProfilePath.Text.Trim().Length > 0)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.PROFILEPATH, textBoxTemplate1ADUserProfilePath.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.profilePath, textBoxTemplate1ADUserProfilePath.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Profile Path: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.PROFILEPATH).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Profile Path: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.profilePath).Trim()).AppendLine();
                 }
             }
             // A password of one character is ignored. The password never goes into the
@@ -141,15 +142,15 @@ namespace SelvaTor
             }
             if (textBoxTemplate1Office.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.OFFICE, textBoxTemplate1Office.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.physicalDeliveryOfficeName, textBoxTemplate1Office.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Office: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.OFFICE).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Office: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.physicalDeliveryOfficeName).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1Street.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.STREET, textBoxTemplate1Street.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.streetAddress, textBoxTemplate1Street.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Street: " + textBoxTemplate1Street.Text.Trim()).AppendLine();
@@ -157,7 +158,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1City.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.CITY, textBoxTemplate1City.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.l, textBoxTemplate1City.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("City: " + textBoxTemplate1City.Text.Trim()).AppendLine();
@@ -165,7 +166,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1State.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.STATE, textBoxTemplate1State.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.st, textBoxTemplate1State.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("State: " + textBoxTemplate1State.Text.Trim()).AppendLine();
@@ -173,7 +174,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1ZipCode.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.POSTALCODE, textBoxTemplate1ZipCode.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.postalCode, textBoxTemplate1ZipCode.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Zip Code: " + textBoxTemplate1ZipCode.Text.Trim()).AppendLine();
@@ -181,18 +182,18 @@ namespace SelvaTor
             }
             if (textBoxTemplate1Fax.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.FAX, textBoxTemplate1Fax.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.facsimileTelephoneNumber, textBoxTemplate1Fax.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Fax: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.FAX).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Fax: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.facsimileTelephoneNumber).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1IPphone.Text.Length > 0)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.IP_PHONE, textBoxTemplate1IPphone.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.ipPhone, textBoxTemplate1IPphone.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("IPPhone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.IP_PHONE).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("IPPhone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.ipPhone).Trim()).AppendLine();
                 }
             }
             // Focuses the box so the user sees which field failed. The exception aborts the rest
@@ -205,10 +206,10 @@ namespace SelvaTor
                     throw new Exception("Invalid email address: " + textBoxTemplate1EMail.Text);
                 }
 
-                CurrentNewHire.setAdProperty(AdUserProperty.EMAIL, textBoxTemplate1EMail.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.mail, textBoxTemplate1EMail.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("EMail: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.EMAIL).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("EMail: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.mail).Trim()).AppendLine();
                 }
             }
             // Replaces the address set from the plain email box when both are filled.
@@ -219,18 +220,18 @@ namespace SelvaTor
                     textBoxTemplate1Office365EMail.Focus();
                     throw new Exception("Invalid email address: " + textBoxTemplate1Office365EMail.Text);
                 }
-                CurrentNewHire.setAdProperty(AdUserProperty.EMAIL, textBoxTemplate1Office365EMail.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.mail, textBoxTemplate1Office365EMail.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("EMail: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.EMAIL).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("EMail: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.mail).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1Proxy.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.PROXY_ADDRESSES, textBoxTemplate1Proxy.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.proxyAddresses, textBoxTemplate1Proxy.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Proxy Address: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.PROXY_ADDRESSES).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Proxy Address: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.proxyAddresses).Trim()).AppendLine();
                 }
             }
             // The combo shows country names; the directory receives the two-letter code from
@@ -241,7 +242,7 @@ namespace SelvaTor
                 Country c = CountryList.getCountryByName(countryString);
                 if (c != null)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.COUNTRYCODE, c.TwoDigitCode);
+                    CurrentNewHire.setAdProperty(AdUserProperty.countryCode, c.TwoDigitCode);
                     if (hireData.ADaccountChecked)
                     {
                         StrBuilderConfirmation.Append("Country: " + comboBoxTemplate1Country.SelectedItem.ToString()).AppendLine();
@@ -319,75 +320,75 @@ namespace SelvaTor
             var description = expandMacroForField(textBoxTemplate1Description);
             if (description.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DESCRIPTION, description);
+                CurrentNewHire.setAdProperty(AdUserProperty.description, description);
             }
             if (textBoxTemplate1Title.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.TITLE, textBoxTemplate1Title.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.title, textBoxTemplate1Title.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Title: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.TITLE).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Title: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.title).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1DeskPhone.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.TELEPHONENUMBER, textBoxTemplate1DeskPhone.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.telephoneNumber, textBoxTemplate1DeskPhone.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Desk Phone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.TELEPHONENUMBER).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Desk Phone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.telephoneNumber).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1MobilePhone.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.MOBILE, textBoxTemplate1MobilePhone.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.mobile, textBoxTemplate1MobilePhone.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Mobile Phone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.MOBILE).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Mobile Phone: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.mobile).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1ADdepartmentNumber.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DEPARTMENT_NUMBER, textBoxTemplate1ADdepartmentNumber.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.departmentNumber, textBoxTemplate1ADdepartmentNumber.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Department Number: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.DEPARTMENT_NUMBER).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Department Number: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.departmentNumber).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1ADdivision.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DIVISION, textBoxTemplate1ADdivision.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.division, textBoxTemplate1ADdivision.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("Division: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.DIVISION).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("Division: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.division).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1ADemployeeID.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.EMPLOYEE_ID, textBoxTemplate1ADemployeeID.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.employeeID, textBoxTemplate1ADemployeeID.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("EmployeeID: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.EMPLOYEE_ID).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("EmployeeID: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.employeeID).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1ADemployeeNumber.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.EMPLOYEE_NUMBER, textBoxTemplate1ADemployeeNumber.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.employeeNumber, textBoxTemplate1ADemployeeNumber.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("EmployeeNumber: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.EMPLOYEE_NUMBER).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("EmployeeNumber: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.employeeNumber).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1ADemployeeType.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.EMPLOYEE_TYPE, textBoxTemplate1ADemployeeType.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.employeeType, textBoxTemplate1ADemployeeType.Text);
                 if (hireData.ADaccountChecked)
                 {
-                    StrBuilderConfirmation.Append("EmployeeType: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.EMPLOYEE_TYPE).Trim()).AppendLine();
+                    StrBuilderConfirmation.Append("EmployeeType: " + CurrentNewHire.getAdPropertyAsString(AdUserProperty.employeeType).Trim()).AppendLine();
                 }
             }
             if (textBoxTemplate1Company.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.COMPANY, textBoxTemplate1Company.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.company, textBoxTemplate1Company.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Company: " + textBoxTemplate1Company.Text.Trim()).AppendLine();
@@ -395,7 +396,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1Department.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.DEPARTMENT, textBoxTemplate1Department.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.department, textBoxTemplate1Department.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Department: " + textBoxTemplate1Department.Text.Trim()).AppendLine();
@@ -403,7 +404,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1Manager.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.MANAGER, textBoxTemplate1Manager.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.manager, textBoxTemplate1Manager.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Manager: " + textBoxTemplate1Manager.Text.Trim()).AppendLine();
@@ -411,7 +412,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1Notes.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.COMMENT, textBoxTemplate1Notes.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.info, textBoxTemplate1Notes.Text);
                 if (hireData.ADaccountChecked)
                 {
                     StrBuilderConfirmation.Append("Notes: " + textBoxTemplate1Notes.Text.Trim()).AppendLine();
@@ -420,17 +421,17 @@ namespace SelvaTor
             // The combo items must be strings, or the cast throws.
             if (comboBoxTemplate1HomeFolderDrive.SelectedItem != null)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.HOMEDRIVE, (String)comboBoxTemplate1HomeFolderDrive.SelectedItem);
+                CurrentNewHire.setAdProperty(AdUserProperty.homeDrive, (String)comboBoxTemplate1HomeFolderDrive.SelectedItem);
             }
             if (textBoxTemplate1HomeFolderPath.Text.Length > 1)
             {
                 // Stores the macro-expanded path, so the confirmation line below shows the
                 // expanded value.
-                CurrentNewHire.setAdProperty(AdUserProperty.HOME_DIRECTORY, macroManager.computeMacro(textBoxTemplate1HomeFolderPath.Text));
+                CurrentNewHire.setAdProperty(AdUserProperty.homeDirectory, macroManager.computeMacro(textBoxTemplate1HomeFolderPath.Text));
             }
             if (textBoxTemplate1ADUserProfilePath.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.PROFILEPATH, macroManager.computeMacro(textBoxTemplate1ADUserProfilePath.Text));
+                CurrentNewHire.setAdProperty(AdUserProperty.profilePath, macroManager.computeMacro(textBoxTemplate1ADUserProfilePath.Text));
             }
 
             if (comboBoxTemplate1AdUserRdpHomeFolderDrive.SelectedItem != null)
@@ -448,7 +449,7 @@ namespace SelvaTor
 
             if (hireData.ADaccountChecked)
             {
-                string homeFolderPath = CurrentNewHire.getAdPropertyAsString(AdUserProperty.HOME_DIRECTORY);
+                string homeFolderPath = CurrentNewHire.getAdPropertyAsString(AdUserProperty.homeDirectory);
                 if (!string.IsNullOrEmpty(homeFolderPath))
                 {
                     StrBuilderConfirmation.Append("Home Folder Path: " + homeFolderPath.Trim()).AppendLine();
@@ -477,63 +478,63 @@ namespace SelvaTor
             {
                 if (textBoxTemplate1ADExtensionAttribute1.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_1, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute1.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute1, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute1.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute2.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_2, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute2.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute2, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute2.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute3.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_3, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute3.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute3, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute3.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute4.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_4, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute4.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute4, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute4.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute5.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_5, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute5.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute5, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute5.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute6.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_6, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute6.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute6, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute6.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute7.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_7, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute7.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute7, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute7.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute8.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_8, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute8.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute8, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute8.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute9.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_9, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute9.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute9, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute9.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute10.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_10, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute10.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute10, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute10.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute11.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_11, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute11.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute11, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute11.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute12.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_12, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute12.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute12, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute12.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute13.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_13, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute13.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute13, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute13.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute14.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_14, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute14.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute14, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute14.Text));
                 }
                 if (textBoxTemplate1ADExtensionAttribute15.Text.Length > 0)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.EXTENSION_ATTRIBUTE_15, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute15.Text));
+                    CurrentNewHire.setAdProperty(AdUserProperty.extensionAttribute15, macroManager.computeMacro(textBoxTemplate1ADExtensionAttribute15.Text));
                 }
             }
 
@@ -552,7 +553,7 @@ namespace SelvaTor
                 // the default derivation will conflict with the user providd value and the last one will win.
                 if (CustomEnumInterator.Current.Key == "mailNickname")
                 {
-                    CurrentNewHire.AdPropertyMap.Remove(AdUserProperty.MAIL_NICK_NAME);
+                    CurrentNewHire.AdPropertyMap.Remove(AdUserProperty.mailNickName);
                 }
             }
 
@@ -590,11 +591,11 @@ namespace SelvaTor
                 // This is the final profile path whenever the box holds two or more characters. It
                 // takes the macro's source value for this field and overrides both earlier
                 // assignments.
-                CurrentNewHire.setAdProperty(AdUserProperty.PROFILEPATH, macroManager.getMacroSourceValue(macroManager.getMacroDefinitionByFieldName(textBoxTemplate1ADUserProfilePath.Name).Name));
+                CurrentNewHire.setAdProperty(AdUserProperty.profilePath, macroManager.getMacroSourceValue(macroManager.getMacroDefinitionByFieldName(textBoxTemplate1ADUserProfilePath.Name).Name));
             }
             if (textBoxTemplate1ADUserProfileLogonScript.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.SCRIPTPATH, textBoxTemplate1ADUserProfileLogonScript.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.scriptPath, textBoxTemplate1ADUserProfileLogonScript.Text);
             }
             // If no RAS option is checked, AD_RAS_Radio keeps its previous value.
             if (radioButtonTemplate1ADRASAllowAccess.IsChecked == true)
@@ -611,7 +612,7 @@ namespace SelvaTor
             }
             if (textBoxTemplate1ADWebpage.Text.Length > 1)
             {
-                CurrentNewHire.setAdProperty(AdUserProperty.WEBPAGE, textBoxTemplate1ADWebpage.Text);
+                CurrentNewHire.setAdProperty(AdUserProperty.wWWHomePage, textBoxTemplate1ADWebpage.Text);
             }
             // Unix attributes are filled in only when the setting is on and a NIS domain is
             // chosen; otherwise they are skipped without an error.
@@ -668,7 +669,7 @@ namespace SelvaTor
                 }
 
                 // The message store is keyed by the account name taken before the hire runs.
-                UserNotificationMessageStore userStore = nstore.getUserStore(myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.SAM_ACCOUNT_NAME));
+                UserNotificationMessageStore userStore = nstore.getUserStore(myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                 // Records the identity in effect after any impersonation has started.
                 userStore.addNotificationMessage("Running user: " + WindowsIdentity.GetCurrent().Name);
                 if (runAsConfig != null)
@@ -695,7 +696,7 @@ namespace SelvaTor
                     if (SmtpBralafen.sendMailToManger())
                     {
                         LoggerSimple.LogInfo("Trying to include manager for email notificaiton");
-                        string managerDn = AdUtil.getUserAttrFromSamAccountName("manager", myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.SAM_ACCOUNT_NAME));
+                        string managerDn = AdUtil.getUserAttrFromSamAccountName("manager", myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName));
                         if (managerDn != null)
                         {
                             string managerMailId = AdUtil.getUserAttrFromDN("mail", managerDn);
@@ -706,7 +707,7 @@ namespace SelvaTor
                             }
                         }
                     }
-                    nstore.sendNotification(respEmail, "Z-Hire account creation report: " + myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.SAM_ACCOUNT_NAME),
+                    nstore.sendNotification(respEmail, "Z-Hire account creation report: " + myHireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName),
                         summary, userStore.getSummaryMessage());
                     e.Result = e.Argument;
                 }

@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using System.Management.Automation;
 using BelneZo;
 using CyvaRex.DialogBoxes;
+using FenroNex.DialogBoxes;
 using System.Web.Services.Description;
 
 namespace SelvaTor

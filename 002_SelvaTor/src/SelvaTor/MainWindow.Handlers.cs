@@ -5,6 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Threading;
+using SelvaTor.AppCode.OAuth;
+using SelvaTor.Update;
 
 namespace SelvaTor
 {
@@ -14,6 +16,108 @@ namespace SelvaTor
     /// </summary>
     public partial class MainWindow : Window
     {
+        #region "Window"
+
+        /// <summary>
+        /// Hides the controls the UI customizations list as hidden (PersistSetting.HiddenItems
+        /// holds their names).
+        /// </summary>
+        private void customizeUiItems()
+        {
+            PersistSetting persistSetting = PersistSetting.getInstance();
+            if (persistSetting.HiddenItems == null)
+            {
+                return;
+            }
+            foreach (string controlName in persistSetting.HiddenItems)
+            {
+                FrameworkElement containedItem = Utility.FindItemByName(this, controlName);
+                if (containedItem != null)
+                    containedItem.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Collects a message for each required field (PersistSetting.RequitedItems) that is shown
+        /// and empty; true when one is missing.
+        /// </summary>
+        private bool UIValidation(UICustomization.SectionUsage[] sectionUsages)
+        {
+            RequiredFieldMessages = new List<string>();
+            PersistSetting persistSetting = PersistSetting.getInstance();
+            if (persistSetting.RequitedItems == null)
+            {
+                return false;
+            }
+            foreach (string controlName in persistSetting.RequitedItems)
+            {
+                FrameworkElement field = Utility.FindItemByName(this, controlName);
+                if (field == null || !field.IsVisible)
+                    continue;
+                string value = field is TextBox ? ((TextBox)field).Text : field is PasswordBox ? ((PasswordBox)field).Password : field is ComboBox ? ((ComboBox)field).Text : null;
+                if (value != null && string.IsNullOrWhiteSpace(value))
+                {
+                    RequiredFieldMessages.Add(regExValidRule.ErrorMessage + ": " + controlName);
+                }
+            }
+            return RequiredFieldMessages.Count > 0;
+        }
+
+        /// <summary>
+        /// Lists the NIS domains and groups found by the directory discovery of the work domain.
+        /// </summary>
+        private void initNisComboBox()
+        {
+            AdDomainConfig domainConfig = AdDomainCacheFile.getInstance().DomainConfig;
+            if (domainConfig == null || domainConfig.NisDomains == null)
+            {
+                return;
+            }
+            foreach (NISDomainData nisDomain in domainConfig.NisDomains)
+            {
+                this.comboBoxTemplate1NisDomain.Items.Add(nisDomain.NisDomainName);
+                if (nisDomain.NisGroups == null)
+                    continue;
+                foreach (string group in nisDomain.NisGroups.Keys)
+                {
+                    if (!this.comboBoxTemplate1NisGroup.Items.Contains(group))
+                        this.comboBoxTemplate1NisGroup.Items.Add(group);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lists the WebEx session types and ticks those whose index the template lists
+        /// (comma separated, as saveTemplate writes them).
+        /// </summary>
+        private void LoadWebExSessionTypesInComboBox(string sessionTypes)
+        {
+            this.cmbSessionType.ItemsSource = webexSessionTypes;
+            Dictionary<string, object> selected = new Dictionary<string, object>();
+            if (!string.IsNullOrWhiteSpace(sessionTypes) && webexSessionTypes != null)
+            {
+                string[] indexes = sessionTypes.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (KeyValuePair<string, object> sessionType in webexSessionTypes)
+                {
+                    if (Array.IndexOf(indexes, ((WebEx.SessionType)sessionType.Value).Index.ToString()) >= 0)
+                        selected.Add(sessionType.Key, sessionType.Value);
+                }
+            }
+            this.cmbSessionType.SelectedItems = selected;
+        }
+
+        /// <summary>
+        /// Writes the WebEx site boxes back to what they are bound to (the reverse of initWebEx).
+        /// </summary>
+        private void setWebExConfig()
+        {
+            txtDomainName.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            txtSiteId.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            txtWebExId.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+        }
+
+        #endregion
+
         #region "Menu"
 
         private void MenuItem_ClickRenameTemplates(object sender, RoutedEventArgs e)
@@ -37,7 +141,7 @@ namespace SelvaTor
         // Data Sync -> Scheduler Task Service
         private void MenuItem_DataSync_Click(object sender, RoutedEventArgs e)
         {
-            DataSync dialog = new DataSync();
+            DialogBoxes.DataSync dialog = new DialogBoxes.DataSync();
             dialog.Owner = this;
             dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             dialog.ShowDialog();
@@ -60,14 +164,6 @@ namespace SelvaTor
         private void MenuItem_ClickDiscoverySetting(object sender, RoutedEventArgs e)
         {
             DiscoverySettingDialog dialog = new DiscoverySettingDialog();
-            dialog.Owner = this;
-            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            dialog.ShowDialog();
-        }
-
-        private void MenuItem_ClickCloudConnect(object sender, RoutedEventArgs e)
-        {
-            CloudConnect dialog = new CloudConnect();
             dialog.Owner = this;
             dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             dialog.ShowDialog();

@@ -9,7 +9,6 @@ namespace SelvaTor
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Controls;
-    using ZNCommon;
 
     public partial class MainWindow : Window
     {

@@ -66,7 +66,7 @@ namespace SelvaTor
         { 
             listBox1.Items.Clear();
 
-            List<string> foundMBs = Office365Manager.getInstance().findMailboxes(textBox1.Text);
+            IList<string> foundMBs = Office365Manager.getInstance().findMailboxes(textBox1.Text);
 
             foreach (string foundMB in foundMBs)
             {

@@ -10,6 +10,11 @@ namespace SelvaTor
     /// </summary>
     public partial class PasswordGenerator : Window
     {
+        /// <summary>
+        /// The password box the generated password goes to; the template's default password box when not set.
+        /// </summary>
+        public PasswordBox TargetPasswordBox { get; set; }
+
         public PasswordGenerator()
         {
             InitializeComponent();
@@ -151,7 +156,7 @@ namespace SelvaTor
             }
             // Assumes the application's main window is a MainWindow; the cast throws otherwise.
             MainWindow main = (MainWindow)Application.Current.MainWindow;
-            textBoxPassword.Text = main.textBoxTemplate1DefaultPassword.Password;
+            textBoxPassword.Text = (TargetPasswordBox ?? main.textBoxTemplate1DefaultPassword).Password;
         }
 
         /// <summary>
@@ -319,7 +324,7 @@ namespace SelvaTor
         private void buttonSave_Click(object sender, RoutedEventArgs e)
         {
             MainWindow main = (MainWindow)Application.Current.MainWindow;
-            main.textBoxTemplate1DefaultPassword.Password = this.textBoxPassword.Text;
+            (TargetPasswordBox ?? main.textBoxTemplate1DefaultPassword).Password = this.textBoxPassword.Text;
             this.Close();
         }
     }

@@ -122,6 +122,9 @@ namespace SelvaTor
         {
             if (radioExchangeForwardEmailTo.IsChecked == true) { termDataExchange2007.TasksExchangeForwardEmailRadio = true; }
             if (radioExchangeForwardEmailTo.IsChecked == false) { termDataExchange2007.TasksExchangeForwardEmailRadio = false; }
+            termDataExchange2007.TasksExchangeHideFromGAL = checkBoxExchangeHideFromGlobalAddressList.IsChecked == true;
+            termDataExchange2007.TasksExchangeUnHideFromGAL = checkBoxExchangeUnHideFromGlobalAddressList.IsChecked == true;
+            if (textBoxDistributionListOwnership.Text.Length > 1) { termDataExchange2007.TasksExchangeChangeDLOwner = textBoxDistributionListOwnership.Text; }
         }
 
         private void buttonTermUser_Click(object sender, RoutedEventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using SelvaTor;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Management.Automation;

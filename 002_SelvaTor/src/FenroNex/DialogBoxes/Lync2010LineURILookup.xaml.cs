@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows;
+using SelvaTor;
 
 namespace FenroNex.DialogBoxes
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows;
+using SelvaTor;
 using System.Windows.Controls;
 using System.Windows.Documents;
 

@@ -13,6 +13,7 @@ using Microsoft.Win32;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows;
+using SelvaTor;
 
 namespace FenroNex.DialogBoxes
 {

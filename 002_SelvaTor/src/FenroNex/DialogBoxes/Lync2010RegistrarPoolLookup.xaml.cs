@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using SelvaTor;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Management.Automation.Runspaces;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Windows;
+using SelvaTor;
 using FenroNex;
 
 namespace FenroNex.DialogBoxes

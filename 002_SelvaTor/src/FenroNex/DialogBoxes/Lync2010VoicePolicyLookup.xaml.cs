@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using SelvaTor;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Management.Automation.Runspaces;

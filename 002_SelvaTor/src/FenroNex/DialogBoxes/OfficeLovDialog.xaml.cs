@@ -156,9 +156,9 @@ namespace FenroNex.DialogBoxes
         {
             InitializeComponent();
 
-            XElement lovEle = PersistSetting.getInstance().getLovs(IdentConstants.LOV_Offices);
+            foreach (ADOffice office in PersistSetting.getInstance().CommonSettings.getLovsOffice(IdentConstants.LOV_Offices))
+                _ADResultCollection.Add(new ADResultData { ADOffice = office.OfficeName, ADCity = office.City, ADState = office.State, ADCountry = office.Country, ADStreeAddress = office.StreeAddress, ADPostalCode = office.PostalCode });
 
-            fromXml(lovEle);
             Utility.initCountryList(comboBoxTemplate1Country);
 
         }
@@ -247,7 +247,7 @@ namespace FenroNex.DialogBoxes
         {
 
 
-            PersistSetting.getInstance().setLovs(IdentConstants.LOV_Offices, toXml());
+            PersistSetting.getInstance().setLovsOffices(IdentConstants.LOV_Offices, new System.Collections.Generic.SortedSet<ADOffice>(_ADResultCollection.Select(item => new ADOffice { OfficeName = item.ADOffice, City = item.ADCity, State = item.ADState, Country = item.ADCountry, StreeAddress = item.ADStreeAddress, PostalCode = item.ADPostalCode })));
 
         }
 

@@ -106,12 +106,12 @@ namespace SelvaTor.DialogBoxes
                             contents.AppendLine("ActiveSync Policy: " + this.HireData.AdHireData.Exchange2010ActiveSyncPolicy);
                         }
                     }
-                    // The UPN comes from the AdUserProperty.Exchange_UPN value, read once for the
+                    // The UPN comes from the AdUserProperty.userPrincipalName value, read once for the
                     // test and again for the text. The Lync and WebEx tabs add the same line, so
                     // it appears on each of those tabs that is visible.
-                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN)))
+                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName)))
                     {
-                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN));
+                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName));
                     }
                     if (!String.IsNullOrEmpty(this.HireData.AdHireData.AdditionalSMTPAddress))
                     {
@@ -454,9 +454,9 @@ namespace SelvaTor.DialogBoxes
                     {
                         contents.AppendLine("Mannual PIN: No");
                     }
-                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN)))
+                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName)))
                     {
-                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN));
+                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName));
                     }
                     this.Contents_Lync.Content = contents;
                 }
@@ -788,9 +788,9 @@ namespace SelvaTor.DialogBoxes
                 {
                     this.tabWebEx.Visibility = Visibility.Visible;
                     StringBuilder contents = new StringBuilder();
-                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN)))
+                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName)))
                     {
-                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.Exchange_UPN));
+                        contents.AppendLine("UPN: " + this.HireData.AdHireData.getAdPropertyAsString(AdUserProperty.userPrincipalName));
                     }
                     // These settings come from WebExData.WebExConfig, which must be non-null when
                     // WebExChecked is set; the UPN line above still needs AdHireData as well.
