@@ -114,7 +114,7 @@ namespace SelvaTor.Tests
         }
 
         // A service-account key file as the Google console hands it out, with a fresh RSA key (PKCS#8).
-        private static string ServiceAccountKey()
+        internal static string ServiceAccountKey()
         {
             RSAParameters p = new RSACryptoServiceProvider(1024).ExportParameters(true);
             byte[] pkcs1 = Der(0x30, Int(new byte[] { 0 }), Int(p.Modulus), Int(p.Exponent), Int(p.D), Int(p.P), Int(p.Q), Int(p.DP), Int(p.DQ), Int(p.InverseQ));

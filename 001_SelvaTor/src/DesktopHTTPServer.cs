@@ -100,7 +100,7 @@ namespace SelvaTor
         /// Create random port to listen too
         /// </summary>
         /// <returns>The port to   listen too</returns>
-        private int CreateRandomPort()
+        public int CreateRandomPort()
         {
             LoggerSimple.LogInfo("Creating random port");
             // Returns the configured port if no active TCP connection uses it, and otherwise 0.

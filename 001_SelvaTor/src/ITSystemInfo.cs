@@ -77,6 +77,7 @@ namespace SelvaTor
             allSystemInfoMap[ITSystem.OnPremisesExchange] = new ITSystemInfo(ITSystem.OnPremisesExchange, "OnPremises Exchange");
             allSystemInfoMap[ITSystem.OnPremisesExchangeUM] = new ITSystemInfo(ITSystem.OnPremisesExchangeUM, "OnPremises ExchangeUM");
             allSystemInfoMap[ITSystem.OnPremisesLync2010] = new ITSystemInfo(ITSystem.OnPremisesLync2010, "OnPremises Lync2010");
+            allSystemInfoMap[ITSystem.CloudGoogle] = new ITSystemInfo(ITSystem.CloudGoogle, "Cloud Google");
         }
 
         public ITSystemInfo getITSystemInfo (ITSystem sys)

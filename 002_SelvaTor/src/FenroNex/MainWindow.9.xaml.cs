@@ -448,7 +448,9 @@ namespace FenroNex
             MacroExpander expander = new MacroExpander();
 
 
-            IDictionary<string, string> macros = new SortedList<string, string>();
+            // Templates write the tokens as %FirstName%, %LastInitial% ...: the keys match whatever
+            // their case, as the built MacroExpander looks tokens up as written.
+            IDictionary<string, string> macros = new SortedList<string, string>(StringComparer.OrdinalIgnoreCase);
             macros["firstname"] = textBoxTemplate1FirstName.Text;
             // Substring(0, 1) would throw on empty text, so blank names give an empty initial
             // instead. The text is not trimmed, so a name with a leading space gives a space as

@@ -161,11 +161,11 @@ namespace SelvaTor
         msSFU30NisDomain,
         scriptPath,
         uidNumber,
+        msSFU30UidNumber,
         /// <summary>
         /// Not a directory attribute. It is a marker kept after the attribute names.
         /// </summary>
-        NOT_VALID,
-        msSFU30UidNumber
+        NOT_VALID
     }
 
     public enum CacheItemType

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using Newtonsoft.Json;
 using SelvaTor.AppCode.OnPremClasses;
-using SelvaTor.AppCode.CloudConnect.HTTPServer;
 using System.Net.Sockets;
 using System.Windows.Threading;
 using System.Xml.Linq;
@@ -24,7 +23,7 @@ namespace SelvaTor
     public partial class CloudConnect : System.Windows.Window
     {
 
-        private DesktopHTTPServer httpServer = new DesktopHTTPServer();
+        private DesktopHTTPServer httpServer = DesktopHTTPServer.getInstance();
 
         private PersistSetting persistantSetting = PersistSetting.getInstance();
 
@@ -44,12 +43,12 @@ namespace SelvaTor
         /// </summary>
         void BindCurrentData()
         {
-            // The running flag and the port are static, so a listener started from an earlier
-            // instance of this dialog is still shown here.
-            if (SimpleHttpServerAbstract.IsServerRunning == true)
+            // The server is shared by the process and its port is static, so a listener started
+            // from an earlier instance of this dialog is still shown here.
+            if (httpServer.IsServerRunning == true)
             {
-                this.ProcessResponse("HTTP Server is started at port: " + CloudConnectStatics.port, true);
-                this.txtPort.Text = Convert.ToString(CloudConnectStatics.port);
+                this.ProcessResponse("HTTP Server is started at port: " + HttpServerConfig.port, true);
+                this.txtPort.Text = Convert.ToString(HttpServerConfig.port);
             }
         }
 
@@ -82,7 +81,7 @@ namespace SelvaTor
                 // value stays the same across sessions.
                 if (persistantSetting.CloudData.UID == "")
                 {
-                    License license = persistantSetting.getLicense();
+                    License license = PersistSettingCommon.getInstance().getLicense();
                     MD5Hashing.CalculateMD5Hash(license.EMail);
                 }
                 else
@@ -408,7 +407,7 @@ namespace SelvaTor
                 {
                     // This updates MD5Hashing from the license e-mail. The request path below
                     // still uses the saved UID.
-                    License license = persistantSetting.getLicense();
+                    License license = PersistSettingCommon.getInstance().getLicense();
                     MD5Hashing.CalculateMD5Hash(license.EMail);
 
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(this.GetOnPremURL + "/general/tpmgr/data/" + this.persistantSetting.CloudData.UID);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Windows.Threading;
 using System.Threading;
 using SelvaTor.AppCode.OAuth;
@@ -116,6 +117,52 @@ namespace SelvaTor
             txtWebExId.GetBindingExpression(TextBox.TextProperty).UpdateSource();
         }
 
+        /// <summary>
+        /// An expanded section is marked with a light-green background and its "New ..." header.
+        /// </summary>
+        private void expande_Expanded_or_collaped(object sender, RoutedEventArgs e)
+        {
+            string expandername = (sender as Expander).Name;
+            switch (expandername)
+            {
+                case "expanderEnvoronmentConfig":
+                    if (expanderEnvoronmentConfig.IsExpanded)
+                    {
+                        expanderEnvoronmentConfig.Background = new BrushConverter().ConvertFrom("#F1FFF2") as SolidColorBrush;
+                        expanderEnvoronmentConfig.Header = "New Template Configuration";
+                        expanderEnvoronmentConfig.FontWeight = FontWeights.DemiBold;
+                        expanderEnvoronmentConfig.Foreground = Brushes.Black;
+                        
+                    }
+                    else
+                    {
+                        expanderEnvoronmentConfig.Background = Brushes.White;
+                        expanderEnvoronmentConfig.Header = "Enviroment Configuration";
+                        expanderEnvoronmentConfig.FontWeight = FontWeights.DemiBold;
+                        expanderEnvoronmentConfig.Foreground = Brushes.Black;
+                        
+                    }
+                    break;
+                
+                case "expanderUserConfig":
+                    if (expanderUserConfig.IsExpanded)
+                    {
+                        expanderUserConfig.Background = new BrushConverter().ConvertFrom("#F1FFF2") as SolidColorBrush;
+                        expanderUserConfig.Header = "New User Configuration";
+                        expanderUserConfig.FontWeight = FontWeights.DemiBold;
+                        expanderUserConfig.Foreground = Brushes.Black;
+                    }
+                    else
+                    {
+                        expanderUserConfig.Background = Brushes.White;
+                        expanderUserConfig.Header = "User Account Configuration";
+                        expanderUserConfig.FontWeight = FontWeights.DemiBold;
+                        expanderUserConfig.Foreground = Brushes.Black;
+                    }
+                    break;
+            }
+        }
+
         #endregion
 
         #region "Menu"
@@ -147,18 +194,12 @@ namespace SelvaTor
             dialog.ShowDialog();
         }
 
-        /// <summary>
-        /// Runs the dynamic groups job with the saved configuration, the same run that
-        /// "-dynamicGroup" starts from a scheduled task.
-        /// </summary>
         private void MenuItem_Dynamic_Groups_Click(object sender, RoutedEventArgs e)
         {
-            if (PersistSetting.getInstance().DynamicGroupConfiguration == null)
-            {
-                MessageBox.Show("No dynamic groups configuration has been saved.");
-                return;
-            }
-            Process.Start(new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "-dynamicGroup"));
+            DynamicGroupsConfig dialog = new DynamicGroupsConfig();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
         }
 
         private void MenuItem_ClickDiscoverySetting(object sender, RoutedEventArgs e)
@@ -416,6 +457,144 @@ namespace SelvaTor
             if (!atLeastOneSystemIsSelected)
                 throw new Exception("Please select at least one system");
             return cliCommand;
+        }
+
+        private void buttonTemplate1EnvironmentConfigADOULovs_Click(object sender, RoutedEventArgs e)
+        {
+            editLov(IdentConstants.LOV_OUS, this.textBoxTemplate1EnvironmentConfigADOU);
+        }
+
+        private void buttonTemplate1CompanyLovs_Click(object sender, RoutedEventArgs e)
+        {
+            editLov(IdentConstants.LOV_Companies, this.textBoxTemplate1Company);
+        }
+
+        private void buttonTemplate1DepartmenetLovs_Click(object sender, RoutedEventArgs e)
+        {
+            editLov(IdentConstants.LOV_Departments, this.textBoxTemplate1Department);
+        }
+
+        private void buttonTemplate1ManagerLovs_Click(object sender, RoutedEventArgs e)
+        {
+            editLov(IdentConstants.LOV_Managers, this.textBoxTemplate1Manager);
+        }
+
+        private void buttonTitletextLovs_Click(object sender, RoutedEventArgs e)
+        {
+            editLov(IdentConstants.LOV_TitleText, this.textBoxTemplate1Title);
+        }
+
+        /// <summary>
+        /// Opens the list of values kept under lovName; the list is saved as edited, and a chosen
+        /// value goes into the text box.
+        /// </summary>
+        private void editLov(string lovName, TextBox tb)
+        {
+            PersistSetting persistSetting = PersistSetting.getInstance();
+            LovDialog dialog = new LovDialog();
+            dialog.ListOfValues = persistSetting.CommonSettings.getLovsSimple(lovName) ?? new SortedSet<string>();
+            dialog.refreshList();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+            persistSetting.setLovsSimple(lovName, dialog.ListOfValues);
+            persistSetting.SaveSetting();
+            if (dialog.SelectionCOnfirmed)
+            {
+                tb.Text = dialog.SelectedValue;
+            }
+        }
+
+        private void buttonTemplate1Exchange2010AddressBookPolicyLookup_Click(object sender, RoutedEventArgs e)
+        {
+            Exchange2010AddressBookPolicyLookup lookup = new Exchange2010AddressBookPolicyLookup();
+            lookup.Owner = this;
+            lookup.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            lookup.ShowDialog();
+        }
+
+        /// <summary>
+        /// The service plans to leave off for the chosen licenses, kept as "plan@@sku" entries
+        /// separated by commas.
+        /// </summary>
+        private void buttonTemplate1Office365LicenseModeAccountServicePlansLookup_Click(object sender, RoutedEventArgs e)
+        {
+            Office365AccountServicePlan dialog = new Office365AccountServicePlan(textBoxTemplate1Office365License.Text, textBoxTemplate1Office365LicenseModeAccountServicePlan.Text);
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+            if (dialog.SelectionConfirmed && dialog.SelectedValues != null)
+            {
+                textBoxTemplate1Office365LicenseModeAccountServicePlan.Text = string.Join(",", dialog.SelectedValues);
+            }
+        }
+
+        #endregion
+
+        #region "Google"
+
+        private void buttonTemplate1GoogleBrowseKeyFile_Click(object sender, RoutedEventArgs e)
+        {
+            Microsoft.Win32.OpenFileDialog openFileDlg = new Microsoft.Win32.OpenFileDialog();
+            openFileDlg.Filter = "Service account key (*.json)|*.json|All files (*.*)|*.*";
+            openFileDlg.Title = "Choose the Google service-account JSON key file";
+            if (openFileDlg.ShowDialog() == true)
+            {
+                this.textBoxTemplate1GoogleServiceAccountKeyFilePath.Text = openFileDlg.FileName;
+                this.textBlockTemplate1GoogleTestResult.Text = string.Empty;
+            }
+        }
+
+        private void buttonTemplate1GoogleSetupWizard_Click(object sender, RoutedEventArgs e)
+        {
+            GoogleSetupWizard wizard = new GoogleSetupWizard(
+                this.textBoxTemplate1GoogleServiceAccountKeyFilePath.Text,
+                this.textBoxTemplate1GoogleDelegatedAdminEmail.Text,
+                this.textBoxTemplate1GoogleDomain.Text);
+            wizard.Owner = this;
+            if (wizard.ShowDialog() == true)
+            {
+                // The template keeps the values when it is saved.
+                this.textBoxTemplate1GoogleServiceAccountKeyFilePath.Text = wizard.KeyFilePath;
+                this.textBoxTemplate1GoogleDelegatedAdminEmail.Text = wizard.DelegatedAdminEmail;
+                this.textBoxTemplate1GoogleDomain.Text = wizard.Domain;
+                this.textBlockTemplate1GoogleTestResult.Text = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Tests the key file typed in the box, else the key stored in the selected template.
+        /// </summary>
+        private void buttonTemplate1GoogleTestConnection_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                string encryptedServiceAccountKeyJson = null;
+                Template template = (Template)this.comboBoxTemplateSelection.SelectedItem;
+                if (template != null)
+                {
+                    TemplateItem keyItem = template.getTemplateItem("EnvironmentConfig_Google_ServiceAccountKeyEncrypted");
+                    if (keyItem != null && keyItem.Value != null)
+                    {
+                        encryptedServiceAccountKeyJson = keyItem.Value.ToString();
+                    }
+                }
+                GoogleServiceManager.TestConnection(GoogleServiceManager.GetSettings(
+                    this.textBoxTemplate1GoogleServiceAccountKeyFilePath.Text,
+                    encryptedServiceAccountKeyJson,
+                    this.textBoxTemplate1GoogleDelegatedAdminEmail.Text,
+                    this.textBoxTemplate1GoogleDomain.Text));
+                this.textBlockTemplate1GoogleTestResult.Text = "Connection OK.";
+            }
+            catch (Exception ex)
+            {
+                this.textBlockTemplate1GoogleTestResult.Text = ex.Message;
+            }
+        }
+
+        private void buttonTemplate1GooglePrimaryEmailFormatLookup_Click(object sender, RoutedEventArgs e)
+        {
+            editAccountMacro(this.textBoxTemplate1GooglePrimaryEmailFormat);
         }
 
         #endregion

@@ -1,0 +1,68 @@
+// Shared readers and stores the core library assembles: the CSV/TSV readers behind the data-file,
+// auto-provisioning and data-sync jobs, the user-settings export reports, the domain cache store.
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace SelvaTor.Tests
+{
+    public class CoreATests
+    {
+        [Fact]
+        public void Csv_and_tsv_readers_keep_quoted_separators_and_doubled_quotes()
+        {
+            string csv = Path.GetTempFileName();
+            string tsv = Path.GetTempFileName();
+            File.WriteAllText(csv, "givenName,department\r\n\"Jo \"\"JJ\"\"\",\"Sales, EMEA\"\r\n");
+            File.WriteAllText(tsv, "givenName\tdepartment\nAnna\tSales, EMEA\n");
+            try
+            {
+                CsvRow row = new CsvRow();
+                using (CsvFileReader reader = new CsvFileReader(csv))
+                {
+                    Assert.True(reader.ReadRow(row));
+                    Assert.True(reader.ReadRow(row));
+                    Assert.Equal(new[] { "Jo \"JJ\"", "Sales, EMEA" }, row.ToArray());
+                    Assert.False(reader.ReadRow(row));
+                }
+                using (TsvFileReader reader = new TsvFileReader(tsv))
+                {
+                    reader.ReadRow(row);
+                    Assert.True(reader.ReadRow(row));
+                    Assert.Equal(new[] { "Anna", "Sales, EMEA" }, row.ToArray());
+                }
+            }
+            finally
+            {
+                File.Delete(csv);
+                File.Delete(tsv);
+            }
+        }
+
+        [Fact]
+        public void Exported_user_settings_get_text_and_html_reports()
+        {
+            new ExportSettings().PutSetting("coreA.export/Exchange/Mailbox", "converted");
+
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UserSettingsExports");
+            string text = File.ReadAllText(Path.Combine(dir, "UserSettingsExports.txt"));
+            Assert.Contains("User: coreA.export\r\n  Exchange/Mailbox: converted\r\n", text);
+            Assert.Contains("<td>Exchange/Mailbox</td>", File.ReadAllText(Path.Combine(dir, "UserSettingsExports.html")));
+        }
+
+        [Fact]
+        public void Domain_cache_store_gives_back_a_saved_domain_and_a_users_groups()
+        {
+            AdDomainCacheFile store = AdDomainCacheFile.getInstance("corea.example");
+            AdDomainConfig domain = new AdDomainConfig { ConfiguredName = "corea.example", DomainFQDN = "corea.example", DomainNetbiosName = "COREA" };
+            domain.Users.Add(new AdUser { SAMAccountName = "jdoe", MemberOf = new[] { "Sales" }.ToList() });
+            store.addOrUpdateDomain(domain);
+
+            Assert.Equal("corea.example", store.getDomain(null, null, "corea").DomainFQDN);
+            Assert.Equal(new[] { "Sales" }, store.getUserGroups(domain, "JDOE", null).ToArray());
+            store.deleteDomain(domain);
+            Assert.Null(store.getDomain("corea.example", null, null));
+        }
+    }
+}
