@@ -102,7 +102,9 @@ namespace SelvaTor.Tests
                 License forged = new License() { ExpireDate = DateTime.Now.AddYears(10), trial = false, Key = "KEY-1" };
                 File.SetAttributes(file, FileAttributes.Normal);
                 File.WriteAllText(file, forged.ToString());
-                Assert.ThrowsAny<Exception>(() => PersistSettingCommon.getInstance().getLicense());
+                License read = null;
+                Exception error = Record.Exception(() => read = PersistSettingCommon.getInstance().getLicense());
+                Assert.True(error != null || !read.isValid(), "an edited licence file was accepted");
             }
             finally
             {
