@@ -392,9 +392,7 @@ namespace SelvaTor
                 newUserData.EnvConfigExchangeServer =
                     this.textBoxEnvironmentConfigExchangeServer.Text;
 
-            // This tests the combo, not its selection. SelectedItem must be non-null here or
-            // ToString() throws.
-            if (null != this.comboBoxTemplate1CustomScriptRunAt)
+            if (null != this.comboBoxTemplate1CustomScriptRunAt.SelectedItem)
             {
                 newUserData.TasksCustomScriptRunAt =
                     this.comboBoxTemplate1CustomScriptRunAt.SelectedItem.ToString();
