@@ -1,7 +1,8 @@
 // The hire program's own processing (HireProcessor.doHire, as its command line and its window run
 // it) through the BelneZo hire processors. PowerShell's stand-in records the commands that would
-// go to Exchange and Lync. App and MainWindow derive from WPF classes, which Mono lacks, so their
-// code is not run here.
+// go to Exchange and Lync; Salesforce answers from a loopback listener and Google's stand-in keeps
+// the users. App and MainWindow derive from WPF classes, which Mono lacks, so their code is not run
+// here.
 extern alias hire;
 using System;
 using System.Linq;
@@ -84,6 +85,43 @@ namespace SelvaTor.Tests
             string[] sent = Sent("hire.lync@corp.example");
             Assert.Contains(sent, l => l.Contains("Enable-CSUser -Identity hire.lync@corp.example -DomainController dc01.corp.example -registrarpool pool01.corp.example -SipAddressType FirstLastName -SipDomain sip.corp.example"));
             Assert.Contains(sent, l => l.Contains("Grant-CsVoicePolicy -Identity hire.lync@corp.example -DomainController dc01.corp.example -PolicyName 'Sales Voice'"));
+        }
+
+        [Fact]
+        public void Command_line_hire_takes_salesforce_and_google_from_the_template()
+        {
+            // The template as the window saves it: the Salesforce password and token encrypted.
+            Template template = new Template(TemplateType.HIRE) { Name = "Sales" };
+            template.addTemplateItem("EnvironmentConfig_SalesForce_AdminUserName", "Sales Force", "admin@corp.example");
+            template.addTemplateItem("EnvironmentConfig_SalesForce_AdminPassword", "Sales Force", Crypto.encrypt("pw"));
+            template.addTemplateItem("EnvironmentConfig_SalesForce_AdminSecurityToken", "Sales Force", Crypto.encrypt("TOK"));
+            template.addTemplateItem("UserConfig_SalesForce_Alias", "Sales Force", "hsales");
+            template.addTemplateItem("UserConfig_SalesForce_ActiveUser", "Sales Force", "True");
+            template.addTemplateItem("EnvironmentConfig_Google_Domain", "Google Apps", "hire2.example");
+            template.addTemplateItem("EnvironmentConfig_Google_DelegatedAdminEmail", "Google Apps", "admin@hire2.example");
+            template.addTemplateItem("EnvironmentConfig_Google_ServiceAccountKeyEncrypted", "Google Apps", Crypto.encrypt(TermTests.ServiceAccountKey()));
+            template.addTemplateItem("UserConfig_Google_PrimaryEmail", "Google Apps", "hsales@hire2.example");
+            template.addTemplateItem("UserConfig_Google_OrgUnitPath", "Google Apps", "Sales");
+            MacroManager.getInstance().clearMacroSourceValues();
+            MacroManager.getInstance().addMacroSourceValue("samaccountname", "hsales");
+            MacroManager.getInstance().addMacroSourceValue("lastname", "Sales");
+
+            // What processHireOprations does with it.
+            IAccount account = new Account();
+            Util.mergeTemplateData(template, ref account);
+            HireData hire = new HireData { AdHireData = new HireDataAd(), salesForceData = new ZSalesForceProcessor.SalesForceData(), SalesForceAccountChecked = true, GoogleAccountChecked = true };
+            hire.AdHireData.setAdProperty(AdUserProperty.sAMAccountName, "hsales");
+            hire.salesForceData.setSalesForceDataFromAccountData((System.Collections.Generic.IDictionary<string, object>)account);
+            hire.AdHireData.setGoogleDataFromAccountData((System.Collections.Generic.IDictionary<string, object>)account);
+
+            var requests = CoreJobTests.RunSalesforce(() => new HireProcessor(hire, new NotificationMessageStore()).doHire(null, null, false));
+
+            Assert.True(requests.Count == 2, string.Join("\n", requests));
+            Assert.Contains("<password>pwTOK</password>", requests[0]);
+            Assert.Contains(">hsales</Alias>", requests[1]);
+            Assert.Contains(">true</IsActive>", requests[1]);
+            var stored = new Google.Apis.Admin.Directory.directory_v1.DirectoryService(new Google.Apis.Services.BaseClientService.Initializer()).Users.Get("hsales@hire2.example").Execute();
+            Assert.Equal("/Sales", stored.OrgUnitPath);
         }
 
         [Fact]

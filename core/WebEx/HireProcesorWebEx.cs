@@ -41,14 +41,7 @@ namespace WebEx
                 meetingTypes.Append("<meetingType>" + esc(sessionType) + "</meetingType>");
             }
             int timeZoneId = WebExTimeZoneList.getTimeZoneId(hireData.TimeZone);
-            string request = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>"
-                + "<serv:message xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:serv=\"" + ServiceNamespace + "\">"
-                + "<header><securityContext>"
-                + "<webExID>" + esc(config.WebExId) + "</webExID>"
-                + "<password>" + esc(Crypto.decrypt(config.AdminAccountPasswordEncrypted)) + "</password>"
-                + "<siteID>" + esc(config.SiteId) + "</siteID>"
-                + "</securityContext></header>"
-                + "<body><bodyContent xsi:type=\"java:com.webex.service.binding.user.CreateUser\">"
+            string bodyContent = "<bodyContent xsi:type=\"java:com.webex.service.binding.user.CreateUser\">"
                 + "<firstName>" + esc(hireData.FirstName) + "</firstName>"
                 + "<lastName>" + esc(hireData.LastName) + "</lastName>"
                 + "<webExId>" + esc(hireData.UserName) + "</webExId>"
@@ -66,7 +59,56 @@ namespace WebEx
                 + "<privilege><host>true</host></privilege>"
                 + (meetingTypes.Length > 0 ? "<meetingTypes>" + meetingTypes + "</meetingTypes>" : "")
                 + "<active>ACTIVATED</active>"
-                + "</bodyContent></body></serv:message>";
+                + "</bodyContent>";
+            WebExServiceResult serviceResult = getResult(post(config, bodyContent));
+
+            string message = serviceResult.Succeded ? "WebEx user created: " + hireData.UserName : "WebEx user creation failed: " + serviceResult.Reason;
+            if (serviceResult.Succeded)
+            {
+                LoggerSimple.LogInfo(hireData.UserName, message);
+            }
+            else
+            {
+                LoggerSimple.LogError(hireData.UserName, message);
+            }
+            if (notificationMessageStore != null)
+            {
+                notificationMessageStore.getUserStore(MacroManager.getInstance().computeMacro("%samaccountname%")).addNotificationMessage(message);
+            }
+            return serviceResult;
+        }
+
+        /// <summary>
+        /// Lists the meeting (session) types of the site with a LstMeetingType request. The answer
+        /// is the XML that HireDataWebEx.parseWebExSessionTypes reads; a FAILURE answer throws
+        /// with the server's reason.
+        /// </summary>
+        public static string listMeetingTypes(WebExConfig config)
+        {
+            string answer = post(config, "<bodyContent xsi:type=\"java:com.webex.service.binding.meetingtype.LstMeetingType\"></bodyContent>");
+            WebExServiceResult serviceResult = getResult(answer);
+            if (!serviceResult.Succeded)
+            {
+                throw new Exception("WebEx session types could not be listed: " + serviceResult.Reason);
+            }
+            return answer;
+        }
+
+        /// <summary>
+        /// Posts one request to the XML service of the site, with the admin's security context,
+        /// and returns the answer.
+        /// </summary>
+        private static string post(WebExConfig config, string bodyContent)
+        {
+            string url = "https://" + config.DomainName + ".webex.com/WBXService/XMLService";
+            string request = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>"
+                + "<serv:message xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:serv=\"" + ServiceNamespace + "\">"
+                + "<header><securityContext>"
+                + "<webExID>" + esc(config.WebExId) + "</webExID>"
+                + "<password>" + esc(Crypto.decrypt(config.AdminAccountPasswordEncrypted)) + "</password>"
+                + "<siteID>" + esc(config.SiteId) + "</siteID>"
+                + "</securityContext></header>"
+                + "<body>" + bodyContent + "</body></serv:message>";
 
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = "POST";
@@ -82,7 +124,11 @@ namespace WebEx
             {
                 answer = reader.ReadToEnd();
             }
+            return answer;
+        }
 
+        private static WebExServiceResult getResult(string answer)
+        {
             // <serv:header><serv:response><serv:result>SUCCESS|FAILURE</serv:result><serv:reason>...
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(answer);
@@ -91,20 +137,6 @@ namespace WebEx
             WebExServiceResult serviceResult = new WebExServiceResult();
             serviceResult.Succeded = result != null && result.InnerText == "SUCCESS";
             serviceResult.Reason = reason == null ? null : reason.InnerText;
-
-            string message = serviceResult.Succeded ? "WebEx user created: " + hireData.UserName : "WebEx user creation failed: " + serviceResult.Reason;
-            if (serviceResult.Succeded)
-            {
-                LoggerSimple.LogInfo(hireData.UserName, message);
-            }
-            else
-            {
-                LoggerSimple.LogError(hireData.UserName, message);
-            }
-            if (notificationMessageStore != null)
-            {
-                notificationMessageStore.getUserStore(MacroManager.getInstance().computeMacro("%samaccountname%")).addNotificationMessage(message);
-            }
             return serviceResult;
         }
 

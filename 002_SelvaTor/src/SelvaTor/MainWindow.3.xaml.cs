@@ -74,6 +74,12 @@ namespace SelvaTor {
           tp.addTemplateItem("EnvironmentConfig_WebEx_SessionType", "WebEx", selectedSessioType.Substring(0, selectedSessioType.Length - 1));
         }
       }
+      // The site and its admin account, read back by switchTemplate and by the command-line hire;
+      // the admin password is kept encrypted.
+      tp.addTemplateItem(IdentConstants.EnvironmentConfig_WebEx_DomainName, "WebEx", this.txtDomainName.Text);
+      tp.addTemplateItem(IdentConstants.EnvironmentConfig_WebEx_Site_ID, "WebEx", this.txtSiteId.Text);
+      tp.addTemplateItem(IdentConstants.EnvironmentConfig_WebEx_AdminUser, "WebEx", this.txtWebExId.Text);
+      tp.addTemplateItem(IdentConstants.EnvironmentConfig_WebEx_AdminPassword, "WebEx", Crypto.encrypt(this.txtPassword.Password));
       #endregion
 
       #region "Save Custom Attribute"

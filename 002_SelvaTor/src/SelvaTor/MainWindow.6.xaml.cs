@@ -512,6 +512,10 @@ namespace SelvaTor
                 }
             }
 
+            txtDomainName.Text = template.getTemplateItemValueAsString(IdentConstants.EnvironmentConfig_WebEx_DomainName);
+            txtSiteId.Text = template.getTemplateItemValueAsString(IdentConstants.EnvironmentConfig_WebEx_Site_ID);
+            txtWebExId.Text = template.getTemplateItemValueAsString(IdentConstants.EnvironmentConfig_WebEx_AdminUser);
+            txtPassword.Password = Crypto.decrypt(template.getTemplateItemValueAsString(IdentConstants.EnvironmentConfig_WebEx_AdminPassword));
             string MeetingType = template.getTemplateItemValueAsString("EnvironmentConfig_WebEx_SessionType");
             initWebEx(MeetingType);
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Threading;
@@ -210,6 +212,14 @@ namespace SelvaTor
             dialog.ShowDialog();
         }
 
+        private void MenuItem_ClickCloudConnect(object sender, RoutedEventArgs e)
+        {
+            CloudConnect dialog = new CloudConnect();
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            dialog.ShowDialog();
+        }
+
         private void MenuItemUICustomizations_Click(object sender, RoutedEventArgs e)
         {
             UICustomizations dialog = new UICustomizations();
@@ -385,6 +395,24 @@ namespace SelvaTor
             }
         }
 
+        /// <summary>
+        /// A click on a column header sorts the script list by that column; a second click on the
+        /// same column reverses the order. Only the view is sorted, not the list itself.
+        /// </summary>
+        private void ScriptsGridViewColumnHeaderClickedHandler(object sender, RoutedEventArgs e)
+        {
+            GridViewColumnHeader header = e.OriginalSource as GridViewColumnHeader;
+            if (header == null || header.Column == null)
+                return;
+            string sortBy = ((Binding)header.Column.DisplayMemberBinding).Path.Path;
+            ICollectionView view = CollectionViewSource.GetDefaultView(ListViewCustomScripts.ItemsSource);
+            ListSortDirection direction = ListSortDirection.Ascending;
+            if (view.SortDescriptions.Count > 0 && view.SortDescriptions[0].PropertyName == sortBy && view.SortDescriptions[0].Direction == direction)
+                direction = ListSortDirection.Descending;
+            view.SortDescriptions.Clear();
+            view.SortDescriptions.Add(new SortDescription(sortBy, direction));
+        }
+
         private void buttonTemplate1ScheduleCreateAccounts_Click(object sender, RoutedEventArgs e)
         {
             try
@@ -441,6 +469,7 @@ namespace SelvaTor
                 new KeyValuePair<string, CheckBox>(" -exchange", checkBoxTemplate1ExchangeMailbox),
                 new KeyValuePair<string, CheckBox>(" -lync", checkBoxTemplate1LyncAccount),
                 new KeyValuePair<string, CheckBox>(" -office365", checkBoxTemplate1CreateOffice365Account),
+                new KeyValuePair<string, CheckBox>(" -google", checkBoxTemplate1CreateGoogleAccount),
                 new KeyValuePair<string, CheckBox>(" -salesforce", checkBoxTemplate1CreateSalesForceAccount),
                 new KeyValuePair<string, CheckBox>(" -webex", checkBoxTemplate1CreateWebExeAccount),
             };
@@ -526,6 +555,30 @@ namespace SelvaTor
             if (dialog.SelectionConfirmed && dialog.SelectedValues != null)
             {
                 textBoxTemplate1Office365LicenseModeAccountServicePlan.Text = string.Join(",", dialog.SelectedValues);
+            }
+        }
+
+        /// <summary>
+        /// Lists the session types of the WebEx site given in the boxes and keeps the answer in the
+        /// cache that initWebEx reads; the types the template chose stay ticked.
+        /// </summary>
+        private void btnRefreshSesstionType_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                WebEx.WebExConfig config = new WebEx.WebExConfig();
+                config.DomainName = txtDomainName.Text;
+                config.SiteId = txtSiteId.Text;
+                config.WebExId = txtWebExId.Text;
+                config.AdminAccountPasswordEncrypted = Crypto.encrypt(txtPassword.Password);
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHE_WEBEX_MEETING_TYPES, WebEx.HireProcesorWebEx.listMeetingTypes(config));
+                CacheManager.getInstance().save();
+                Template template = (Template)comboBoxTemplateSelection.SelectedItem;
+                initWebEx(template == null ? null : template.getTemplateItemValueAsString("EnvironmentConfig_WebEx_SessionType"));
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "WebEx session types");
             }
         }
 
@@ -652,6 +705,49 @@ namespace SelvaTor
             string statusMessage = Utility.checkOpenExchange2010Runspace(textBoxTemplate1Office365HybridExchangeServer.Text);
             StatusBarItem1.Content = "Ready";
             MessageBox.Show(statusMessage);
+        }
+
+        private void buttonDCLookup_Click(object sender, RoutedEventArgs e)
+        {
+            ActiveDirectoryDCLookup lookup = new ActiveDirectoryDCLookup();
+            lookup.TargetSystem = "Office";
+            lookup.Owner = this;
+            lookup.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            lookup.ShowDialog();
+        }
+
+        /// <summary>
+        /// Finds which sync tool the directory sync server runs (3 AD Connect, 2 Azure AD Sync,
+        /// 1 DirSync); the template keeps the version with the server, and the hire starts the
+        /// sync that way.
+        /// </summary>
+        private void buttonTemplate1Office365DCTest_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(textBoxTemplate1Office365DC.Text))
+            {
+                MessageBox.Show("Please enter a valid DirSync server name");
+                textBoxTemplate1Office365DC.Focus();
+                return;
+            }
+            StatusBarItem1.Content = "Checking DirSync server. please wait";
+            try
+            {
+                int version = BelneZo.HireProcessorOffice365.TestSyncServer(textBoxTemplate1Office365DC.Text);
+                if (version > 0)
+                {
+                    office365DirSyncVersion = version;
+                    MessageBox.Show("Directory sync found on server: " + textBoxTemplate1Office365DC.Text);
+                }
+                else
+                {
+                    MessageBox.Show("No directory sync found on server: " + textBoxTemplate1Office365DC.Text);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            StatusBarItem1.Content = "Ready";
         }
 
         /// <summary>
