@@ -353,11 +353,11 @@ namespace SelvaTor {
             this.LyncFEserver = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_FEserver");
             this.ConferencingPolicy = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_ConferencingPolicy");
             this.ExternalAccessPolicy = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_ExternalAccessPolicy");
-            this.LyncTelephony = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_LyncTelephony");
+            this.LyncTelephony = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_Telephony");
             this.RegistrarPool = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_RegistrarPool");
             this.SipDomain = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_SipDomain");
             this.ArchivingPolicy = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_ArchivingPolicy");
-            this.CustomSIPAddress = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_CustomSIPAddress");
+            this.CustomSIPAddress = Util.getDataAsString(account, "UserConfig_Lync2010_CustomSIPAddress");
             // SipAddressType and CustomSIPAddress are read as separate settings, and this method
             // does not combine them.
             this.SipAddressType = Util.getDataAsString(account, "EnvironmentConfig_Lync2010_SipAddressType");
@@ -433,7 +433,7 @@ namespace SelvaTor {
             this.ExchangeUM_MailboxPolicy = Util.getDataAsString(account, "UserConfig_ExchangeUM_MailboxPolicy");
             this.ExchangeUM_Extensions = Util.getDataAsString(account, "UserConfig_ExchangeUM_Extensions");
             this.ExchangeUM_NotifyEmail = Util.getDataAsString(account, "UserConfig_ExchangeUM_NotifyEmail");
-            this.ExchangeUM_PilotNumber = Util.getDataAsString(account, "UserConfig_ExchangeUM_MailboxPolicy");
+            this.ExchangeUM_PilotNumber = Util.getDataAsString(account, "UserConfig_ExchangeUM_PilotNumber");
             this.ExchangeUM_PIN = Util.getDataAsString(account, "UserConfig_ExchangeUM_PIN");
             this.ExchangeUM_PINExpired = Util.getDataAsBool(account, "UserConfig_ExchangeUM_PINExpired");
             this.ExchangeUM_SIPResourceIdentifier = Util.getDataAsString(account, "UserConfig_ExchangeUM_SIPResourceIdentifier");

@@ -1435,7 +1435,7 @@ namespace BelneZo
                     UserSummaryLogger.Log("DN: " + mydir.Properties["distinguishedName"][0].ToString());
                 }
 
-                UserSummaryLogger.Log("Password: " + currentHire.DefaultPassword);
+                UserSummaryLogger.Log("Password: " + SelvaTor.Crypto.decrypt(currentHire.DefaultPassword));
 
                 if (mydir.Properties["displayName"].Value != null)
                 {

@@ -417,6 +417,12 @@ namespace FenroNex
                 CurTemplate.addTemplateItem("UserConfig_AD_division", Name);
             };
 
+            if (textBoxTemplate1ADemployeeType.Text != null)
+            {
+                Name = textBoxTemplate1ADemployeeType.Text.ToString();
+                CurTemplate.addTemplateItem("UserConfig_AD_employeeType", Name);
+            };
+
             if (comboBoxTemplate1HomeFolderDrive.SelectedItem != null)
             {
                 Name = comboBoxTemplate1HomeFolderDrive.SelectedItem.ToString();

@@ -1633,7 +1633,7 @@ namespace SelvaTor
             hireData.AdHireData.setAdDataFromAccountData((IDictionary<string, object>)account);
             if (!String.IsNullOrWhiteSpace(args.Password))
             {
-                hireData.AdHireData.DefaultPassword = args.Password;
+                hireData.AdHireData.DefaultPassword = Crypto.encrypt(args.Password);
             }
             // The default password is registered as a macro value so that templates can refer to
             // it.
@@ -1798,6 +1798,7 @@ namespace SelvaTor
                 // not from the office365upn option.
                 hireData.AdHireData.UserConfig_Office365_AccountUPN = macroManager.computeMacro(args.TemplateToUse.getTemplateItemValueAsString("EnvironmentConfig_Office365_UPNformat"));
                 hireData.AdHireData.UserConfig_Office365_RemoteRoutingAddress = macroManager.computeMacro(args.TemplateToUse.getTemplateItemValueAsString("EnvironmentConfig_Office365_RemoteAddressFormat"));
+                hireData.AdHireData.UserConfig_Office365_DefaultPassword = Crypto.decrypt(hireData.AdHireData.UserConfig_Office365_DefaultPassword);
                 // The hybrid domain controller that the window saves with the template; the remote
                 // mailbox is enabled through it.
                 hireData.AdHireData.UserConfig_Office365_Hybrid_DomainController = args.TemplateToUse.getTemplateItemValueAsString(IdentConstants.UserConfig_Office365_Provisioning_Hybrid_DomainController);

@@ -161,9 +161,9 @@ namespace SelvaTor
                 tp.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", Template1ExchangeArchiveQuota);
 
             }
-            if (textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
-                string Template1ExchangeArchiveWarningQuota = textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
+                string Template1ExchangeArchiveWarningQuota = textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
                 tp.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", Template1ExchangeArchiveWarningQuota);
 
             }

@@ -113,7 +113,7 @@ namespace SelvaTor
             // confirmation text.
             if (textBoxTemplate1DefaultPassword.Password.Length > 1)
             {
-                CurrentNewHire.DefaultPassword = textBoxTemplate1DefaultPassword.Password;
+                CurrentNewHire.DefaultPassword = Crypto.encrypt(textBoxTemplate1DefaultPassword.Password);
             }
             // IsChecked is a nullable bool. An indeterminate box matches neither branch, so the
             // property keeps its previous value.

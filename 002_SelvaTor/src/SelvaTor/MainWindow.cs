@@ -36,7 +36,7 @@ namespace SelvaTor
             else
                 AdDomainManager.getInstance().WorkDomain = textBoxTemplate1ADDomain.Text;
 
-            item = template.getTemplateItem("UserConfig_AD_AccountExpiresIsSet");
+            item = template.getTemplateItem("UserConfig_AD_AccountExpireAfterIsSet");
             // The value is parsed only when the item exists. bool.Parse accepts "True" or "False"
             // in any letter case.
             var expire = item != null ? bool.Parse(item.Value.ToString()) : false;
@@ -45,7 +45,7 @@ namespace SelvaTor
             // current state.
             if (expire)
             {
-                item = template.getTemplateItem("UserConfig_AD_AccountExpireValue");
+                item = template.getTemplateItem("UserConfig_AD_AccountExpireAfterDays");
                 try
                 {
                     // If the value item is missing or is not an integer, control ends in the catch

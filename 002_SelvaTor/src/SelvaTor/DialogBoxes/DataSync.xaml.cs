@@ -328,6 +328,10 @@ namespace SelvaTor.DialogBoxes
                     {
                         data += user.primaryKey.value;
                     }
+                    else
+                    {
+                        data = data.Remove(data.Length - 1);
+                    }
 
                     outfile.WriteLine(data);
                 }
