@@ -864,7 +864,7 @@ namespace SelvaTor
                             func.CreateGroup(groupDetail.OUPath, groupDetail);
                             LoggerSimple.LogDebug("Creating Group: " + groupDetail.GroupPrefix + groupDetail.GroupName);
                             string ADGroupDN = func.GetDN(groupDetail.GroupPrefix + groupDetail.GroupName, dEntry, "SAMAccountName");
-                            if (groupDetail.GroupBase == GroupBase.ADAttribute)//For AD Attribute
+                            if (groupDetail.GroupBase == GroupBase.OrganizationStructure)//For Organization Structure
                             {
                                 foreach (string userDN in groupDetail.UsersForAllReport)
                                 {
@@ -886,7 +886,7 @@ namespace SelvaTor
                             func.CreateGroup(groupDetail.OUPath, groupDetail);
                             LoggerSimple.LogDebug("Creating Group: " + groupDetail.GroupPrefix + groupDetail.GroupName);
                             string ADGroupDN = func.GetDN(groupDetail.GroupPrefix + groupDetail.GroupName, dEntry, "SAMAccountName");
-                            if (groupDetail.GroupBase == GroupBase.ADAttribute)//For AD Attribute
+                            if (groupDetail.GroupBase == GroupBase.OrganizationStructure)//For Organization Structure
                             {
                                 foreach (string userDN in groupDetail.UsersForDirectReport)
                                 {

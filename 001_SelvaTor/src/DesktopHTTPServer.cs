@@ -160,13 +160,11 @@ namespace SelvaTor
                 
                 // remoteAddress is not used; the port always comes from HttpServerConfig.port.
                 Initialize(Convert.ToInt32(HttpServerConfig.port));
+                // Set before the thread starts: Listen loops while it is true.
+                IsServerRunning = true;
                 _serverThread.Start();
 
                 LoggerSimple.LogInfo("HTTPServer is successfully started");
-
-                // IsServerRunning is set after the thread starts. Listen checks it in its loop, so
-                // if the thread reached the loop first it would exit at once.
-                IsServerRunning = true;
 
             }
             catch (Exception ex)

@@ -415,6 +415,7 @@ namespace SelvaTor
                     XElement ruleRele = new XElement(IdentConstants.DATA_SYNC_RULE);
 
                     rulesRele.Add(ruleRele);
+                    ruleRele.Add(new XElement(IdentConstants.DATA_SYNC_RULE_SELECTOR, ruleDS.selector));
 
                     XElement ifRele = new XElement(IdentConstants.DATA_SYNC_IFS);
                     ruleRele.Add(ifRele);
@@ -762,11 +763,10 @@ namespace SelvaTor
             {
 
                 RuleDS ruleDS = new RuleDS();
+                ruleDS.selector = (ConditionLogic)Enum.Parse(typeof(ConditionLogic), (string)node.Element(IdentConstants.DATA_SYNC_RULE_SELECTOR) ?? ConditionLogic.AND.ToString());
 
-                foreach (var ifesfElem in node.Elements(IdentConstants.DATA_SYNC_IFS))
+                foreach (var oneElem in node.Elements(IdentConstants.DATA_SYNC_IFS).Elements(IdentConstants.DATA_SYNC_IF_PART))
                 {
-                    var oneElem = ifesfElem.Element(IdentConstants.DATA_SYNC_IF_PART);
-
                     IFpart ifpart = new IFpart();
                     ifpart.columnName = (string)oneElem.Element(IdentConstants.DATA_SYNC_IF_COL);
                     string Operator = (string)oneElem.Element(IdentConstants.DATA_SYNC_IF_OPERATOR);
@@ -775,10 +775,8 @@ namespace SelvaTor
 
                     ruleDS.ifStatements.Add(ifpart);
                 }
-                foreach (var thensElem in node.Elements(IdentConstants.DATA_SYNC_THENS))
+                foreach (var thenPart in node.Elements(IdentConstants.DATA_SYNC_THENS).Elements(IdentConstants.DATA_SYNC_THEN_PART))
                 {
-                    var thenPart = thensElem.Element(IdentConstants.DATA_SYNC_THEN_PART);
-                    
                     THENpart oneTHEN = new THENpart();
                     
                     var adattr = thenPart.Element(IdentConstants.DATA_SYNC_THEN_AD_ATTRIBUTE);
@@ -1103,7 +1101,7 @@ namespace SelvaTor
                 string logLvlval = (string)rele.Element(IdentConstants.LOG_LEVEL);
                 if (logLvlval != null)
                 {
-                    LoggerSimple.setLogLevel((ZNLogManager.LogLevel)Enum.Parse(typeof(ZNLogManager.LogLevel), logLvlval));
+                    LoggerSimple.setLogLevel(logLevel = (ZNLogManager.LogLevel)Enum.Parse(typeof(ZNLogManager.LogLevel), logLvlval));
                 }
             }
             catch (Exception)

@@ -79,7 +79,7 @@ namespace SelvaTor
                 // set before PostOnPremData runs. If no UID has been saved yet, it is derived from
                 // the license e-mail through MD5Hashing. Otherwise the saved UID is reused, so the
                 // value stays the same across sessions.
-                if (persistantSetting.CloudData.UID == "")
+                if (string.IsNullOrEmpty(persistantSetting.CloudData.UID))
                 {
                     License license = PersistSettingCommon.getInstance().getLicense();
                     MD5Hashing.CalculateMD5Hash(license.EMail);

@@ -27,8 +27,8 @@ return;
 }
 if (comboBox1.SelectedItem != null)
 {
-Template template = TemplateManager.getInstance().getTemplate(comboBox1.SelectedItem as string);
-template.Name = newTemplateName;
+Template template = TemplateManager.getInstance().getTemplate(comboBox1.SelectedItem.ToString());
+TemplateManager.getInstance().renameTemplate(template, newTemplateName);
 }
 }
 

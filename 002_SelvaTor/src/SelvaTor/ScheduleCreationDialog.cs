@@ -99,7 +99,7 @@ namespace SelvaTor
             // because '/' would be read as a folder in the task name.
             commandLine += " /TN " + QuoteArgument("Z-Hire-" + TargetAccountName + "_" + calendarTermination.SelectedDate.Value.ToString("d").Replace('/', '_'));
             startInfo.Arguments = commandLine;
-            startInfo.UseShellExecute = false;
+            startInfo.UseShellExecute = true;
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 startInfo.Verb = "runas";

@@ -71,7 +71,7 @@ namespace SelvaTor
             try
             {
                 SmtpBralafen currentSetting = new SmtpBralafen(textBoxServer.Text, int.Parse(textBoxPort.Text), checkBoxUseSSL.IsChecked == true, textBoxSmtpUser.Text, Crypto.encrypt(passwordBoxSmtpUser.Password),
-                                                    textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, true);
+                                                    textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, radioButtonCloud.IsChecked == true);
                 string[] mailto = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' });
                 await currentSetting.sendMail(mailto, "Bralafen SMTP setting test", "If you get this message, SMTP is configured correctly");
                 MessageBox.Show("Test message sent");
