@@ -237,13 +237,14 @@ namespace SelvaTor
             TaskscheckboxTakeOwnershipProfileFolder = Util.getDataAsBool(tp, "TasksFileTakeOwnershipProfileFolder", false);
             TaskscheckboxTakeOwnershipHomeFolder = Util.getDataAsBool(tp,"TasksFileTakeOwnershipHomeFolder", false);
             TaskscheckboxTakeOwnershipCustomFolder = Util.getDataAsBool(tp,"TasksFileTakeOwnershipCustomFolder", false);
-            TaskscheckBoxRemoveProfilePath = Util.getDataAsBool(tp, IdentConstants.TaskscheckBoxRemoveProfilePathto, false);
+            TaskscheckBoxRemoveProfilePath = Util.getDataAsBool(tp, "TasksFileRemoveProfilePath", false);
             TasksFileRemoveProfilePath = Util.getDataAsBool(tp, "TasksFileRemoveProfilePath", false);
             TaskstextBoxCopyProfilePathto = Util.getDataAsString(tp, IdentConstants.TaskstextBoxCopyProfilePathto);
             TasksCustomScriptRunAt = Util.getDataAsString(tp, IdentConstants.TasksCustomScriptRunAt);
 
             // ########### Exchange Config Options #################
             EnvConfigExchangeVersion = Util.getDataAsString(tp, IdentConstants.EnvConfigExchangeServerVersion);
+            TasksExchangeAutoMapping = Util.getDataAsBool(tp, "TasksExchangeAutoMapping", false);
 
             // ########### Lync Config Options #################
             EnvConfigLyncLyncServer = Util.getDataAsString(tp, "EnvConfigLyncLyncServer");
@@ -267,7 +268,7 @@ namespace SelvaTor
             // ################  Office 365 Env Config  ################
             EnvConfigOffice365AzureEnv = Util.getDataAsString(tp, "EnvironmentConfig_Office365_Azure_Env");
             EnvConfigOffice365UserID = Util.getDataAsString(tp, IdentConstants.EnvConfigOffice365UserID);
-            EnvConfigExchangeServer = Util.getDataAsString(tp, IdentConstants.EnvConfigExchangeServer);
+            EnvConfigExchangeServer = Util.getDataAsString(tp, IdentConstants.Exchange2010_Server);
             EnvConfigOffice365Password = Crypto.decrypt( Util.getDataAsString(tp, IdentConstants.EnvConfigOffice365Password));
             EnvConfigOffice365UPNsuffix = Util.getDataAsString(tp, IdentConstants.EnvConfigOffice365UPNsuffix);
             EnvConfigOffice365AccountSkuId = Util.getDataAsString(tp, IdentConstants.EnvConfigOffice365AccountSkuId);

@@ -68,6 +68,7 @@ namespace SelvaTor
             TasksExchangeChangeDLOwner                    = Util.getDataAsString(tp, "TasksExchangeChangeDLOwner");
             TasksExchangeDisableMailbox                   = Util.getDataAsBool(tp, "TasksExchangeDisableMailbox", false);
 
+            TasksExchangeForwardEmailRadio                = Util.getDataAsBool(tp, "TasksExchangeForwardEmailcheckbox", false);
             TasksExchangeForwardEmailto                   = Util.getDataAsString(tp, "TasksExchangeForwardEmailto");
 
 
@@ -107,6 +108,7 @@ namespace SelvaTor
 
 
             TasksExchangeHideFromGAL                      = Util.getDataAsBool(tp, "TasksExchangeHideFromGAL", false);
+            TasksExchangeUnHideFromGAL                    = Util.getDataAsBool(tp, "TasksExchangeUnHideFromGAL", false);
             TasksExchange2010ExchangeUMPIN                = Util.getDataAsString(tp, IdentConstants.TasksExchange2010ExchangeUMPIN);
             TasksExchange2010ExchangeUMPINExpired         = Util.getDataAsBool(tp, IdentConstants.TasksExchange2010ExchangeUMPINExpired, false);
             

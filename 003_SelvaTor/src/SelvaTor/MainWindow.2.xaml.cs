@@ -590,7 +590,7 @@ namespace SelvaTor
 
 
         newUserData.TaskConfigOffice365ClearOOO =
-                  this.checkBoxTaskConfigOffice365RemoveLicense.IsChecked == true;
+                  this.checkBoxTaskConfigOffice365ClearOOO.IsChecked == true;
          newUserData.TaskConfigOffice365RemoveCalendarItems=
                     this.checkBoxTaskConfigOffice365RemoveCalendarItems.IsChecked == true;
 

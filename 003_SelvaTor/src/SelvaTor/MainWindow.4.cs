@@ -159,6 +159,8 @@ namespace SelvaTor
             template.addTemplateItem(IdentConstants.TasksExchange2010CancelMeetings, "Active Directory", checkBoxCancelMeetings.IsChecked.GetValueOrDefault());
             template.addTemplateItem("TasksExchange2010RemoveCalItems", "Active Directory", checkBoxRemoveCalendarItems.IsChecked.GetValueOrDefault());
             template.addTemplateItem("TasksExchangeForwardEmailtoADmanager", "Active Directory", radioForwardEmailToManager.IsChecked.GetValueOrDefault());
+            template.addTemplateItem("TasksExchangeForwardEmailcheckbox", "Active Directory", radioExchangeForwardEmailTo.IsChecked.GetValueOrDefault());
+            template.addTemplateItem("TasksExchangeForwardEmailto", "Active Directory", textBoxExchangeForwardEmailto.Text);
             template.addTemplateItem("TasksExchangeGrantFullAccessto", "Active Directory", textBoxuserconfiggrantfullaccesspermissionto.Text);
             template.addTemplateItem("TasksExchangeGrantFullAccesstoADManager", "Active Directory", checkBoxUserconfigGrantFullaccesspermissiontomanager.IsChecked.GetValueOrDefault());
             template.addTemplateItem("TasksExchangeDisableMailbox", "Active Directory", checkBoxExchangeDisableMailbox.IsChecked.GetValueOrDefault());
@@ -174,6 +176,8 @@ namespace SelvaTor
             template.addTemplateItem("EnvConfigFileHomeFolerDestPath", "Active Directory", textBoxMoveHomeFolderTo.Text);
             template.addTemplateItem("EnvConfigCustomFolerDestPath", "Active Directory", textBoxCopyCustomFolderTo.Text);
             template.addTemplateItem("EnvConfigCustomFolerSrcPath", "Active Directory", textBoxCopyCustomFolderFrom.Text);
+            template.addTemplateItem(IdentConstants.TasksFileCopyCustomFolder, "Active Directory", checkBoxCopyCustomFolderPathto.IsChecked.GetValueOrDefault());
+            template.addTemplateItem(IdentConstants.TasksFileRemoveCustomFolder, "Active Directory", checkBoxFileRemoveCustomerFolderSource.IsChecked.GetValueOrDefault());
             //// save the Lync configuration
             template.addTemplateItem("EnvConfigLyncLyncServer", "Active Directory", textBoxEnvironmentConfigLyncServer.Text);
 

@@ -204,6 +204,8 @@ namespace SelvaTor
             textBoxMoveHomeFolderTo.Text = this.getTemplateItemStringValue(selectedTemplate, "EnvConfigFileHomeFolerDestPath");
             textBoxCopyCustomFolderFrom.Text = this.getTemplateItemStringValue(selectedTemplate, "EnvConfigCustomFolerSrcPath");
             textBoxCopyCustomFolderTo.Text = this.getTemplateItemStringValue(selectedTemplate, "EnvConfigCustomFolerDestPath");
+            checkBoxCopyCustomFolderPathto.IsChecked = this.getTemplateItemBooleanValue(selectedTemplate, IdentConstants.TasksFileCopyCustomFolder, false);
+            checkBoxFileRemoveCustomerFolderSource.IsChecked = this.getTemplateItemBooleanValue(selectedTemplate, IdentConstants.TasksFileRemoveCustomFolder, false);
 
             textBoxEnvironmentConfigExchangePSTExportPath.Text = this.getTemplateItemStringValue(selectedTemplate, "EnvConfigFilePSTDestPath");
             checkBoxFileExportUserSettingsToXML.IsChecked = this.getTemplateItemBooleanValue(selectedTemplate, "EnvConfigFileExporttoxml", false);
@@ -306,8 +308,7 @@ namespace SelvaTor
             // template salesforce items
             this.textBoxSalesForce_AdminUserName.Text = this.getTemplateItemStringValue(selectedTemplate, IdentConstants.EnvConfigSalesForceAdminUser);
             this.PasswordBoxSalesForce_AdminPassword.Password = this.getTemplateItemPasswordValue(selectedTemplate, IdentConstants.EnvConfigSalesForceAdminPassword);
-            // The security token is read through the password getter but shown in a plain TextBox.
-            this.textBoxSalesForce_AdminSecurityToken.Text = this.getTemplateItemPasswordValue(selectedTemplate, IdentConstants.EnvConfigSalesForceSecurityToken);
+            this.textBoxSalesForce_AdminSecurityToken.Text = this.getTemplateItemStringValue(selectedTemplate, IdentConstants.EnvConfigSalesForceSecurityToken);
             this.textBoxSalesForce_Username.Text = this.getTemplateItemStringValue(selectedTemplate, IdentConstants.TaskConfigSalesForceUsername);
             this.checkBoxSalesForceDisableUser.IsChecked = this.getTemplateItemBooleanValue(selectedTemplate, IdentConstants.TaskConfigSalesForceDisableUser, false);
 

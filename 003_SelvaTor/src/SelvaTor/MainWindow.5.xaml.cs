@@ -539,7 +539,7 @@ namespace SelvaTor
 
             // The live template object is renamed in place. Repopulating afterwards makes the
             // combo box show the new name, and the same object is reselected.
-            selectedTemplate.Name = entryWindow.Text;
+            TemplateManager.getInstance().renameTemplate(selectedTemplate, entryWindow.Text);
             
             Utility.populateTemplateCombobox(comboBoxTemplateSelection);
             comboBoxTemplateSelection.SelectedItem = selectedTemplate;
@@ -974,14 +974,14 @@ namespace SelvaTor
             if (this.textBoxCopyCustomFolderFrom.Text.Length < 1)
             {
                 System.Windows.MessageBox.Show("Please configure custom folder source path first under Tasks Config > File Operations", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                this.checkBoxFileMoveHomeFolder.IsChecked = false;
+                this.checkBoxCopyCustomFolderPathto.IsChecked = false;
                 return;
             }
 
             if (this.textBoxCopyCustomFolderTo.Text.Length < 1)
             {
                 System.Windows.MessageBox.Show("Please configure custom destination folder path first under Tasks Config > File Operations", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                this.checkBoxFileMoveHomeFolder.IsChecked = false;
+                this.checkBoxCopyCustomFolderPathto.IsChecked = false;
                 return;
             }            
         }

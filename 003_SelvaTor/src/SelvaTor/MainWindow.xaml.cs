@@ -154,9 +154,6 @@ namespace SelvaTor
 			this.comboBoxTemplate1DescriptionOperation.Items.Add("Prepend");
 			this.comboBoxTemplate1DescriptionOperation.SelectedIndex = 0;
 
-			Utility.populateTemplateCombobox(this.comboBoxTemplateSelection);
-			this.comboBoxTemplateSelection.SelectedIndex = 0;
-
 			this.comboBoxEnvironmentConfigExchangeVersion.Items.Add(IdentConstants.Exchange_2007);
 			this.comboBoxEnvironmentConfigExchangeVersion.Items.Add(IdentConstants.Exchange_2010);
 			this.comboBoxEnvironmentConfigExchangeVersion.Items.Add(IdentConstants.Exchange_2013);
@@ -164,6 +161,9 @@ namespace SelvaTor
 
 			this.comboBoxTemplate1CustomScriptRunAt.Items.Add(IdentConstants.Run_At_Start);
 			this.comboBoxTemplate1CustomScriptRunAt.Items.Add(IdentConstants.Run_At_End);
+
+			Utility.populateTemplateCombobox(this.comboBoxTemplateSelection);
+			this.comboBoxTemplateSelection.SelectedIndex = 0;
 
 			// The setting must equal "False" exactly to remove a system. A missing setting falls
 			// back to "", so that system stays visible. The calls run from the highest tab index

@@ -15,7 +15,7 @@ namespace SelvaTor
         public void setTermDataFromTemplate(Template tp)
         {
             EnvConfigSalesForceAdminUser = tp.getTemplateItemValueAsString(IdentConstants.EnvConfigSalesForceAdminUser);
-            EnvConfigSalesForceAdminPassword = tp.getTemplateItemValueAsString(IdentConstants.EnvConfigSalesForceAdminPassword);
+            EnvConfigSalesForceAdminPassword = Crypto.decrypt(tp.getTemplateItemValueAsString(IdentConstants.EnvConfigSalesForceAdminPassword));
             EnvConfigSalesForceSecurityToken = tp.getTemplateItemValueAsString(IdentConstants.EnvConfigSalesForceSecurityToken);
             TaskConfigSalesForceUsername = tp.getTemplateItemValueAsString(IdentConstants.TaskConfigSalesForceUsername);
             // The disable flag is false when the template does not set it.

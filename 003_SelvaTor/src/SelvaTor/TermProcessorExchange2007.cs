@@ -87,13 +87,13 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// Only a null owner skips this step; an empty string still runs it.
+        /// A null or blank owner skips this step.
         /// </summary>
         private void changeDlOwner(Runspace myRunSpace, NewTermData currentTermUser)
         {
             try
             {
-                if (termDataExchange2007.TasksExchangeChangeDLOwner != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2007.TasksExchangeChangeDLOwner))
                 {
                     ReportProgress(60);
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Changing distribution list ownership to " + termDataExchange2007.TasksExchangeChangeDLOwner);
@@ -196,8 +196,8 @@ namespace SelvaTor
         {
             try
             {
-                // Forwarding to a named address needs both the radio option and a non-null target.
-                if (termDataExchange2007.TasksExchangeForwardEmailRadio && termDataExchange2007.TasksExchangeForwardEmailto != null)
+                // Forwarding to a named address needs both the radio option and a non-blank target.
+                if (termDataExchange2007.TasksExchangeForwardEmailRadio && !string.IsNullOrWhiteSpace(termDataExchange2007.TasksExchangeForwardEmailto))
                 {
                     ReportProgress(50);
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Info: Setting email forward to " + termDataExchange2007.TasksExchangeForwardEmailto);
@@ -274,7 +274,7 @@ namespace SelvaTor
                     }
                 }
 
-                if (termDataExchange2007.TasksExchangeGrantFullAccessto != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2007.TasksExchangeGrantFullAccessto))
                 {
                     addMailboxPermission(currentTermUser.UserAdData.SAMAccountName,
                             termDataExchange2007.TasksExchangeGrantFullAccessto, "fullaccess", myRunSpace, currentTermUser);

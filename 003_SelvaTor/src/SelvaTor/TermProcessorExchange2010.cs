@@ -198,14 +198,13 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// This runs whenever a PIN value is present. An empty string is not null, so it is still
-        /// passed to Set-UMMailboxPIN.
+        /// This runs whenever a PIN value is present; a null or blank PIN skips it.
         /// </summary>
         private void setUMMailboxPin2010(Runspace runspace, NewTermData currentTermUser)
         {
             try
             {
-                if (termDataExchange2010.TasksExchange2010ExchangeUMPIN != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchange2010ExchangeUMPIN))
                 {
                     // https://technet.microsoft.com/en-us/library/aa998850(v=exchg.141).aspx
                     Command command = new Command("Set-UMMailboxPIN");
@@ -266,7 +265,7 @@ namespace SelvaTor
         {
             try
             {
-                if (termDataExchange2010.TasksExchange2010MoveMailboxTo != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchange2010MoveMailboxTo))
                 {
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Info: Requesting mailbox move request to " + termDataExchange2010.TasksExchange2010MoveMailboxTo);
 
@@ -437,7 +436,7 @@ namespace SelvaTor
         {
             try
             {
-                if (termDataExchange2010.TasksExchangeChangeDLOwner != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchangeChangeDLOwner))
                 {
                     ReportProgress(60);
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Info: Changing distribution list ownership to " + termDataExchange2010.TasksExchangeChangeDLOwner);
@@ -519,11 +518,11 @@ namespace SelvaTor
             try
             {
                 // Array slot i maps to CustomAttribute(i+1), so index 0 sets CustomAttribute1.
-                // Null slots are skipped. An empty string is not null and clears that attribute.
+                // Null or blank slots are skipped.
                 // Progress is 55+5i, which gives 55 for slot 0 and 125 for slot 14.
                 for (int i = 0; i < termDataExchange2010.TasksExchange2010ExchangeCustomAttributes.Length; i++)
                 {
-                    if (termDataExchange2010.TasksExchange2010ExchangeCustomAttributes[i] != null)
+                    if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchange2010ExchangeCustomAttributes[i]))
                     {
                         // There is one Set-Mailbox call per attribute inside a single try, so an
                         // exception stops the remaining attributes. The success notification is
@@ -562,7 +561,7 @@ namespace SelvaTor
             {
                 // A single & is used, so both operands are evaluated. The result is the same as &&
                 // here because the check has no side effects.
-                if ((termDataExchange2010.TasksExchangeForwardEmailRadio) & (termDataExchange2010.TasksExchangeForwardEmailto != null))
+                if ((termDataExchange2010.TasksExchangeForwardEmailRadio) & (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchangeForwardEmailto)))
                 {
                     ReportProgress(50);
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Info: Setting email forward to " + termDataExchange2010.TasksExchangeForwardEmailto);
@@ -711,7 +710,7 @@ namespace SelvaTor
         {
             try
             {
-                if (termDataExchange2010.TasksExchange2010SetOOO != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchange2010SetOOO))
                 {
                     ReportProgress(40);
 
@@ -767,7 +766,7 @@ namespace SelvaTor
                 // The named delegate is only used when manager access is not selected. When the
                 // manager option is on, this path is skipped even if the manager lookup found
                 // nobody.
-                if (!termDataExchange2010.TasksExchangeGrantFullAccesstoADManager & termDataExchange2010.TasksExchangeGrantFullAccessto != null)
+                if (!termDataExchange2010.TasksExchangeGrantFullAccesstoADManager & !string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchangeGrantFullAccessto))
                 {
                     addMailboxPermission(currentTermUser.UserAdData.SAMAccountName, termDataExchange2010.TasksExchangeGrantFullAccessto, "fullaccess", runspace, currentTermUser);
                     addNotificationMessage("Exchange Operation: Grant full access rights to " + termDataExchange2010.TasksExchangeGrantFullAccessto, currentTermUser);
@@ -818,7 +817,7 @@ namespace SelvaTor
                 }
 
                 String body = "Meeting cancelled by Bralafen Z-Term.";
-                if (termDataExchange2010.TasksExchange2010MeetingCancelationMessage != null)
+                if (!string.IsNullOrWhiteSpace(termDataExchange2010.TasksExchange2010MeetingCancelationMessage))
                 {
                     body = termDataExchange2010.TasksExchange2010MeetingCancelationMessage;
                 }
@@ -983,14 +982,12 @@ namespace SelvaTor
                     // folder form below applies to all of those cases.
                     if(FilePath == null)
                     {
-                        // TrimEnd removes every trailing backslash and also every trailing
-                        // lowercase 'n' before one backslash is appended. A configured path
-                        // "\\srv\pst\" for user "jdoe" gives "\\srv\pst\jdoe.pst", and
-                        // "\\srv\pst\jdoe" gives "\\srv\pst\jdoe\jdoe.pst". A folder name that
-                        // ends in 'n' loses that letter: "\\srv\pstin" becomes
-                        // "\\srv\psti\jdoe.pst". If the path is null this line throws, and the
+                        // TrimEnd removes every trailing backslash and line break before one
+                        // backslash is appended. A configured path "\\srv\pst\" for user "jdoe"
+                        // gives "\\srv\pst\jdoe.pst", and "\\srv\pst\jdoe" gives
+                        // "\\srv\pst\jdoe\jdoe.pst". If the path is null this line throws, and the
                         // catch below records the export as failed.
-                        FilePath = currentTermUser.EnvConfigFilePSTDestPath.TrimEnd(new char[] { '\\', 'n' }) + "\\" + currentTermUser.UserAdData.SAMAccountName + ".pst";
+                        FilePath = currentTermUser.EnvConfigFilePSTDestPath.TrimEnd(new char[] { '\\', '\n' }) + "\\" + currentTermUser.UserAdData.SAMAccountName + ".pst";
                     }
 
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Exporting mailbox to PST: " + FilePath);
@@ -1026,11 +1023,11 @@ namespace SelvaTor
                     }
                     if (FilePath == null)
                     {
-                        // This trims trailing backslashes and lowercase 'n' characters in the same
-                        // way as the mailbox export, so both PST files land in the same folder.
+                        // This trims trailing backslashes and line breaks in the same way as the
+                        // mailbox export, so both PST files land in the same folder.
                         // The "_Archive" suffix keeps this file from overwriting the main export
                         // when both tasks are selected.
-                        FilePath = currentTermUser.EnvConfigFilePSTDestPath.TrimEnd(new char[] {'\\', 'n'}) + "\\" + currentTermUser.UserAdData.SAMAccountName + "_Archive.pst";
+                        FilePath = currentTermUser.EnvConfigFilePSTDestPath.TrimEnd(new char[] {'\\', '\n'}) + "\\" + currentTermUser.UserAdData.SAMAccountName + "_Archive.pst";
                     }
 
                     LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Exporting archive mailbox to PST: " + FilePath);

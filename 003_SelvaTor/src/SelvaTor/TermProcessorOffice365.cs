@@ -294,7 +294,7 @@ namespace SelvaTor
         {
             try
             {
-                if (currentTermUser.TaskConfigOffice365SetOOOto != null)
+                if (!string.IsNullOrWhiteSpace(currentTermUser.TaskConfigOffice365SetOOOto))
                 {
                     OAuthHelper.setOutOfOfficeReply(currentTermUser, termUserOffic365UPN);
                     addNotificationMessage("Office 365 Operation: Set Out of Office Reply to: " + currentTermUser.TaskConfigOffice365SetOOOto, currentTermUser);
@@ -348,7 +348,7 @@ namespace SelvaTor
         {
             try
             {
-                if (currentTermUser.TaskConfigOffice365ChangeDLOwnerto != null)
+                if (!string.IsNullOrWhiteSpace(currentTermUser.TaskConfigOffice365ChangeDLOwnerto))
                 {
                     OAuthHelper.changeDLOwnerShip(currentTermUser, termUserOffic365UPN);
                 }
@@ -488,8 +488,7 @@ namespace SelvaTor
         {
             try
             {
-                // Any non-null value triggers the reset, including an empty string.
-                if (currentTermUser.TaskConfigOffice365ResetPassword != null)
+                if (!string.IsNullOrWhiteSpace(currentTermUser.TaskConfigOffice365ResetPassword))
                 {
                     OAuthHelper.resetUserPassword(termUserOffic365UPN, currentTermUser.TaskConfigOffice365ResetPassword);
                 }

@@ -511,7 +511,7 @@ namespace ZTerm
                 return;
             }
             // The same Template object is renamed in place, so the items it holds are kept.
-            template.Name = inputbox.Text;
+            TemplateManager.getInstance().renameTemplate(template, inputbox.Text);
             Utility.populateTemplateCombobox(comboBoxTemplateSelection);
             comboBoxTemplateSelection.SelectedItem = template;
             PersistSetting.getInstance().SaveSetting();

@@ -50,20 +50,19 @@ namespace ZTerm
             QuickNDirtyXML.Settings configParser = new QuickNDirtyXML.Settings();
             SelvaTor.PersistSetting ps = SelvaTor.PersistSetting.getInstance();
 
-            // The license dialog is modal and loading only continues after it closes. Its result
-            // is not checked here, so the rest of the window loads either way.
+            // The license dialog is modal and loading only continues after it closes. The licence
+            // is read again then, and the program ends if it is still not valid.
             if (SelvaTor.PersistSettingCommon.getInstance().getLicense().isValid() == false)
             {
                 var dialog2 = new SelvaTor.LicenseKey() { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner };
                 dialog2.ShowDialog();
+                if (SelvaTor.PersistSettingCommon.getInstance().getLicense().isValid() == false)
+                {
+                    Application.Current.Shutdown();
+                    return;
+                }
             }
 
-            /* Load the templateNames combobox */
-            SelvaTor.Utility.populateTemplateCombobox(comboBoxTemplateSelection);
-            // Selecting index 0 assumes the helper added at least one template. If it added none,
-            // the combobox has no item 0 to select.
-            comboBoxTemplateSelection.SelectedIndex = 0;
-                       
             // The version names added here must match the literal strings tested in the version
             // SelectionChanged handler. Otherwise no branch there runs and the Exchange controls
             // keep whatever state they had.
@@ -72,6 +71,12 @@ namespace ZTerm
             comboBoxEnvironmentConfigExchangeVersion.Items.Add(SelvaTor.IdentConstants.Exchange_2013);
             comboBoxTemplate1CustomScriptRunAt.Items.Add(SelvaTor.IdentConstants.Run_At_Start);
             comboBoxTemplate1CustomScriptRunAt.Items.Add(SelvaTor.IdentConstants.Run_At_End);
+
+            /* Load the templateNames combobox */
+            SelvaTor.Utility.populateTemplateCombobox(comboBoxTemplateSelection);
+            // Selecting index 0 assumes the helper added at least one template. If it added none,
+            // the combobox has no item 0 to select.
+            comboBoxTemplateSelection.SelectedIndex = 0;
 
             
             // The system checks run from the highest tab index to the lowest so the fixed indexes
