@@ -41,6 +41,21 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Tab_separated_provisioning_source_gives_its_column_names()
+        {
+            string tsv = Path.GetTempFileName();
+            File.WriteAllText(tsv, "givenName\tsn\ttermDate\nAnna\tSmith\t2026-12-14\n");
+            try
+            {
+                Assert.Equal(new[] { "givenName", "sn", "termDate" }, new ProvioningSourceFile(tsv, true).ColumnNames);
+            }
+            finally
+            {
+                File.Delete(tsv);
+            }
+        }
+
+        [Fact]
         public void Exported_user_settings_get_text_and_html_reports()
         {
             new ExportSettings().PutSetting("coreA.export/Exchange/Mailbox", "converted");

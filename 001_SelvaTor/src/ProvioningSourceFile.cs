@@ -17,7 +17,7 @@ namespace SelvaTor
             using (StreamReader sr = new StreamReader(path))
             {
                 String line = sr.ReadLine();
-                ColumnNames = Util.getColumnValues(line);
+                ColumnNames = IsTsv ? line.Split('\t') : Util.getColumnValues(line);
                 sr.Close();
             }
         }

@@ -1295,9 +1295,9 @@ namespace SelvaTor
 
                 LoggerSimple.LogDebug(" Parsing auto provisioning account data: " + (hasPasswordColumn ? "(line contains a password, not shown)" : datas));
 
-                string[] dat = Util.getColumnValues(datas);
+                string[] dat = autoProvisioningConfiguration.SourceFile.IsTsv ? datas.Split('\t') : Util.getColumnValues(datas);
 
-                // Util.getColumnValues decides how a line is split; a row is accepted only when it
+                // The source file's separator decides how a line is split; a row is accepted only when it
                 // has exactly as many values as the header has columns.
                 if (autoProvisioningConfiguration.SourceFile.ColumnNames.Length != dat.Length)
                 {

@@ -297,7 +297,7 @@ namespace SelvaTor
 				if (!line.StartsWith("//"))
 				{
 					LoggerSimple.LogDebug(" Parsing auto deprovisioning account data: " + line);
-					String[] fileColValues = Util.getColumnValues((line));
+					String[] fileColValues = autoDeprovisioningConfiguration.SourceFile.IsTsv ? line.Split('\t') : Util.getColumnValues((line));
 
 					// Column counts are checked against the configured names, not against the
 					// header read above, which is only logged.
@@ -437,11 +437,8 @@ namespace SelvaTor
 				user.UserAdData = new AdUser();
 				user.UserAdData.PrincipalName = args.UserPrincipalName;
 				// The AD lookup must come before the sAMAccountName is read for logging and script
-				// arguments.
+				// arguments (the script step adds it to the template's own arguments).
 				AdUtil.populateAdUserData(user.UserAdData);
-
-				if (user.TasksFileScriptUseSamAccountNameArgument)
-					user.TasksFileScriptArgumentCustom = user.UserAdData.SAMAccountName;
 
 				LoggerSimple.LogInfo("Term User samAccountName: " + user.UserAdData.SAMAccountName);
 
@@ -511,10 +508,6 @@ namespace SelvaTor
 				{
 					termUserForAD.UserAdData.PrincipalName = AdUtil.getUserAttrFromSamAccountName("userPrincipalName", user.Name);
 				}
-
-				// This must follow the AD lookup so the script gets the resolved sAMAccountName.
-				if (termUserForAD.TasksFileScriptUseSamAccountNameArgument)
-					termUserForAD.TasksFileScriptArgumentCustom = termUserForAD.UserAdData.SAMAccountName;
 
 
 				#endregion
