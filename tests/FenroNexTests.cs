@@ -46,8 +46,8 @@ namespace SelvaTor.Tests
         {
             NewHire hire = new NewHire { SamAccountName = "fnxsf", FirstName = "Nora", LastName = "Field", SalesForceAccountChecked = true,
                 EnvironmentConfig_SalesForce_AdminUserName = "admin@corp.example", EnvironmentConfig_SalesForce_AdminPassword = "p w", EnvironmentConfig_SalesForce_AdminSecurityToken = "TOK",
-                UserConfig_SalesForce_AliasFormat = "System.Windows.Controls.ComboBoxItem: Use SamAccountName/unique username", UserConfig_SalesForce_Username = "nfield@corp.example",
-                UserConfig_SalesForce_Email = "nora.field@corp.example", UserConfig_SalesForce_TimeZone = TimeZoneList.timeZones[0], UserConfig_SalesForce_Language = "German", UserConfig_SalesForce_EmailEncoding = "System.Windows.Controls.ComboBoxItem: Unicode (UTF-8)",
+                UserConfig_SalesForce_AliasFormat = IdentConstants.SalesForce_AliasFormat_Use_SamAccountName, UserConfig_SalesForce_Username = "nfield@corp.example",
+                UserConfig_SalesForce_Email = "nora.field@corp.example", UserConfig_SalesForce_TimeZone = TimeZoneList.timeZones[0], UserConfig_SalesForce_Locale = "German (Germany)", UserConfig_SalesForce_Language = "German", UserConfig_SalesForce_EmailEncoding = "System.Windows.Controls.ComboBoxItem: Unicode (UTF-8)",
                 UserConfig_SalesForce_ActiveUser = true, UserConfig_SalesForce_PasswordSetting = "System.Windows.Controls.ComboBoxItem: Set Default Password", UserConfig_SalesForce_Password = "Welcome1!" };
 
             List<string> requests = CoreJobTests.RunSalesforce(() => new HireProcessor(hire).doHire());
@@ -57,6 +57,7 @@ namespace SelvaTor.Tests
             Assert.Contains(">fnxsf</Alias>", requests[1]);
             Assert.Contains(">Pacific/Chatham</TimeZoneSidKey>", requests[1]);
             Assert.Contains(">UTF-8</EmailEncodingKey>", requests[1]);
+            Assert.Contains(">de_de</LocaleSidKey>", requests[1]);
             Assert.Contains(">de</LanguageLocaleKey>", requests[1]);
             Assert.Contains("username = 'nfield@corp.example'", requests[2]);
             Assert.Contains("<userId>005000000000001</userId><password>Welcome1!</password>", requests[3]);

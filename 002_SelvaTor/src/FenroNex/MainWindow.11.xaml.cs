@@ -211,7 +211,7 @@ namespace FenroNex
                 {
                     // Rename does not check for an existing template with the new name, unlike the
                     // add path.
-                    selectedTemplate.Name = textBox.Text;
+                    TemplateManager.getInstance().renameTemplate(selectedTemplate, textBox.Text);
                     Utility.populateTemplateCombobox(comboBoxTemplateSelection);
                     comboBoxTemplateSelection.SelectedItem = selectedTemplate;
                     PersistSetting.getInstance().SaveSetting();

@@ -17,8 +17,8 @@ namespace FenroNex
         /// <summary>
         /// Fills every template combo box, asks for a licence if the stored one is not valid, loads
         /// the templates and then shows only the enabled systems. The order matters. Every list
-        /// filled before initTemplates already has its items when initTemplates runs, but the
-        /// country list does not. showOrHideItSystem runs last, so it sees whatever Exchange
+        /// filled before initTemplates already has its items when initTemplates runs.
+        /// showOrHideItSystem runs last, so it sees whatever Exchange
         /// version is selected by then.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -80,6 +80,64 @@ namespace FenroNex
             //Sales Force
             comboBoxSalesForce_AliasFormat.Items.Add(IdentConstants.SalesForce_AliasFormat_Custom);
             comboBoxSalesForce_AliasFormat.Items.Add(IdentConstants.SalesForce_AliasFormat_Use_SamAccountName);
+            // The format, password and encoding choices are ComboBoxItems: the template loader
+            // (comboBoxTemplateSelection_SelectionChanged) and the hire processor compare their ToString,
+            // "System.Windows.Controls.ComboBoxItem: <text>". Time zone, locale and language are
+            // plain texts, in the order the loader selects them by index.
+            foreach (String format in new String[] { "Custom", "Use Exchange Email Address", "Use Office 365 Email Address" })
+            {
+                comboBoxSalesForce_EmailFormat.Items.Add(new ComboBoxItem { Content = format });
+                comboBoxSalesForce_UsernameFormat.Items.Add(new ComboBoxItem { Content = format });
+            }
+            foreach (String format in new String[] { "Custom", "Use SamAccountName/unique username_CompanyName", "Use FirstName.LastName_CompanyName", "Use FirstInitialLastName_CompanyName", "Use FirstNameLastName_CompanyName" })
+            {
+                comboBoxSalesForce_CommunityNicknameFormat.Items.Add(new ComboBoxItem { Content = format });
+            }
+            comboBoxSalesForce_PasswordSetting.Items.Add(new ComboBoxItem { Content = "Generate new password and notify user" });
+            comboBoxSalesForce_PasswordSetting.Items.Add(new ComboBoxItem { Content = "Set Default Password" });
+            foreach (String encoding in new String[] { "Unicode (UTF-8)", "General US & Western Europe (ISO-8859-1, ISO-LATIN-1)", "Japanese (Shift-JIS)", "Japanese (JIS)", "Japanese (EUC)",
+                "Korean (ks_c_5601-1987)", "Traditional Chinese (Big5)", "Simplified Chinese (GB2312)", "Traditional Chinese Hong Kong (Big5-HKSCS)", "Japanese (Shift-JIS_2004)" })
+            {
+                comboBoxSalesForce_EmailEncoding.Items.Add(new ComboBoxItem { Content = encoding });
+            }
+            foreach (String timezone in AppCode.TimeZoneList.timeZones)
+            {
+                comboBoxSalesForce_TimeZone.Items.Add(timezone);
+            }
+            foreach (String locale in new String[] {
+                "Arabic (Bahrain)", "Arabic (Egypt)", "Arabic (Jordan)", "Arabic (Kuwait)", "Arabic (Lebanon)", "Arabic (Qatar)",
+                "Arabic (Saudi Arabia)", "Arabic (United Arab Emirates)", "Armenian (Armenia)", "Azerbaijani (Azerbaijan)",
+                "Basque (Spain)", "Belarusian (Belarus)", "Bengali (Bangladesh)", "Bosnian (Bosnia and Herzegovina)",
+                "Bulgarian (Bulgaria)", "Catalan (Spain)", "Chinese (China)", "Chinese (Hong Kong SAR China)", "Chinese (Macau SAR China)",
+                "Chinese (Singapore)", "Chinese (Taiwan)", "Croatian (Croatia)", "Czech (Czech Republic)", "Danish (Denmark)",
+                "Dutch (Belgium)", "Dutch (Netherlands)", "Dutch (Suriname)", "English (Australia)", "English (Barbados)",
+                "English (Bermuda)", "English (Canada)", "English (Ghana)", "English (India)", "English (Indonesia)", "English (Ireland)",
+                "English (Malaysia)", "English (New Zealand)", "English (Nigeria)", "English (Pakistan)", "English (Philippines)",
+                "English (Singapore)", "English (South Africa)", "English (United Kingdom)", "English (United States)",
+                "Estonian (Estonia)", "Finnish (Finland)", "French (Belgium)", "French (Canada)", "French (France)", "French (Luxembourg)",
+                "French (Monaco)", "French (Switzerland)", "Georgian (Georgia)", "German (Austria)", "German (Germany)",
+                "German (Luxembourg)", "German (Switzerland)", "Greek (Greece)", "Hebrew (Israel)", "Hindi (India)", "Hungarian (Hungary)",
+                "Icelandic (Iceland)", "Indonesian (Indonesia)", "Irish (Ireland)", "Italian (Italy)", "Italian (Switzerland)",
+                "Japanese (Japan)", "Kazakh (Kazakhstan)", "Khmer (Cambodia)", "Kirghiz (Kyrgyzstan)", "Korean (South Korea)",
+                "Latvian (Latvia)", "Lithuanian (Lithuania)", "Luxembourgish (Luxembourg)", "Macedonian (Macedonia)", "Malay (Brunei)",
+                "Malay (Malaysia)", "Maltese (Malta)", "Montenegrin (Montenegro)", "Norwegian (Norway)", "Polish (Poland)",
+                "Portuguese (Angola)", "Portuguese (Brazil)", "Portuguese (Portugal)", "Romanian (Moldova)", "Romanian (Romania)",
+                "Romansh (Switzerland)", "Russian (Russia)", "Serbian (Bosnia and Herzegovina)",
+                "Serbian (Latin) (Bosnia and Herzegovina)", "Serbian (Latin) (Serbia and Montenegro)", "Serbian (Serbia and Montenegro)",
+                "Slovak (Slovakia)", "Slovenian (Slovenia)", "Spanish (Argentina)", "Spanish (Bolivia)", "Spanish (Chile)",
+                "Spanish (Colombia)", "Spanish (Costa Rica)", "Spanish (Dominican Republic)", "Spanish (Ecuador)", "Spanish (El Salvador)",
+                "Spanish (Guatemala)", "Spanish (Honduras)", "Spanish (Mexico)", "Spanish (Panama)", "Spanish (Paraguay)",
+                "Spanish (Peru)", "Spanish (Puerto Rico)", "Spanish (Spain)", "Spanish (Uruguay)", "Spanish (Venezuela)",
+                "Swedish (Sweden)", "Tagalog (Philippines)", "Tajik (Tajikistan)", "Thai (Thailand)", "Turkish (Turkey)",
+                "Ukrainian (Ukraine)", "Urdu (Pakistan)", "Vietnamese (Vietnam)", "Welsh (United Kingdom)" })
+            {
+                comboBoxSalesForce_Locale.Items.Add(locale);
+            }
+            foreach (String language in new String[] { "English", "German", "Spanish", "French", "Italian", "Japanese", "Swedish", "Korean", "Chinese (Traditional)",
+                "Chinese (Simplified)", "Portuguese (Brazilian)", "Danish", "Thai", "Finnish", "Russian" })
+            {
+                comboBoxSalesForce_Language.Items.Add(language);
+            }
 
             //License
             PersistSetting setting = PersistSetting.getInstance();
@@ -94,9 +152,6 @@ namespace FenroNex
                 // whatever the dialog returned, because its result is not read here.
                 license.ShowDialog();
             } 
-
-            // Runs after the licence check and before the country list is filled.
-            initTemplates();
 
             //Country
             //http://www.microsoft.com/en-us/download/confirmation.aspx?id=3214#
@@ -340,6 +395,9 @@ namespace FenroNex
             comboBoxTemplate1Country.Items.Add("YEMEN");
             comboBoxTemplate1Country.Items.Add("ZAMBIA");
             comboBoxTemplate1Country.Items.Add("ZIMBABWE");
+
+            // Runs after the licence check and after every list, the country list included, is filled.
+            initTemplates();
 
             // Called last, so the tab layout reflects both the settings and the Exchange version
             // selected after loading.

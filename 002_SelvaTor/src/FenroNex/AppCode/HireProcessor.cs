@@ -384,14 +384,14 @@ namespace FenroNex.AppCode
                 //the user elements list
 
                 //Users Alias -required
-                if (currentHire.UserConfig_SalesForce_AliasFormat == "System.Windows.Controls.ComboBoxItem: Custom")
+                if (currentHire.UserConfig_SalesForce_AliasFormat == IdentConstants.SalesForce_AliasFormat_Custom)
                 {
                     SelvaTor.LoggerSimple.LogInfo(currentHire.SamAccountName, "Setting SalesForce user Alias to " + currentHire.UserConfig_SalesForce_Alias);
                     xmlEl = xmlDoc.CreateElement("Alias");
                     xmlEl.InnerText = currentHire.UserConfig_SalesForce_Alias;
                     sObjList.Add(xmlEl);
                 }
-                if (currentHire.UserConfig_SalesForce_AliasFormat == "System.Windows.Controls.ComboBoxItem: Use SamAccountName/unique username")
+                if (currentHire.UserConfig_SalesForce_AliasFormat == IdentConstants.SalesForce_AliasFormat_Use_SamAccountName)
                 {
                     SelvaTor.LoggerSimple.LogInfo(currentHire.SamAccountName, "Setting SalesForce user Alias to " + currentHire.SamAccountName);
                     xmlEl = xmlDoc.CreateElement("Alias");
@@ -710,8 +710,6 @@ namespace FenroNex.AppCode
                 pos2 = locale != null ? locale.LastIndexOf(')') : -1;
                 if (pos1 > 0 && pos2 > 0)
                 {
-                    locale = locale.Substring(pos1 + 1, pos2 - pos1 - 1);
-                    
                    string strLocale = LocaleList.localeMap[locale];
                
                     if (strLocale == null)
