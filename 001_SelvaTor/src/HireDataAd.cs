@@ -278,6 +278,7 @@ namespace SelvaTor {
             this.EnvironmentConfig_Office365_PW = Util.getDataAsString(account, "EnvironmentConfig_Office365_PW");
             this.EnvironmentConfig_Office365_AzureEnv = Util.getDataAsString(account, "EnvironmentConfig_Office365_Azure_Env");
             this.UserConfig_Office365_Department = Util.getDataAsString(account, "UserConfig_Office365_Department");
+            this.UserConfig_Office365_Company = Util.getDataAsString(account, "UserConfig_Office365_Company");
             this.UserConfig_Office365_Office = Util.getDataAsString(account, "UserConfig_Office365_Office");
             this.UserConfig_Office365_Fax = Util.getDataAsString(account, "UserConfig_Office365_Fax");
             this.UserConfig_Office365_Street = Util.getDataAsString(account, "UserConfig_Office365_Street");
@@ -297,6 +298,7 @@ namespace SelvaTor {
             this.UserConfig_Office365_AddressBookPolicy = Util.getDataAsString(account, "UserConfig_Office365_AddressBookPolicy");
 
             this.UserConfig_Office365_ForwardTo = Util.getDataAsString(account, "UserConfig_Office365_ForwardTo");
+            this.UserConfig_Office365_HideFromGal = Util.getDataAsBool(account, IdentConstants.TaskConfigOffice365HideUserFromGAL, false);
             this.UserConfig_Office365_GrantSendOnBehalfTo = Util.getDataAsString(account, "UserConfig_Office365_GrantSendOnBehalfTo");
             this.UserConfig_Office365_GrantMailboxPermissionTo = Util.getDataAsString(account, "UserConfig_Office365_GrantMailboxPermissionTo");
             this.UserConfig_Office365_AccessRights = Util.getDataAsString(account, "UserConfig_Office365_AccessRights");
@@ -307,6 +309,11 @@ namespace SelvaTor {
             // field rather than a property. UserConfig_Office365_Hybrid_DomainController is not
             // set by this method.
             this.UserConfig_Office365_Hybrid_Server = Util.getDataAsString(account, "Office365_hybrid_server");
+            // The groups the window saves comma-separated, split as the AD groups are.
+            string office365GroupString = Util.getDataAsString(account, "UserConfig_Office365Group");
+            if (!String.IsNullOrWhiteSpace(office365GroupString)) {
+                this.Office365Groups = new ArrayList(office365GroupString.Split(','));
+            }
         }
 
         /// <summary>

@@ -84,6 +84,7 @@ namespace BelneZo
             addUserToOffice365DLs();
             AddOff365ForwardTo();
             setOffice365Attributes();
+            hideFromGlobalAddressListOffice365(null);
             LoggerSimple.LogInfo(currentHire.UserConfig_Office365_AccountUPN, "Creating Office 365 User...COMPLETED");
         }
 

@@ -577,7 +577,7 @@ namespace FenroNex
 
             if (textBoxTemplate1Exchange2010ManagedFolderPolicy.Text.Length > 1)
             {
-                nh.Exchange2007ManagedFolderPolicy = textBoxTemplate1Exchange2010ManagedFolderPolicy.Text;
+                nh.Exchange2010ManagedFolderPolicy = textBoxTemplate1Exchange2010ManagedFolderPolicy.Text;
             }
 
             if (checkBoxTemplate1ExchangeHiddenFromGAL.IsChecked == true)

@@ -496,6 +496,10 @@ namespace SelvaTor
                                 // The CSV path is taken from the argument in position 1, not from
                                 // the one after "-scheduleTask".
                                 string csvPath = argss[1].ToString();
+                                // The job file path ("ScheduledTasks\name.csv") and the log and
+                                // backup folders are relative to the program folder, where the data
+                                // sync dialog wrote the job file; a scheduled task starts elsewhere.
+                                Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
                                 ADFunctions GroupFun = new ADFunctions();
                                 GroupFun.ScheduleTask(csvPath);
 

@@ -383,6 +383,7 @@ namespace SelvaTor
             if (!_customScriptList.Contains(script))
             {
                 _customScriptList.Add(script);
+                CustomScriptManager.getInstance().getCustomScripts().Add(script);
             }
         }
 
@@ -392,6 +393,7 @@ namespace SelvaTor
             if (script != null)
             {
                 _customScriptList.Remove(script);
+                CustomScriptManager.getInstance().getCustomScripts().Remove(script);
             }
         }
 

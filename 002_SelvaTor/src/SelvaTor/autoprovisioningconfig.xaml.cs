@@ -592,6 +592,8 @@ namespace SelvaTor
             // it again.
             CurrentProvioningSourceFile = currentAutoProvConfig.SourceFile;
             textboxDataSource.Text = CurrentProvioningSourceFile == null ? "" : CurrentProvioningSourceFile.SourceFilePath;
+            // Save parses the file again with the format the radio buttons show.
+            if (CurrentProvioningSourceFile != null && CurrentProvioningSourceFile.IsTsv) radioButtonTsv.IsChecked = true;
 
             //check IT systems
             if (currentAutoProvConfig.ActionSystems.Contains(ITSystem.ACTIVE_DIRECTORY))

@@ -447,6 +447,7 @@ namespace SelvaTor
 				user.UserConfigExchangeMailbox = args.ActionSystems.Contains(ITSystem.Exchange);
 				user.UserConfigLyncAccount = args.ActionSystems.Contains(ITSystem.Lync);
 				user.UserConfigOffice365 = args.ActionSystems.Contains(ITSystem.Office365);
+				user.UserConfigGoogle = args.ActionSystems.Contains(ITSystem.Google);
 				user.UserConfigSalesForce = args.ActionSystems.Contains(ITSystem.Salesforce);
 				user.UserConfigFileOperations = args.ActionSystems.Contains(ITSystem.File);
 

@@ -73,13 +73,13 @@ namespace SelvaTor
                 // CompletedWithErrors, so a failing step never stops the steps after it. Only
                 // failures before this point reach the outer catch.
                 PatchUserRecord(directory, currentTermUser);
+                TransferGroupOwnership(directory, currentTermUser);
                 RemoveUserFromGroups(directory, currentTermUser);
                 WipeMobileDevices(directory, currentTermUser);
                 ForwardEmail(googleSettings, googleUser, currentTermUser);
                 SetOutOfOfficeReply(googleSettings, currentTermUser);
                 DelegateEmail(googleSettings, currentTermUser);
                 TransferDriveFiles(googleSettings, currentTermUser);
-                TransferGroupOwnership(directory, currentTermUser);
                 DelegateCalendar(googleSettings, currentTermUser);
                 CancelFutureMeetings(googleSettings, currentTermUser);
                 MoveAlias(directory, currentTermUser);

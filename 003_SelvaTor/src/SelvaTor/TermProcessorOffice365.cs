@@ -454,9 +454,7 @@ namespace SelvaTor
             }
             try
             {
-                // Deletion targets the AD principal name, not termUserOffic365UPN as the other
-                // cloud steps do.
-                OAuthHelper.removeAzureUser(currentTermUser.UserAdData.PrincipalName);
+                OAuthHelper.removeAzureUser(termUserOffic365UPN);
             }
             catch (Exception ex)
             {

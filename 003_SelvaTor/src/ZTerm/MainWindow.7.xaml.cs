@@ -403,6 +403,25 @@ namespace ZTerm
             }
         }
 
+        /// <summary>
+        /// The forward-to Lookup button (its markup names no Click handler; the constructor wires it):
+        /// lists the mailboxes of the Exchange server and fills the forward-to box.
+        /// </summary>
+        private void buttonExchange2010ForwardEmailToLookup_Click(object sender, RoutedEventArgs e)
+        {
+            if (textBoxEnvironmentConfigExchangeServer.Text == null || textBoxEnvironmentConfigExchangeServer.Text == "")
+            {
+                MessageBox.Show("Please enter Exchange Server name.");
+            }
+            else
+            {
+                DialogBoxes.Exchange2010ForwardEmailToLookup window = new DialogBoxes.Exchange2010ForwardEmailToLookup();
+                window.Owner = this;
+                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                window.ShowDialog();
+            }
+        }
+
         private void buttontextBoxMoveMailboxToLookup_Click(object sender, RoutedEventArgs e)
         {
             // The mailbox database picker needs an Exchange server name.

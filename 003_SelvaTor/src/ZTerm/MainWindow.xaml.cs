@@ -27,6 +27,7 @@ namespace ZTerm
             // The worker is defined as a window resource, so it can only be fetched after
             // InitializeComponent has built the resources.
             this.backgroundWorker = (BackgroundWorker)this.FindResource("backgroundWorker");
+            buttonExchange2010ForwardEmailToLookup.Click += buttonExchange2010ForwardEmailToLookup_Click;
         }
 
 

@@ -347,10 +347,9 @@ namespace SelvaTor.AppCode.OAuth
         {
             return Task.Run(async () =>
             {
-                // Gated by the same ClearOOO flag as clearOutOfOfficeReply. The message text comes
-                // from TaskConfigOffice365SetOOOto and is used for both internal and external
-                // replies.
-                if (termData.TaskConfigOffice365ClearOOO)
+                // The message text comes from TaskConfigOffice365SetOOOto and is used for both
+                // internal and external replies.
+                if (!string.IsNullOrWhiteSpace(termData.TaskConfigOffice365SetOOOto))
                 {
                     var graphServiceClient = getGraphServiceClient();
 
@@ -757,8 +756,7 @@ namespace SelvaTor.AppCode.OAuth
                 string twoDigitCountryCode = (usageCountry != null) ? usageCountry.TwoDigitCode : "US";
                 LoggerSimple.LogInfo(currentHire.UserConfig_Office365_AccountUPN, "New  Office 365 Account location: " + twoDigitCountryCode);
 
-                // The local part before "@" is computed here, but MailNickname below is taken from
-                // the mailNickName property, so this value is not sent.
+                // The local part before "@" of the mail address is the account's mail nickname.
                 string mailNickName = currentHire.getAdPropertyAsString(AdUserProperty.mail);
                 if (mailNickName.Contains("@"))
                 {
@@ -773,7 +771,7 @@ namespace SelvaTor.AppCode.OAuth
                     AccountEnabled = true,
                     UserPrincipalName = currentHire.UserConfig_Office365_AccountUPN,
                     DisplayName = currentHire.getAdPropertyAsString(AdUserProperty.displayName),
-                    MailNickname = currentHire.getAdPropertyAsString(AdUserProperty.mailNickName),
+                    MailNickname = mailNickName,
                     PasswordProfile = new PasswordProfile
                     {
                         ForceChangePasswordNextSignIn = currentHire.UserConfig_Office365_ForceChangePassword,
@@ -783,7 +781,7 @@ namespace SelvaTor.AppCode.OAuth
                 };
 
                 // Add all optional Azure attributes if set for the user
-                if (currentHire.PasswordNeverExpires)
+                if (currentHire.UserConfig_Office365_PasswordNeverExpires)
                 {
                     // Turns off password expiry for this cloud account.
                     user.PasswordPolicies = "DisablePasswordExpiration";

@@ -93,6 +93,7 @@ namespace FenroNex.AppCode
             countryList["DOMINICA"] = new Country("DM", "DOMINICA", 212);
             countryList["DOMINICAN REPUBLIC"] = new Country("DO", "DOMINICAN REPUBLIC", 214);
             countryList["ECUADOR"] = new Country("EC", "ECUADOR", 218);
+            countryList["EGYPT"] = new Country("EG", "EGYPT", 818);
             countryList["EL SALVADOR"] = new Country("SV", "EL SALVADOR", 222);
             countryList["EQUATORIAL GUINEA"] = new Country("GQ", "EQUATORIAL GUINEA", 226);
             countryList["ERITREA"] = new Country("ER", "ERITREA", 232);

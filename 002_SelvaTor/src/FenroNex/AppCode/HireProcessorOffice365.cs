@@ -256,14 +256,14 @@ namespace FenroNex.AppCode
                 Command cmd = new Command("Add-MailboxPermission");
                 cmd.Parameters.Add("Identity", currentHire.SamAccountName);
                 cmd.Parameters.Add("User", currentHire.UserConfig_Office365_GrantMailboxPermissionTo);
-                // The rights value is compared with the ToString text of a WPF ComboBoxItem, so it
-                // must match that text exactly. Any other value adds no AccessRights parameter,
+                // The rights value is compared with the window's combo texts, so it must match
+                // one of them exactly. Any other value adds no AccessRights parameter,
                 // and the cmdlet is then called without one.
-                if ((currentHire.UserConfig_Office365_AccessRights == "System.Windows.Controls.ComboBoxItem: FullAccess"))
+                if ((currentHire.UserConfig_Office365_AccessRights == IdentConstants.Office365_Access_Right_Full_Access))
                 {
                     cmd.Parameters.Add("AccessRights", "FullAccess");
                 }
-                else if ((currentHire.UserConfig_Office365_AccessRights == "System.Windows.Controls.ComboBoxItem: ReadPermission"))
+                else if ((currentHire.UserConfig_Office365_AccessRights == IdentConstants.Office365_Access_Right_Read_Permission))
                 {
                     cmd.Parameters.Add("AccessRights", "ReadPermission");
                 }
@@ -505,13 +505,13 @@ namespace FenroNex.AppCode
         {
             LoggerSimple.LogInfo(this.currentHire.SamAccountName, "Creating Office 365 MSOL Account");
             string UsageLocation = "US";
-            // Only the two ComboBoxItem texts are recognised. Every other value, including null,
+            // Only the window's two combo texts are recognised. Every other value, including null,
             // gives "US".
-            if ((currentHire.UserConfig_Office365_UsageLocation == "System.Windows.Controls.ComboBoxItem: United Kingdom"))
+            if ((currentHire.UserConfig_Office365_UsageLocation == IdentConstants.Office365_Usage_Location_UK))
             {
                 UsageLocation = "GB";
             }
-            else if ((currentHire.UserConfig_Office365_UsageLocation == "System.Windows.Controls.ComboBoxItem: United States"))
+            else if ((currentHire.UserConfig_Office365_UsageLocation == IdentConstants.Office365_Usage_Location_US))
             {
                 UsageLocation = "US";
             }
@@ -530,7 +530,7 @@ namespace FenroNex.AppCode
                     cmd.Parameters.Add("LicenseAssignment", License);
                 }
                 cmd.Parameters.Add("UsageLocation", UsageLocation);
-                cmd.Parameters.Add("Password", currentHire.DefaultPassword);
+                cmd.Parameters.Add("Password", currentHire.UserConfig_Office365_DefaultPassword);
                 // True sends a Boolean and false sends the integer 0. PowerShell converts 0 to
                 // false for this switch.
                 if ((currentHire.UserConfig_Office365_ForceChangePassword == true))
