@@ -514,7 +514,10 @@ namespace SelvaTor {
             // setting does not turn them on.
             this.PasswordNeverExpires = Util.getDataAsBool(account, "UserConfig_AD_PasswordNeverExpires", false);
             this.UserCannotChangePassword = Util.getDataAsBool(account, "UserConfig_AD_UserCannotChangePassword", false);
-            setAdProperty(AdUserProperty.c, Util.getDataAsString(account, "UserConfig_AD_Country"));
+            // The template keeps the country name the window's combo shows; like the window, the
+            // two-letter code from CountryList is handed on (HireProcessorAd looks it up by code).
+            Country country = FenroNex.AppCode.CountryList.getCountryByName(Util.getDataAsString(account, "UserConfig_AD_Country"));
+            setAdProperty(AdUserProperty.c, country == null ? "" : country.TwoDigitCode);
             setAdProperty(AdUserProperty.company, Util.getDataAsString(account, "UserConfig_AD_Company"));
             setAdProperty(AdUserProperty.department, Util.getDataAsString(account, "UserConfig_AD_Department"));
             setAdProperty(AdUserProperty.manager, Util.getDataAsString(account, "UserConfig_AD_Manager"));

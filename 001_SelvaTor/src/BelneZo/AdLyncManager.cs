@@ -128,8 +128,7 @@ namespace BelneZo
 
 		/// <summary>
 		/// Throws XmlException on malformed input. Lists are replaced, not merged, and a missing
-		/// section leaves an empty list. CSDialPlans and CsExternalAccessPolicies are not read back
-		/// from the cache.
+		/// section leaves an empty list. CsExternalAccessPolicies is not read back from the cache.
 		/// </summary>
 		public void parseLyncData(string cxml)
 		{
@@ -147,6 +146,7 @@ namespace BelneZo
 			// "Global" is removed again here, matching the filtering done in the live query.
 			CsClientVersionPolicies = Util.removeItem<string>(getPolicies(rele, IdentConstants.CsClientVersionPolicies), "Global");
 			CsConferencingPolicies = getPolicies(rele, IdentConstants.CsConferencingPolicies);
+			CSDialPlans = getPolicies(rele, IdentConstants.CSDialPlans);
 			RtcsopTrustedServers = getPolicies(rele, IdentConstants.RtcsopTrustedServers);
 			CsLocationPolicies = getPolicies(rele, IdentConstants.CsLocationPolicies);
 			CsPinPolicies = getPolicies(rele, IdentConstants.CsPinPolicies);

@@ -120,10 +120,8 @@ namespace BelneZo
                 AdUserProperty.homeDrive,
                 AdUserProperty.manager,
                 AdUserProperty.sAMAccountName,
-                AdUserProperty.l,
                 AdUserProperty.c,
                 AdUserProperty.proxyAddresses,
-                AdUserProperty.userPrincipalName,
                 AdUserProperty.memberOf
         };
 
@@ -165,6 +163,7 @@ namespace BelneZo
                 LoggerSimple.LogWarn(warnMessage);
                 notificationMessageStore.getUserStore(CurrentUserName).addSummaryMessage(warnMessage);
                 samAccountName = currentHire.SAMAccountName_Generated;
+                currentHire.setAdProperty(AdUserProperty.sAMAccountName, samAccountName);
                 LoggerSimple.LogDebug("Settin SAMAccountName: " + samAccountName);
                 string newCN = currentHire.CN_Generated;
                 currentHire.setAdProperty(AdUserProperty.cn, newCN);

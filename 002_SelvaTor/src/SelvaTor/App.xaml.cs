@@ -149,8 +149,8 @@ namespace SelvaTor
 
                         // The first space separates option name from value; surrounding quotes and
                         // spaces are trimmed from the value, which keeps values with inner spaces
-                        // intact.
-                        int index = args_arry[k].IndexOf(' ');
+                        // intact. A switch followed by the next option ("AD ") keeps no value.
+                        int index = args_arry[k].Trim().IndexOf(' ');
                         if (index > 0)
                         {
                             arglist.Add("-" +args_arry[k].Substring(0, index).Trim());
@@ -1749,6 +1749,10 @@ namespace SelvaTor
             {
                 hireData.AdHireData.AD_Nis_Home_Directory = macroManager.computeMacro(hireData.AdHireData.AD_Nis_Home_Directory);
             }
+            // The home folder and remote desktop paths are macro masks too; the window expands them the same way.
+            hireData.AdHireData.setAdProperty(AdUserProperty.homeDirectory, macroManager.computeMacro(hireData.AdHireData.getAdPropertyAsString(AdUserProperty.homeDirectory)));
+            hireData.AdHireData.RDPHomeFolder = macroManager.computeMacro(hireData.AdHireData.RDPHomeFolder);
+            hireData.AdHireData.RDPProfilePath = macroManager.computeMacro(hireData.AdHireData.RDPProfilePath);
 
             String fname1 = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName);
             LoggerSimple.LogDebug("Processing  account name: " + fname1);

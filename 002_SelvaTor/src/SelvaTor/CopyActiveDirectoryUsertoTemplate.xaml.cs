@@ -346,10 +346,12 @@ namespace SelvaTor
                             {
                                 string accountStatus = dirEntry.Properties["userAccountControl"][0].ToString();
 
-                                if (accountStatus == "66048") // Active
+                                if (accountStatus == "66048") // Active, Password never expires
                                 {
-                                    selectedTemplate.addTemplateItem("UserConfig_AD_PasswordNeverExpires", "Active Directory", "False");
-                                    LoggerSimple.LogDebug($"Copied PasswordNeverExpires: {"FALSE"}");
+                                    selectedTemplate.addTemplateItem("UserConfig_AD_PasswordNeverExpires", "Active Directory", "True");
+                                    selectedTemplate.addTemplateItem("UserConfig_AD_AccountDisabled", "Active Directory", "False");
+                                    LoggerSimple.LogDebug($"Copied PasswordNeverExpires: {"TRUE"}");
+                                    LoggerSimple.LogDebug($"Copied AccountDisabled: {"FALSE"}");
 
                                 }
                                 else if (accountStatus == "66050") // Disabled

@@ -242,7 +242,7 @@ namespace SelvaTor
                 Country c = CountryList.getCountryByName(countryString);
                 if (c != null)
                 {
-                    CurrentNewHire.setAdProperty(AdUserProperty.countryCode, c.TwoDigitCode);
+                    CurrentNewHire.setAdProperty(AdUserProperty.c, c.TwoDigitCode);
                     if (hireData.ADaccountChecked)
                     {
                         StrBuilderConfirmation.Append("Country: " + comboBoxTemplate1Country.SelectedItem.ToString()).AppendLine();

@@ -1014,10 +1014,12 @@ namespace SelvaTor
             {
                 return null;
             }
-            // Duplicate macro names simply overwrite the same key. An attribute that is missing
-            // makes getAttributeValue throw, which aborts the whole expansion.
+            // Values are kept under the bare name, without the token's (function) and [n] parts,
+            // which is the key MacroExpander looks up. Duplicate names simply overwrite the same
+            // key. An attribute that is missing makes getAttributeValue throw, which aborts the
+            // whole expansion.
             IDictionary<string, string> attributeValueMap = new SortedList<string, string>();
-            foreach (string attribName in usedMacros)
+            foreach (string attribName in usedMacros.Select(m => m.Split('(', '[')[0]))
             {
                 /* Handle Non AD variables here */
 
