@@ -27,8 +27,14 @@ namespace SelvaTor.Tests
                 Assert.Equal(@"\\srv\profiles\asmith", macros.computeMacro(template.getTemplateItemValueAsString(profile.TemplateItemName)));
                 MacroDefinition proxy = macros.getMacroDefinitionByFieldName("textBoxTemplate1UserProxyformat");
                 Assert.Equal(AdUserProperty.proxyAddresses, AdUserPropertyHelper.getAdUserPropertyByName(proxy.Name));
-                // The custom script argument's "..." button opens the format window on its definition.
+                // The custom script argument's and the auto-provisioning username rule's "..." buttons
+                // open the format window on their definitions.
                 Assert.NotEmpty(macros.getMacroDefinitionByFieldName("textBoxTemplate1CustomScriptCustomArgument").FormatCandidateMap);
+                Assert.NotEmpty(macros.getMacroDefinitionByFieldName("textboxUsernameRule").FormatCandidateMap);
+                // A hire with a desk phone takes its Lync line URI from the line URI macro.
+                MacroDefinition lineUri = macros.getMacroDefinitionByFieldName("textBoxTemplate1LineURI");
+                macros.addMacroSourceValue("telephoneNumber", "15551234");
+                Assert.Equal("tel:+15551234", macros.computeMacro(lineUri.DefaultFormatString));
             }
             finally
             {

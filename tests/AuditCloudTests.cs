@@ -70,7 +70,7 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
-        public void FenroNex_Office_365_user_gets_the_usage_location_picked_in_the_window()
+        public void FenroNex_Office_365_user_gets_the_usage_location_and_the_Office_365_default_password_picked_in_the_window()
         {
             string module = IdentConstants.MOSPSFile;
             IdentConstants.MOSPSFile = Path.GetTempFileName();
@@ -79,7 +79,8 @@ namespace SelvaTor.Tests
             {
                 FenroNexHire hire = new FenroNexHire { SamAccountName = "fnxuk", Office365AccountChecked = true, EnvironmentConfig_Office365_UPN = "corp.example",
                     EnvironmentConfig_Office365_UserID = "admin@corp.example", EnvironmentConfig_Office365_PW = "pw", UserConfig_Office365_AccountSkuId = "",
-                    UserConfig_Office365_UsageLocation = IdentConstants.Office365_Usage_Location_UK, Groups = new ArrayList() };
+                    UserConfig_Office365_UsageLocation = IdentConstants.Office365_Usage_Location_UK, Groups = new ArrayList(),
+                    DefaultPassword = "AdOnly1!", UserConfig_Office365_DefaultPassword = "Cloud1!" };
 
                 new FenroNexHireProcessor(hire).doHire();
             }
@@ -89,7 +90,11 @@ namespace SelvaTor.Tests
                 IdentConstants.MOSPSFile = module;
             }
 
-            Assert.Contains(RunspaceFactory.Invoked, l => l.Contains("New-MsolUser -UserPrincipalName fnxuk@corp.example") && l.Contains("-UsageLocation GB"));
+            string create = RunspaceFactory.Invoked.Single(l => l.Contains("New-MsolUser"));
+            Assert.Contains("New-MsolUser -UserPrincipalName fnxuk@corp.example", create);
+            Assert.Contains("-UsageLocation GB", create);
+            // The window's Office 365 default password, not the AD one.
+            Assert.Contains("-Password Cloud1!", create);
         }
     }
 }

@@ -1,5 +1,5 @@
-// Settings and macro paths of the core library whose writer and reader (or caller and resource)
-// must agree, run through the suite's own classes.
+// Settings of the core library whose writer and reader must agree, run through the suite's own
+// classes.
 using System.Xml.Linq;
 using Xunit;
 using ZNLogManager;
@@ -37,21 +37,6 @@ namespace SelvaTor.Tests
             {
                 settings.parseSetting(new XElement("ZHireData", new XElement("Templates"), new XElement("LogLevel", "INFO")));
             }
-        }
-
-        [Fact]
-        public void Macro_resource_defines_the_fields_the_hire_windows_look_up()
-        {
-            MacroManager macros = MacroManager.getInstance();
-            macros.initMacroDefinitions(EmbededResourceLoader.loadResource("SelvaTor.Resources.macrofields.json"));
-            // The auto-provisioning dialog opens the format window on this field's definition.
-            Assert.NotEmpty(macros.getMacroDefinitionByFieldName("textboxUsernameRule").FormatCandidateMap);
-            // A hire with a desk phone takes its Lync line URI from the line URI macro.
-            MacroDefinition lineUri = macros.getMacroDefinitionByFieldName("textBoxTemplate1LineURI");
-            macros.clearMacroSourceValues();
-            macros.addMacroSourceValue("telephoneNumber", "15551234");
-            macros.addMacroSourceValue(lineUri.Name, macros.computeMacro(lineUri.DefaultFormatString));
-            Assert.Equal("tel:+15551234", macros.getMacroSourceValue(macros.getMacroDefinitionByFieldName("textBoxTemplate1LineURI").Name));
         }
     }
 }

@@ -59,17 +59,23 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
-        public void Scheduled_salesforce_step_logs_in_with_the_saved_password()
+        public void Scheduled_salesforce_step_logs_in_with_the_saved_password_and_disables_the_user()
         {
             Template template = SavedTemplate(IdentConstants.EnvConfigSalesForceAdminUser, "admin@corp.example",
-                IdentConstants.EnvConfigSalesForceAdminPassword, Crypto.encrypt("sfpass"), IdentConstants.EnvConfigSalesForceSecurityToken, "TOK",
-                IdentConstants.TaskConfigSalesForceUsername, "sleaver@corp.example", IdentConstants.TaskConfigSalesForceDisableUser, true);
+                IdentConstants.EnvConfigSalesForceAdminPassword, Crypto.encrypt("sf pass"), IdentConstants.EnvConfigSalesForceSecurityToken, "TOK",
+                IdentConstants.TaskConfigSalesForceUsername, "o'neil@corp.example", IdentConstants.TaskConfigSalesForceDisableUser, true);
             SaleforceTermData salesforce = new SaleforceTermData();
             salesforce.setTermDataFromTemplate(template);
 
             List<string> requests = CoreJobTests.RunSalesforce(() => new SalesforceTermProcessor().disableSalesForceUser(salesforce, null));
 
-            Assert.Contains("<password>sfpassTOK</password>", requests[0]);
+            Assert.True(requests.Count == 3, string.Join("\n", requests));
+            Assert.Contains("<username>admin@corp.example</username><password>sfpassTOK</password>", requests[0]);
+            Assert.StartsWith("/services/Soap/u/58.0/00D1 ", requests[1]);
+            Assert.Contains("<sessionId>SESSION-1</sessionId>", requests[1]);
+            Assert.Contains("WHERE username = 'o\\'neil@corp.example'", requests[1]);
+            Assert.Contains("005000000000001", requests[2]);
+            Assert.Contains(">false</IsActive>", requests[2]);
         }
     }
 }

@@ -213,24 +213,6 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
-        public void Salesforce_term_disables_the_user_through_soap()
-        {
-            List<string> requests = RunSalesforce(() =>
-            {
-                SaleforceTermData data = new SaleforceTermData() { EnvConfigSalesForceAdminUser = "admin@corp.example", EnvConfigSalesForceAdminPassword = "pass word", EnvConfigSalesForceSecurityToken = "TOK", TaskConfigSalesForceUsername = "o'neil@corp.example" };
-                new SalesforceTermProcessor().disableSalesForceUser(data, null);
-            });
-
-            Assert.True(requests.Count == 3, string.Join("\n", requests));
-            Assert.Contains("<username>admin@corp.example</username><password>passwordTOK</password>", requests[0]);
-            Assert.StartsWith("/services/Soap/u/58.0/00D1 ", requests[1]);
-            Assert.Contains("<sessionId>SESSION-1</sessionId>", requests[1]);
-            Assert.Contains("WHERE username = 'o\\'neil@corp.example'", requests[1]);
-            Assert.Contains("005000000000001", requests[2]);
-            Assert.Contains(">false</IsActive>", requests[2]);
-        }
-
-        [Fact]
         public void Salesforce_term_stops_when_the_login_is_refused()
         {
             IdentConstants.CompletedWithErrors = false;

@@ -103,14 +103,12 @@ namespace CERTENROLLLib
 
     public class CAlternativeName
     {
-        internal AlternativeNameType Type { get; private set; }
         internal string Value { get; private set; }
 
         public void InitializeFromString(AlternativeNameType Type, string strValue)
         {
             if (Type != AlternativeNameType.XCN_CERT_ALT_NAME_DNS_NAME)
                 throw new NotSupportedException("Only DNS alternative names can be made: " + Type);
-            this.Type = Type;
             Value = strValue;
         }
     }

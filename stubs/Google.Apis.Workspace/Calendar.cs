@@ -1,6 +1,6 @@
 // Stand-in for the Calendar API client (Google.Apis.Calendar.v3), with only the calls and data fields the
 // suite uses. Google Workspace is a server these machines lack: the suite never stores calendars or events,
-// so CalendarList.List and Events.List return empty lists and Events.Delete finds nothing to remove; access
+// so CalendarList.List and Events.List return empty lists and Events.Delete fails as not found; access
 // rules that calls insert are kept in memory for the run, by calendar (see StandIn.cs).
 using System;
 using System.Collections.Generic;
@@ -55,10 +55,7 @@ namespace Google.Apis.Calendar.v3
 
             public enum MinAccessRoleEnum
             {
-                FreeBusyReader,
-                Owner,
-                Reader,
-                Writer
+                Owner
             }
 
             protected override Data.CalendarList Run()
@@ -104,7 +101,7 @@ namespace Google.Apis.Calendar.v3
 
             protected override string Run()
             {
-                return "";
+                throw Store.NotFound("calendar", "Event");
             }
         }
     }

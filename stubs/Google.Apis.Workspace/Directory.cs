@@ -2,7 +2,7 @@
 // the service members, request options and data fields the suite uses. Google Workspace is a server these
 // machines lack: users, aliases, group members and role assignments that calls insert, patch or delete are
 // kept in memory for the run (see StandIn.cs); Get and List return what the run stored, else null / an empty
-// list. Org units, roles, schemas, domains and mobile devices are never stored by the suite, so their lists
+// list; a patch, update or delete of what the run did not store fails as not found. Org units, roles, schemas, domains and mobile devices are never stored by the suite, so their lists
 // are empty; a device action is kept and not answered. A group is known from the members stored in it.
 using System;
 using System.Collections.Generic;
@@ -110,10 +110,10 @@ namespace Google.Apis.Admin.Directory.directory_v1
         {
             return new StandInCall<User>(() =>
             {
-                string key = DirectoryService.FindUserKey(userKey) ?? Store.Key(userKey);
-                User stored;
-                DirectoryService.StoredUsers.TryGetValue(key, out stored);
-                User patched = Store.Merge(stored ?? new User { PrimaryEmail = userKey }, body);
+                string key = DirectoryService.FindUserKey(userKey);
+                if (key == null)
+                    throw Store.NotFound("admin", "User " + userKey);
+                User patched = Store.Merge(DirectoryService.StoredUsers[key], body);
                 DirectoryService.StoredUsers[key] = patched;
                 return Store.Copy(patched);
             });
@@ -124,8 +124,9 @@ namespace Google.Apis.Admin.Directory.directory_v1
             return new StandInCall<string>(() =>
             {
                 string key = DirectoryService.FindUserKey(userKey);
-                if (key != null)
-                    DirectoryService.StoredUsers.Remove(key);
+                if (key == null)
+                    throw Store.NotFound("admin", "User " + userKey);
+                DirectoryService.StoredUsers.Remove(key);
                 return "";
             });
         }
@@ -170,7 +171,8 @@ namespace Google.Apis.Admin.Directory.directory_v1
             {
                 return new StandInCall<string>(() =>
                 {
-                    Store.Items(DirectoryService.StoredAliases, userKey).RemoveAll(a => Store.Key(a.AliasValue) == Store.Key(alias));
+                    if (Store.Items(DirectoryService.StoredAliases, userKey).RemoveAll(a => Store.Key(a.AliasValue) == Store.Key(alias)) == 0)
+                        throw Store.NotFound("admin", "Alias " + alias);
                     return "";
                 });
             }
@@ -203,8 +205,10 @@ namespace Google.Apis.Admin.Directory.directory_v1
             {
                 List<Member> members = Store.Items(DirectoryService.StoredMembers, groupKey);
                 Member stored = Find(groupKey, memberKey);
+                if (stored == null)
+                    throw Store.NotFound("admin", "Member " + memberKey);
                 members.Remove(stored);
-                Member updated = Store.Merge(stored ?? new Member { Email = memberKey }, body);
+                Member updated = Store.Merge(stored, body);
                 members.Add(updated);
                 return Store.Copy(updated);
             });
@@ -214,7 +218,8 @@ namespace Google.Apis.Admin.Directory.directory_v1
         {
             return new StandInCall<string>(() =>
             {
-                Store.Items(DirectoryService.StoredMembers, groupKey).RemoveAll(m => Store.Key(m.Email) == Store.Key(memberKey));
+                if (Store.Items(DirectoryService.StoredMembers, groupKey).RemoveAll(m => Store.Key(m.Email) == Store.Key(memberKey)) == 0)
+                    throw Store.NotFound("admin", "Member " + memberKey);
                 return "";
             });
         }
@@ -304,9 +309,7 @@ namespace Google.Apis.Admin.Directory.directory_v1
 
             public enum TypeEnum
             {
-                All,
-                Children,
-                AllIncludingParent
+                All
             }
 
             protected override OrgUnits Run()

@@ -2,10 +2,12 @@
 // Calendar v3): the request objects whose Execute() the suite calls, and the in-memory keeping of what the
 // calls send. Google Workspace is a server these machines lack, so nothing is sent anywhere: each write
 // stores a copy of its body for the run (process-wide, thread-safe), and each read returns what an earlier
-// write of the same run stored, else nothing (null for a single item, an empty list for a list).
+// write of the same run stored, else nothing (null for a single item, an empty list for a list). A patch,
+// update or delete of an item the run did not store fails as the server does: 404 Not Found.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -54,9 +56,15 @@ namespace Google.Apis.Workspace
         /// <summary>The stored item with the fields the patch sets (the fields it leaves null stay as they were).</summary>
         internal static T Merge<T>(T stored, T patch)
         {
-            JObject merged = stored == null ? new JObject() : JObject.FromObject(stored, JsonSerializer.Create(Settings));
+            JObject merged = JObject.FromObject(stored, JsonSerializer.Create(Settings));
             merged.Merge(JObject.FromObject(patch, JsonSerializer.Create(Settings)));
             return merged.ToObject<T>();
+        }
+
+        /// <summary>The server's answer for an item the run never stored.</summary>
+        internal static GoogleApiException NotFound(string service, string item)
+        {
+            return new GoogleApiException(service, item + " was not found.") { HttpStatusCode = HttpStatusCode.NotFound };
         }
 
         internal static string Key(string key)

@@ -35,7 +35,6 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         Single,
         Occurrence,
-        Exception,
         RecurringMaster
     }
 

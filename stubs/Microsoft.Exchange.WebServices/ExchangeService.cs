@@ -16,17 +16,12 @@ namespace Microsoft.Exchange.WebServices.Data
 {
     public enum ExchangeVersion
     {
-        Exchange2007_SP1,
         Exchange2010,
-        Exchange2010_SP1,
-        Exchange2010_SP2,
         Exchange2013
     }
 
     public enum ConnectingIdType
     {
-        PrincipalName,
-        SID,
         SmtpAddress
     }
 
@@ -39,11 +34,9 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         public ImpersonatedUserId(ConnectingIdType idType, string id)
         {
-            IdType = idType;
             Id = id;
         }
 
-        internal ConnectingIdType IdType { get; private set; }
         internal string Id { get; private set; }
     }
 
@@ -57,10 +50,7 @@ namespace Microsoft.Exchange.WebServices.Data
 
         public ExchangeService(ExchangeVersion requestedServerVersion)
         {
-            RequestedServerVersion = requestedServerVersion;
         }
-
-        internal ExchangeVersion RequestedServerVersion { get; private set; }
 
         public bool UseDefaultCredentials { get; set; }
 
@@ -160,8 +150,7 @@ namespace Microsoft.Exchange.WebServices.Data
 
     public enum BasePropertySet
     {
-        IdOnly,
-        FirstClassProperties
+        IdOnly
     }
 
     // The stand-in always holds every property of an item, so a property set selects nothing.

@@ -1,5 +1,5 @@
 // Stand-in for PowerShell's client API (System.Management.Automation): the PowerShell class, PSObject and its
-// properties, PSCredential, ErrorRecord, ScriptBlock and the data streams, with only the members the suite calls.
+// properties, PSCredential, ErrorRecord, ScriptBlock and the error stream, with only the members the suite calls.
 // There is no PowerShell engine here and no Exchange, Lync or Office 365 server to talk to: Invoke runs nothing,
 // returns no objects and no errors, and records the pipeline it was given (see RunspaceFactory.Invoked).
 using System.Collections;
@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Management.Automation.Runspaces;
 using System.Security;
-using System.Threading;
 
 namespace System.Management.Automation
 {
@@ -77,16 +76,6 @@ namespace System.Management.Automation
             return new Collection<PSObject>();
         }
 
-        public IAsyncResult BeginInvoke()
-        {
-            return new CompletedInvocation(Invoke());
-        }
-
-        public Collection<PSObject> EndInvoke(IAsyncResult asyncResult)
-        {
-            return ((CompletedInvocation)asyncResult).Output;
-        }
-
         public void Dispose()
         {
         }
@@ -96,23 +85,6 @@ namespace System.Management.Automation
             if (commands.Commands.Count == 0)
                 throw new InvalidOperationException("A command is required to add a parameter.");
             return commands.Commands[commands.Commands.Count - 1];
-        }
-
-        // The invocation is done by the time BeginInvoke returns.
-        private sealed class CompletedInvocation : IAsyncResult
-        {
-            private readonly ManualResetEvent done = new ManualResetEvent(true);
-
-            public CompletedInvocation(Collection<PSObject> output)
-            {
-                Output = output;
-            }
-
-            public Collection<PSObject> Output { get; private set; }
-            public object AsyncState { get { return null; } }
-            public WaitHandle AsyncWaitHandle { get { return done; } }
-            public bool CompletedSynchronously { get { return true; } }
-            public bool IsCompleted { get { return true; } }
         }
     }
 
@@ -129,36 +101,17 @@ namespace System.Management.Automation
     public class PSDataStreams
     {
         private readonly PSDataCollection<ErrorRecord> error = new PSDataCollection<ErrorRecord>();
-        private readonly PSDataCollection<WarningRecord> warning = new PSDataCollection<WarningRecord>();
-        private readonly PSDataCollection<VerboseRecord> verbose = new PSDataCollection<VerboseRecord>();
-        private readonly PSDataCollection<InformationRecord> information = new PSDataCollection<InformationRecord>();
 
         public PSDataCollection<ErrorRecord> Error { get { return error; } }
-        public PSDataCollection<WarningRecord> Warning { get { return warning; } }
-        public PSDataCollection<VerboseRecord> Verbose { get { return verbose; } }
-        public PSDataCollection<InformationRecord> Information { get { return information; } }
     }
 
     public class PSDataCollection<T> : IEnumerable<T>
     {
         private readonly List<T> items = new List<T>();
 
-        public event EventHandler<DataAddedEventArgs> DataAdded;
-
         public int Count
         {
             get { lock (items) return items.Count; }
-        }
-
-        internal void Add(T item)
-        {
-            int index;
-            lock (items)
-            {
-                items.Add(item);
-                index = items.Count - 1;
-            }
-            DataAdded?.Invoke(this, new DataAddedEventArgs(index));
         }
 
         public IEnumerator<T> GetEnumerator()
@@ -170,28 +123,6 @@ namespace System.Management.Automation
         {
             return GetEnumerator();
         }
-    }
-
-    public class DataAddedEventArgs : EventArgs
-    {
-        internal DataAddedEventArgs(int index)
-        {
-            Index = index;
-        }
-
-        public int Index { get; private set; }
-    }
-
-    public class WarningRecord
-    {
-    }
-
-    public class VerboseRecord
-    {
-    }
-
-    public class InformationRecord
-    {
     }
 
     public class ErrorRecord
@@ -234,11 +165,9 @@ namespace System.Management.Automation
         public PSCredential(string userName, SecureString password)
         {
             UserName = userName;
-            Password = password;
         }
 
         internal string UserName { get; private set; }
-        internal SecureString Password { get; private set; }
     }
 
     public class PSObject
@@ -298,12 +227,9 @@ namespace System.Management.Automation
 
     public class PSSnapInInfo
     {
-        internal PSSnapInInfo(string name)
+        internal PSSnapInInfo()
         {
-            Name = name;
         }
-
-        internal string Name { get; private set; }
     }
 }
 

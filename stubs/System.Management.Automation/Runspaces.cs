@@ -6,7 +6,8 @@
 //   [<where the runspace was opened>] Cmdlet -Name value -Switch | NextCmdlet ...
 // where <where> is the connection URI and credential user (WSMan), or "local" with its snap-ins/modules.
 // The lines are kept for the run in RunspaceFactory.Invoked (thread-safe; ClearInvoked empties it), and when
-// the environment variable SMA_STANDIN_LOG names a file, each line is also appended to that file.
+// the environment variable SMA_STANDIN_LOG names a file, each line is also appended to that file, so that a
+// run of a program can be read back.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -129,7 +130,7 @@ namespace System.Management.Automation.Runspaces
         {
             warning = null;
             snapIns.Add(name);
-            return new PSSnapInInfo(name);
+            return new PSSnapInInfo();
         }
 
         internal string Describe()
@@ -164,12 +165,9 @@ namespace System.Management.Automation.Runspaces
 
     public enum AuthenticationMechanism
     {
-        Default,
         Basic,
         Negotiate,
         NegotiateWithImplicitCredential,
-        Credssp,
-        Digest,
         Kerberos
     }
 
@@ -243,10 +241,7 @@ namespace System.Management.Automation.Runspaces
     {
         NotStarted,
         Running,
-        Stopping,
-        Stopped,
-        Completed,
-        Failed
+        Completed
     }
 
     public sealed class PipelineStateInfo
@@ -271,16 +266,6 @@ namespace System.Management.Automation.Runspaces
         public T Read()
         {
             lock (items) return items.Count == 0 ? default(T) : items.Dequeue();
-        }
-
-        public Collection<T> ReadToEnd()
-        {
-            lock (items)
-            {
-                var all = new Collection<T>(items.ToList());
-                items.Clear();
-                return all;
-            }
         }
     }
 

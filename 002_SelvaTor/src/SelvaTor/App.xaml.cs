@@ -1880,6 +1880,7 @@ namespace SelvaTor
                 if (SmtpBralafen.sendMailToManger())
                 {
                     string manager = AdUtil.getUserAttrFromSamAccountName("manager", fname1);
+                    if (manager != null) manager = AdUtil.getUserAttrFromDN("mail", manager);
                     if (manager != null)
                     {
                         recipients = new string[1];

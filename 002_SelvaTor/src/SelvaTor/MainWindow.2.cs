@@ -564,6 +564,7 @@ namespace SelvaTor
                     || (checkBoxTemplate1LyncAccount.IsChecked ?? false)
                     || (checkBoxRunCustomScript.IsChecked ?? false)
                     || (checkBoxTemplate1CreateOffice365Account.IsChecked ?? false)
+                    || (checkBoxTemplate1CreateGoogleAccount.IsChecked ?? false)
                     || (checkBoxTemplate1CreateSalesForceAccount.IsChecked ?? false)
                     || (checkBoxTemplate1CreateWebExeAccount.IsChecked ?? false))
                 {

@@ -208,7 +208,7 @@ namespace SelvaTor
 			lookup.ShowDialog();
 			// Only the first selected user becomes the new organizer. A failure is logged and not
 			// shown to the user.
-			if ( lookup.selectedUserPrincipleNames != null)
+			if ( lookup.selectedUserPrincipleNames.Count > 0)
 			{
                 if (MessageBox.Show(this, "Are you sure you want to change organizer to '" + lookup.selectedUserPrincipleNames[0] + 
 				                   "' for selected meetings?","Change Organizer", MessageBoxButton.YesNo, MessageBoxImage.Question,MessageBoxResult.Yes,MessageBoxOptions.None) 
