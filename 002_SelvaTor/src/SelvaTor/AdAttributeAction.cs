@@ -364,6 +364,8 @@ namespace SelvaTor
         CloudOffice365,
         CloudWebEx,
         CloudGoogle,
+        // Part of Office 365, never a system of its own: the hire window offers it as no script target.
+        ExchangeOnline,
         // The same systems under the names the windows, settings and command lines use.
         All = ALL, AllSystems = ALL, GENERIC = ALL,
         AD = OnPremisesAD, ActiveDirectory = OnPremisesAD, ACTIVE_DIRECTORY = OnPremisesAD, Active_Directory = OnPremisesAD,
@@ -373,7 +375,7 @@ namespace SelvaTor
         File = OnPremiseFileOperations, FileOperation = OnPremiseFileOperations, FILEOPERATION = OnPremiseFileOperations, FileSystemOperation = OnPremiseFileOperations, File_Access = OnPremiseFileOperations,
         CustomScript = OnPremisesCustomScript, CUSTOM_SCRIPT = OnPremisesCustomScript, Script = OnPremisesCustomScript, Scripts = OnPremisesCustomScript,
         SalesForce = CloudSalesForce, Salesforce = CloudSalesForce, SaleForce = CloudSalesForce, SALESFORCE = CloudSalesForce, SALES_FORCE_CORP = CloudSalesForce,
-        Office365 = CloudOffice365, OFFICE365 = CloudOffice365, Office_365 = CloudOffice365, AzureAD = CloudOffice365, AZURE = CloudOffice365, EAzure = CloudOffice365, ExchangeOnline = CloudOffice365,
+        Office365 = CloudOffice365, OFFICE365 = CloudOffice365, Office_365 = CloudOffice365, AzureAD = CloudOffice365, AZURE = CloudOffice365, EAzure = CloudOffice365,
         WebEx = CloudWebEx, WEB_EX = CloudWebEx,
         Google = CloudGoogle, GOOGLE = CloudGoogle, GoogleAdminSDK = CloudGoogle
     }

@@ -463,6 +463,7 @@ namespace SelvaTor
         /// </summary>
         private void switchTemplate(Template template)
         {
+            macroExpansionStarted = false;
             System.Reflection.AssemblyName assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName();
             // The title has the form "<assembly name> <version> |  <template name>", with two
             // spaces after the bar. If no version is available, that part is blank.
@@ -532,6 +533,8 @@ namespace SelvaTor
             // This must come last: it relies on every input field and macro FormatString having
             // been set above.
             computeAllMacroFields();
+            // From here on, edits to the input fields recompute the macro fields (tb_TextChanged).
+            macroExpansionStarted = true;
         }
     }
 }

@@ -290,7 +290,7 @@ namespace SelvaTor
                 // any earlier macro pass.
                 string addr = macroProcessor.computeMacro("%firstname%.%lastname%@", allUiElements);
 
-                hireDataWebEx.EMailAddress = addr + hireDataWebEx.WebExConfig.DomainName + ".com";
+                hireDataWebEx.EMailAddress = addr + txtDomainName.Text + ".com";
             }
 
             // No selected time zone is sent as an empty string.

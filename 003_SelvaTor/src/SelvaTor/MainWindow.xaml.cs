@@ -606,8 +606,9 @@ namespace SelvaTor
 			}
 
 			// This is read after impersonation has started, so it records the run-as account when
-			// run-as is enabled and the interactive user otherwise.
-			param.newTermDatas[0].ExecutingUser = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
+			// run-as is enabled and the interactive user otherwise. Every selected user's entry (a
+			// separate copy per user) gets it, since each user's ownership steps and report read it.
+			foreach (NewTermData termUser in param.newTermDatas) { termUser.ExecutingUser = System.Security.Principal.WindowsIdentity.GetCurrent().Name; }
 			LoggerSimple.LogInfo("Start to terminate user, currentTermUser: " + param.newTermDatas[0].ExecutingUser);
 			processor.processTermOprations(param.newTermDatas, param.termDataExchange2007, param.termDataExchange2010);
 			if (context != null) {
