@@ -16,7 +16,6 @@ namespace BelneZo
     {
         public HireProcessorGoogle(HireDataAd hireData, HireProgressHandler updateHandler, NotificationMessageStore notificationMessageStore) : base(hireData)
         {
-            currentHire = hireData;
             ProgressHandler = updateHandler;
             this.notificationMessageStore = notificationMessageStore;
         }
@@ -64,12 +63,12 @@ namespace BelneZo
                 user.Relations = new List<UserRelation> { new UserRelation { Type = "manager", Value = currentHire.UserConfig_Google_ManagerEmail } };
             }
             List<UserPhone> phones = new List<UserPhone>();
-            addTyped(phones, "work", currentHire.UserConfig_Google_WorkPhone, v => new UserPhone { Type = "work", Value = v });
-            addTyped(phones, "mobile", currentHire.UserConfig_Google_MobilePhone, v => new UserPhone { Type = "mobile", Value = v });
+            addTyped(phones, currentHire.UserConfig_Google_WorkPhone, v => new UserPhone { Type = "work", Value = v });
+            addTyped(phones, currentHire.UserConfig_Google_MobilePhone, v => new UserPhone { Type = "mobile", Value = v });
             user.Phones = phones.Count > 0 ? phones : null;
             List<UserAddress> addresses = new List<UserAddress>();
-            addTyped(addresses, "work", currentHire.UserConfig_Google_WorkAddress, v => new UserAddress { Type = "work", Formatted = v });
-            addTyped(addresses, "home", currentHire.UserConfig_Google_HomeAddress, v => new UserAddress { Type = "home", Formatted = v });
+            addTyped(addresses, currentHire.UserConfig_Google_WorkAddress, v => new UserAddress { Type = "work", Formatted = v });
+            addTyped(addresses, currentHire.UserConfig_Google_HomeAddress, v => new UserAddress { Type = "home", Formatted = v });
             user.Addresses = addresses.Count > 0 ? addresses : null;
             user.CustomSchemas = getCustomSchemas(lookupCache, currentHire.UserConfig_Google_CustomAttributes);
 
@@ -115,7 +114,7 @@ namespace BelneZo
             }
         }
 
-        private static void addTyped<T>(List<T> list, string type, string value, Func<string, T> create)
+        private static void addTyped<T>(List<T> list, string value, Func<string, T> create)
         {
             if (!String.IsNullOrWhiteSpace(value))
             {

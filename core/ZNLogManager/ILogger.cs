@@ -7,8 +7,6 @@ namespace ZNLogManager
     /// </summary>
     public interface ILogger
     {
-        bool IsDebugEnabled { get; }
-
         void Debug(string message);
         void DebugFormat(string format, params object[] args);
         void Info(string message);

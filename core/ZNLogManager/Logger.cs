@@ -27,11 +27,6 @@ namespace ZNLogManager
             this.file = file;
         }
 
-        public bool IsDebugEnabled
-        {
-            get { return isEnabled(LogLevel.DEBUG); }
-        }
-
         public void setLevel(LogLevel level)
         {
             file.Level = level;

@@ -42,7 +42,7 @@ namespace SelvaTor
 
         /// <summary>
         /// Collects a message for each required field (PersistSetting.RequitedItems) that is shown
-        /// and empty; true when one is missing.
+        /// and empty, whatever the sections named; true when one is missing.
         /// </summary>
         private bool UIValidation(UICustomization.SectionUsage[] sectionUsages)
         {
