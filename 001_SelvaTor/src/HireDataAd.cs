@@ -272,6 +272,7 @@ namespace SelvaTor {
             // string or a bool.
             this.UserConfig_Office365_Sync_Version = Util.getDataAsInt(account, "Office365_sync_version");
             this.UserConfig_Office365_LiceneMode_License = Util.getDataAsString(account, "Office365_LicenseMode_License");
+            this.UserConfig_Office365_LicenseMode_AccountServiePaln = Util.getDataAsString(account, "UserConfig_Office365_LicenseMode_AccountServicePlan");
             this.UserConfig_Office365_AccountUPN = Util.getDataAsString(account, "Office365_AccountUPN");
             this.EnvironmentConfig_Office365_UPN_Suffix = Util.getDataAsString(account, "EnvironmentConfig_Office365_UPN_Suffix");
             this.EnvironmentConfig_Office365_UserID = Util.getDataAsString(account, "EnvironmentConfig_Office365_UserID");

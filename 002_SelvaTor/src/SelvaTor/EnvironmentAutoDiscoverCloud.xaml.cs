@@ -111,11 +111,13 @@ if (getMsolAccountSkuCommandResult != null)
 {
 foreach (PSObject resultPSObject in getMsolAccountSkuCommandResult) 
                 { 
-// Same unwrapping as for domains: "@{AccountSkuId=a:b}" becomes "a:b".
+// Same unwrapping as for domains, then the tenant prefix goes: "@{AccountSkuId=a:b}" becomes "b",
+// the SKU id the license box holds (as the Office 365 sync stores it; the hire assigns it by that id).
 string resultValue2 = resultPSObject.ToString();
 resultValue2 = resultValue2.Replace("@{AccountSkuId=Tag:", "");
 resultValue2 = resultValue2.Replace("@{AccountSkuId=", "");
 resultValue2 = resultValue2.Replace("}", "");
+resultValue2 = resultValue2.Substring(resultValue2.IndexOf(":") + 1);
 comboBoxOffice365AccountSkuID.Items.Add(resultValue2);
 };
 };

@@ -719,6 +719,21 @@ namespace SelvaTor
         }
 
         /// <summary>
+        /// Picks the directory sync server among the domain's computers (the sync server box).
+        /// </summary>
+        private void buttonTemplate1Office365DCLookup_Click(object sender, RoutedEventArgs e)
+        {
+            Office365SyncServerLookup lookup = new Office365SyncServerLookup();
+            lookup.Owner = this;
+            lookup.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            lookup.ShowDialog();
+            if (lookup.SelectionConfirmed)
+            {
+                textBoxTemplate1Office365DC.Text = lookup.SelectedValue;
+            }
+        }
+
+        /// <summary>
         /// Finds which sync tool the directory sync server runs (3 AD Connect, 2 Azure AD Sync,
         /// 1 DirSync); the template keeps the version with the server, and the hire starts the
         /// sync that way.

@@ -27,11 +27,11 @@ namespace SelvaTor
         public IList<String> ServicePlans { get; set; }
 
         /// <summary>
-        /// Lists and combo boxes show the product name. This is null until ProductName is set,
-        /// because the constructor leaves it unset.
+        /// Lists and combo boxes show the product name, or the SKU id while ProductName is unset
+        /// (the syncs set only the id); the license lookup writes this text into the license box.
         /// </summary>
         public override string ToString() {
-            return ProductName;
+            return ProductName ?? AccountSkuId;
         }
     }
 

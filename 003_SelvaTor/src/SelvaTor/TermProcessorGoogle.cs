@@ -111,8 +111,14 @@ namespace SelvaTor
             if (!string.IsNullOrWhiteSpace(currentTermUser.EnvConfigGooglePrimaryEmailMacro))
             {
                 string resolved = resolveUserAttributeFormartMacro(currentTermUser.EnvConfigGooglePrimaryEmailMacro, currentTermUser);
-                // A macro result without "@" is treated as unresolved and falls through to the
-                // next source instead of being used as a bare name.
+                // The window's format is the part before the domain (its lookup shows the domain
+                // box as the suffix), so the domain is added, as the Office 365 UPN gets its
+                // suffix. A result still without "@" falls through to the next source instead of
+                // being used as a bare name.
+                if (!string.IsNullOrWhiteSpace(resolved) && !resolved.Contains("@") && !string.IsNullOrWhiteSpace(currentTermUser.EnvConfigGoogleDomain))
+                {
+                    resolved = resolved.Trim() + "@" + currentTermUser.EnvConfigGoogleDomain;
+                }
                 if (!string.IsNullOrWhiteSpace(resolved) && resolved.Contains("@"))
                 {
                     return resolved.Trim();
