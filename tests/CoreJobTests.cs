@@ -346,7 +346,7 @@ namespace SelvaTor.Tests
             }
         }
 
-        private static string ReceiveSmtpMessage(TcpListener listener)
+        internal static string ReceiveSmtpMessage(TcpListener listener)
         {
             Task<TcpClient> accept = listener.AcceptTcpClientAsync();
             Assert.True(accept.Wait(15000), "no SMTP connection");

@@ -64,7 +64,7 @@ namespace SelvaTor
                     String username = currentTermUser.UserAdData.SAMAccountName ?? currentTermUser.UserAdData.PrincipalName;
                     ActionLogManager.getInstance().addActionLog(username, ZTerm.AppCode.ZTermActions.ZTERM_PROCESSED.ToString(), ZActionResult.SUCCEDED,
                         "Account termination is done");
-                    sendZTermRunNotification(username, null);
+                    sendZTermRunNotification(username, currentTermUser, null);
                 }
                 catch (Exception ex)
                 {
@@ -74,7 +74,7 @@ namespace SelvaTor
                     IdentConstants.CompletedWithErrors = true;
                     // A null address list is passed, so the recipients are decided by the message
                     // store.
-                    sendZTermFailedNotification(null);
+                    sendZTermFailedNotification(currentTermUser, null);
                 }
             }
         }
@@ -89,21 +89,21 @@ namespace SelvaTor
             addNotificationMessage("Salesforce Operation:  " + currentTermUser.UserConfigSalesForce.ToString(), currentTermUser);
         }
 
-        private void sendZTermFailedNotification(String[] emails)
+        private void sendZTermFailedNotification(NewTermData currentTermUser, String[] emails)
         {
             if (termMessageStore != null)
             {
                 termMessageStore.sendNotification(emails, "ZTerm task execution: failed",
-                    termMessageStore.getAllNotificationMessages(false));
+                    termMessageStore.getUserStore(currentTermUser.UserAdData.PrincipalName).getNotificationMessage());
             }
         }
 
-        private void sendZTermRunNotification(String SAMAccountName, String[] emails)
+        private void sendZTermRunNotification(String SAMAccountName, NewTermData currentTermUser, String[] emails)
         {
             if (termMessageStore != null)
             {
                 termMessageStore.sendNotification(emails, "ZTerm task execution report: " + SAMAccountName,
-                    termMessageStore.getAllNotificationMessages(false));
+                    termMessageStore.getUserStore(currentTermUser.UserAdData.PrincipalName).getNotificationMessage());
 
             }
         }
