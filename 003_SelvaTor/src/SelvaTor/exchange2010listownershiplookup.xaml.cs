@@ -444,6 +444,7 @@ namespace SelvaTor
     //===================================================================
     //===================================================================
     //===================================================================
+#if TERM_SECOND_MACROEDITOR_COPY // MacroEditor is built once, in the core (002 MacroEditor.xaml.cs)
     public partial class MacroEditor : Window
     {
         private MacroDefinition macroDefinitio;
@@ -505,4 +506,5 @@ namespace SelvaTor
             this.Close();
         }
     }
+#endif
 }
