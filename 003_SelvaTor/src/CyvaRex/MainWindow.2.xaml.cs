@@ -1,9 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using CyvaRex.DialogBoxes;
+using ZTerm.DialogBoxes;
 using SelvaTor;
 
-namespace CyvaRex
+namespace ZTerm
 {
     public partial class MainWindow : Window
     {
@@ -22,14 +22,14 @@ namespace CyvaRex
 
             // Systems are added in a fixed order, so tab and checkbox order always follows this
             // sequence regardless of which systems are enabled.
-            if (persistence.isITSytemEnabled(IdentConstants.OnPremisesAD))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesAD))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvActiveDirectory);
                 tabControlTasks.Items.Add(tabItemTaskActiveDirectory);
                 wrapPanel1.Children.Add(checkBoxADAccount);
             }
           
-            if (persistence.isITSytemEnabled(IdentConstants.OnPremisesExchange))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesExchange))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvExchange);
                 tabControlTasks.Items.Add(tabItemTaskExchange);
@@ -38,7 +38,7 @@ namespace CyvaRex
 
             // The UM tab is toggled in place rather than added or removed; Hidden keeps its layout
             // space, unlike Collapsed.
-            if (persistence.isITSytemEnabled(IdentConstants.OnPremisesExchangeUm))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesExchangeUM))
             {
                 tabItemExchangeUm.Visibility = Visibility.Visible;
             }
@@ -47,28 +47,28 @@ namespace CyvaRex
                 tabItemExchangeUm.Visibility = Visibility.Hidden;
             }
             
-            if (persistence.isITSytemEnabled(IdentConstants.OnPremisesLync2010))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.OnPremisesLync2010))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvLync);
                 tabControlTasks.Items.Add(tabItemTaskLync);
                 wrapPanel1.Children.Add(checkBoxLyncAccount);
             }
            
-            if (persistence.isITSytemEnabled(IdentConstants.OnPremiseFileOperations))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.OnPremiseFileOperations))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvFileOperation);
                 tabControlTasks.Items.Add(tabItemTaskFileOPeration);
                 wrapPanel1.Children.Add(checkBoxFileOperations);
             }
           
-            if (persistence.isITSytemEnabled(IdentConstants.CloudOffice365))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.CloudOffice365))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvOffice365);
                 tabControlTasks.Items.Add(tabItemTaskOffice365);
                 wrapPanel1.Children.Add(checkBoxOffice365);
             }
 
-            if (persistence.isITSytemEnabled(IdentConstants.CloudSalesForce))
+            if (persistence.CommonSettings.isITSystemEnabled(ITSystem.CloudSalesForce))
             {
                 tabControlEnvironmentConfig.Items.Add(tabItemEnvSalesForce);
                 tabControlTasks.Items.Add(tabItemTaskSalesForce);

@@ -6,10 +6,9 @@ using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using SelvaTor;
 using System.Reflection;
-using SelvaTor.PowershellHost;
 
 
-namespace CyvaRex
+namespace ZTerm
 {
     /// <summary>
     /// Interaction logic for MainWindow.xaml
@@ -141,7 +140,7 @@ namespace CyvaRex
             checkBoxTaskConfigOffice365RemoveUser.IsChecked         = getTemplateItemBooleanValue(template, IdentConstants.TaskConfigOffice365RemoveUser, false);
             checkBoxTaskConfigOffice365HideUserFromGAL.IsChecked    = getTemplateItemBooleanValue(template, IdentConstants.TaskConfigOffice365HideUserFromGAL, false);
             textBoxTaskConfigOffice365ChangeDLOwnerto.Text          = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365ChangeDLOwnerto);
-            textBoxTaskConfigOffice365SetCustomAttribute5to.Text    = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365SetCustomAttribute5to);
+            textBoxTaskConfigOffice365SetCustomAttribute5to.Text    = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365SetCustomAttribute);
             textBoxTaskConfigOffice365SetOOOto.Text                 = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365SetOOOto);
             textBoxTaskConfigOffice365ForwardEmailTo.Text           = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365ForwardEmailTo);
             checkBoxTaskConfigOffice365ClearOOO.IsChecked           = getTemplateItemBooleanValue(template, IdentConstants.TaskConfigOffice365ClearOOO, false);
@@ -149,9 +148,8 @@ namespace CyvaRex
             textBoxTaskConfigOffice365GrantFullAccessPermissionTo.Text = getTemplateItemStringValue(template, IdentConstants.TaskConfigOffice365GrantFullAccessPermissionTo);
             textBoxSalesForce_AdminUserName.Text                     = getTemplateItemStringValue(template, IdentConstants.EnvConfigSalesForceAdminUser);
             PasswordBoxSalesForce_AdminPassword.Password             = getTemplateItemPasswordValue(template, IdentConstants.EnvConfigSalesForceAdminPassword);
-            // The security token is stored encoded like the passwords, so it goes through the same
-            // decoding even though it is shown in a plain text box.
-            textBoxSalesForce_AdminSecurityToken.Text                = getTemplateItemPasswordValue(template, IdentConstants.EnvConfigSalesForceSecurityToken);
+            // The save stores the security token as entered, so it is read back as plain text.
+            textBoxSalesForce_AdminSecurityToken.Text                = getTemplateItemStringValue(template, IdentConstants.EnvConfigSalesForceSecurityToken);
             checkBoxSalesForceDisableUser.IsChecked                  = getTemplateItemBooleanValue(template, IdentConstants.TaskConfigSalesForceDisableUser,false);
             // This runs after all fields are filled, so the visibility settings apply to the
             // freshly loaded template.
@@ -165,7 +163,7 @@ namespace CyvaRex
         private int getTemplateItemIntValue(Template template, string p)
         {
             TemplateItem item = template.getTemplateItem(p);
-            return (item != null)? int.Parse(item.Value) : 0;
+            return (item != null && item.Value != null)? int.Parse(item.Value.ToString()) : 0;
         }
         /// <summary>
         /// Returns bool? because IsChecked is nullable. A missing item gives defvalue. bool.Parse
@@ -175,7 +173,7 @@ namespace CyvaRex
         private bool? getTemplateItemBooleanValue(Template template, string p,bool defvalue)
         {
             TemplateItem item = template.getTemplateItem(p);
-            return (item != null)? bool.Parse(item.Value) : defvalue;
+            return (item != null && item.Value != null)? bool.Parse(item.Value.ToString()) : defvalue;
         }
 
         /// <summary>
@@ -203,7 +201,7 @@ namespace CyvaRex
         private string getTemplateItemStringValue(Template template, string p)
         {
             TemplateItem item  = template.getTemplateItem(p);
-            return (item != null) ? item.Value : "";
+            return (item != null && item.Value != null) ? item.Value.ToString() : "";
         }
 
         private void MenuItem_Click_1(object sender, RoutedEventArgs e)
@@ -327,7 +325,7 @@ namespace CyvaRex
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-            CyvaRex.DialogBoxes.ActiveDirectorySamAccountNameLookup window = new DialogBoxes.ActiveDirectorySamAccountNameLookup();
+            DialogBoxes.ActiveDirectorySamAccountNameLookup window = new DialogBoxes.ActiveDirectorySamAccountNameLookup();
             window.Owner = this;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             window.ShowDialog();
@@ -336,7 +334,7 @@ namespace CyvaRex
 
         private void buttonActiveDirectoryOULookup_Click(object sender, RoutedEventArgs e)
         {
-            CyvaRex.DialogBoxes.ActiveDirectoryADOULookup window = new DialogBoxes.ActiveDirectoryADOULookup();
+            DialogBoxes.ActiveDirectoryADOULookup window = new DialogBoxes.ActiveDirectoryADOULookup();
             window.Owner = this;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             window.ShowDialog();
@@ -344,7 +342,7 @@ namespace CyvaRex
 
         private void button4_Click(object sender, RoutedEventArgs e)
         {
-            CyvaRex.DialogBoxes.Exchange2010serverLookup window = new DialogBoxes.Exchange2010serverLookup();
+            DialogBoxes.Exchange2010serverLookup window = new DialogBoxes.Exchange2010serverLookup();
             window.Owner = this;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             window.ShowDialog();
@@ -352,7 +350,7 @@ namespace CyvaRex
 
         private void buttonLync2010ServerLookup_Click(object sender, RoutedEventArgs e)
         {
-            CyvaRex.DialogBoxes.Lync2010FEServerLookup window = new DialogBoxes.Lync2010FEServerLookup();
+            DialogBoxes.Lync2010FEServerLookup window = new DialogBoxes.Lync2010FEServerLookup();
             window.Owner = this;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             window.ShowDialog();
@@ -370,7 +368,7 @@ namespace CyvaRex
             }
             else
             {
-                CyvaRex.DialogBoxes.Exchange2010ResourceMailboxesLookup window = new DialogBoxes.Exchange2010ResourceMailboxesLookup();
+                DialogBoxes.Exchange2010ResourceMailboxesLookup window = new DialogBoxes.Exchange2010ResourceMailboxesLookup();
                 window.Owner = this;
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 window.ShowDialog();
@@ -388,7 +386,7 @@ namespace CyvaRex
             }
             else
             {
-                CyvaRex.DialogBoxes.Exchange2010ListOwnershipLookup window = new DialogBoxes.Exchange2010ListOwnershipLookup();
+                DialogBoxes.Exchange2010ListOwnershipLookup window = new DialogBoxes.Exchange2010ListOwnershipLookup();
                 window.Owner = this;
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 window.ShowDialog();
@@ -407,7 +405,7 @@ namespace CyvaRex
             }
             else
             {
-                CyvaRex.DialogBoxes.Exchange2010ForwardEmailToLookup window = new DialogBoxes.Exchange2010ForwardEmailToLookup();
+                DialogBoxes.Exchange2010ForwardEmailToLookup window = new DialogBoxes.Exchange2010ForwardEmailToLookup();
                 window.Owner = this;
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 window.ShowDialog();
@@ -426,7 +424,7 @@ namespace CyvaRex
             }
             else
             {
-                CyvaRex.DialogBoxes.Exchange2010GrantFullAccessPermissionToLookup window = new DialogBoxes.Exchange2010GrantFullAccessPermissionToLookup();
+                DialogBoxes.Exchange2010GrantFullAccessPermissionToLookup window = new DialogBoxes.Exchange2010GrantFullAccessPermissionToLookup();
                 window.Owner = this;
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 window.ShowDialog();
@@ -473,7 +471,7 @@ namespace CyvaRex
         /// </summary>
         private void buttonTemplateAdd_Click(object sender, RoutedEventArgs e)
         {
-            DialogBoxes.SimpleIputbox inputbox = new DialogBoxes.SimpleIputbox();
+            SimpleIputbox inputbox = new SimpleIputbox("");
             inputbox.setLabel("Enter name for the new template");
             inputbox.Owner = this;
             inputbox.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -491,7 +489,7 @@ namespace CyvaRex
             }
             else
             {
-                Template item = new Template();
+                Template item = new Template(TemplateType.TERM);
                 item.Name = inputbox.Text;
                 manager.addNewTemplate(item);
                 // The combo box is refilled so it lists the new template. Selecting the new
@@ -514,7 +512,7 @@ namespace CyvaRex
             }
             else
             {
-                DialogBoxes.SimpleIputbox inputbox = new DialogBoxes.SimpleIputbox();
+                SimpleIputbox inputbox = new SimpleIputbox("");
                 inputbox.setLabel("Enter new name for template: " + template.Name);
                 inputbox.Owner = this;
                 inputbox.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -526,7 +524,7 @@ namespace CyvaRex
                 // The same Template object is renamed in place, so the items it holds are kept.
                 // Refilling the combo box makes the new name appear, and reselecting the template
                 // reloads the form.
-                template.Name = inputbox.Text;
+                TemplateManager.getInstance().renameTemplate(template, inputbox.Text);
                 Utility.populateTemplateCombobox(comboBoxTemplateSelection);
                 comboBoxTemplateSelection.SelectedItem = template;
                 PersistSetting.getInstance().SaveSetting();
@@ -566,7 +564,7 @@ namespace CyvaRex
             }
             else
             {
-                Template item = new Template();
+                Template item = new Template(TemplateType.TERM);
                 // Items are copied before the name is chosen, and the copy gets its own name
                 // below, so the source template is left unchanged.
                 template.copyTo(item);
@@ -608,7 +606,7 @@ namespace CyvaRex
 
         private void buttonTemplateSearch_Click(object sender, RoutedEventArgs e)
         {
-            DialogBoxes.SearchTemplate search = new DialogBoxes.SearchTemplate();
+            SearchTemplate search = new SearchTemplate();
             search.Owner = this;
             search.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             search.ShowDialog();
