@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using ZTerm;
+using FenroNex.DialogBoxes;
 
 
 namespace SelvaTor

@@ -21,6 +21,7 @@ using System.Net;
 using StreamWriter = System.IO.StreamWriter;
 using BrushConverter = System.Windows.Media.BrushConverter;
 using SelvaTor.Update;
+using FenroNex.DialogBoxes;
 
 namespace SelvaTor
 {
