@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Management.Automation;
 using BelneZo;
-using CyvaRex.DialogBoxes;
 using FenroNex.DialogBoxes;
 using System.Web.Services.Description;
 

@@ -350,7 +350,7 @@ namespace ZTerm
 
         private void buttonLync2010ServerLookup_Click(object sender, RoutedEventArgs e)
         {
-            DialogBoxes.Lync2010FEServerLookup window = new DialogBoxes.Lync2010FEServerLookup();
+            CyvaRex.DialogBoxes.Lync2010FEServerLookup window = new CyvaRex.DialogBoxes.Lync2010FEServerLookup();
             window.Owner = this;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             window.ShowDialog();

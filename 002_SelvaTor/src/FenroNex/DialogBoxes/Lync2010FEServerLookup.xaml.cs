@@ -2,6 +2,7 @@ using System;
 using System.DirectoryServices;
 using System.Windows;
 using System.Windows.Controls;
+using SelvaTor;
 
 namespace FenroNex.DialogBoxes {
     public partial class Lync2010FEServerLookup : Window {

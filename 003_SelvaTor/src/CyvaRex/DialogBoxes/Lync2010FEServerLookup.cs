@@ -6,6 +6,7 @@ namespace CyvaRex.DialogBoxes
     using System.Windows.Resources;
     using CyvaRex;
     using SelvaTor;
+    using ZTerm;
     using System.DirectoryServices;
     
 
@@ -74,7 +75,7 @@ namespace CyvaRex.DialogBoxes
             MainWindow mainWindow = (MainWindow)App.Current.MainWindow;
             if (listBox1.SelectedItem != null)
             {
-                mainWindow.textBoxTemplate1Lync2010FEServer.Text = listBox1.SelectedItem.ToString();
+                mainWindow.textBoxEnvironmentConfigLyncServer.Text = listBox1.SelectedItem.ToString();
                 Close();
             }
             else
