@@ -11,8 +11,10 @@ using System.Security.Cryptography;
 using Google.Apis.Admin.Directory.directory_v1;
 using Google.Apis.Admin.Directory.directory_v1.Data;
 using Google.Apis.Services;
+using Microsoft.Exchange.WebServices.Data;
 using Xunit;
 using TermProcessor = term::SelvaTor.TermProcessor;
+using ExchangeMeetingTask = ZTerm.ExchangeMeetingTask;
 
 namespace SelvaTor.Tests
 {
@@ -111,6 +113,23 @@ namespace SelvaTor.Tests
 
             Assert.True(IdentConstants.CompletedWithErrors);
             Assert.Null(new DirectoryService(new BaseClientService.Initializer()).Users.Get("nogoogle@gcorp.example").Execute());
+        }
+
+        [Fact]
+        public void Meetings_review_lists_and_cancels_an_Exchange_2016_leavers_meetings()
+        {
+            ExchangeService mailbox = new ExchangeService(Microsoft.Exchange.WebServices.Data.ExchangeVersion.Exchange2013) { ImpersonatedUserId = new ImpersonatedUserId(ConnectingIdType.SmtpAddress, "leaver2016@corp.example") };
+            Appointment meeting = new Appointment(mailbox) { Subject = "Handover", Start = DateTime.Today.AddDays(2), End = DateTime.Today.AddDays(2).AddHours(1) };
+            meeting.RequiredAttendees.Add(new Attendee());
+            meeting.Save();
+
+            // As the term window opens the review for Exchange 2016, once Get-Mailbox gave the address.
+            ExchangeMeetingTask task = new ExchangeMeetingTask(null, "leaver2016@corp.example", "Bralafen ZTerm cancelling meeting", "Exchange2016", "exch2016") { PrimarySmtp = "leaver2016@corp.example" };
+            IList<MeetingItem> meetings = task.getMeetings(true);
+            Assert.Equal("Handover", Assert.Single(meetings).Subject);
+            task.cancelMeetings(meetings, task.CancelMessage);
+
+            Assert.Empty(task.getMeetings(true));
         }
 
         // A service-account key file as the Google console hands it out, with a fresh RSA key (PKCS#8).

@@ -7,13 +7,13 @@ namespace SelvaTor
 {
     /// <summary>
     /// Runs the code between Enter and Leave as the configured run-as account (Windows only).
-    /// The account's credentials are used for the network: Active Directory, remote PowerShell and
-    /// file shares see the run-as user, local access keeps the current user.
+    /// The account is logged on interactively, so it is the current identity while it runs: Active
+    /// Directory, remote PowerShell, file shares and local access all see the run-as user.
     /// </summary>
     public class WrapperImpersonationContext
     {
-        private const int LOGON32_LOGON_NEW_CREDENTIALS = 9;
-        private const int LOGON32_PROVIDER_WINNT50 = 3;
+        private const int LOGON32_LOGON_INTERACTIVE = 2;
+        private const int LOGON32_PROVIDER_DEFAULT = 0;
 
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         private static extern bool LogonUser(string userName, string domain, string password, int logonType, int logonProvider, out IntPtr token);
@@ -42,7 +42,7 @@ namespace SelvaTor
         {
             if (context != null)
                 return;
-            if (!LogonUser(userName, domain, password, LOGON32_LOGON_NEW_CREDENTIALS, LOGON32_PROVIDER_WINNT50, out token))
+            if (!LogonUser(userName, domain, password, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, out token))
             {
                 int error = Marshal.GetLastWin32Error();
                 token = IntPtr.Zero;

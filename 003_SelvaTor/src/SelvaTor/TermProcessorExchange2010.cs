@@ -822,9 +822,9 @@ namespace SelvaTor
                     body = termDataExchange2010.TasksExchange2010MeetingCancelationMessage;
                 }
                 String exchangeVersion = null;
-                // Only the exact strings "Exchange 2010" and "Exchange 2013" map to a version. Any
-                // other value leaves exchangeVersion null, and it is passed to ExchangeMeetingTask
-                // as null.
+                // Only the exact strings "Exchange 2010", "Exchange 2013" and "Exchange 2016" map to a
+                // version. Any other value leaves exchangeVersion null, and it is passed to
+                // ExchangeMeetingTask as null.
                 if (currentTermUser.EnvConfigExchangeVersion == "Exchange 2010")
                 {
                     exchangeVersion = "Exchange2010";
@@ -832,6 +832,10 @@ namespace SelvaTor
                 else if (currentTermUser.EnvConfigExchangeVersion == "Exchange 2013")
                 {
                     exchangeVersion = "Exchange2013";
+                }
+                else if (currentTermUser.EnvConfigExchangeVersion == "Exchange 2016")
+                {
+                    exchangeVersion = "Exchange2016";
                 }
                 LoggerSimple.LogInfo(currentTermUser.UserAdData.SAMAccountName, "Exchange: User SMTP Address is " + SMTPAddress);
                 ExchangeMeetingTask ExchangeMeetingTaskInstance = new ExchangeMeetingTask(SMTPAddress, currentTermUser.UserAdData.SAMAccountName, body, exchangeVersion, ex2010server);

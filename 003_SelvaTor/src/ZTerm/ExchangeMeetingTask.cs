@@ -139,7 +139,8 @@ namespace ZTerm
         }
 
         /// <summary>
-        /// The version string must be exactly "Exchange2010" or "Exchange2013". Autodiscover always
+        /// The version string must be exactly "Exchange2010", "Exchange2013" or "Exchange2016"; EWS has
+        /// no newer schema than 2013, so Exchange 2016 uses the 2013 one. Autodiscover always
         /// uses PrimarySmtp, even when impersonating another address. Any exception returns null.
         /// </summary>
         private ExchangeService getExchangeService(string userEMail)
@@ -151,7 +152,7 @@ namespace ZTerm
                 {
                     exchangeWebService = new ExchangeService(Microsoft.Exchange.WebServices.Data.ExchangeVersion.Exchange2010);
                 }
-                else if (ExchangeServerVersion == "Exchange2013")
+                else if (ExchangeServerVersion == "Exchange2013" || ExchangeServerVersion == "Exchange2016")
                 {
                     exchangeWebService = new ExchangeService(Microsoft.Exchange.WebServices.Data.ExchangeVersion.Exchange2013);
                 }
