@@ -63,6 +63,34 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Duplicate_templates_copies_the_values_into_the_chosen_template()
+        {
+            TemplateManager manager = TemplateManager.getInstance();
+            Template source = new Template(TemplateType.HIRE) { Name = "CoreTest Dup From" };
+            source.addTemplateItem("UserConfig_AD_Title", "Active Directory", "Sales Rep");
+            Template target = new Template(TemplateType.HIRE) { Name = "CoreTest Dup To" };
+            target.addTemplateItem("UserConfig_AD_Office", "Active Directory", "Berlin");
+            manager.addNewTemplate(source);
+            manager.addNewTemplate(target);
+            try
+            {
+                manager.copyTemplateValues(source, target);
+
+                Assert.Same(target, manager.getTemplate("CoreTest Dup To"));
+                Assert.Equal(new[] { "UserConfig_AD_Title" }, target.getTemplateItemNames());
+                Assert.Equal("Sales Rep", target.getTemplateItemValueAsString("UserConfig_AD_Title"));
+                // The copy is the target's own: editing it leaves the source as it was.
+                target.getTemplateItem("UserConfig_AD_Title").Value = "Manager";
+                Assert.Equal("Sales Rep", source.getTemplateItemValueAsString("UserConfig_AD_Title"));
+            }
+            finally
+            {
+                manager.deleteTemplate(source.Name);
+                manager.deleteTemplate(target.Name);
+            }
+        }
+
+        [Fact]
         public void Naming_macros_expand_from_the_hire_values()
         {
             MacroManager macros = MacroManager.getInstance();
@@ -185,6 +213,26 @@ namespace SelvaTor.Tests
             finally
             {
                 server.RaiseHttpServerEvent -= handler;
+                server.ShutDownHttpServer();
+            }
+        }
+
+        [Fact]
+        public void Local_http_server_listens_on_the_port_given_to_start()
+        {
+            HttpServerConfig.port = 0;
+            DesktopHTTPServer server = DesktopHTTPServer.getInstance();
+            // The Cloud Connect dialog passes the port typed in its box.
+            string port = Setting("HttpServerPort");
+            server.Start(port);
+            try
+            {
+                Assert.Equal("", GetLocal(int.Parse(port), "/"));
+                ServicePointManager.FindServicePoint(new Uri("http://127.0.0.1:" + port)).CloseConnectionGroup("coretest");
+                Thread.Sleep(200);
+            }
+            finally
+            {
                 server.ShutDownHttpServer();
             }
         }

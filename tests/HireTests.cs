@@ -1,8 +1,7 @@
 // The hire program's own processing (HireProcessor.doHire, as its command line and its window run
 // it) through the BelneZo hire processors. PowerShell's stand-in records the commands that would
-// go to Exchange and Lync; Salesforce answers from a loopback listener and Google's stand-in keeps
-// the users. App and MainWindow derive from WPF classes, which Mono lacks, so their code is not run
-// here.
+// go to Exchange and Lync; Salesforce answers from a loopback listener. App and MainWindow derive
+// from WPF classes, which Mono lacks, so their code is not run here.
 extern alias hire;
 using System;
 using System.Linq;
@@ -88,7 +87,7 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
-        public void Command_line_hire_takes_salesforce_and_google_from_the_template()
+        public void Command_line_hire_takes_salesforce_from_the_template()
         {
             // The template as the window saves it: the Salesforce password and token encrypted.
             Template template = new Template(TemplateType.HIRE) { Name = "Sales" };
@@ -97,11 +96,6 @@ namespace SelvaTor.Tests
             template.addTemplateItem("EnvironmentConfig_SalesForce_AdminSecurityToken", "Sales Force", Crypto.encrypt("TOK"));
             template.addTemplateItem("UserConfig_SalesForce_Alias", "Sales Force", "hsales");
             template.addTemplateItem("UserConfig_SalesForce_ActiveUser", "Sales Force", "True");
-            template.addTemplateItem("EnvironmentConfig_Google_Domain", "Google Apps", "hire2.example");
-            template.addTemplateItem("EnvironmentConfig_Google_DelegatedAdminEmail", "Google Apps", "admin@hire2.example");
-            template.addTemplateItem("EnvironmentConfig_Google_ServiceAccountKeyEncrypted", "Google Apps", Crypto.encrypt(TermTests.ServiceAccountKey()));
-            template.addTemplateItem("UserConfig_Google_PrimaryEmail", "Google Apps", "hsales@hire2.example");
-            template.addTemplateItem("UserConfig_Google_OrgUnitPath", "Google Apps", "Sales");
             MacroManager.getInstance().clearMacroSourceValues();
             MacroManager.getInstance().addMacroSourceValue("samaccountname", "hsales");
             MacroManager.getInstance().addMacroSourceValue("lastname", "Sales");
@@ -109,10 +103,9 @@ namespace SelvaTor.Tests
             // What processHireOprations does with it.
             IAccount account = new Account();
             Util.mergeTemplateData(template, ref account);
-            HireData hire = new HireData { AdHireData = new HireDataAd(), salesForceData = new ZSalesForceProcessor.SalesForceData(), SalesForceAccountChecked = true, GoogleAccountChecked = true };
+            HireData hire = new HireData { AdHireData = new HireDataAd(), salesForceData = new ZSalesForceProcessor.SalesForceData(), SalesForceAccountChecked = true };
             hire.AdHireData.setAdProperty(AdUserProperty.sAMAccountName, "hsales");
             hire.salesForceData.setSalesForceDataFromAccountData((System.Collections.Generic.IDictionary<string, object>)account);
-            hire.AdHireData.setGoogleDataFromAccountData((System.Collections.Generic.IDictionary<string, object>)account);
 
             var requests = CoreJobTests.RunSalesforce(() => new HireProcessor(hire, new NotificationMessageStore()).doHire(null, null, false));
 
@@ -120,8 +113,21 @@ namespace SelvaTor.Tests
             Assert.Contains("<password>pwTOK</password>", requests[0]);
             Assert.Contains(">hsales</Alias>", requests[1]);
             Assert.Contains(">true</IsActive>", requests[1]);
-            var stored = new Google.Apis.Admin.Directory.directory_v1.DirectoryService(new Google.Apis.Services.BaseClientService.Initializer()).Users.Get("hsales@hire2.example").Execute();
-            Assert.Equal("/Sales", stored.OrgUnitPath);
+        }
+
+        [Fact]
+        public void Command_line_hire_takes_the_profile_folder_permission_the_window_saves()
+        {
+            Template template = new Template(TemplateType.HIRE) { Name = "Profiles" };
+            template.addTemplateItem("UserConfig_AD_Profile_Permission", "Active Directory", IdentConstants.Permission_Full_Access);
+
+            // What processHireOprations does with it.
+            IAccount account = new Account();
+            Util.mergeTemplateData(template, ref account);
+            HireDataAd hire = new HireDataAd();
+            hire.setAdDataFromAccountData((System.Collections.Generic.IDictionary<string, object>)account);
+
+            Assert.Equal(IdentConstants.Permission_Full_Access, hire.AD_UserProfilePathPermission);
         }
 
         [Fact]

@@ -103,13 +103,12 @@ namespace SelvaTor
         public int CreateRandomPort()
         {
             LoggerSimple.LogInfo("Creating random port");
-            // Returns the configured port if no active TCP connection uses it, and otherwise 0.
-            if(IsPortAvailabe(HttpServerConfig.port))
-            {
-                return HttpServerConfig.port;
-            }
-
-            return 0;
+            // The system hands out a free port, which is given back at once for the server to take.
+            TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
+            freePort.Start();
+            int port = ((IPEndPoint)freePort.LocalEndpoint).Port;
+            freePort.Stop();
+            return port;
         }
 
         /// <summary>
@@ -155,10 +154,12 @@ namespace SelvaTor
 
                 }
                 LoggerSimple.LogInfo("Trying to start server");
+                // remoteAddress is a port or an address such as http://localhost:28889; its port
+                // becomes HttpServerConfig.port, which Listen and the admin consent address use.
+                HttpServerConfig.port = Convert.ToInt32(remoteAddress.Substring(remoteAddress.LastIndexOf(':') + 1));
                 LoggerSimple.LogInfo("Initializing http server with port:" + HttpServerConfig.port);
                
                 
-                // remoteAddress is not used; the port always comes from HttpServerConfig.port.
                 Initialize(Convert.ToInt32(HttpServerConfig.port));
                 // Set before the thread starts: Listen loops while it is true.
                 IsServerRunning = true;

@@ -576,7 +576,7 @@ namespace SelvaTor {
             if (this.AD_AccountExpireAfterDaysIsSet) {
                 this.AD_AccountExpireAfterDays = Util.getDataAsInt(account, "UserConfig_AD_AccountExpireAfterDays");
             }
-            this.AD_UserProfilePathPermission = Util.getDataAsString(account, "UserConfig_AD_UserProfilePathPermission");
+            this.AD_UserProfilePathPermission = Util.getDataAsString(account, "UserConfig_AD_Profile_Permission");
             this.AD_RAS_Radio = Util.getDataAsString(account, "UserConfig_AD_RAS_Radio");
 
             // These attributes are written unconditionally like the ones above, so blank settings

@@ -141,5 +141,17 @@ namespace SelvaTor
                 LoggerSimple.LogError("Cannot rename non-existed template: " + template.Name);
             }
         }
+
+        public void copyTemplateValues(Template source, Template target)
+        {
+            // The target keeps its name and takes copies of the source's items in place of its
+            // own. The items are read before the clear, so a template copied onto itself stays.
+            List<TemplateItem> items = source.getTemplateItems().ToList();
+            target.Clear();
+            foreach (var v in items)
+            {
+                target.addTemplateItem(v.Name, v.System, v.Value, v.Description);
+            }
+        }
     }
 }

@@ -466,10 +466,6 @@ namespace SelvaTor
                     {
                         args.ActionSystems.Add(ITSystem.WebEx);
                     }
-                    else if (argss[i].Equals("-google", StringComparison.CurrentCultureIgnoreCase))
-                    {
-                        args.ActionSystems.Add(ITSystem.Google);
-                    }
 
                     else if (argss[i].Equals("-runAutoProvisioning", StringComparison.CurrentCultureIgnoreCase))
                     {
@@ -1791,14 +1787,12 @@ namespace SelvaTor
             hireData.SalesForceAccountChecked = args.ActionSystems.Contains(ITSystem.Salesforce);
             hireData.RunCustomScriptChecked = args.RunCustomScripts;
             hireData.WebExChecked = args.ActionSystems.Contains(ITSystem.WebEx);
-            hireData.GoogleAccountChecked = args.ActionSystems.Contains(ITSystem.Google);
 
             hireData.AdHireData.setExchangeDataFromAccountData((IDictionary<string, object>)account);
             hireData.AdHireData.setLyncDataFromAccountData((IDictionary<string, object>)account);
             hireData.AdHireData.setOffice365DataFromAccountData((IDictionary<string, object>)account);
             hireData.WebExData.setWebExDataFromAccountData(account);
             hireData.salesForceData.setSalesForceDataFromAccountData(account);
-            hireData.AdHireData.setGoogleDataFromAccountData((IDictionary<string, object>)account);
 
             if (hireData.Office365AccountChecked)
             {
@@ -1810,16 +1804,6 @@ namespace SelvaTor
                 // The hybrid domain controller that the window saves with the template; the remote
                 // mailbox is enabled through it.
                 hireData.AdHireData.UserConfig_Office365_Hybrid_DomainController = args.TemplateToUse.getTemplateItemValueAsString(IdentConstants.UserConfig_Office365_Provisioning_Hybrid_DomainController);
-            }
-
-            if (hireData.GoogleAccountChecked)
-            {
-                // As the window does: the primary e-mail from its format, the phones of the user,
-                // and the default password that the template keeps encrypted.
-                hireData.AdHireData.UserConfig_Google_PrimaryEmail = macroManager.computeMacro(args.TemplateToUse.getTemplateItemValueAsString("EnvironmentConfig_Google_PrimaryEmailFormat"));
-                hireData.AdHireData.UserConfig_Google_DefaultPassword = Crypto.decrypt(hireData.AdHireData.UserConfig_Google_DefaultPassword);
-                hireData.AdHireData.UserConfig_Google_WorkPhone = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.telephoneNumber);
-                hireData.AdHireData.UserConfig_Google_MobilePhone = hireData.AdHireData.getAdPropertyAsString(AdUserProperty.mobile);
             }
 
             if (hireData.LyncAccountChecked)
@@ -1907,7 +1891,7 @@ namespace SelvaTor
         private void printHelpAndExit()
         {
             Console.WriteLine(
-              "Usage: z-hire.exe -template TEMPLATE_NAME [-datafile batch-input.csv] [-samAccountName SAM_ACCOUNT_NAME] [-firstname first-name] [-lastname last-name] [-initials initials] [-displayname display-name] [-upn UPN] [-cn CN] [-AD] [-Exchange] [-Lync] [-SalesForce] [-office365] [-google] [-RunScript] [-verbose] [-runAutoProvisioning] ");
+              "Usage: z-hire.exe -template TEMPLATE_NAME [-datafile batch-input.csv] [-samAccountName SAM_ACCOUNT_NAME] [-firstname first-name] [-lastname last-name] [-initials initials] [-displayname display-name] [-upn UPN] [-cn CN] [-AD] [-Exchange] [-Lync] [-SalesForce] [-office365] [-RunScript] [-verbose] [-runAutoProvisioning] ");
             Console.WriteLine(
               "     -datafile: Run ZHire in batch mode. User data are loaded from CSV file. Go to 'Help' in UI mode to learn more about CSV file format");
             Console.WriteLine(
@@ -1938,8 +1922,6 @@ namespace SelvaTor
               "     -SalesForce: Create SalesForce account.");
             Console.WriteLine(
               "     -office365: Create Office 365 account.");
-            Console.WriteLine(
-              "     -google: Create Google Workspace account.");
             Console.WriteLine(
                "     -RunScript: Run custom PowerShell script set in the template.");
             Console.WriteLine(

@@ -70,6 +70,8 @@ namespace SelvaTor {
         }
 
         private void button1_Click(object sender, RoutedEventArgs e) {
+            TemplateManager.getInstance().copyTemplateValues((Template)this.comboBoxTemplateSelection.SelectedItem, (Template)this.comboBox2.SelectedItem);
+            PersistSetting.getInstance().SaveSetting();
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e) {

@@ -51,16 +51,6 @@ namespace SelvaTor
             Close();
         }
 
-        /// <summary>
-        /// Saves, then starts the same run the scheduled task starts.
-        /// </summary>
-        private void buttonRunNow_Click(object sender, RoutedEventArgs e)
-        {
-            saveConfig();
-            Process.Start(new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "-dynamicGroup"));
-            MessageBox.Show("Dynamic groups are being updated. See the dynamic groups log for the result.");
-        }
-
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
             Close();

@@ -13,6 +13,7 @@ public partial class EnvironmentAutoDiscoverCloud : Window
 public EnvironmentAutoDiscoverCloud()
 {
 InitializeComponent();
+Utility.populateTemplateCombobox(comboBoxLoadtoTemplateSelection);
 }
 /// <summary>
 /// Signs in with the typed admin credentials, then fills the UPN suffix and licence SKU combo boxes
@@ -132,8 +133,8 @@ MessageBox.Show("Auto Discover Completed. Proceed to Step #3, Select Template Se
 /// </summary>
 private void buttonAutoDiscoverLoadData_Click(object sender, RoutedEventArgs e)
 {
-string templateName = comboBoxLoadtoTemplateSelection.SelectedItem as string;
-Template template = TemplateManager.getInstance().getTemplate(comboBoxLoadtoTemplateSelection.SelectedItem as string);
+string templateName = comboBoxLoadtoTemplateSelection.SelectedItem.ToString();
+Template template = TemplateManager.getInstance().getTemplate(templateName);
 
 if (comboBoxOffice365AccountSkuID.SelectedItem != null)
 {

@@ -41,8 +41,8 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// Collects a message for each required field (PersistSetting.RequitedItems) that is shown
-        /// and empty, whatever the sections named; true when one is missing.
+        /// Collects a message for each required field (PersistSetting.RequitedItems) that is not
+        /// hidden and is empty, on any tab, whatever the sections named; true when one is missing.
         /// </summary>
         private bool UIValidation(UICustomization.SectionUsage[] sectionUsages)
         {
@@ -55,7 +55,7 @@ namespace SelvaTor
             foreach (string controlName in persistSetting.RequitedItems)
             {
                 FrameworkElement field = Utility.FindItemByName(this, controlName);
-                if (field == null || !field.IsVisible)
+                if (field == null || field.Visibility != Visibility.Visible)
                     continue;
                 string value = field is TextBox ? ((TextBox)field).Text : field is PasswordBox ? ((PasswordBox)field).Password : field is ComboBox ? ((ComboBox)field).Text : null;
                 if (value != null && string.IsNullOrWhiteSpace(value))

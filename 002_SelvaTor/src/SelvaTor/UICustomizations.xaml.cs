@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Security.Principal;
@@ -29,7 +30,8 @@ namespace SelvaTor
         /// Builds a fresh UIConfig from the current checkbox states and writes it out through
         /// xmlSave. Each field is stored as the string "True" or "False" (from bool.ToString),
         /// which is the exact text the Loaded handler compares against bool.TrueString, so the two
-        /// methods must keep using the same spelling.
+        /// methods must keep using the same spelling. The same choices go to the window as the
+        /// hidden and required lists of PersistSetting.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
@@ -892,9 +894,85 @@ namespace SelvaTor
             // message box is skipped and the exception leaves this handler.
             UI.xmlSave();
 
+            // The window hides the controls PersistSetting.HiddenItems names and checks those
+            // RequitedItems names on create (customizeUiItems, UIValidation).
+            PersistSetting pSetting = PersistSetting.getInstance();
+            IList<string> requiredItemMap = new List<string>();
+            IList<string> hiddenItemMap = new List<string>();
+            collectWindowItems(chkRequiredAdditionalSMTP, chkHideAdditionalSMTP, requiredItemMap, hiddenItemMap, "textBlockTemplate1ExchangeAdditonalSMTP", "textBoxTemplate1ExchangeAdditonalSMTP", "buttonTemplate1ExchangeAdditonalSMTPLookup");
+            collectWindowItems(chkRequiredOverirdeSMTP, chkHideOverirdeSMTP, requiredItemMap, hiddenItemMap, "textBlock26", "textBoxTemplate1ExchangePrimarySMTP", "buttonTemplate1ExchangePrimarySMTPLookup");
+            collectWindowItems(chkRequiredHiddenGAL, chkHideHiddenGAL, requiredItemMap, hiddenItemMap, "checkBoxTemplate1ExchangeHiddenFromGAL");
+            collectWindowItems(chkRequiredDeliveryOptions, chkHideDeliveryOptions, requiredItemMap, hiddenItemMap, "checkBoxTemplate1delivermessagetoboth", "textBlockForwardTo", "textBoxTemplate1Forwardto", "buttonTemplate1Forwardto");
+            collectWindowItems(chkRequiredIssueWarning, chkHideIssueWarning, requiredItemMap, hiddenItemMap, "textBlockTemplate1ExchangeIssueWarningAt", "textBoxTemplate1ExchangeIssueWarningAt");
+            collectWindowItems(chkRequiredProhibitSend, chkHideProhibitSend, requiredItemMap, hiddenItemMap, "textBlockTemplate1ExchangeProhibitSendAt", "textBoxTemplate1ExchangeProhibitSendAt");
+            collectWindowItems(chkRequiredKeepDeletedItem, chkHideKeepDeletedItem, requiredItemMap, hiddenItemMap, "TextBlockTemplate1ExchangeKeepDeletedItemsfor", "textBoxTemplate1ExchangeKeepDeletedItemsfor");
+            collectWindowItems(chkRequiredArchiveQuota, chkHideArchiveQuota, requiredItemMap, hiddenItemMap, "TextBlockTemplate1ExchangeArchiveQuota", "textBoxTemplate1ExchangeArchiveQuota");
+            collectWindowItems(chkRequiredArchiveWarning, chkHideArchiveWarning, requiredItemMap, hiddenItemMap, "TextBlockTemplate1ExchangeArchiveWarningQuota", "textBoxTemplate1ExchangeArchiveWarningQuota");
+            collectWindowItems(chkRequiredSendOnBehalf, chkHideSendOnBehalf, requiredItemMap, hiddenItemMap, "groupBoxTemplate1SendonBehalf", "textBoxTemplate1GrantThispermission");
+            collectWindowItems(chkRequiredFullAcessPermission, chkHideFullAcessPermission, requiredItemMap, hiddenItemMap, "groupBoxTemplate1FullAccessPermission", "textBoxTemplate1ExchangeGrantfullaccesspermissionto");
+            collectWindowItems(chkRequiredProhibitSendandReceiveAt, chkHideProhibitSendandReceiveAt, requiredItemMap, hiddenItemMap, "textBlockTemplate1ExchangeProhibitsendandreceiveat", "textBoxTemplate1ExchangeProhibitsendandReceiveAt");
+            collectWindowItems(chkRequiredUnifiedExchangeUM, chkHideUnifiedExchangeUM, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMEnabled");
+            collectWindowItems(chkRequiredUnifiedUMMailboxPolicy, chkHideUnifiedUMMailboxPolicy, requiredItemMap, hiddenItemMap, "LabelUMMailboxPolicy", "TextBoxUMMailboxPolicy", "buttonUMMailboxPolicyLookup");
+            collectWindowItems(chkRequiredNotifyEmail, chkHideNotifyEmail, requiredItemMap, hiddenItemMap, "LabelExchangeUMNotifyEmail", "TextBoxExchangeUMNotifyEmail");
+            collectWindowItems(chkRequiredPilotNumber, chkHideCustomPilotNumber, requiredItemMap, hiddenItemMap, "LabelExchangeUMPilotNumber", "TextBoxExchangeUMPilotNumber");
+            collectWindowItems(chkRequiredPIN, chkHidePIN, requiredItemMap, hiddenItemMap, "LabelExchangeUMPIN", "TextBoxExchangeUMPIN");
+            collectWindowItems(chkRequiredPINExpired, chkHidePINExpired, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMPINExpired");
+            collectWindowItems(chkRequiredExtension, chkHideExtension, requiredItemMap, hiddenItemMap, "LabelExchangeUMExtension", "TextBoxExchangeUMExtension");
+            collectWindowItems(chkRequiredSIPResourceIdentifier, chkHideSIPResourceIdentifier, requiredItemMap, hiddenItemMap, "LabelExchangeUMSIPResourceIdentifier", "TextBoxExchangeUMSIPResourceIdentifier");
+            collectWindowItems(chkRequiredAirSyncNumber, chkHideAirSyncNumber, requiredItemMap, hiddenItemMap, "LabelExchangeUMAirSyncNumber", "TextBoxExchangeUMAirSyncNumber");
+            collectWindowItems(chkRequiredOperatorNumber, chkHideOperatorNumber, requiredItemMap, hiddenItemMap, "LabelExchangeUMOperatorNumber", "TextBoxExchangeUMOperatorNumber");
+            collectWindowItems(chkRequiredUMSMSNNotificationOption, chkHideUMSMSNNotificationOption, requiredItemMap, hiddenItemMap, "LabelExchangeUMUMSMSNotificationOption", "ComboBoxUMSMSNotificationOption");
+            collectWindowItems(chkRequiredFAXEnabled, chkHideFAXEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMFaxEnabled");
+            collectWindowItems(chkRequiredPinlessAccessToVoiceMailEnabled, chkHidePinlessAccessToVoiceMailEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMPinlessAccessToVoiceMailEnabled");
+            collectWindowItems(chkRequiredSubscriberAccessEnabled, chkHideSubscriberAccessEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMSubscriberAccessEnabled");
+            collectWindowItems(chkRequiredTUIAccessToCalendarEnabled, chkHideTUIAccessToCalendarEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMTUIAccessToCalendarEnabled");
+            collectWindowItems(chkRequiredPlayOnPhoneEnabled, chkHidePlayOnPhoneEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMPlayOnPhoneEnabled");
+            collectWindowItems(chkRequiredAllowUMCallsFromNonUser, chkHideAllowUMCallsFromNonUser, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMCallsFromNonUsers");
+            collectWindowItems(chkRequiredCallAnsweringRulesEnabled, chkHideCallAnsweringRulesEnabled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMCallAnsweringRulesEnabled");
+            collectWindowItems(chkRequiredAnonymousCallersCanLeaveMessages, chkHideAnonymousCallersCanLeaveMessages, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMAnonymousCallersCanLeaveMessages");
+            collectWindowItems(chkRequiredAutomaticSpeechRecognitionEnbled, chkHideAutomaticSpeechRecognitionEnbled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMAllowUMAutomaticSpeechRecognitionEnabled");
+            collectWindowItems(chkRequiredMissedCallNotificationEnbled, chkHideMissedCallNotificationEnbled, requiredItemMap, hiddenItemMap, "CheckBoxExchangeUMMissedCallNotificationEnabled");
+            collectWindowItems(chkRequiredClientVersionPolicy, chkHideClientVersionPolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1ClientVersionPolicy", "textBoxTemplate1ClientVersionPolicy", "buttonTemplate1ClientVersionPolicyLookup");
+            collectWindowItems(chkRequiredClientPolicy, chkHideClientPolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1ClientPolicy", "textBoxTemplate1ClientPolicy", "buttonTemplate1ClientPolicyLookup");
+            collectWindowItems(chkRequiredPINPolicy, chkHidePINPolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1PINPolicy", "textBoxTemplate1PINPolicy", "buttonTemplate1PINPolicyLookup");
+            collectWindowItems(chkRequiredDialPlan, chkHideDialPlan, requiredItemMap, hiddenItemMap, "textBlockTemplate1DialPlan", "textBoxTemplate1DialPlan", "buttonTemplate1DialPlanLookup");
+            collectWindowItems(chkRequiredLocationPolicy, chkHideLocationPolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1LocationPolicy", "textBoxTemplate1LocationPolicy", "buttonTemplate1LocationPolicyLookup");
+            collectWindowItems(chkRequiredArchivePolicy, chkHideArchivePolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1Lync2010ArchivingPolicy", "textBoxTemplate1Lync2010ArchivingPolicy", "buttonTemplate1Lync2010ArchivingPolicyLookup");
+            collectWindowItems(chkRequiredVoicePolicy, chkHideVoicePolicy, requiredItemMap, hiddenItemMap, "textBlockTemplate1VoicePolicy", "textBoxTemplate1VoicePolicy", "buttonTemplate1VoicePolicyLookup");
+            collectWindowItems(chkRequiredLineURI, chkHideLineURI, requiredItemMap, hiddenItemMap, "textBlockTemplate1LineURI", "textBoxTemplate1LineURI", "buttonTemplate1LineURILookup");
+            collectWindowItems(chkRequiredPrivateLine, chkHidePrivateLine, requiredItemMap, hiddenItemMap, "textBlockTemplate1PrivateLine", "textBoxTemplate1PrivateLine");
+            collectWindowItems(chkRequiredLineURI2, chkHideLineURI2, requiredItemMap, hiddenItemMap, "textBlockTemplate1LineServerURI", "textBoxTemplate1LineServerURI");
+            collectWindowItems(chkRequiredScriptPath, chkHideScriptPath, requiredItemMap, hiddenItemMap, "textBoxtemplate1customscriptsscriptpath", "buttonCustomScriptsBrowse");
+            collectWindowItems(chkRequiredRunAt, chkHideRunAt, requiredItemMap, hiddenItemMap, "comboScriptRunAt");
+            collectWindowItems(chkRequiredScriptArgument, chkHideScriptArgument, requiredItemMap, hiddenItemMap, "textBoxTemplate1CustomScriptCustomArgument", "buttonUserScriptAumentFormatLookup");
+            collectWindowItems(chkRequiredScriptList, chkHideScriptList, requiredItemMap, hiddenItemMap, "ListViewCustomScripts");
+            pSetting.RequitedItems = requiredItemMap;
+            pSetting.HiddenItems = hiddenItemMap;
+            pSetting.SaveSetting();
+
             // Save stays enabled after this, so pressing it again writes the same values a second
             // time.
             MessageBox.Show("Settings saved.");
+        }
+
+        /// <summary>
+        /// Adds the window's controls of one field to the required or the hidden list. Required
+        /// and Hidden are mutually exclusive in the saved data; if both are checked, only the
+        /// Required entry is written.
+        /// </summary>
+        private void collectWindowItems(CheckBox required, CheckBox hide, IList<string> requiredItemMap, IList<string> hiddenItemMap, params string[] controlNames)
+        {
+            foreach (string controlName in controlNames)
+            {
+                if (required.IsChecked == true)
+                {
+                    requiredItemMap.Add(controlName);
+                }
+                else if (hide.IsChecked == true)
+                {
+                    hiddenItemMap.Add(controlName);
+                }
+            }
         }
 
         /// <summary>
