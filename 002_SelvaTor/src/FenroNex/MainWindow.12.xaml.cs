@@ -547,9 +547,6 @@ namespace FenroNex
 
             MenuItem toolsMenu = new MenuItem { Header = "T_ools" };
             toolsMenu.Items.Add(CreateMenuItem("Copy AD user", MenuItem_ClickCopyADUser));
-            toolsMenu.Items.Add(CreateMenuItem("Office 365 auto-discover", MenuItem_EnvironmentAutoDiscoverCloud));
-            toolsMenu.Items.Add(CreateMenuItem("Environment discovery", MenuItem_ClickDiscoverySetting));
-            toolsMenu.Items.Add(CreateMenuItem("Log settings", MenuItem_ClickLogSetting));
             menu1.Items.Add(toolsMenu);
 
             MenuItem helpMenu = new MenuItem { Header = "_Help" };

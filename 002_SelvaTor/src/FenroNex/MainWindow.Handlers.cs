@@ -27,29 +27,6 @@ namespace FenroNex
             }
         }
 
-        /// <summary>
-        /// Tools > Environment discovery: fills the AD, Exchange, Lync and Office 365 caches the
-        /// lookups read.
-        /// </summary>
-        private void MenuItem_ClickDiscoverySetting(object sender, RoutedEventArgs e)
-        {
-            DialogBoxes.DiscoverySettingDialog dialog = new DialogBoxes.DiscoverySettingDialog();
-            dialog.Owner = this;
-            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            dialog.ShowDialog();
-        }
-
-        /// <summary>
-        /// Tools > Log settings: the log level (saved in the settings) and the current log file.
-        /// </summary>
-        private void MenuItem_ClickLogSetting(object sender, RoutedEventArgs e)
-        {
-            DialogBoxes.LogSetting logSetting = new DialogBoxes.LogSetting();
-            logSetting.Owner = this;
-            logSetting.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            logSetting.ShowDialog();
-        }
-
         private void hp_ProgressUpdateHandler(Object sender, Int32 progress, String message)
         {
             this.backgroundWorker.ReportProgress(progress, message);

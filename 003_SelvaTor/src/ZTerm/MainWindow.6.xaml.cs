@@ -201,6 +201,10 @@ namespace ZTerm
 
             template.addTemplateItem("TasksExchange2010RemoveCalItems", checkBoxRemoveCalendarItems.IsChecked ?? false);
 
+            template.addTemplateItem("TasksExchangeForwardEmailcheckbox", checkBoxExchangeForwardEmailTo.IsChecked ?? false);
+
+            template.addTemplateItem("TasksExchangeForwardEmailto", textBoxExchangeForwardEmailto.Text);
+
             template.addTemplateItem("TasksExchangeForwardEmailtoADmanager", checkBoxForwardEmailToManager.IsChecked ?? false);
 
             template.addTemplateItem("TasksExchangeGrantFullAccessto", textBoxuserconfiggrantfullaccesspermissionto.Text);

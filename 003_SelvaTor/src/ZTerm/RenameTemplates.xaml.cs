@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuickNDirtyXML;
+using System.Collections.Generic;
+using SelvaTor;
 
 namespace ZTerm {
 	/// <summary>
@@ -15,40 +16,47 @@ namespace ZTerm {
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-            Settings mySettings = new Settings();
-            // A name of one character or fewer is ignored, and that setting keeps its old value.
-            if (textBoxTemplate1.Text.Length > 1)
+            TemplateManager manager = TemplateManager.getInstance();
+            // The boxes rename the first five templates the window lists, taken before any rename.
+            // A name of one character or fewer is ignored, and that template keeps its old name.
+            List<Template> templates = new List<Template>(manager.getAllTemplates());
+            if (textBoxTemplate1.Text.Length > 1 && templates.Count > 0)
             {
                 var newtemplatename = textBoxTemplate1.Text;
-                mySettings.PutSetting("zterm/Template1Name", newtemplatename);
+                manager.renameTemplate(templates[0], newtemplatename);
             }
 
-            if (textBoxTemplate2.Text.Length > 1)
+            if (textBoxTemplate2.Text.Length > 1 && templates.Count > 1)
             {
                 var newtemplatename = textBoxTemplate2.Text;
-                mySettings.PutSetting("zterm/Template2Name", newtemplatename);
+                manager.renameTemplate(templates[1], newtemplatename);
             }
 
-            if (textBoxTemplate3.Text.Length > 1)
+            if (textBoxTemplate3.Text.Length > 1 && templates.Count > 2)
             {
                 var newtemplatename = textBoxTemplate3.Text;
-                mySettings.PutSetting("zterm/Template3Name", newtemplatename);
+                manager.renameTemplate(templates[2], newtemplatename);
             }
 
-            if (textBoxTemplate4.Text.Length > 1)
+            if (textBoxTemplate4.Text.Length > 1 && templates.Count > 3)
             {
                 var newtemplatename = textBoxTemplate4.Text;
-                mySettings.PutSetting("zterm/Template4Name", newtemplatename);
+                manager.renameTemplate(templates[3], newtemplatename);
             }
 
-            if (textBoxTemplate5.Text.Length > 1)
+            if (textBoxTemplate5.Text.Length > 1 && templates.Count > 4)
             {
                 var newtemplatename = textBoxTemplate5.Text;
-                mySettings.PutSetting("zterm/Template5Name", newtemplatename);
+                manager.renameTemplate(templates[4], newtemplatename);
             }
 
-            // The new names are shown only after a restart.
-            System.Windows.MessageBox.Show("Settings are saved to ZTermV5Settings.xml, Please restart application for this to take effect");
+            // As the template bar's rename: the main window's list is refilled, its selection kept,
+            // and the settings saved.
+            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            object selected = mainWindow.comboBoxTemplateSelection.SelectedItem;
+            Utility.populateTemplateCombobox(mainWindow.comboBoxTemplateSelection);
+            mainWindow.comboBoxTemplateSelection.SelectedItem = selected;
+            PersistSetting.getInstance().SaveSetting();
 
             this.Close();
         }

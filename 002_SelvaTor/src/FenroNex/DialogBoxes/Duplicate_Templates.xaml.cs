@@ -26,6 +26,8 @@ namespace FenroNex.DialogBoxes
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
+            SelvaTor.TemplateManager.getInstance().copyTemplateValues((SelvaTor.Template)comboBoxTemplateSelection.SelectedItem, (SelvaTor.Template)comboBox2.SelectedItem);
+            SelvaTor.PersistSetting.getInstance().SaveSetting();
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)
