@@ -504,9 +504,9 @@ namespace SelvaTor
                             foreach (var column in columnList)
                             {
                                 // The branches differ because Contains is true only for attributes
-                                // that currently hold a value. Attributes with values take a
-                                // switch; empty ones are only added.
-                                if (result.Properties.Contains(column))
+                                // that currently hold a value. Attributes with values, and memberOf,
+                                // take a switch; other empty ones are only added.
+                                if (result.Properties.Contains(column) || column == "memberOf")
                                 {
                                     switch (column)
                                     {
@@ -688,6 +688,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
+                if (sw == null) sw = new StreamWriter(new MemoryStream());
                 sw.WriteLine("Error:");
                 sw.WriteLine(ex.Message);
                 sw.WriteLine(ex.StackTrace);
@@ -713,8 +714,7 @@ namespace SelvaTor
             }
             finally
             {
-                // Closes the log on every path. If sw was never opened, this throws
-                // NullReferenceException and hides the original error.
+                // Closes the log on every path.
                 sw.Close();
             }
         }
@@ -930,6 +930,16 @@ namespace SelvaTor
                     LoggerSimple.LogDebug("Deleting group: " + groupDetail.GroupPrefix + groupDetail.GroupName);
                     createdGroups.Add(groupDetail.GroupPrefix + groupDetail.GroupName);
                     func.CreateGroup(groupDetail.OUPath, groupDetail);
+                    if (groupDetail.GroupBase == GroupBase.ADAttribute && groupDetail.ADUserForGroup != null)
+                    {
+                        string ADGroupDN = func.GetDN(groupDetail.GroupPrefix + groupDetail.GroupName, dEntry, "SAMAccountName");
+                        foreach (ADUserForGroup user in groupDetail.ADUserForGroup)
+                        {
+                            string userDN = func.GetDN(user.sAMAccountName, dEntry, "SAMAccountName");
+                            func.AddToGroup(userDN, ADGroupDN);
+                            LoggerSimple.LogDebug("Adding User: " + userDN + " to " + ADGroupDN);
+                        }
+                    }
                 }
             }
         }
