@@ -84,43 +84,42 @@ namespace SelvaTor
 
             ADOffice otherOffice = (ADOffice)obj;
 
-            // A null field on this side is skipped even when the other side has a value, so
-            // a.CompareTo(b) can be 0 while b.CompareTo(a) is not.
-            if (this.OfficeName != null && this.OfficeName != otherOffice.OfficeName)
+            // A null field sorts before any value on either side, so the order is symmetric.
+            if (string.Compare(this.OfficeName, otherOffice.OfficeName) != 0)
             {
-                return this.OfficeName.CompareTo(otherOffice.OfficeName);
+                return string.Compare(this.OfficeName, otherOffice.OfficeName);
             }
 
-            if (this.StreeAddress != null && this.StreeAddress != otherOffice.StreeAddress)
+            if (string.Compare(this.StreeAddress, otherOffice.StreeAddress) != 0)
             {
-                return this.StreeAddress.CompareTo(otherOffice.StreeAddress);
+                return string.Compare(this.StreeAddress, otherOffice.StreeAddress);
             }
 
-            if (this.City != null && this.City != otherOffice.City)
+            if (string.Compare(this.City, otherOffice.City) != 0)
             {
-                return this.City.CompareTo(otherOffice.City);
+                return string.Compare(this.City, otherOffice.City);
             }
 
-            if (this.State != null && this.State != otherOffice.State)
+            if (string.Compare(this.State, otherOffice.State) != 0)
             {
-                return this.State.CompareTo(otherOffice.State);
+                return string.Compare(this.State, otherOffice.State);
             }
 
 
-            if (this.PostalCode != null && this.PostalCode != otherOffice.PostalCode)
+            if (string.Compare(this.PostalCode, otherOffice.PostalCode) != 0)
             {
-                return this.PostalCode.CompareTo(otherOffice.PostalCode);
+                return string.Compare(this.PostalCode, otherOffice.PostalCode);
             }
 
-            if (this.Country != null && this.Country != otherOffice.Country)
+            if (string.Compare(this.Country, otherOffice.Country) != 0)
             {
-                return this.Country.CompareTo(otherOffice.Country);
+                return string.Compare(this.Country, otherOffice.Country);
             }
             return 0;
         }
 
         /// <summary>
-        /// Equality comes from CompareTo, so it inherits the one-sided null handling there.
+        /// Equality comes from CompareTo, so it follows the null handling there.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -138,9 +137,23 @@ namespace SelvaTor
 
         public override int GetHashCode()
         {
-            // Uses the reference hash, so two offices that are Equals can still hash differently
-            // in dictionaries and sets.
-            return base.GetHashCode();
+            // Combines the field hashes with the same culture rules CompareTo uses.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + FieldHash(OfficeName);
+                hash = hash * 31 + FieldHash(StreeAddress);
+                hash = hash * 31 + FieldHash(City);
+                hash = hash * 31 + FieldHash(State);
+                hash = hash * 31 + FieldHash(PostalCode);
+                hash = hash * 31 + FieldHash(Country);
+                return hash;
+            }
+        }
+
+        private static int FieldHash(string value)
+        {
+            return value == null ? 0 : StringComparer.CurrentCulture.GetHashCode(value);
         }
 
         public static ADOffice fromXml(XElement ele)
