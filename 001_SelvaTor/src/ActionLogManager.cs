@@ -49,7 +49,7 @@ namespace SelvaTor
                 // Trim needs non-null content; null content throws here and is caught and logged
                 // as a failed write.
                 content = content.Trim();
-                if (!content.StartsWith("<") || content.EndsWith(">"))
+                if (!content.StartsWith("<") || !content.EndsWith(">"))
                 {
                     content = "<Action>" + content + "</Action>";
                 }
