@@ -60,7 +60,7 @@ namespace SelvaTor
                 DiscoveredUpnSuffixes = true;
                 dataRetriever.importUpnSuffixes();
                 //Save
-                CacheItem ci = new CacheItem(IdentConstants.CACHED_UPNS, upnsToXmlString(getInstance().DomainConfig.UpnSuffixes.ToList()));
+                CacheItem ci = new CacheItem(IdentConstants.CACHED_UPNS, upnsToXmlString(DomainConfig.UpnSuffixes.ToList()));
                 CacheManager.getInstance().addCacheItem(ci);
                 // save() persists every cache item, including ones added earlier without a save,
                 // such as the domains from importDomains.
@@ -82,7 +82,7 @@ namespace SelvaTor
                 DiscoveredCompanies = true;
                 dataRetriever.importCompanies();
                 // Save
-                CacheItem ci = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(getInstance().DomainConfig.Companies.ToList()));
+                CacheItem ci = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(DomainConfig.Companies.ToList()));
                 CacheManager.getInstance().addCacheItem(ci);
                 CacheManager.getInstance().save();
             }
@@ -135,7 +135,7 @@ namespace SelvaTor
                 DiscoveredOus = true;
                 dataRetriever.importOUS();
                 //Save
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, getInstance().DomainConfig.OrgUnitsOrContainer.toXml().ToString());
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, DomainConfig.OrgUnitsOrContainer.toXml().ToString());
                 CacheManager.getInstance().save();
             }
             catch (Exception e)
@@ -202,9 +202,9 @@ namespace SelvaTor
 
                 dataRetriever.importUsers(contextUrl);
                 // Save data
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_COMPANIES, listToXmlString(getInstance().DomainConfig.Companies.ToList(), IdentConstants.CACHED_COMPANY));
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_DEPARTMENTS, listToXmlString(getInstance().DomainConfig.Departments.ToList(), IdentConstants.CACHED_DEPARTMENT));
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(getInstance().DomainConfig.Offices.ToList()));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_COMPANIES, listToXmlString(DomainConfig.Companies.ToList(), IdentConstants.CACHED_COMPANY));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_DEPARTMENTS, listToXmlString(DomainConfig.Departments.ToList(), IdentConstants.CACHED_DEPARTMENT));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(DomainConfig.Offices.ToList()));
                 CacheManager.getInstance().save();
             }
             catch (Exception e)
