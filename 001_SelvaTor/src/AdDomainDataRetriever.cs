@@ -151,7 +151,7 @@ namespace SelvaTor
         {
             try
             {
-                if (!string.IsNullOrEmpty(DomainConfig.DomainController))
+                if (!string.IsNullOrEmpty(DomainConfig.DomainController) && !string.IsNullOrWhiteSpace(DomainConfig.DefaultNamingContext))
                 {
                     return;
                 }
@@ -284,6 +284,7 @@ namespace SelvaTor
 
                 DirectorySearcher d = new DirectorySearcher(getDomainDirectoryEntry(domainSearchPath, DomainConfig));
                 d.Filter = GROUP_FILTER;
+                d.PageSize = 1000;
                 d.SearchScope = SearchScope.Subtree;
                 d.PropertiesToLoad.Add("distinguishedName");
                 var result = d.FindAll();
@@ -457,6 +458,8 @@ namespace SelvaTor
                 {
                     d.Filter = USER_FILTER;
                     d.SearchScope = SearchScope.Subtree;
+                    d.PageSize = 1000;
+                    d.PropertiesToLoad.Add("displayName");
                     d.PropertiesToLoad.Add("physicalDeliveryOfficeName");
                     d.PropertiesToLoad.Add("StreetAddress");
                     d.PropertiesToLoad.Add("l");
@@ -577,6 +580,7 @@ namespace SelvaTor
                 {
                     d.Filter = USER_FILTER;
                     d.SearchScope = SearchScope.Subtree;
+                    d.PageSize = 1000;
                     d.PropertiesToLoad.Add("company");
                     var adUseres = d.FindAll();
                     foreach (SearchResult u in adUseres)
@@ -814,8 +818,8 @@ namespace SelvaTor
             user.CN = getStringValue(searchResult, "cn");
             user.Company = getStringValue(searchResult, "company");
             user.Department = getStringValue(searchResult, "department");
-            // displayName is not in the loaded property list of importUsers0, so this relies on
-            // what the search returns for it.
+            // displayName is in the loaded property list of importUsers0, so the search returns
+            // it.
             user.DisplayName = getStringValue(searchResult, "displayName");
             user.FirstName = getStringValue(searchResult, "givenName");
             user.LastName = getStringValue(searchResult, "sn");
@@ -1254,7 +1258,7 @@ namespace SelvaTor
         //Update the UID Max Number for AD domain
         public void updateNisMaxUid(NISDomainData ndd, int maxUid)
         {
-            using (DirectoryEntry nisServer = new DirectoryEntry(ndd.DirectoryURL))
+            using (DirectoryEntry nisServer = getDomainDirectoryEntry(ndd.DirectoryURL, DomainConfig))
             {
                 nisServer.Properties["msSFU30MaxUidNumber"].Value = maxUid;
                 // Nothing is written to the directory until CommitChanges.
