@@ -129,10 +129,17 @@ namespace BelneZo
             logger.Debug("Starting Exchange discovery");
             AdExchangeSync sync = new AdExchangeSync();
             // Each pass re-reads servers from AD and refreshes every Exchange list. A pass that
-            // throws out of synExchangeConfig1 ends this thread for good.
+            // throws out of synExchangeConfig1 is logged and the next pass runs after the interval.
             while (ShouldRunDiscovery)
             {
-                sync.synExchangeConfig1();
+                try
+                {
+                    sync.synExchangeConfig1();
+                }
+                catch (Exception ex)
+                {
+                    logger.Error("Exchange discovery failed", ex);
+                }
                 Thread.Sleep(TimeSpan.FromSeconds(discoveryUpdateSyncInterval));
             }
         }
@@ -152,6 +159,8 @@ namespace BelneZo
                 // Full sync takes precedence: when both intervals are due, only the full sync runs
                 // and the update timestamp is left as it was. With the defaults, updates run on
                 // the passes between daily full syncs.
+                try
+                {
                 if (DateTime.Now.Subtract(lastFullSyncTime).TotalSeconds > discoveryFullSyncInterval)
                 {
                     lastFullSyncTime = DateTime.Now;
@@ -161,6 +170,11 @@ namespace BelneZo
                 {
                     lastUpdateSyncTime = DateTime.Now;
                     doUpddateDomainSync(retriever);
+                }
+                }
+                catch (Exception ex)
+                {
+                    logger.Error("AD discovery failed for domain: " + domainConfig.ConfiguredName, ex);
                 }
                 
                 // Because the sleep comes after the work, the real period is the sync time plus
