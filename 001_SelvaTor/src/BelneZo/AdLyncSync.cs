@@ -276,7 +276,7 @@ namespace BelneZo
 					credential = new PSCredential(lyncCnfig.AdminUserName, secureString);
 				}
 				WSManConnectionInfo connectionInfo = new WSManConnectionInfo(new Uri("https://" + lyncCnfig.ServerName + "/OCSPowerShell"),
-					"http://schemas.microsoft.com/powershell/Microsoft.PowerShell", credential) {AuthenticationMechanism = AuthenticationMechanism.NegotiateWithImplicitCredential};
+					"http://schemas.microsoft.com/powershell/Microsoft.PowerShell", credential) {AuthenticationMechanism = credential != null ? AuthenticationMechanism.Negotiate : AuthenticationMechanism.NegotiateWithImplicitCredential};
 				Runspace runspace = RunspaceFactory.CreateRunspace(connectionInfo);
 				runspace.Open();
 				return runspace;
