@@ -62,8 +62,10 @@ namespace BelneZo
             // The snap-in load error is returned through the out parameter and is never inspected.
             // A failed load only shows up later, when enable-mailbox cannot be resolved.
             rc.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.Admin", out exception);
-            // The runspace is opened but never disposed in this method.
+            // The runspace is disposed once the Exchange cmdlets have run.
             System.Management.Automation.Runspaces.Runspace runspace = System.Management.Automation.Runspaces.RunspaceFactory.CreateRunspace(rc);
+            try
+            {
             runspace.Open();
             // The mailbox must exist before set-mailbox and Add-MailboxPermission can target it,
             // so this pipeline runs first and on its own.
@@ -223,6 +225,11 @@ namespace BelneZo
                 }
             }
             
+            }
+            finally
+            {
+                runspace.Dispose();
+            }
             // The extra address is written straight to the directory object after the runspace
             // work, not through the Exchange cmdlets.
             AdditionalSMTPAddress = account.getAccountData("UserConfig_Exchange_Additional_SMTP") as string;
