@@ -77,7 +77,8 @@ namespace BelneZo
             WSManConnectionInfo connectionInfo = new WSManConnectionInfo(new Uri(@"https://" + LyncServer + @"/OCSPowerShell"), "http://schemas.microsoft.com/powershell/Microsoft.PowerShell",
             runasuser);
             connectionInfo.AuthenticationMechanism = AuthenticationMechanism.NegotiateWithImplicitCredential;
-            Runspace runspace = RunspaceFactory.CreateRunspace(connectionInfo);   
+            using (Runspace runspace = RunspaceFactory.CreateRunspace(connectionInfo))
+            {
 
             Command cmdEnableCSUser = new Command("Enable-CSUser");
             cmdEnableCSUser.Parameters.Add("Identity", account.Name);
@@ -109,8 +110,8 @@ namespace BelneZo
             {
                 cmdEnableCSUser.Parameters.Add("AudioVideoDisabled", 1);
             }
-            // The runspace opens only after the command is built and is never disposed in this
-            // method.
+            // The runspace opens only after the command is built and is disposed when this
+            // method ends.
             runspace.Open();
             using (Pipeline pipe2 = runspace.CreatePipeline())
             {
@@ -213,6 +214,7 @@ namespace BelneZo
 
                     SelvaTor.AdUtil.invokePipeLine(pipe2);
                 }
+            }
             }
         }
     }
