@@ -392,9 +392,10 @@ namespace BelneZo
             {
                 logger.Debug("Start to retrieve Office365 SKU IDs");
                 Office365Manager manager = Office365Manager.getInstance();
-                // This runspace is not disposed. It stays open for the service-plan queries below,
-                // which reuse it.
-                Runspace runspace = openOffice365Runspace();
+                // This runspace stays open for the service-plan queries below, which reuse it, and
+                // is disposed after them.
+                using (Runspace runspace = openOffice365Runspace())
+                {
                 using (Pipeline pipeline1 = runspace.CreatePipeline())
                 {
                     Command additionalOptions = new Command("Get-MsolAccountSku");
@@ -458,6 +459,7 @@ namespace BelneZo
                         sku.ServicePlans.Add(draftService);
                     }
                 }
+                }
             }
             catch (Exception ex)
             {
@@ -498,9 +500,8 @@ namespace BelneZo
                             for (int i = 1; i <= 15; i++)
                             {
                                 PSPropertyInfo attribute = outputItem.Properties["CustomAttribute" + i.ToString()];
-                                // A property that exists but has a null value throws at the
-                                // ToString call.
-                                if (attribute != null && !String.IsNullOrWhiteSpace(attribute.Value.ToString()))
+                                // A property that exists but has a null value is skipped.
+                                if (attribute != null && attribute.Value != null && !String.IsNullOrWhiteSpace(attribute.Value.ToString()))
                                 {
                                     allCustomAttribute.Add(attribute.Value.ToString());
                                 }
@@ -593,8 +594,8 @@ namespace BelneZo
         }
 
         /// <summary>
-        /// Builds at most one office, taken from the first user returned. Properties that are
-        /// missing or null are left unset. An empty but non-null result throws at the index.
+        /// Builds one office per distinct office name among the users returned. Properties that
+        /// are missing or null are left unset.
         /// </summary>
         public override IList<ADOffice> getAllOffices()
         {
@@ -607,40 +608,43 @@ namespace BelneZo
                 Collection<PSObject> returnedUsers = AdUtil.invokePipeLine(pipeline1);
                 if (returnedUsers != null)
                 {
-                    PSPropertyInfo Office = returnedUsers[0].Properties["Office"];
-                    // A first user with no office yields an empty list, even if other users do
-                    // have offices.
-                    if (Office != null && Office.Value != null)
+                    HashSet<string> officeNames = new HashSet<string>();
+                    foreach (PSObject user in returnedUsers)
+                    {
+                    PSPropertyInfo Office = user.Properties["Office"];
+                    // Users with no office, or with an office already listed, are skipped.
+                    if (Office != null && Office.Value != null && officeNames.Add(Office.Value.ToString()))
                     {
                         ADOffice a = new ADOffice();
                         a.OfficeName = Office.Value.ToString();
 
-                        Office = returnedUsers[0].Properties["City"];
+                        Office = user.Properties["City"];
                         if (Office != null && Office.Value != null)
                         {
                             a.City = Office.Value.ToString();
                         }
-                        Office = returnedUsers[0].Properties["StateOrProvince"];
+                        Office = user.Properties["StateOrProvince"];
                         if (Office != null && Office.Value != null)
                         {
                             a.State = Office.Value.ToString();
                         }
-                        Office = returnedUsers[0].Properties["CountryOrRegion"];
+                        Office = user.Properties["CountryOrRegion"];
                         if (Office != null && Office.Value != null)
                         {
                             a.Country = Office.Value.ToString();
                         }
-                        Office = returnedUsers[0].Properties["StreetAddress"];
+                        Office = user.Properties["StreetAddress"];
                         if (Office != null && Office.Value != null)
                         {
                             a.StreeAddress = Office.Value.ToString();
                         }
-                        Office = returnedUsers[0].Properties["PostalCode"];
+                        Office = user.Properties["PostalCode"];
                         if (Office != null && Office.Value != null)
                         {
                             a.PostalCode = Office.Value.ToString();
                         }
                         result.Add(a);
+                    }
                     }
                 }
             }
