@@ -119,7 +119,10 @@ namespace SelvaTor
                         // Only the first node under Value is kept. That is an element for XML
                         // values, or the text for plain ones, which round-trips toXml. An item
                         // without a Name or Value aborts the rest of the load through the catch.
-                        CacheItem cacheItem = new CacheItem(name, xval.FirstNode.ToString());
+                        XNode firstNode = xval.FirstNode;
+                        string val = firstNode == null ? string.Empty
+                            : (firstNode is XText ? ((XText)firstNode).Value : firstNode.ToString());
+                        CacheItem cacheItem = new CacheItem(name, val);
                         addCacheItem(cacheItem);
                     }
                 }

@@ -126,7 +126,9 @@ namespace SelvaTor
                     {
                         var key = ele.Attribute("Name").Value;
                         var valEle = ele.Element(IdentConstants.Value);
-                        var cacheItem = new CacheItem(key, valEle.FirstNode.ToString());
+                        var firstNode = valEle.FirstNode;
+                        var cacheItem = new CacheItem(key, firstNode == null ? string.Empty
+                            : (firstNode is XText ? ((XText)firstNode).Value : firstNode.ToString()));
                         addCacheItem(cacheItem);
                     }
 
