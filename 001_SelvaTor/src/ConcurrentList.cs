@@ -116,7 +116,7 @@ namespace SelvaTor
         {
             lock (syncObj)
             {
-                return internalList.GetEnumerator();
+                return internalList.ToList().GetEnumerator();
             }
         }
 
@@ -124,7 +124,7 @@ namespace SelvaTor
         {
             lock (syncObj)
             {
-                return internalList.GetEnumerator();
+                return internalList.ToList().GetEnumerator();
             }
         }
     }
