@@ -119,6 +119,11 @@ namespace System.Management.Automation
             lock (items) return new List<T>(items).GetEnumerator();
         }
 
+        public void Clear()
+        {
+            lock (items) items.Clear();
+        }
+
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();

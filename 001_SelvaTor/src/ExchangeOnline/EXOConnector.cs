@@ -106,6 +106,7 @@ namespace SelvaTor.ExchangeOnline
                 // The shared session still holds the last call's commands; a new command added to
                 // them would run piped after them, so each call starts from an empty pipeline.
                 ps.Commands.Clear();
+                ps.Streams.Error.Clear();
                 ps.AddCommand("Set-Mailbox");
                 ps.AddParameters(new Dictionary<string, object>
                 {
@@ -139,6 +140,7 @@ namespace SelvaTor.ExchangeOnline
             {
                 LoggerSimple.LogInfo("Running Set-Mailbox -Identity " + upn + " -type shared");
                 ps.Commands.Clear();
+                ps.Streams.Error.Clear();
                 ps.AddCommand("Set-Mailbox");
                 ps.AddParameter("Identity", upn);
                 // Index i-1 maps to CustomAttribute i, so customAttributes[0] sets
