@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
@@ -63,12 +64,13 @@ namespace SelvaTor
         {
             // The XPath runs against the settings root, so callers include the user element in the
             // path.
-            object value = xmlElement.XPathEvaluate(xPath);
-            if (value == null)
+            string text = evaluatedValue(xmlElement.XPathEvaluate(xPath));
+            int result;
+            if (text == null || !int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
             {
                 return defaultValue;
             }
-            return (int)value;
+            return result;
         }
 
         public void PutSetting(string account, string xPath, int value)
@@ -78,12 +80,26 @@ namespace SelvaTor
 
         public string GetSetting(string xPath, string defaultValue)
         {
-            object value = xmlElement.XPathEvaluate(xPath);
+            string value = evaluatedValue(xmlElement.XPathEvaluate(xPath));
             if (value == null)
             {
                 return defaultValue;
             }
-            return (string)value;
+            return value;
+        }
+
+        private static string evaluatedValue(object value)
+        {
+            IEnumerable<object> nodes = value as IEnumerable<object>;
+            if (nodes == null)
+            {
+                return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+            object first = nodes.FirstOrDefault();
+            if (first is XElement) return ((XElement)first).Value;
+            if (first is XAttribute) return ((XAttribute)first).Value;
+            if (first is XText) return ((XText)first).Value;
+            return first == null ? null : first.ToString();
         }
 
         public void PutSetting(string account, string xPath, string value)
