@@ -388,7 +388,7 @@ namespace SelvaTor
             this.ExchangeUM_MailboxPolicy = Util.getDataAsString(account, "UserConfig_ExchangeUM_MailboxPolicy");
             this.ExchangeUM_Extensions = Util.getDataAsString(account, "UserConfig_ExchangeUM_Extensions");
             this.ExchangeUM_NotifyEmail = Util.getDataAsString(account, "UserConfig_ExchangeUM_NotifyEmail");
-            this.ExchangeUM_PilotNumber = Util.getDataAsString(account, "UserConfig_ExchangeUM_MailboxPolicy");
+            this.ExchangeUM_PilotNumber = Util.getDataAsString(account, "UserConfig_ExchangeUM_PilotNumber");
             this.ExchangeUM_PIN = Util.getDataAsString(account, "UserConfig_ExchangeUM_PIN");
             this.ExchangeUM_PINExpired = Util.getDataAsBool(account, "UserConfig_ExchangeUM_PINExpired", false);
             this.ExchangeUM_SIPResourceIdentifier = Util.getDataAsString(account, "UserConfig_ExchangeUM_SIPResourceIdentifier");          
