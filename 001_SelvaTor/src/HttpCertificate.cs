@@ -40,9 +40,9 @@ namespace SelvaTor
             X509Store store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
             store.Open(OpenFlags.ReadWrite);
 
-            // validOnly is false, so an expired or untrusted match still counts as present. This
-            // method never renews or replaces it.
-            X509Certificate2Collection certificateCollection = store.Certificates.Find(X509FindType.FindBySubjectName, CertificateName, false);
+            // validOnly is false, so an untrusted match still counts as present; only an exact
+            // subject match within its validity period is reused, otherwise a new one is made.
+            X509Certificate2Collection certificateCollection = store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=" + CertificateName, false).Find(X509FindType.FindByTimeValid, DateTime.Now, false);
             store.Close();
             if (certificateCollection.Count > 0)
             {
@@ -159,7 +159,7 @@ namespace SelvaTor
                 cert.Subject = dname;
                 cert.Issuer = dname;
                 // Local time; the certificate is valid from creation until creation plus 2 years.
-                // After that, CreateCertificateIfNotExists still finds it and keeps it.
+                // After that, CreateCertificateIfNotExists no longer reuses it and makes a new one.
                 cert.NotBefore = DateTime.Now;
                 // expiration date
                 cert.NotAfter = DateTime.Now.AddYears(2); 
