@@ -691,9 +691,9 @@ namespace SelvaTor
             constantAdPropertyMap[UserConfig_AD_Account_Input] = AdUserProperty.sAMAccountName;
             constantAdPropertyMap[UserConfig_AD_City] = AdUserProperty.l;
             constantAdPropertyMap[UserConfig_AD_CNName] = AdUserProperty.cn;
-            // The company field maps to the attribute c, not to a company attribute. Change this
+            // The company field maps to the company attribute. Change this
             // entry and the map below together if that mapping moves.
-            constantAdPropertyMap[UserConfig_AD_Company] = AdUserProperty.c;
+            constantAdPropertyMap[UserConfig_AD_Company] = AdUserProperty.company;
             // Country maps to countryCode, so whatever is stored under this key is written to that
             // attribute.
             constantAdPropertyMap[UserConfig_AD_Country] = AdUserProperty.countryCode;
