@@ -32,7 +32,7 @@ namespace SelvaTor
             lookupTable["UserConfig_AD_Office"] = "/lookup?category=ad&item=office";
             lookupTable["UserConfig_AD_Company"] = "/lookup?category=ad&item=company";
             lookupTable["UserConfig_AD_OU"] = "/lookup?category=ad&item=ou";
-            lookupTable["UserConfig_AD_Country"] = "/lookup?category=ad&item=country";
+            lookupTable["UserConfig_AD_Country"] = "/lookup?category=country&item=country";
             lookupTable["UserConfig_AD_Manager"] = "/lookup?category=ad&item=manager";
         }
 
@@ -104,9 +104,10 @@ namespace SelvaTor
                         foreach (var o in dc.Managers)
                         {
                             // Managers are held as sAMAccountNames and shown as "First Last". A
-                            // manager with no matching user makes y null, and that throws.
+                            // manager with no matching user makes y null and is skipped.
                             var y = dc.getUserBySamAccountName(o);
-                            re.Add(y.FirstName + " " + y.LastName);
+                            if (y != null)
+                                re.Add(y.FirstName + " " + y.LastName);
                         }
                         break;
                 }

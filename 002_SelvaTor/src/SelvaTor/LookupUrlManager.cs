@@ -32,7 +32,7 @@ namespace SelvaTor {
 			lookupTable["UserConfig_AD_Office"] = "/lookup?category=ad&item=office";
 			lookupTable["UserConfig_AD_Company"] = "/lookup?category=ad&item=company";
 			lookupTable["UserConfig_AD_OU"] = "/lookup?category=ad&item=ou";
-			lookupTable["UserConfig_AD_Country"] = "/lookup?category=ad&item=country";
+			lookupTable["UserConfig_AD_Country"] = "/lookup?category=country&item=country";
 			lookupTable["UserConfig_AD_Manager"] = "/lookup?category=ad&item=manager";
 		}
 
@@ -92,10 +92,10 @@ namespace SelvaTor {
 						break;
 					case "manager":
 						foreach (string manager in domainConfig.Managers) {
-							// Assumes every manager entry resolves to a user; a null lookup result
-							// throws here.
+							// A manager entry that resolves to no user is skipped.
 							AdUser mgrUser = domainConfig.getUserBySamAccountName(manager);
-							results.Add(mgrUser.FirstName + " " + mgrUser.LastName);
+							if (mgrUser != null)
+								results.Add(mgrUser.FirstName + " " + mgrUser.LastName);
 						}
 						break;
 				}
