@@ -17,6 +17,8 @@ namespace SelvaTor
 
         IList<CustomMacroMap> customMacroMap = new List<CustomMacroMap>();
 
+        private readonly HashSet<string> macrosInExpansion = new HashSet<string>();
+
         IDictionary<string, MacroDefinition> macroFieldNameMap = new SortedList<string, MacroDefinition>();
 
         IDictionary<string, MacroDefinition> macroNameMap = new SortedList<string, MacroDefinition>();
@@ -240,18 +242,25 @@ namespace SelvaTor
                 re = macroSourceValues[macroToken.ToLower()];
             }
 
-            // If there is still no value, the macro's own template expression is expanded; this
-            // recursion can loop without end if definitions refer to each other. A value found
-            // this way is cached for later tokens.
+            // If there is still no value, the macro's own template expression is expanded; a
+            // macro already being expanded is not expanded again, so definitions that refer to
+            // each other stay empty. A value found this way is cached for later tokens.
             if (string.IsNullOrWhiteSpace(re) && TemplateToUse != null)
             { /* if no value found, check related template value */
                 MacroDefinition md = getMacroByName(macroToken);
                 if (md != null)
                 {
                     string expr = TemplateToUse.getTemplateItemValueAsString(md.TemplateItemName);
-                    if (!string.IsNullOrWhiteSpace(expr))
+                    if (!string.IsNullOrWhiteSpace(expr) && macrosInExpansion.Add(macroToken.ToLower()))
                     {
-                        re = computeMacro(expr);
+                        try
+                        {
+                            re = computeMacro(expr);
+                        }
+                        finally
+                        {
+                            macrosInExpansion.Remove(macroToken.ToLower());
+                        }
                         if (!string.IsNullOrWhiteSpace(re))
                         {
                             addMacroSourceValue(macroToken, re);

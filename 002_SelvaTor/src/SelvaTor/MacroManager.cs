@@ -25,6 +25,7 @@ namespace SelvaTor {
 		internal IDictionary<string, string> macroSourceValues = new SortedList<string, string>();
 		private IDictionary<string, MacroDefinition> macroFieldNameMap = new SortedList<string, MacroDefinition>();
 		private IDictionary<string, MacroDefinition> macroNameMap = new SortedList<string, MacroDefinition>();
+		private readonly HashSet<string> macrosInExpansion = new HashSet<string>();
 
 		private static MacroManager s_instance;
 		public Template TemplateToUse { get; set; }
@@ -227,8 +228,14 @@ namespace SelvaTor {
 				MacroDefinition macDef = this.getMacroByName(macroToken);
 				if (macDef != null) {
 					string macroFormat2 = this.TemplateToUse.getTemplateItemValueAsString(macDef.TemplateItemName);
-					if (!string.IsNullOrWhiteSpace(macroFormat2)) {
-						result = this.computeMacro(macroFormat2);
+					// A macro already being expanded is not expanded again, so definitions that
+					// refer to each other stay empty.
+					if (!string.IsNullOrWhiteSpace(macroFormat2) && macrosInExpansion.Add(macroToken.ToLower())) {
+						try {
+							result = this.computeMacro(macroFormat2);
+						} finally {
+							macrosInExpansion.Remove(macroToken.ToLower());
+						}
 						if (!string.IsNullOrWhiteSpace(result)) {
 							addMacroSourceValue(macroToken, result);
 						}
