@@ -19,6 +19,9 @@ namespace SelvaTor
 
         MacroManager macroManager = MacroManager.getInstance();
 
+        // Macros whose values are being recomputed by replaceMacro in the current expansion.
+        private readonly HashSet<string> macrosInProgress = new HashSet<string>();
+
         /// <summary>
         /// Created on the first call; every caller shares this one instance and its MacroManager.
         /// </summary>
@@ -240,11 +243,19 @@ namespace SelvaTor
             }
             
             var macro = macroManager.getMacroByName(macroName);
-            if (macro != null)
+            if (macro != null && !macrosInProgress.Contains(macroName))
             {
                 // Recompute the referenced macro from its own field first, so chained expressions
                 // see the current input.
-                computeMacroValues(macro, allInputFields);
+                macrosInProgress.Add(macroName);
+                try
+                {
+                    computeMacroValues(macro, allInputFields);
+                }
+                finally
+                {
+                    macrosInProgress.Remove(macroName);
+                }
             }
 
             string initialValue = "";
