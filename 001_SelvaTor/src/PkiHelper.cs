@@ -73,6 +73,7 @@ namespace SelvaTor
             catch (Exception e)
             {
                 logger.Error("Failed to decrypt data: " + e.Message, e);
+                throw;
             }
             return odata;
         }
