@@ -142,9 +142,9 @@ namespace SelvaTor
                 {
                     if (!string.IsNullOrWhiteSpace(DefaultEMail))
                     {
-                        // DefaultEMail is passed whole; the single-recipient overload splits it on
-                        // commas and semicolons only, not spaces.
-                        await sendMail(DefaultEMail, subject, body, null, null, null);
+                        // DefaultEMail is rejoined with commas, so the single-recipient overload
+                        // also handles addresses separated by spaces.
+                        await sendMail(string.Join(",", DefaultEMail.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries)), subject, body, null, null, null);
                     }
                     if (emails != null)
                     {
@@ -190,7 +190,7 @@ namespace SelvaTor
                 {
                     if (!string.IsNullOrWhiteSpace(DefaultEMail))
                     {
-                        await sendMail(DefaultEMail, subject, body, atfile, adata, mediaType);
+                        await sendMail(string.Join(",", DefaultEMail.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries)), subject, body, atfile, adata, mediaType);
                     }
                     if (emails != null)
                     {
