@@ -70,7 +70,10 @@ namespace SelvaTor.Settings
             settingData.AutoDeprovConfig = psetting.AutoDeprovConfig;
             settingData.AutoProvConfig = psetting.AutoProvConfig;
             settingData.CloudData = psetting.CloudData;
-            settingData.CommonSettings = psetting.CommonSettings;
+            if (!File.Exists(commonDataPath))
+            {
+                settingData.CommonSettings = psetting.CommonSettings;
+            }
             settingData.CurrentTemplateName = psetting.CurrentTemplateName;
             settingData.DataSyncConfiguration = psetting.DataSyncConfiguration;
             settingData.DiscoveryModeCurrent = psetting.DiscoveryModeCurrent;
