@@ -77,8 +77,8 @@ namespace SelvaTor
 
         /// <summary>
         /// Recursive. A panel that has SubPanels gets a nested tab control, and only leaf panels
-        /// get a grid of checkboxes. SubPanels are nested to any depth here, but btnSave_Click
-        /// collects only one level down.
+        /// get a grid of checkboxes. SubPanels are nested to any depth here, and collectPanelData
+        /// walks them to the same depth.
         /// </summary>
         private void initCOnfigPanel(UIItemConfigPanel panel, TabControl tabControl)
         {
@@ -163,8 +163,9 @@ namespace SelvaTor
                 grid.Children.Add(controTextBlock);
                 // required checkbox
                 CheckBox checkBox = new CheckBox();
-                // A saved setting overwrites the in-memory flag only when the item is listed. An
-                // item that is not listed keeps whatever Required or Hidden value it had before.
+                // The Required flag is always reset from the saved setting. The Hidden flag is
+                // overwritten only when the item is listed, otherwise it keeps its earlier value.
+                config.Required = false;
                 if (pSetting.RequitedItems.Contains(config.Name))
                 {
                     // Setting IsChecked before the Checked handlers are attached below stops the
@@ -300,8 +301,7 @@ namespace SelvaTor
             IList<string> requiredItemMap = new List<string>();
             IList<string> hiddenItemMap = new List<string>();
             // The lists are rebuilt from the in-memory flags on every save and replace the saved
-            // ones completely. Only one level of SubPanels is walked, which matches the nesting
-            // that initCOnfigPanel is normally given.
+            // ones completely. Deeper levels of SubPanels are walked by collectPanelData.
             foreach (var section in uIConfigManger.uICustomizationData.uIConfigSecitons)
             {
                 foreach (var panel in section.uiConfigPanels)
@@ -335,6 +335,13 @@ namespace SelvaTor
         /// <param name="hiddenItemMap"></param>
         private void collectPanelData(UIItemConfigPanel panel, IList<string> requiredItemMap, IList<string> hiddenItemMap)
         {
+            if (panel.SubPanels != null)
+            {
+                foreach (var subpanel in panel.SubPanels)
+                {
+                    collectPanelData(subpanel, requiredItemMap, hiddenItemMap);
+                }
+            }
             if (panel.uiItemConfigs == null) return;
             foreach (var uiConfig in panel.uiItemConfigs)
             {
