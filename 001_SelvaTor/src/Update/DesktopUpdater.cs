@@ -44,7 +44,14 @@ namespace SelvaTor.Update
         }
         public static async void checkAndUpdateApp()
         {
-            updateApp((await getVersionFromWeb()).zipFileName);            
+            try
+            {
+                updateApp((await getVersionFromWeb()).zipFileName);
+            }
+            catch (Exception ex)
+            {
+                LoggerSimple.LogError("", "Failed to check updates", ex);
+            }
         }
 
         // Check the downloads page for a newer .msi installer, ask the user, then
