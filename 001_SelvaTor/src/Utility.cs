@@ -86,7 +86,7 @@ namespace SelvaTor
             if (parent == null)
                 return null;
 
-            if (cachedEles.ContainsKey(name))
+            if (cachedEles.ContainsKey(name) && isLogicalDescendant(cachedEles[name], parent))
                 return cachedEles[name];
 
              foreach (var childObject in LogicalTreeHelper.GetChildren(parent))
@@ -112,6 +112,16 @@ namespace SelvaTor
             // we didn't find it on this UIElement, so we return null
             return null;
          }
+
+        private static bool isLogicalDescendant(DependencyObject ele, DependencyObject parent)
+        {
+            for (DependencyObject p = LogicalTreeHelper.GetParent(ele); p != null; p = LogicalTreeHelper.GetParent(p))
+            {
+                if (p == parent)
+                    return true;
+            }
+            return false;
+        }
 
         private static void FindAllTextboxes(DependencyObject parent, IDictionary<string, TextBox> results)
         {
@@ -305,6 +315,9 @@ namespace SelvaTor
                         rs = (T)child;
                         break;
                     }
+                    rs = FindChild<T>(child, childName);
+                    if (rs != null)
+                        break;
                 }
                 else
                 {

@@ -302,8 +302,8 @@ namespace SelvaTor
                 var child = VisualTreeHelper.GetChild(parent, i);
                 // If the child is not of the request child type child
                 T childType = child as T;
-                // A child that is already of type T but has the wrong name is not descended into,
-                // so a T nested inside another T is not found.
+                // A child that is already of type T but has the wrong name is descended into,
+                // so a T nested inside another T is found.
                 if (childType == null)
                 {
                     // recursively drill down the tree
@@ -323,6 +323,8 @@ namespace SelvaTor
                         foundChild = (T)child;
                         break;
                     }
+                    foundChild = FindChild<T>(child, childName);
+                    if (foundChild != null) break;
                 }
                 else
                 {
