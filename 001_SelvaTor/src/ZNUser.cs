@@ -32,7 +32,7 @@ namespace SelvaTor
                 // one made only of spaces is skipped.
                 if (!"".Equals(countryName.Trim()))
                 {
-                    foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
+                    foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures).OrderBy(c => IsExactCountryMatch(c, countryName) ? 0 : 1))
                     {
                         RegionInfo regionInfo = new RegionInfo(culture.Name);
                         if (countryName == culture.EnglishName || countryName == culture.DisplayName ||
@@ -54,6 +54,15 @@ namespace SelvaTor
                 }
             }
             return;
+        }
+
+        private static bool IsExactCountryMatch(CultureInfo culture, string countryName)
+        {
+            RegionInfo regionInfo = new RegionInfo(culture.Name);
+            return countryName == regionInfo.EnglishName || countryName == regionInfo.DisplayName
+                || countryName == regionInfo.NativeName || countryName == regionInfo.TwoLetterISORegionName
+                || countryName == culture.EnglishName || countryName == culture.DisplayName
+                || countryName == culture.Name || countryName == culture.NativeName;
         }
 
         public string OU = null;
