@@ -33,6 +33,8 @@ namespace BelneZo{
             // init the powershell runspace
             Runspace runspace = RunspaceFactory.CreateRunspace(rsc);
             runspace.Open();
+            try
+            {
 
             // =========== enable mailbox
        
@@ -142,6 +144,11 @@ namespace BelneZo{
                 pipeline3.Commands.Add(myCommand3);
                 commandResults = AdUtil.invokePipeLine(pipeline3);
                 pipeline3.Dispose();
+            }
+            }
+            finally
+            {
+                runspace.Dispose();
             }
 
         }

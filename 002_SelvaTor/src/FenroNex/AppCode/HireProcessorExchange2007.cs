@@ -42,6 +42,8 @@ namespace FenroNex.AppCode
             Runspace rs = RunspaceFactory.CreateRunspace(rsConfig);
 
             rs.Open();
+            try
+            {
             Pipeline psPipeline = rs.CreatePipeline();
 
             string database = currentHire.Exchange2007MailboxDatabase;
@@ -142,6 +144,11 @@ namespace FenroNex.AppCode
                 psPipeline2.Commands.Add(sharedCommand);
                 AdUtil.invokePipeLine(psPipeline2);
                 psPipeline2.Dispose();
+            }
+            }
+            finally
+            {
+                rs.Dispose();
             }
 
         }
