@@ -322,13 +322,15 @@ namespace BelneZo
                 // elsewhere, so the message text is available for the retry decision.
                 ErrorRecord error_first = (ErrorRecord)pipeline.Error.Read();
 
-                // This retries every two seconds for as long as the error message contains
-                // "homed", with no upper bound. Any other error ends the loop and is thrown below.
-                // A clean run clears the record and exits.
+                // This retries every two seconds while the error message contains "homed", for up
+                // to 20 attempts; after that the homed error is thrown below. Any other error ends
+                // the loop and is thrown below. A clean run clears the record and exits.
+                int attempts = 0;
                 do
                 {
                     // A Command object is added to each new pipeline, and the earlier pipelines
                     // are replaced without being disposed.
+                    attempts++;
                     pipeline = lyncrunspace.CreatePipeline();
                     pipeline.Commands.Add(command);
                     Thread.Sleep(2000);
@@ -338,7 +340,7 @@ namespace BelneZo
                         error_first = (ErrorRecord)pipeline.Error.Read();
                         // Continue jumps to the while test, which sees the homed message again and
                         // repeats the attempt.
-                        if (error_first.Exception.Message.Contains("homed"))
+                        if (error_first.Exception.Message.Contains("homed") && attempts < 20)
                         {
                             continue;
                         }
