@@ -72,9 +72,10 @@ namespace BelneZo
             {
                 logger.Debug("Start to retrieve Office365 SKU IDs");
                 var o = Office365Manager.getInstance();
-                // This runspace is never disposed here, unlike the remote runspaces used
-                // elsewhere.
-                var runspace = openOffice365Runspace();
+                // This runspace is disposed at the end of the sync, like the remote runspaces
+                // used elsewhere.
+                using (var runspace = openOffice365Runspace())
+                {
                 using (var pipeline = runspace.CreatePipeline())
                 {
                     var CMD = new Command("Get-MsolAccountSku");
@@ -145,6 +146,7 @@ namespace BelneZo
                         var ServiceName = psObject.Properties["ServiceName"].Value.ToString();
                         skuid.ServicePlans.Add(ServiceName);
                     }
+                }
                 }
             }
             catch (Exception ex)
@@ -238,8 +240,8 @@ namespace BelneZo
                             for (var i = 1; i <= 15; i++)
                             {
                                 var valueObj = psObject.Properties["CustomAttribute" + i];
-                                // A present property with a null Value throws at ToString here.
-                                if (valueObj != null && !string.IsNullOrWhiteSpace(valueObj.Value.ToString()))
+                                // A present property with a null Value is skipped.
+                                if (valueObj != null && valueObj.Value != null && !string.IsNullOrWhiteSpace(valueObj.Value.ToString()))
                                 {
                                     customAttributeSet.Add(valueObj.Value.ToString());
                                 }
@@ -339,7 +341,7 @@ namespace BelneZo
         }
 
         /// <summary>
-        /// Only the first Get-MsolUser result is read, so the list holds at most one office.
+        /// Every Get-MsolUser result with an Office value adds one office to the list.
         /// </summary>
         public IList<ADOffice> getAllOffices()
         {
@@ -353,8 +355,10 @@ namespace BelneZo
                 var results = AdUtil.invokePipeLine(pipeline);
                 if (results != null)
                 {
-                    // An empty, non-null result throws at results[0].
-                    var prop = results[0].Properties["Office"];
+                    // An empty result adds no office.
+                    foreach (var user in results)
+                    {
+                    var prop = user.Properties["Office"];
                     // An office is added only when Office is set; the address fields stay unset
                     // when they are missing.
                     if (prop != null && prop.Value != null)
@@ -362,35 +366,36 @@ namespace BelneZo
                         var office = new ADOffice();
 
                         office.OfficeName = prop.Value.ToString();
-                        prop = results[0].Properties["City"];
+                        prop = user.Properties["City"];
                         if (prop != null && prop.Value != null)
                         {
                             office.City = prop.Value.ToString();
                         }
 
-                        prop = results[0].Properties["StateOrProvince"];
+                        prop = user.Properties["StateOrProvince"];
                         if (prop != null && prop.Value != null)
                         {
                             office.State = prop.Value.ToString();
                         }
 
-                        prop = results[0].Properties["CountryOrRegion"];
+                        prop = user.Properties["CountryOrRegion"];
                         if (prop != null && prop.Value != null)
                         {
                             office.Country = prop.Value.ToString();
                         }
-                        prop = results[0].Properties["StreetAddress"];
+                        prop = user.Properties["StreetAddress"];
                         if (prop != null && prop.Value != null)
                         {
                             office.StreeAddress = prop.Value.ToString();
                         }
-                        prop = results[0].Properties["PostalCode"];
+                        prop = user.Properties["PostalCode"];
                         if (prop != null && prop.Value != null)
                         {
                             office.PostalCode = prop.Value.ToString();
                         }
                                                 
                         AllOffices.Add(office);
+                    }
                     }
 
 
