@@ -209,7 +209,7 @@ namespace FenroNex.AppCode
                     UserSummaryLogger.Log("EmailAddresses: " + psObject.Properties["EmailAddresses"].Value.ToString());
                 }
             }
-            if (user.Count == 0)
+            if (user == null || user.Count == 0)
             {
                 LoggerSimple.LogError(currentHire.SamAccountName, "Error: Exchange: Cannot find user in Exchange for User summary generation ");
             }
