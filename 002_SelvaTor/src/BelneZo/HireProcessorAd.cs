@@ -587,8 +587,8 @@ namespace BelneZo
 
         /// <summary>
         /// Checks the decrypted default password against the domain's minPwdLength and, when
-        /// pwdProperties is exactly 1, against the complexity rule. If it fails either check, a
-        /// generated password is set and reported in the summary instead.
+        /// pwdProperties has the complexity bit set, against the complexity rule. If it fails
+        /// either check, a generated password is set and reported in the summary instead.
         /// </summary>
         private void setPasswordProperties(DirectoryEntry child1, DirectoryEntry newUser)
         {
@@ -617,7 +617,7 @@ namespace BelneZo
             // Complexity here means at least 3 of 4 classes (upper, lower, digit, other) and at
             // least 6 characters. For example "Passw0rd" has upper, lower and digit, so it scores
             // 3 and passes. "password1" scores 2 and fails.
-            if (pwdProperties == 1)
+            if ((pwdProperties & 1) == 1)
             {
                 int complexityScore = 0;
                 string hascapital = "no";

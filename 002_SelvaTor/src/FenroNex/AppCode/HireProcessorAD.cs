@@ -280,7 +280,7 @@ namespace FenroNex.AppCode
             if (chspasswd.Length < minPassLength) { passsizeok = "no"; }
 
             // MS document AD password policy - http://technet.microsoft.com/en-us/library/cc786468%28v=ws.10%29.aspx
-            if (DomainPassComplexityCheck == 1)
+            if ((DomainPassComplexityCheck & 1) == 1)
             {
                 int checknumb = 0; string upper = "no"; string lower = "no"; string numb = "no"; string special = "no";
                 foreach (char c in chspasswd)
