@@ -267,6 +267,16 @@ namespace System.Management.Automation.Runspaces
         {
             lock (items) return items.Count == 0 ? default(T) : items.Dequeue();
         }
+
+        public Collection<T> ReadToEnd()
+        {
+            lock (items)
+            {
+                Collection<T> all = new Collection<T>(items.ToList());
+                items.Clear();
+                return all;
+            }
+        }
     }
 
     public sealed class CommandCollection : Collection<Command>

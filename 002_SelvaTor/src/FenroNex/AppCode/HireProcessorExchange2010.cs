@@ -79,10 +79,10 @@ namespace FenroNex.AppCode {
 
       AdUtil.invokePipeLine(m_Pipeline);
       if (m_Pipeline.Error.Count > 0) {
-        Object errors = m_Pipeline.Error.Read();
+        Object errors = m_Pipeline.Error.ReadToEnd();
         string finalError = "";
-        if (errors is Collection<ErrorRecord>) {
-          foreach (ErrorRecord error in (Collection<ErrorRecord>)errors) {
+        if (errors is Collection<object>) {
+          foreach (Object error in (Collection<object>)errors) {
             finalError += error.ToString();
             finalError += "\r\n";
           }
