@@ -497,11 +497,8 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "UPN sync failed", e);
-                throw;
-            }
-            finally
-            {
                 discoveryRunning = false;
+                throw;
             }
             try
             {
@@ -511,12 +508,9 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "Accound sku id sync failed", e);
+                discoveryRunning = false;
                 throw;
 
-            }
-            finally
-            {
-                discoveryRunning = false;
             }
 
             try

@@ -161,7 +161,8 @@ namespace SelvaTor
         /// <summary>
         /// Each step is saved straight after it succeeds, so data from earlier steps survives a
         /// later failure, and the first failure ends the run. The force flag is not read here. The
-        /// running flag is cleared after the first step, so the guard only covers the UPN step.
+        /// running flag is cleared when a step fails or the last step ends, so the guard covers
+        /// the whole run.
         /// </summary>
         public void syncOffice365Data(bool force)
         {
@@ -183,11 +184,8 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "UPN sync failed", e);
-                throw;
-            }
-            finally
-            {
                 this.discoveryRunning = false;
+                throw;
             }
 
             try
@@ -198,11 +196,8 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "Accound sku id sync failed", e);
-                throw;
-            }
-            finally
-            {
                 this.discoveryRunning = false;
+                throw;
             }
 
             try
@@ -213,11 +208,8 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "Retention policy sync failed", e);
-                throw;
-            }
-            finally
-            {
                 this.discoveryRunning = false;
+                throw;
             }
 
             try
@@ -228,11 +220,8 @@ namespace SelvaTor
             catch (Exception e)
             {
                 LoggerSimple.LogError("Office365", "Exchange mailbox sync failed", e);
-                throw;
-            }
-            finally
-            {
                 this.discoveryRunning = false;
+                throw;
             }
 
             try

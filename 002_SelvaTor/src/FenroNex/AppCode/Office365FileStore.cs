@@ -127,11 +127,8 @@ namespace FenroNex.AppCode
             catch(Exception e)
             {
                 this.lastDiscoveryTime = new DateTime(0);   //--allow retries to discovery we need these UPN to work
+                discoveryRunning = false;
                 throw;
-            }
-            finally
-            {
-                discoveryRunning = false;                
             }
 
             try
@@ -142,11 +139,8 @@ namespace FenroNex.AppCode
             catch (Exception e)
             {
                 this.lastDiscoveryTime = new DateTime(0);      //--retry will be allowed
-                throw;
-            }
-            finally
-            {
                 discoveryRunning = false;
+                throw;
             }
 
             try
@@ -157,11 +151,8 @@ namespace FenroNex.AppCode
             catch (Exception e)
             {
                 this.lastDiscoveryTime = new DateTime(0);      //--retry will be allowed
-                throw;
-            }
-            finally
-            {
                 discoveryRunning = false;
+                throw;
             }
 
 
@@ -173,11 +164,8 @@ namespace FenroNex.AppCode
             catch (Exception e)
             {
                 this.lastDiscoveryTime = new DateTime(0);      //--retry will be allowed
-                throw;
-            }
-            finally
-            {
                 discoveryRunning = false;
+                throw;
             }
 
             try
