@@ -154,6 +154,7 @@ namespace SelvaTor
                 search.PropertiesToLoad.Add("title");
                 search.PropertiesToLoad.Add("department");
                 search.SizeLimit = 9999;
+                search.PageSize = 1000;
 
                 SearchResultCollection results = null;
 

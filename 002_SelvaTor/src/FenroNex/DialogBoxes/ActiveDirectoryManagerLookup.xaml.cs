@@ -200,6 +200,7 @@ namespace FenroNex.DialogBoxes
 
                 // Caps the number of returned entries at 9999 per search.
                 dirSearcher.SizeLimit = 9999;
+                dirSearcher.PageSize = 1000;
 
 
                 System.DirectoryServices.SearchResultCollection allUsers = null;

@@ -101,9 +101,10 @@ namespace FenroNex.DialogBoxes
                 search.PropertiesToLoad.Add("sn");
                 search.PropertiesToLoad.Add("title");
                 search.PropertiesToLoad.Add("department");
-                // This is a request to the server. The server's own maximum page and result limits
-                // can still cap how many entries come back.
+                // This caps the search at 9999 entries; the page size keeps the server's own page
+                // limit from cutting the result short.
                 search.SizeLimit = 9999;
+                search.PageSize = 1000;
                 System.DirectoryServices.SearchResultCollection results = null;
 
                 results = search.FindAll();
