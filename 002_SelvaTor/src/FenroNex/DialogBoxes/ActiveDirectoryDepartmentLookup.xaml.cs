@@ -45,6 +45,7 @@ namespace FenroNex.DialogBoxes
                 dirSearcher.PropertiesToLoad.Add("department");
 
                 dirSearcher.SizeLimit = 9999;
+                dirSearcher.PageSize = 1000;
 
                 System.DirectoryServices.SearchResultCollection allUsers = null;
                 allUsers = dirSearcher.FindAll();
