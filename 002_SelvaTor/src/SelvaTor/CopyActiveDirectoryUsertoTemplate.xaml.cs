@@ -192,7 +192,7 @@ namespace SelvaTor
                             nres.ADDepartment = result.Properties["department"][0].ToString();
 
 
-                        ADResultCollection.Add(nres);
+                        Dispatcher.Invoke(new Action(() => ADResultCollection.Add(nres)));
                     }
                 }
                 entry.Close();

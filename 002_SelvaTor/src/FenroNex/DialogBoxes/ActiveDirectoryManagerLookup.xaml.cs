@@ -247,9 +247,9 @@ namespace FenroNex.DialogBoxes
                             data.ADDepartment = values.Properties["department"][0].ToString();
                         }
 
-                        // Called on the worker thread; ObservableCollectionEx carries the
-                        // notification over to the UI thread.
-                        ADResultCollection.Add(data);
+                        // Called on the worker thread; the Add itself runs on the UI thread so
+                        // the collection is only ever changed there.
+                        Dispatcher.Invoke(new Action(() => ADResultCollection.Add(data)));
                     }
                 }
 
@@ -418,6 +418,11 @@ namespace FenroNex.DialogBoxes
 
         private void buttonSearch_Click(object sender, RoutedEventArgs e)
         {
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
+
             ADResultCollection.Clear();
             textBlock1.Visibility = Visibility.Hidden;
             textBlock2.Visibility = Visibility.Visible;

@@ -150,9 +150,9 @@ namespace FenroNex.DialogBoxes
                             dg.ADDepartment = result.Properties["department"][0].ToString();
                         }
 
-                        // This runs on the worker thread. ObservableCollectionEx marshals the
-                        // change notification to the ListView's dispatcher.
-                        ADResultCollection.Add(dg);
+                        // This runs on the worker thread; the Add itself runs on the UI thread so
+                        // the collection is only ever changed there.
+                        Dispatcher.Invoke(new Action(() => ADResultCollection.Add(dg)));
 
                     }
                 }
