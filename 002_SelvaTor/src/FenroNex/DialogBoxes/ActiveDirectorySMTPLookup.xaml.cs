@@ -134,6 +134,7 @@ namespace FenroNex.DialogBoxes
 			catch (Exception ex)
 			{
 				System.Windows.MessageBox.Show(ex.Message, "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+				throw;
 			}
 		}
 
@@ -142,6 +143,10 @@ namespace FenroNex.DialogBoxes
 			this.textBlock2.Visibility = Visibility.Hidden;
 			this.progressBar1.Visibility = Visibility.Hidden;
 			this.buttonSearch.IsEnabled = true;
+			if (e.Error != null)
+			{
+				return;
+			}
 			if (ResultDOESITEXIST)
 			{
 				this.textBox1.SetValue(System.Windows.Controls.Border.BorderBrushProperty, Brushes.Red);
@@ -175,6 +180,12 @@ namespace FenroNex.DialogBoxes
 			this.listBox1.Items.Clear();
 
 			this.SearchValue = this.textBox1.Text;
+			this.ResultProxyAddresses = "";
+			this.ResultdisplayName = "";
+			this.ResultSamAccountName = "";
+			this.Resulttitle = "";
+			this.Resultdepartment = "";
+			this.ResultDOESITEXIST = false;
 
 			this.backgroundWorker.RunWorkerAsync();
 			this.buttonSearch.IsEnabled = false;
@@ -182,7 +193,7 @@ namespace FenroNex.DialogBoxes
 
         private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && this.buttonSearch.IsEnabled && !this.backgroundWorker.IsBusy)
             {
                 this.buttonSearch.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
 
