@@ -46,6 +46,7 @@ namespace FenroNex.DialogBoxes
                 // This caps the search at 9999 user objects; values found only on users beyond
                 // that limit do not appear.
                 searcher.SizeLimit = 9999;
+                searcher.PageSize = 1000;
                 System.DirectoryServices.SearchResultCollection searchResults = null;
                 
                 searchResults = searcher.FindAll();
