@@ -479,7 +479,7 @@ namespace SelvaTor
                                 // Check if UPN has "@" (Other values will not in correct format)
                                 if (UPNSuffix.IndexOf("@") >= 0)
                                 {
-                                    UPNSuffix = UPNSuffix.Replace(UPNSuffix.Substring(0, UPNSuffix.IndexOf("@")), "");
+                                    UPNSuffix = UPNSuffix.Substring(UPNSuffix.IndexOf("@") + 1);
                                     UPNSuffix = UPNSuffix.Replace("@", "");
                                 }
 
@@ -669,6 +669,7 @@ namespace SelvaTor
 
         private void buttonSearch_Click(object sender, RoutedEventArgs e)
         {
+            if (backgroundWorker.IsBusy) return;
             ADResultCollection.Clear();
             textBlock1.Visibility = Visibility.Collapsed;
             textBlock2.Visibility = Visibility.Visible;

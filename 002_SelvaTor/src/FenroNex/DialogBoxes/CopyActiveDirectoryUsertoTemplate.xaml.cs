@@ -329,7 +329,7 @@ namespace FenroNex.DialogBoxes
                         //PW Never Expires:512 = 66048; Disabled 514=66050
                         if (UserInfo == "66048")
                         {
-                            template.addTemplateItem("UserConfig_AD_PasswordNeverExpires", "False");
+                            template.addTemplateItem("UserConfig_AD_PasswordNeverExpires", "True");
                         }
                         else if (UserInfo == "66050")
                         {
@@ -439,7 +439,7 @@ namespace FenroNex.DialogBoxes
                     if (user.Properties.Contains("userPrincipalName"))
                     {
                         UserInfo = user.Properties["userPrincipalName"][0].ToString();
-                        UserInfo = UserInfo.Replace(UserInfo.Substring(0, UserInfo.IndexOf("@")), "");
+                        UserInfo = UserInfo.Substring(UserInfo.IndexOf("@") + 1);
                         UserInfo = UserInfo.Replace("@", "");
                         template.addTemplateItem("EnvironmentConfig_AD_UPNSuffix", UserInfo);
                        
@@ -571,8 +571,9 @@ namespace FenroNex.DialogBoxes
         private void buttonSearch_Click(object sender, RoutedEventArgs e)
         {
             // The list is cleared on the UI thread before the worker starts, so results from an
-            // earlier search never mix with new ones. RunWorkerAsync throws if a search is still
+            // earlier search never mix with new ones. A new search is ignored while one is still
             // running.
+            if (backgroundWorker.IsBusy) return;
             ADResultCollection.Clear();
             textBlock1.Visibility = Visibility.Hidden;
             textBlock2.Visibility = Visibility.Visible;
