@@ -38,9 +38,12 @@ namespace FenroNex.DialogBoxes
             }
             if (radioButtonManuallyEnterLineURI.IsChecked == true)
             {
-                // Choosing manual entry clears the field, which drops any earlier "%deskphone%"
+                // Choosing manual entry clears the field when it holds an earlier "%deskphone%"
                 // token.
-                main.textBoxTemplate1LineURI.Text = "";
+                if (main.textBoxTemplate1LineURI.Text == "%deskphone%")
+                {
+                    main.textBoxTemplate1LineURI.Text = "";
+                }
                 this.Close();
             }
         }
