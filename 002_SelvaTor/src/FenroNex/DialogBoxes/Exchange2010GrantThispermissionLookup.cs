@@ -140,7 +140,7 @@ namespace FenroNex.DialogBoxes
 
         private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && buttonSearch.IsEnabled)
             {
                 buttonSearch.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
             }

@@ -167,7 +167,7 @@ namespace FenroNex.DialogBoxes
         private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
             // Enter in the search box acts like clicking Search.
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && buttonSearch.IsEnabled)
             {
                 this.buttonSearch.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
             }
