@@ -143,7 +143,7 @@ namespace FenroNex.DialogBoxes
 
         private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && !this.backgroundWorker.IsBusy)
             {
                 buttonSearch.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
             }
