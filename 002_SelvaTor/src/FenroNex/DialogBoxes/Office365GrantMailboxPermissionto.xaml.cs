@@ -216,7 +216,7 @@ namespace FenroNex.DialogBoxes
         /// </summary>
         private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && !backgroundWorker.IsBusy)
             {
                 buttonSearch.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
             }
