@@ -46,6 +46,7 @@ namespace FenroNex.DialogBoxes
             // search clears the list and stores the new text, but it starts no second run.
             if (!SearchInProgress)
             {
+                SearchInProgress = true;
                 backgroundWorker.RunWorkerAsync();
             }
         }
