@@ -103,6 +103,7 @@ namespace FenroNex.DialogBoxes
                     System.Windows.MessageBox.Show("An unexpected error has occurred: " + soapErr.Message + ". See log for more information");
                     Logger.Log("SFRoleLookup", "An unexpected error has occurred: " + soapErr.Message + ". See log for more information");
                     System.Windows.MessageBox.Show(soapErr.StackTrace);
+                    return;
                 }
                 if (lr.passwordExpired)
                 {
