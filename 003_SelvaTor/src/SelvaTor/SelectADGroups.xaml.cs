@@ -51,6 +51,7 @@ namespace SelvaTor
 
                 // A SizeLimit of 99999 caps each query at that many entries.
                 searcher.SizeLimit = 99999;
+                searcher.PageSize = int.MaxValue;
                 searcher.CacheResults = false;
 
                 //sort the results
@@ -96,8 +97,13 @@ namespace SelvaTor
                 if (SearchUser != "" && SearchType == "user")
                 {
                     SearchResult result = null;
-                    searcher.Filter = "(&(objectClass=user)(SamAccountName=*" + escapeLdapValue(SearchUser) + "*))";
+                    searcher.Filter = "(&(objectClass=user)(SamAccountName=" + escapeLdapValue(SearchUser) + "))";
                     result = searcher.FindOne();
+                    if (result == null)
+                    {
+                        searcher.Filter = "(&(objectClass=user)(SamAccountName=*" + escapeLdapValue(SearchUser) + "*))";
+                        result = searcher.FindOne();
+                    }
 
                     if (result != null)
                     {

@@ -66,9 +66,10 @@ namespace FenroNex.DialogBoxes {
                 }
 
                 DirectorySearcher dSearcher = new DirectorySearcher(root);
-                // This limit is an upper bound only; the directory's own server-side limit can
-                // still cut the result short.
+                // This limit is an upper bound only; paging below keeps the directory's own
+                // per-query limit from cutting the result short.
                 dSearcher.SizeLimit = 99999;    //up to 99,999 entries in SearchResultCollection
+                dSearcher.PageSize = Int32.MaxValue;
                 dSearcher.CacheResults = false;    //improving performance, should be false for large amount of results
                 // Server-side sort by cn. The list is sorted again on completion because memberOf
                 // results do not pass through this searcher.
@@ -122,10 +123,15 @@ namespace FenroNex.DialogBoxes {
                 //User search - All groups the user is a member of
                 if (SearchUser != "" && SearchType == "user") {
                     SearchResult result = null;
-                    // The user name is wildcarded on both sides and FindOne is used, so if several
-                    // accounts match, only one of them has its groups listed.
-                    dSearcher.Filter = "(&(objectClass=user)(SamAccountName=*" + EscapeLdapFilterValue(SearchUser) + "*))";
+                    // An exact account name is tried first. Otherwise the user name is wildcarded
+                    // on both sides and FindOne is used, so if several accounts match, only one of
+                    // them has its groups listed.
+                    dSearcher.Filter = "(&(objectClass=user)(SamAccountName=" + EscapeLdapFilterValue(SearchUser) + "))";
                     result = dSearcher.FindOne();
+                    if (result == null) {
+                        dSearcher.Filter = "(&(objectClass=user)(SamAccountName=*" + EscapeLdapFilterValue(SearchUser) + "*))";
+                        result = dSearcher.FindOne();
+                    }
 
                     if (result != null) {
                         DirectoryEntry directoryEntryUser = result.GetDirectoryEntry();

@@ -64,9 +64,10 @@ namespace ZTerm.DialogBoxes
                 }
 
                 DirectorySearcher deSearch = new DirectorySearcher(de);
-                // 99999 asks for more than the default limit; the server may still cap the result
-                // count.
+                // 99999 asks for more than the default limit; paging keeps the server's own
+                // per-query limit from cutting the result short.
                 deSearch.SizeLimit = 99999;
+                deSearch.PageSize = System.Int32.MaxValue;
                 deSearch.CacheResults = false;
                 // Sorting on cn is done by the server; the list is sorted again on completion
                 // because memberOf results do not go through this searcher.
@@ -108,10 +109,16 @@ namespace ZTerm.DialogBoxes
                 
                 if (SearchUser != "" && SearchType == "user")
                 {
-                    // FindOne takes only the first match, so a partial name that fits several
-                    // accounts shows the groups of just one of them.
-                    SearchResult result = null; deSearch.Filter = "(&(objectClass=user)(SamAccountName=*" + EscapeLdapFilterValue(SearchUser) + "*))";
+                    // An exact account name is tried first. Otherwise FindOne takes only the first
+                    // match, so a partial name that fits several accounts shows the groups of just
+                    // one of them.
+                    SearchResult result = null; deSearch.Filter = "(&(objectClass=user)(SamAccountName=" + EscapeLdapFilterValue(SearchUser) + "))";
                     result = deSearch.FindOne();
+                    if (result == null)
+                    {
+                        deSearch.Filter = "(&(objectClass=user)(SamAccountName=*" + EscapeLdapFilterValue(SearchUser) + "*))";
+                        result = deSearch.FindOne();
+                    }
                     if (result != null)
                     {
                         DirectoryEntry mem = result.GetDirectoryEntry();
