@@ -48,6 +48,7 @@ namespace FenroNex.DialogBoxes
 				search.SearchRoot = dirEntry;
 				search.Filter = "(&(objectClass=user))";
 				search.PropertiesToLoad.Add("division");
+				search.PageSize = 1000;
 				// Users past this count are not searched, so their divisions are missed.
 				search.SizeLimit = 9999;
 
