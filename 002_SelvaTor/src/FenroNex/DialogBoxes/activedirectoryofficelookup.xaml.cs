@@ -126,6 +126,7 @@ namespace FenroNex.DialogBoxes
 				// Results beyond this count are not returned, so offices used only by users past
 				// the limit never appear.
 				search.SizeLimit = 9999;
+				search.PageSize = 1000;
 
 				SearchResultCollection allUsers = null;
 				allUsers = search.FindAll();
