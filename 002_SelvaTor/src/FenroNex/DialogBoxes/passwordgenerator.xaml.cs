@@ -65,37 +65,37 @@ namespace FenroNex.DialogBoxes
 
 			string temp2 = myPersistSettings.PasswordSetting.LowerCaseRequired.ToString();
 
-			if (temp2 == "Yes") {
+			if (temp2 == "True") {
 				comboBoxLowerCase.SelectedIndex = 0;
 			}
-			if (temp2 == "No") {
+			if (temp2 == "False") {
 				comboBoxLowerCase.SelectedIndex = 1;
 			}
 
 			string temp3 = myPersistSettings.PasswordSetting.UpperCaseRequired.ToString();
 
-			if (temp3 == "Yes") {
+			if (temp3 == "True") {
 				comboBoxUpperCase.SelectedIndex = 0;
 			}
-			if (temp3 == "No") {
+			if (temp3 == "False") {
 				comboBoxUpperCase.SelectedIndex = 1;
 			}
 
 			string temp4 = myPersistSettings.PasswordSetting.NumbersRequired.ToString();
 
-			if (temp4 == "Yes") {
+			if (temp4 == "True") {
 				comboBoxNumbers.SelectedIndex = 0;
 			}
-			if (temp4 == "No") {
+			if (temp4 == "False") {
 				comboBoxNumbers.SelectedIndex = 1;
 			}
 
 			string temp5 = myPersistSettings.PasswordSetting.SymbolsRequired.ToString();
 
-			if (temp5 == "Yes") {
+			if (temp5 == "True") {
 				comboBoxSymbols.SelectedIndex = 0;
 			}
-			if (temp5 == "No") {
+			if (temp5 == "False") {
 				comboBoxSymbols.SelectedIndex = 1;
 			}
 
