@@ -85,7 +85,18 @@ namespace FenroNex
                 Command PoweShellScriptcommand222 = new Command("Connect-MsolService");
                 PoweShellScriptcommand222.Parameters.Add("Credential", credentials);
                 pipeline222.Commands.Add(PoweShellScriptcommand222);
-                System.Collections.ObjectModel.Collection<System.Management.Automation.PSObject> results22 = pipeline222.Invoke();
+                System.Collections.ObjectModel.Collection<System.Management.Automation.PSObject> results22;
+                try
+                {
+                    results22 = pipeline222.Invoke();
+                }
+                catch (Exception ex)
+                {
+                    pipeline222.Dispose();
+                    runspace.Close();
+                    System.Windows.MessageBox.Show("Could not connect to Office 365: " + ex.Message);
+                    return;
+                }
 
                 //PowerShell Code to run                
                 Pipeline pipelineO365UPNSuffix = runspace.CreatePipeline();

@@ -46,6 +46,8 @@ RunspaceConfiguration runspaceConfiguration = RunspaceConfiguration.Create();
 Pipeline pipeline = runspace.CreatePipeline();
                 pipeline.Commands.Add(new Command("Import-Module"));
                 pipeline.Commands[0].Parameters.Add("Name", "MSOnline");
+try
+{
                 Collection<PSObject> results = AdUtil.invokePipeLine(pipeline);
  
                 pipeline.Dispose();
@@ -71,6 +73,13 @@ connectMSOLCommand.Parameters.Add("Credential", connectCredentials);
 psPipeline2.Commands.Add(connectMSOLCommand);
  
 Collection<PSObject> connectResults = AdUtil.invokePipeLine(psPipeline2);
+}
+catch (System.Exception ex)
+{
+runspace.Close();
+MessageBox.Show("Could not connect to Office 365: " + ex.Message);
+return;
+}
 
 Pipeline psPipeline3 = runspace.CreatePipeline();     
 Command getMsolDomainCommand = new Command("Get-MsolDomain");
