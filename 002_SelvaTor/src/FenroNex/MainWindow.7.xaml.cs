@@ -724,16 +724,27 @@ namespace FenroNex
             i = t.getTemplateItem("EnvironmentConfig_Office365_PW");
             String adminPW = (i == null ? "" : i.Value);
             // Same length rule as the directory password: only values longer than one character
-            // are decrypted. This call has no try block, so a decrypt failure leaves every later
-            // field unfilled.
+            // are decrypted. A decrypt failure is logged so the later fields still load.
             if (adminPW.Length > 1)
             {
                 PasswordEncoder.PasswordEncoder pe = new PasswordEncoder.PasswordEncoder();
                 pe.EncryptedPassword = adminPW;
-                // Unlike the default password, when nothing is stored the box is not cleared, so
-                // the previous template's admin password stays visible.
-                String decryptedAdminPW = pe.DecryptWithByteArray();
-                textBoxTemplate1Office365AdminPassword.Password = decryptedAdminPW;
+                // Like the default password, when nothing is stored the box is cleared, so the
+                // previous template's admin password does not carry over.
+                try
+                {
+                    String decryptedAdminPW = pe.DecryptWithByteArray();
+                    textBoxTemplate1Office365AdminPassword.Password = decryptedAdminPW;
+                }
+                catch (Exception)
+                {
+                    textBoxTemplate1Office365AdminPassword.Clear();
+                    Logger.Log("", "Cannot decrypt saved password for template: " + t.Name);
+                }
+            }
+            else
+            {
+                textBoxTemplate1Office365AdminPassword.Clear();
             }
 
             i = t.getTemplateItem("UserConfig_Office365_Department");
