@@ -418,7 +418,7 @@ namespace FenroNex
                 nh.HomeFolderPathServer = textBoxTemplate1HomeFolderPath.Text;
 
                 // Replace %username%
-                nh.HomeFolderPathServer = Regex.Replace(nh.HomeFolderPathServer, @"(%[Uu][Ss][Ee][Rr][Nn][Aa][Mm][Ee]%)", nh.SamAccountName);
+                if (nh.SamAccountName != null) { nh.HomeFolderPathServer = Regex.Replace(nh.HomeFolderPathServer, @"(%[Uu][Ss][Ee][Rr][Nn][Aa][Mm][Ee]%)", nh.SamAccountName); }
                 
                 // Replace %firstname%
                 if (nh.FirstName != null) { nh.HomeFolderPathServer = Regex.Replace(nh.HomeFolderPathServer, @"(%[Ff][Ii][Rr][Ss][Tt][Nn][Aa][Mm][Ee]%)", nh.FirstName); }
@@ -480,7 +480,7 @@ namespace FenroNex
                 nh.AD_UserProfilePath = textBoxTemplate1ADUserProfilePath.Text;
 
                 // Replace %username%
-                nh.AD_UserProfilePath = Regex.Replace(nh.AD_UserProfilePath, @"(%[Uu][Ss][Ee][Rr][Nn][Aa][Mm][Ee]%)", nh.SamAccountName);
+                if (nh.SamAccountName != null) { nh.AD_UserProfilePath = Regex.Replace(nh.AD_UserProfilePath, @"(%[Uu][Ss][Ee][Rr][Nn][Aa][Mm][Ee]%)", nh.SamAccountName); }
 
 
                 // Replace %firstname%
