@@ -607,8 +607,8 @@ namespace SelvaTor
                         foreach (String colNames in headerRow)
                         {
                             // Result.Properties only holds attributes that have a value, so this
-                            // branch handles existing values and the else branch adds new ones.
-                            if (result.Properties.Contains(colNames))
+                            // branch handles existing values and memberOf, and the else branch adds new ones.
+                            if (result.Properties.Contains(colNames) || colNames.Equals("memberOf"))
                             {
                                 if (colNames.Equals("accountExpires"))
                                 {
@@ -816,6 +816,7 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
+                if (sw == null) sw = new StreamWriter(new MemoryStream());
                 sw.WriteLine("Error:");
                 sw.WriteLine(ex.Message);
                 sw.WriteLine(ex.StackTrace);
@@ -1070,6 +1071,19 @@ namespace SelvaTor
                         recreatedGroups.Add(groupUser.GroupPrefix + groupUser.GroupName);
 
                         aDFunctions.CreateGroup(groupUser.OUPath, groupUser);
+
+                        if (groupUser.GroupBase == GroupBase.ADAttribute && groupUser.ADUserForGroup != null)
+                        {
+                            string grDN = aDFunctions.GetDN(groupUser.GroupPrefix + groupUser.GroupName, entry, "SAMAccountName");
+
+                            foreach (ADUserForGroup adu in groupUser.ADUserForGroup)
+                            {
+                                string userDN = aDFunctions.GetDN(adu.sAMAccountName, entry, "SAMAccountName");
+
+                                aDFunctions.AddToGroup(userDN, grDN);
+                                LoggerSimple.LogDebug("Adding User: " + userDN + " to " + grDN);
+                            }
+                        }
                     }
                 }
             }
