@@ -55,21 +55,19 @@ namespace SelvaTor
             if (obj is ADOffice == false)
                 return -1;
             ADOffice comparableObj = (ADOffice)obj;
-            // A null field on this side is skipped rather than compared, so an office with
-            // OfficeName null and one with OfficeName "A" compare equal on that field, and the
-            // result is not symmetric.
-            if (this.OfficeName != null && this.OfficeName != comparableObj.OfficeName) 
-                return this.OfficeName.CompareTo(comparableObj.OfficeName);
-            if (this.StreeAddress != null && this.StreeAddress != comparableObj.StreeAddress)
-                return this.StreeAddress.CompareTo(comparableObj.StreeAddress);
-            if (this.City != null && this.City != comparableObj.City)
-                return this.City.CompareTo(comparableObj.City);
-            if (this.State != null && this.State != comparableObj.State)
-                return this.State.CompareTo(comparableObj.State);
-            if (this.PostalCode != null && this.PostalCode != comparableObj.PostalCode)
-                return this.PostalCode.CompareTo(comparableObj.PostalCode);
-            if (this.Country != null && this.Country != comparableObj.Country)
-                return this.Country.CompareTo(comparableObj.Country);
+            // A null field sorts before any non-null value, on either side.
+            if (string.Compare(this.OfficeName, comparableObj.OfficeName) != 0)
+                return string.Compare(this.OfficeName, comparableObj.OfficeName);
+            if (string.Compare(this.StreeAddress, comparableObj.StreeAddress) != 0)
+                return string.Compare(this.StreeAddress, comparableObj.StreeAddress);
+            if (string.Compare(this.City, comparableObj.City) != 0)
+                return string.Compare(this.City, comparableObj.City);
+            if (string.Compare(this.State, comparableObj.State) != 0)
+                return string.Compare(this.State, comparableObj.State);
+            if (string.Compare(this.PostalCode, comparableObj.PostalCode) != 0)
+                return string.Compare(this.PostalCode, comparableObj.PostalCode);
+            if (string.Compare(this.Country, comparableObj.Country) != 0)
+                return string.Compare(this.Country, comparableObj.Country);
             return 0;
         }
         public override bool Equals(object obj)
@@ -79,8 +77,7 @@ namespace SelvaTor
             if (obj is ADOffice)
             {
                 ADOffice comparableObj = (ADOffice)obj;
-                // Equality rests on CompareTo, so it inherits that null skipping and can be true
-                // one way and false the other.
+                // Equality rests on CompareTo.
                 return this.CompareTo(comparableObj) == 0;
             }
             return false;
@@ -89,9 +86,14 @@ namespace SelvaTor
 
         public override int GetHashCode()
         {
-            // Reference hash; two offices that are Equals get different hashes, so hashed
-            // collections will not treat them as the same key.
-            return base.GetHashCode();
+            // Hash over the same fields and comparison that Equals uses.
+            unchecked
+            {
+                int hash = 17;
+                foreach (string s in new[] { OfficeName, StreeAddress, City, State, PostalCode, Country })
+                    hash = hash * 31 + (s == null ? 0 : StringComparer.CurrentCulture.GetHashCode(s));
+                return hash;
+            }
         }
 
     }
