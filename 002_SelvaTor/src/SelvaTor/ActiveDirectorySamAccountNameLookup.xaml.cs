@@ -200,6 +200,8 @@ namespace SelvaTor
                     impersonationContext.Enter();
                 }
 
+                try
+                {
                 using (DirectoryEntry entry = AdUtil.getDomainDirectoryEntry())
                 {
                     DirectorySearcher dSearch = new DirectorySearcher(entry);
@@ -274,13 +276,15 @@ namespace SelvaTor
 
 
                     }
-                    // Leave runs only on the normal path. An exception after Enter skips it and
-                    // goes straight to the catch.
+                }
+                }
+                finally
+                {
+                    // Leave runs on every path once Enter has succeeded, before the catch is reached.
                     if (impersonationContext != null)
                     {
                         impersonationContext.Leave();
                     }
-
                 }
             }
             catch (Exception ex)
@@ -304,7 +308,11 @@ namespace SelvaTor
         /// </summary>
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Result != null)
+            if (e.Error != null)
+            {
+                MessageBox.Show("Error: " + e.Error.Message);
+            }
+            else if (e.Result != null)
             {
                 if (e.Result is Exception)
                 {
