@@ -216,9 +216,10 @@ namespace SelvaTor
                     dSearch.PropertiesToLoad.Add("title");
                     dSearch.PropertiesToLoad.Add("department");
                     dSearch.PropertiesToLoad.Add("manager");
-                    // Caps the number of returned entries. The server may still enforce a lower
-                    // limit of its own.
+                    // Caps the number of returned entries. Paging keeps the server's own lower
+                    // limit from cutting the result short.
                     dSearch.SizeLimit = 9999;
+                    dSearch.PageSize = 1000;
 
                     SearchResultCollection resultCollection = null;
 

@@ -53,6 +53,7 @@ namespace SelvaTor
                 searcher.PropertiesToLoad.Add("departmentNumber");
                 // Caps the search at 9999 entries, so users beyond that never add their values.
                 searcher.SizeLimit = 9999;
+                searcher.PageSize = 1000;
                 SearchResultCollection results = null;
 
                 results = searcher.FindAll();

@@ -78,6 +78,7 @@ namespace SelvaTor
                 // Sorted server-side by cn; the combined list is sorted again on completion
                 // anyway.
                 searcher.SizeLimit = 99999;
+                searcher.PageSize = 1000;
                 searcher.CacheResults = false;
                 searcher.Sort = new SortOption("cn", SortDirection.Ascending);
 

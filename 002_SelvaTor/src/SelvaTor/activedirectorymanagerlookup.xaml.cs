@@ -177,9 +177,10 @@ namespace SelvaTor
                 search.PropertiesToLoad.Add("sn");
                 search.PropertiesToLoad.Add("title");
                 search.PropertiesToLoad.Add("department");
-                // The directory server may apply a lower limit of its own, so the list can hold
-                // fewer users than match.
+                // Paging keeps the directory server's own lower limit from cutting the list
+                // short.
                 search.SizeLimit = 9999;
+                search.PageSize = 1000;
 
                 System.DirectoryServices.SearchResultCollection results = null;
 

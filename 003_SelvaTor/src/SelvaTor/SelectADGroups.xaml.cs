@@ -51,7 +51,7 @@ namespace SelvaTor
 
                 // A SizeLimit of 99999 caps each query at that many entries.
                 searcher.SizeLimit = 99999;
-                searcher.PageSize = int.MaxValue;
+                searcher.PageSize = 1000;
                 searcher.CacheResults = false;
 
                 //sort the results
@@ -97,6 +97,8 @@ namespace SelvaTor
                 if (SearchUser != "" && SearchType == "user")
                 {
                     SearchResult result = null;
+                    // An exact account name is tried first; otherwise the first account whose
+                    // name contains the text is taken.
                     searcher.Filter = "(&(objectClass=user)(SamAccountName=" + escapeLdapValue(SearchUser) + "))";
                     result = searcher.FindOne();
                     if (result == null)

@@ -67,7 +67,7 @@ namespace ZTerm.DialogBoxes
                 // 99999 asks for more than the default limit; paging keeps the server's own
                 // per-query limit from cutting the result short.
                 deSearch.SizeLimit = 99999;
-                deSearch.PageSize = System.Int32.MaxValue;
+                deSearch.PageSize = 1000;
                 deSearch.CacheResults = false;
                 // Sorting on cn is done by the server; the list is sorted again on completion
                 // because memberOf results do not go through this searcher.
