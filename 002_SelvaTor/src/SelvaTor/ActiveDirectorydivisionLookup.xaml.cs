@@ -48,6 +48,7 @@ namespace SelvaTor
                 searcher.PropertiesToLoad.Add("division");
                 // Caps the search at 9999 entries, so users beyond that limit are not counted.
                 searcher.SizeLimit = 9999;
+                searcher.PageSize = 1000;
                 SearchResultCollection results = null;
 
                 results = searcher.FindAll();
