@@ -49,6 +49,7 @@ namespace SelvaTor
                 // The search stops at 9999 entries; employee types found only beyond that are
                 // missed.
                 searcher.SizeLimit = 9999;
+                searcher.PageSize = 1000;
                 SearchResultCollection results = null;
 
                 results = searcher.FindAll();
