@@ -64,7 +64,7 @@ namespace SelvaTor
 
 
 
-                CacheItem item = new CacheItem(IdentConstants.CACHED_UPNS, upnsToXmlString(AdDomainCacheFile.getInstance().DomainConfig.UpnSuffixes.ToList<string>()));
+                CacheItem item = new CacheItem(IdentConstants.CACHED_UPNS, upnsToXmlString(this.DomainConfig.UpnSuffixes.ToList<string>()));
                 CacheManager.getInstance().addCacheItem(item);
                 CacheManager.getInstance().save();
             }
@@ -92,7 +92,7 @@ namespace SelvaTor
                 // Companies are written with the UPN root and child element names. Readers ignore
                 // element names and take every child's text, so getCachedCompanies still reads
                 // them.
-                CacheItem item = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(AdDomainCacheFile.getInstance().DomainConfig.Companies.ToList<string>()));
+                CacheItem item = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(this.DomainConfig.Companies.ToList<string>()));
                 CacheManager.getInstance().addCacheItem(item);
                 CacheManager.getInstance().save();
             }
@@ -158,7 +158,7 @@ namespace SelvaTor
 
                 this.dataRetriever.importOUS();
 
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, AdDomainCacheFile.getInstance().DomainConfig.OrgUnitsOrContainer.toXml().ToString());
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, this.DomainConfig.OrgUnitsOrContainer.toXml().ToString());
                 CacheManager.getInstance().save();
             }
             catch (Exception exc)
@@ -247,11 +247,11 @@ namespace SelvaTor
                 // The user import refreshes companies, departments and offices together, replacing
                 // any companies item written by importCompanies. A single save follows the three
                 // additions.
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_COMPANIES, listToXmlString(AdDomainCacheFile.getInstance().DomainConfig.Companies.ToList<string>(),IdentConstants.CACHED_COMPANY));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_COMPANIES, listToXmlString(this.DomainConfig.Companies.ToList<string>(),IdentConstants.CACHED_COMPANY));
 
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_DEPARTMENTS, listToXmlString(AdDomainCacheFile.getInstance().DomainConfig.Departments.ToList<string>(),IdentConstants.CACHED_DEPARTMENT));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_DEPARTMENTS, listToXmlString(this.DomainConfig.Departments.ToList<string>(),IdentConstants.CACHED_DEPARTMENT));
 
-                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(AdDomainCacheFile.getInstance().DomainConfig.Offices.ToList<ADOffice>()));
+                CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(this.DomainConfig.Offices.ToList<ADOffice>()));
                 CacheManager.getInstance().save();
             }
             catch (Exception exc)
