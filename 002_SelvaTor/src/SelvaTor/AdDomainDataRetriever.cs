@@ -163,9 +163,9 @@ namespace SelvaTor
 		{
 			try
 			{
-				// The method returns straight away whenever a domain controller is configured, so
-				// the naming contexts are then filled only by the other init steps.
-				if (!String.IsNullOrEmpty(DomainConfig.DomainController))
+				// The method returns straight away when a domain controller and the default naming
+				// context are both known; otherwise RootDSE is read below.
+				if (!String.IsNullOrEmpty(DomainConfig.DomainController) && !String.IsNullOrWhiteSpace(DomainConfig.DefaultNamingContext))
 				{
 					return;
 				}
@@ -315,6 +315,7 @@ namespace SelvaTor
 
 				var ds = new DirectorySearcher(directoryEntry);
 				ds.Filter = GROUP_FILTER;
+				ds.PageSize = 1000;
 				ds.SearchScope = SearchScope.Subtree;
 				ds.PropertiesToLoad.Add(AdConstants.distinguishedName);
 				var SearchResults = ds.FindAll();
@@ -483,6 +484,7 @@ namespace SelvaTor
 				{
 					ds.Filter = USER_FILTER;
 					ds.SearchScope = SearchScope.Subtree;
+					ds.PageSize = 1000;
 					ds.PropertiesToLoad.Add(AdConstants.physicalDeliveryOfficeName);
 					//Office
 					ds.PropertiesToLoad.Add("StreetAddress");
@@ -501,6 +503,7 @@ namespace SelvaTor
 					ds.PropertiesToLoad.Add(AdConstants.givenName);
 					ds.PropertiesToLoad.Add(AdConstants.sn);
 					ds.PropertiesToLoad.Add(AdConstants.department);
+					ds.PropertiesToLoad.Add(AdConstants.displayName);
 
 
 
@@ -618,6 +621,7 @@ namespace SelvaTor
 				{
 					ds.Filter = USER_FILTER;
 					ds.SearchScope = SearchScope.Subtree;
+					ds.PageSize = 1000;
 					ds.PropertiesToLoad.Add(AdConstants.company);
 
 					var SearchResults = ds.FindAll();
@@ -1324,9 +1328,9 @@ namespace SelvaTor
 
 		public void updateNisMaxUid(NISDomainData ndd, int maxUid)
 		{
-			// The entry is opened with the process identity, not DomainConfig credentials, and the
-			// new value overwrites the stored maximum without comparing it to the current one.
-			using (var entry = new DirectoryEntry(ndd.DirectoryURL))
+			// The entry is opened with the DomainConfig credentials, and the new value
+			// overwrites the stored maximum without comparing it to the current one.
+			using (var entry = getDomainDirectoryEntry(ndd.DirectoryURL, DomainConfig))
 			{
 				entry.Properties["msSFU30MaxUidNumber"].Value = maxUid;
 
