@@ -124,12 +124,12 @@ namespace SelvaTor
 
         private void listboxAllCSVcolumns_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            txtcsvcolumn.Text = ((ListBoxItem)listboxAllCSVcolumns.SelectedItem).Content.ToString();
+            txtcsvcolumn.Text = listboxAllCSVcolumns.SelectedItem == null ? string.Empty : ((ListBoxItem)listboxAllCSVcolumns.SelectedItem).Content.ToString();
         }
 
         private void listboxAllADattributes_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            txtadattribute.Text = ((ListBoxItem)listboxAllADattributes.SelectedItem).Content.ToString();
+            txtadattribute.Text = listboxAllADattributes.SelectedItem == null ? string.Empty : ((ListBoxItem)listboxAllADattributes.SelectedItem).Content.ToString();
         }
     }
 }
