@@ -189,7 +189,17 @@ namespace SelvaTor
                 while (pos < row.LineText.Length && row.LineText[pos] != '\t')
                     pos++;
                 if (pos < row.LineText.Length)
+                {
                     pos++;
+                    if (pos == row.LineText.Length)
+                    {
+                        if (rows < row.Count)
+                            row[rows] = "";
+                        else
+                            row.Add("");
+                        rows++;
+                    }
+                }
             }
             // Delete any unused items
             while (row.Count > rows)
