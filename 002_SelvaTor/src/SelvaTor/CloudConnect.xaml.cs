@@ -313,11 +313,10 @@ namespace SelvaTor
                     request.KeepAlive = false;
                     request.Method = "POST";
 
-                    // The whole saved settings document is sent as plain text. Like the other
-                    // bodies it is ASCII-encoded, so non-ASCII characters become '?'.
+                    // The whole saved settings document is sent as plain text, encoded as UTF-8.
                     string postData = this.persistantSetting.getSettingData();
 
-                    var data = Encoding.ASCII.GetBytes(postData);
+                    var data = Encoding.UTF8.GetBytes(postData);
 
                     request.ContentType = "text/plain;charset=utf-8";
                     request.ContentLength = data.Length;
@@ -418,7 +417,7 @@ namespace SelvaTor
 
                     string postData = this.persistantSetting.getSettingData();
 
-                    var data = Encoding.ASCII.GetBytes(postData);
+                    var data = Encoding.UTF8.GetBytes(postData);
 
                     request.ContentType = "text/plain;charset=utf-8";
                     request.ContentLength = data.Length;
