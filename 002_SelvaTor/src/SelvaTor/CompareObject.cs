@@ -10,7 +10,7 @@ public static class CompareObject
 {
         /// <summary>
         /// Two null lists are equal; one null or a count difference is unequal. Each item is paired
-        /// with the item at its IndexOf position in list2 and compared property by property.
+        /// with the item at the same position in list2 and compared property by property.
         /// </summary>
         public static bool CompareList<T>(this List<T> list1, List<T> list2)
         {
@@ -21,9 +21,10 @@ public static class CompareObject
             if (list1.Count != list2.Count)
                 return false;
             bool isMatch = true;
+            int index = 0;
             foreach (T item1 in list1)
             {
-                T item2 = list2.ElementAt(list1.IndexOf(item1));
+                T item2 = list2.ElementAt(index++);
 
                 Type type = typeof(T);
 
@@ -32,6 +33,9 @@ public static class CompareObject
                     isMatch = false;
                     break;
                 }
+
+                if (item1 == null)
+                    continue;
 
                 foreach (PropertyInfo pi in type.GetProperties())
                 {
