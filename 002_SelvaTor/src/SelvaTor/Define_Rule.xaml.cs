@@ -67,6 +67,12 @@ namespace SelvaTor
                 this.comboCsvColumns.Focus();
                 return;
             }
+            if (this.comboOperator.SelectedIndex < 0)
+            {
+                MessageBox.Show("Select an operator first");
+                this.comboOperator.Focus();
+                return;
+            }
             RuleCondition rc = new RuleCondition()
             {
                 ColumnName = comboCsvColumns.SelectedItem.ToString(),
