@@ -404,14 +404,13 @@ namespace SelvaTor
                         if (result != null)
                         {
                             string row = string.Empty;
-                            // The UPN row is read only when displayName is present. It also
-                            // assumes userPrincipalName has a value, otherwise the index throws
-                            // and the whole task fails.
+                            // The UPN row is read only when displayName is present, and left
+                            // empty when userPrincipalName has no value.
                             if (result.Properties["displayName"].Count != 0)
                             {
                                 string value = result.Properties["displayName"][0].ToString();
                                 summary.Rows.Add(++summaryId, primaryKeyVal, "displayName", value, "");
-                                value = result.Properties["userPrincipalName"][0].ToString();
+                                value = result.Properties["userPrincipalName"].Count != 0 ? result.Properties["userPrincipalName"][0].ToString() : string.Empty;
                                 summary.Rows.Add(++summaryId, primaryKeyVal, "userPrincipalName", value, "");
                             }
                             foreach (string column in columnList)

@@ -482,14 +482,14 @@ namespace SelvaTor
                         {
                             string txt = string.Empty;
                                                        
-                            // userPrincipalName is read only when displayName is present, and it
-                            // is assumed to exist then.
+                            // userPrincipalName is read only when displayName is present, and
+                            // left empty when it has no value.
                             if (r.Properties["displayName"].Count != 0)
                             {
                                 string txt1 = r.Properties["displayName"][0].ToString();
                                 dt.Rows.Add(++id, emailId, "displayName", txt1, "");
 
-                                txt1 = r.Properties["userPrincipalName"][0].ToString();
+                                txt1 = r.Properties["userPrincipalName"].Count != 0 ? r.Properties["userPrincipalName"][0].ToString() : string.Empty;
                                 dt.Rows.Add(++id, emailId, "userPrincipalName", txt1, "");
                             }
 

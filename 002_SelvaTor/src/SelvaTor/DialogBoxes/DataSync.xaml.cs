@@ -464,8 +464,8 @@ namespace SelvaTor.DialogBoxes
         }
 
         /// <summary>
-        /// This runs on a thread-pool thread. UI status updates go through the Dispatcher, but the
-        /// message boxes and the save dialog are shown from here directly.
+        /// This runs on a thread-pool thread. UI status updates, the mapping steps and the save
+        /// dialog go through the Dispatcher, but the message boxes are shown from here directly.
         /// </summary>
         private void StartSync(Object state)
         {
@@ -485,9 +485,8 @@ namespace SelvaTor.DialogBoxes
                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action<string, bool>(this.UpdateSyncStatus), "Syncing...", false);
 
                 // 1. Apply Mappings
-                ApplyMappings();
                 // 2. Apply Rules
-                ApplyRules();
+                Dispatcher.Invoke(new Action(() => { ApplyMappings(); ApplyRules(); }));
 
                 if (Users == null || Users.Count < 1)
                 {
@@ -506,10 +505,10 @@ namespace SelvaTor.DialogBoxes
                 DirectoryEntry myLdapConnectionSearcher = AdUtil.getDomainDirectoryEntry();
                 DirectorySearcher ds = new DirectorySearcher(myLdapConnectionSearcher);
                 LoggerSimple.LogInfo("Using: " + myLdapConnectionSearcher.Path);
-                SaveFileDialog saveDialog = new SaveFileDialog();
+                SaveFileDialog saveDialog = (SaveFileDialog)Dispatcher.Invoke(new Func<SaveFileDialog>(() => new SaveFileDialog()));
                 saveDialog.DefaultExt = ".txt";
                 saveDialog.Filter = "CSV Files (.csv)|*.csv|TSV Files (.tsv)|*.tsv";
-                bool? ShowFileDialog = saveDialog.ShowDialog();
+                bool? ShowFileDialog = (bool?)Dispatcher.Invoke(new Func<bool?>(saveDialog.ShowDialog));
                 // A null result also counts as not cancelled. Only an explicit false stops the
                 // run.
                 if (ShowFileDialog == false)   // user cancelled save file dialog
@@ -583,9 +582,9 @@ namespace SelvaTor.DialogBoxes
                                 string q = rs.Properties["displayName"][0].ToString();
                                 table.Rows.Add(new object[] { ID = ID + 1, user.primaryKey.value, "displayName", q, "" });
 
-                                // The UPN is read whenever a display name exists. Its own Count is
-                                // not checked.
-                                q = rs.Properties["userPrincipalName"][0].ToString();
+                                // The UPN is read whenever a display name exists, and left empty
+                                // when it is missing.
+                                q = rs.Properties["userPrincipalName"].Count != 0 ? rs.Properties["userPrincipalName"][0].ToString() : string.Empty;
                                 table.Rows.Add(new object[] { ID = ID + 1, user.primaryKey.value, "userPrincipalName", q, "" });
                             }
 
@@ -985,6 +984,9 @@ namespace SelvaTor.DialogBoxes
                 if (!(configData.DataSource.Equals("")))
                 {
                     txtDatasource.Text = configData.DataSource;
+                }
+                if (!(configData.DataSource.Equals("")) && File.Exists(configData.DataSource))
+                {
 
                     // The extension after the last dot becomes fileType. With no dot, fileType
                     // keeps its earlier value, which may be null.
