@@ -145,7 +145,7 @@ namespace SelvaTor
 
         private void OnKeyDownHandler(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && buttonSearch.IsEnabled)
             {
                 // Raising Click lets Enter run exactly the same path as the Search button.
                 buttonSearch.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
