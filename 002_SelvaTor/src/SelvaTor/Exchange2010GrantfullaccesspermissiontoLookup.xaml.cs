@@ -148,7 +148,7 @@ namespace SelvaTor
 
         private void OnKeyDownHandler(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && buttonSearch.IsEnabled)
             {
                 // Raising the Click event makes Enter follow the same path as pressing Search.
                 buttonSearch.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
