@@ -112,7 +112,7 @@ namespace SelvaTor {
         }
 
         private void OnKeyDownHandler(object sender, KeyEventArgs e) {
-            if (e.Key == Key.Return) {
+            if (e.Key == Key.Return && this.buttonSearch.IsEnabled) {
                 this.buttonSearch.RaiseEvent(new System.Windows.RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
             }
         }
