@@ -30,7 +30,8 @@ namespace SelvaTor
         /// <summary>
         /// Each system runs in its own try block. Outside UI mode a failure is logged and the next
         /// system still runs; in UI mode the first failure is rethrown and ends the hire. A custom
-        /// script that returns false throws and is handled the same way as a failure.
+        /// script that returns false throws and is handled the same way as a failure, except the
+        /// overall Start script, whose stop ends the hire in every mode.
         /// </summary>
         public void doHire(String username, String password, bool allowSameUser)
         {
@@ -45,6 +46,7 @@ namespace SelvaTor
             // Set only after directory creation and its End script both succeed. Home-folder and
             // profile setup later depend on it.
             bool adCreationSuccessed = false;
+            bool startScriptStopped = false;
 
 
             var customScriptManager = CustomScriptManager.getInstance();
@@ -67,6 +69,7 @@ namespace SelvaTor
                     !customScriptManager.checkAndRunCustomScript( ITSystem.All, CustomScript.RUNAT.Start) )
                 {
                     LoggerSimple.LogError("Custom script signaled to stop further execution at Start (ALL). Throwing to trigger catch.");
+                    startScriptStopped = true;
                     throw new Exception("Custom script returned stop signal.");
                 }
                 
@@ -119,7 +122,7 @@ namespace SelvaTor
                 }
                 
                 this.reportProgress(6, "AD account creation failed: " + e.Message);
-                if (this.RunningInUIMode)
+                if (this.RunningInUIMode || startScriptStopped)
                 {
                     throw e;
                 }

@@ -33,7 +33,8 @@ namespace SelvaTor
 
         /// <summary>
         /// When RunningInUIMode is true, the first failing step rethrows and ends the run.
-        /// Otherwise each failure is logged and reported, and the next system still runs. username
+        /// Otherwise each failure is logged and reported, and the next system still runs; only a
+        /// stop from the all-systems start script ends the run in every mode. username
         /// and password are passed only to the Exchange 2010/2013 mailbox step.
         /// </summary>
         public void doHire(string username, string password, bool allowSameUser)
@@ -47,6 +48,7 @@ namespace SelvaTor
             BelneZo.HireProcessorGoogle hireProcessorGoogle = null;            
             SaleForceProcessor hireProcessorSalesForce = null;
             bool shouldCompleteAdSetup = false;
+            bool startScriptStopped = false;
             CustomScriptManager scriptRunner = CustomScriptManager.getInstance();
             PersistSetting appSetting = PersistSetting.getInstance();
 
@@ -63,11 +65,12 @@ namespace SelvaTor
                 if (appSetting.CommonSettings.isITSystemEnabled(ITSystem.CustomScript))
                 {
                     // This all-systems start script sits inside the AD try block. A stop signal
-                    // here therefore also skips AD creation, and it is logged, reported and
-                    // e-mailed as an AD failure.
+                    // here is logged, reported and e-mailed as an AD failure, and then ends the
+                    // run in every mode.
                     if (hireData.RunCustomScriptChecked && !scriptRunner.checkAndRunCustomScript(ITSystem.AllSystems, CustomScript.RUNAT.Start))
                     {
                         LoggerSimple.LogError("Custom script signaled to stop further execution at Start (ALL). Throwing to trigger catch.");
+                        startScriptStopped = true;
                         throw new Exception("Custom script returned stop signal.");
                     }
                 }
@@ -115,7 +118,7 @@ namespace SelvaTor
                     smtpSecure.sendMail((string[])null, "ZalreRix Failed to create AD A/c: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName), "ZalreRix Auto Provisioning Failed to create AD Account: " + hireData.AdHireData.getAdPropertyAsString(AdUserProperty.sAMAccountName) + "\n Details are following:+\n" + ex.Message, null, null, null);
                 }
                 reportProgress(6, "AD account creation failed: " + ex.Message);
-                if (RunningInUIMode)
+                if (RunningInUIMode || startScriptStopped)
                 {
                     throw ex;
                 }
