@@ -12,6 +12,7 @@ namespace SelvaTor {
             X509Store store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
             store.Open(OpenFlags.ReadWrite);
             X509Certificate2Collection certs = store.Certificates.Find(X509FindType.FindBySubjectName, HttpCertificate.CertificateName, false);
+            certs = certs.Find(X509FindType.FindByTimeValid, DateTime.Now, false);
             store.Close();
             if (certs.Count > 0)
             {
@@ -80,7 +81,11 @@ namespace SelvaTor {
                 cert.HashAlgorithm = hashobj;
                 var SAN = new CX509ExtensionAlternativeNames();
                 var altname = new CAlternativeName();
-                altname.InitializeFromString(AlternativeNameType.XCN_CERT_ALT_NAME_DNS_NAME, subjectName);
+                System.Net.IPAddress ipAddress;
+                if (System.Net.IPAddress.TryParse(subjectName, out ipAddress))
+                    altname.InitializeFromRawData(AlternativeNameType.XCN_CERT_ALT_NAME_IP_ADDRESS, EncodingType.XCN_CRYPT_STRING_BASE64, Convert.ToBase64String(ipAddress.GetAddressBytes()));
+                else
+                    altname.InitializeFromString(AlternativeNameType.XCN_CERT_ALT_NAME_DNS_NAME, subjectName);
 
                 var altnames = new CAlternativeNames();
                 altnames.Add(altname);
