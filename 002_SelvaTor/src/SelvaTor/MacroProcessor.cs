@@ -31,6 +31,8 @@ namespace SelvaTor
 
         private MacroManager macroManager = MacroManager.getInstance();
 
+        private HashSet<string> macrosInProgress = new HashSet<string>();
+
         /// <summary>
         /// Publishes the value for one macro definition from its bound UI field. It does nothing
         /// when the field is absent from the map or is not a TextBox, PasswordBox or ComboBox.
@@ -72,10 +74,22 @@ namespace SelvaTor
                         string textValue = tb.Text.Trim();
                         LoggerMacro.getLogger().Debug("Processing Macro expression: " + textValue);
                         // Expansion can call back into computeMacroValues through replaceMacro. A
-                        // template that refers to itself, directly or through other fields,
-                        // recurses with no depth limit.
-                        string computedText = computeMacro(textValue, allInputFields);
-                        macroManager.setMacroSourceValue(md.Name.ToLower(), computedText);
+                        // template that refers to itself, directly or through other fields, is
+                        // not expanded again while its expansion is already in progress.
+                        string macroKey = md.Name.ToLower();
+                        if (!macrosInProgress.Add(macroKey))
+                        {
+                            return;
+                        }
+                        try
+                        {
+                            string computedText = computeMacro(textValue, allInputFields);
+                            macroManager.setMacroSourceValue(macroKey, computedText);
+                        }
+                        finally
+                        {
+                            macrosInProgress.Remove(macroKey);
+                        }
                     }
                     else
                     {
