@@ -635,12 +635,10 @@ namespace SelvaTor
             if (textBoxTemplate1ADUserProfilePath.Text.Length > 1)
             {
                 // This runs after the earlier ProfilePath assignments, so whenever the field has
-                // more than one character the stored profile path ends up as the macro source
-                // value looked up by this text box's name, not the computed text set above.
+                // more than one character the stored profile path ends up as the computed text.
                 CurrentNewHire.setAdProperty(
                     AdUserProperty.ProfilePath, 
-                    macroManager.getMacroSourceValue(
-                        macroManager.getMacroDefinitionByFieldName(textBoxTemplate1ADUserProfilePath.Name).Name));
+                    macroManager.computeMacro(textBoxTemplate1ADUserProfilePath.Text));
             }
 
             if (textBoxTemplate1ADUserProfileLogonScript.Text.Length > 1)
@@ -718,11 +716,11 @@ namespace SelvaTor
             HireProcessor processor = new HireProcessor(hireData, notificationMessageStore );
             processor.ProgressUpdateHandler += new HireProgressHandler(hp_ProgressUpdateHandler);
             processor.RunningInUIMode = true;
+            WrapperImpersonationContext wic = null;
 
             try
             {
                 RunAsConfiguration runAsConfig = PersistSetting.getInstance().RunAsConfig;
-                WrapperImpersonationContext wic = null;
                 if (runAsConfig != null && runAsConfig.EnableRunAs )
                 {
                     LoggerSimple.LogInfo("AD", "Creating account, running as: " + runAsConfig.UserName);
@@ -746,11 +744,12 @@ namespace SelvaTor
                     processor.doHire(null, null, PersistSetting.getInstance().AllowReuseSamAccountName);
                 }
 
-                // Impersonation ends only on this path. If doHire throws, control jumps to the
-                // catch without reaching Leave.
+                // Impersonation ends here after the hire. If an exception occurs first, the
+                // catch below ends it.
                 if (wic != null)
                 {
                     wic.Leave();
+                    wic = null;
                 }
             
                 if (userMsgStore.NewUserCreated)
@@ -792,6 +791,11 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
+                if (wic != null)
+                {
+                    wic.Leave();
+                    wic = null;
+                }
                 MessageBox.Show(ex.Message, "Error");
             }
         }
