@@ -27,7 +27,7 @@ namespace SelvaTor
         /// </summary>
         void BackgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            HireData hireData = e.Result as HireData;
+            HireData hireData = (e.Error == null && !e.Cancelled) ? e.Result as HireData : null;
 
             progressBar1.Value = 0;
 
