@@ -22,11 +22,12 @@ namespace SelvaTor
             }
 
             // The lookup dialog works from the shared AdLyncManager singleton, so a config object
-            // must exist before it opens. A new config is created without a server name. Only a
-            // config that already exists takes the name from the text box.
+            // must exist before it opens. A new config and a config that already exists both
+            // take the server name from the text box.
             if (AdLyncManager.getInstance().AdLyncServer == null)
             {
                 AdLyncConfig config = new AdLyncConfig();
+                config.ServerName = this.textBoxTemplate1Lync2010FEServer.Text;
                 AdLyncManager.getInstance().AdLyncServer = config;
             }
             else
