@@ -147,17 +147,19 @@ namespace SelvaTor
                 // progress window file
                 filename += ".log";
                 filepath = Path.Combine(logDir, filename);
-                // File.Delete does not throw when the file is absent, so a first run with no
-                // earlier log goes through.
-                File.Delete(filepath);
+                if (Directory.Exists(logDir))
+                {
+                    // File.Delete does not throw when the file is absent, so a first run with no
+                    // earlier log goes through.
+                    File.Delete(filepath);
 
-                // user results file
-                File.Delete(Path.Combine(logDir, (string)(Application.Current as App).Settings.UILogFile));
+                    // user results file
+                    File.Delete(Path.Combine(logDir, (string)(Application.Current as App).Settings.UILogFile));
+                }
             }
 
-            // This check comes after the deletes above. Those deletes would throw
-            // DirectoryNotFoundException if configDirPath were set but the logs folder were
-            // missing, so the check only guards the null-path case.
+            // The deletes above run only when the logs folder exists. This check stops the
+            // method when configDirPath is null or the logs folder is missing.
             if (!Directory.Exists(logDir))
             {
                 MessageBox.Show("Cannot locate Log Directory");
@@ -1055,8 +1057,8 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// Returns the first slot whose pair has Value 0, starting at 1 + (length % count) and
-        /// stepping by one. Example: 4 pairs with length 6 tries 3, then 4, 5, 6.
+        /// Returns the first slot whose pair has Value 0, starting at length % count and
+        /// stepping by one with wrap-around. Example: 4 pairs with length 6 tries 2, then 3, 0, 1.
         /// </summary>
         private int GetNext(ScriptControlsIndex obtainIndex, int length)
         {
@@ -1064,7 +1066,7 @@ namespace SelvaTor
 
             for (int i = 1; i <= obtainIndex.IndexPair.Count; i++)
             {
-                var selection = (1 + ((length) % obtainIndex.IndexPair.Count));
+                var selection = ((length) % obtainIndex.IndexPair.Count);
                 Debug.WriteLine(selection + ": selectedindex ");
                 // When no pair has that key, FirstOrDefault returns a default pair whose Value is
                 // 0, so that key is returned as free.
@@ -1092,7 +1094,8 @@ namespace SelvaTor
         {
             object[] argValue = null;
 
-            this.SafeInvoke(() => comboBoxTemplate1ScriptParameter.Items.Clear());
+            this.SafeInvoke(() => comboBoxScriptMethodParameter.ItemsSource = null);
+            this.SafeInvoke(() => comboBoxScriptMethodParameter.Items.Clear());
             MethodInfo methodObj = null;
 
             if (objectType is ZNBaseControls.expGroupBox)
@@ -1159,8 +1162,9 @@ namespace SelvaTor
             foreach (var parameter in methodParams)
             {
                 // this is sumple method for to add string value to combobox.
+                string entry = parameter.Key == "none-parameter" ? parameter.Key : parameter.Key + " : " + parameter.Value.Name;
 
-                this.SafeInvoke(() => comboBox.Items.Add(value));
+                this.SafeInvoke(() => comboBox.Items.Add(entry));
             }
         }
 
@@ -1278,6 +1282,7 @@ namespace SelvaTor
             bool boolBracket = false;
             bool boolpercent = false;
             bool boolexclam = false;
+            bool closeParen = false;
 
             Debug.WriteLine(controlName + methodName + nextObj);
 
@@ -1308,11 +1313,7 @@ namespace SelvaTor
                             // When there are parameters, the line starts with the bare control
                             // name and has no "$".
                             beginString = controlName + "." + methodName + "(" + Environment.NewLine;
-
-                            if (listOfScript.Count > 1)
-                            {
-                                beginString = beginString + ",";
-                            }
+                            closeParen = true;
 
                         }
                         else
@@ -1390,6 +1391,11 @@ namespace SelvaTor
                     }
 
                 }
+            }
+
+            if (closeParen)
+            {
+                beginString = beginString + ")";
             }
 
             if (boolString)
