@@ -18,6 +18,14 @@ namespace SelvaTor
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             //Finshed
+            if (e.Error != null)
+            {
+                progressBar1.Value = 0;
+                buttonTemplate1CreateAccounts.IsEnabled = true;
+                StatusBarItem1.Content = "Error: " + e.Error.Message;
+                MessageBox.Show(e.Error.Message, "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             HireData account = e.Result as HireData;
             progressBar1.Value = 0;
             buttonTemplate1CreateAccounts.IsEnabled = true;
