@@ -253,7 +253,7 @@ namespace SelvaTor
                 tp.addTemplateItem("EnvironmentConfig_AD_DCselection", "Active Directory", "SpecifyDC");
             }
             tp.addTemplateItem("EnvironmentConfig_AD_DC", "Active Directory", textBoxActiveDirectorySpecifyDC.Text);
-            tp.addTemplateItem("EnvironmentConfig_ExchangeVersion", "Active Directory", textBoxTemplate1EnvironmentConfigADOU.Text);
+            tp.addTemplateItem("EnvironmentConfig_ExchangeVersion", "Active Directory", (string)comboBoxTemplate1ExchangeVersion.SelectedItem);
             tp.addTemplateItem("EnvironmentConfig_AD_NewUserADOU", "Active Directory", textBoxTemplate1EnvironmentConfigADOU.Text);
             // The address fields below are stored whenever the text is non-null, so blank boxes
             // save empty strings.
