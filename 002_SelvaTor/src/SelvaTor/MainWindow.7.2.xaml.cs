@@ -56,8 +56,8 @@ namespace SelvaTor
 			// Any other stored text throws here outside a try block, which stops the load with the
 			// form only partly filled.
 			bool doAccountExpirationCheck = (v != null) ? bool.Parse(v.Value.ToString()) : false;
-			// When expiration is not set, neither the days box nor the radio button is touched, so
-			// they keep the previous template's values.
+			// When expiration is not set, the days box is cleared and the after-days radio button
+			// is unchecked.
 			if (doAccountExpirationCheck == true)
 			{
 				v = template.getTemplateItem("UserConfig_AD_AccountExpireValue");
@@ -73,6 +73,11 @@ namespace SelvaTor
 				{
 					LoggerSimple.LogError("invalid account expiration value in template: " + template.Name);
 				}
+			}
+			else
+			{
+				textBoxTemplate1ExpirationInDays.Text = "";
+				radioTemplate1ExpiraionAfterDays.IsChecked = false;
 			}
 
 			v = template.getTemplateItem("EnvironmentConfig_AD_UserAccountFormat");
