@@ -586,9 +586,10 @@ namespace SelvaTor
                 CurrentNewHire.ADPhotoPath = textBoxTemplate1ADPhotoPath.Text;
             }
 
-            if (textBoxTemplate1ADUserProfilePath.Text.Length > 1)
+            if (textBoxTemplate1ADUserProfilePath.Text.Length > 1 && macroManager.getMacroDefinitionByFieldName(textBoxTemplate1ADUserProfilePath.Name) != null)
             {
-                // This is the final profile path whenever the box holds two or more characters. It
+                // This is the final profile path whenever the box holds two or more characters and
+                // the field has a macro definition. It
                 // takes the macro's source value for this field and overrides both earlier
                 // assignments.
                 CurrentNewHire.setAdProperty(AdUserProperty.profilePath, macroManager.getMacroSourceValue(macroManager.getMacroDefinitionByFieldName(textBoxTemplate1ADUserProfilePath.Name).Name));
@@ -655,10 +656,10 @@ namespace SelvaTor
             HireProcessor hp = new HireProcessor(myHireData, nstore);
             hp.ProgressUpdateHandler += new HireProgressHandler(hp_ProgressUpdateHandler);
             hp.RunningInUIMode = true;
+            WrapperImpersonationContext context = null;
             try
             {
                 RunAsConfiguration runAsConfig = PersistSetting.getInstance().RunAsConfig;
-                WrapperImpersonationContext context = null;
                 // Impersonation starts before doHire, so the directory work runs under the run-as
                 // identity.
                 if (runAsConfig != null && runAsConfig.EnableRunAs)
@@ -684,6 +685,7 @@ namespace SelvaTor
                 if (context != null)
                 {
                     context.Leave();
+                    context = null;
                 }
                 // No report is sent and e.Result stays unset when no new account was created.
                 if (userStore.NewUserCreated)
@@ -717,6 +719,13 @@ namespace SelvaTor
                 // Any failure, including e.Argument not being a HireData, ends here with a message
                 // box, and e.Result stays unset.
                 MessageBox.Show(ex.Message, "Error");
+            }
+            finally
+            {
+                if (context != null)
+                {
+                    context.Leave();
+                }
             }
         }
 
