@@ -96,6 +96,7 @@ namespace SelvaTor
                 if (AdLyncManager.getInstance().AdLyncServer == null)
                 {
                     AdLyncConfig config = new AdLyncConfig();
+                    config.ServerName = this.textBoxTemplate1Lync2010FEServer.Text;
                     AdLyncManager.getInstance().AdLyncServer = config;
                 }
                 else
