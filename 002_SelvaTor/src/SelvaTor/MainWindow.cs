@@ -41,8 +41,8 @@ namespace SelvaTor
             // in any letter case.
             var expire = item != null ? bool.Parse(item.Value.ToString()) : false;
 
-            // When the flag is off, the expiry text box and radio are not touched and keep their
-            // current state.
+            // When the flag is off, the expiry text box is cleared and the after-days radio is
+            // unchecked.
             if (expire)
             {
                 item = template.getTemplateItem("UserConfig_AD_AccountExpireAfterDays");
@@ -58,6 +58,11 @@ namespace SelvaTor
                 {
                     LoggerSimple.LogError("invalid account expiration value in template: " + template.Name);
                 }
+            }
+            else
+            {
+                this.textBoxTemplate1ExpirationInDays.Text = "";
+                this.radioTemplate1ExpiraionAfterDays.IsChecked = false;
             }
 
             item = template.getTemplateItem("EnvironmentConfig_AD_UserAccountFormat");
