@@ -161,7 +161,7 @@ namespace SelvaTor
             }catch(Exception e)
             {
                 LoggerSimple.LogError("Settings", String.Format("Setting file {0} is corrupted",documentPath),e);
-                File.Copy(documentPath, documentPath + ".corrupted");
+                File.Copy(documentPath, documentPath + ".corrupted", true);
                 LoggerSimple.LogError(String.Format("Corrupted file is backed up to {0} is corrupted. You can fix it and copy it back to {1}", documentPath + ".corrupted", documentPath));
             }
 
@@ -1165,7 +1165,8 @@ namespace SelvaTor
                 String loglevel = (string)rele.Element(IdentConstants.LOG_LEVEL);
                 if (loglevel != null)
                 {
-                    LoggerSimple.setLogLevel((ZNLogManager.LogLevel)Enum.Parse(typeof(ZNLogManager.LogLevel), loglevel));
+                    this.logLevel = (ZNLogManager.LogLevel)Enum.Parse(typeof(ZNLogManager.LogLevel), loglevel);
+                    LoggerSimple.setLogLevel(this.logLevel);
                 }
                 
             }
