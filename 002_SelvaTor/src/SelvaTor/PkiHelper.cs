@@ -82,6 +82,7 @@ namespace SelvaTor
             catch (Exception exc)
             {
                 logger.Error("Failed to decrypt data: " + exc.Message, exc);
+                throw;
             }
             return odata;
         }
@@ -139,6 +140,7 @@ namespace SelvaTor
         public void generateNewKeys()
         {
             generateCerts();
+            ensureKeyDataGenerated();
         }
     }
 }
