@@ -84,6 +84,12 @@ namespace SelvaTor
             using (Process proc = Process.Start(psi))
             {
                 proc.WaitForExit();
+                if (proc.ExitCode != 0)
+                {
+                    ActionLogManager.getInstance().addActionLog("DynamicGroups", "Schedule DynamicGroups", ZActionResult.FAILED, "schtasks exited with code " + proc.ExitCode);
+                    MessageBox.Show("Scheduling failed. schtasks exited with code " + proc.ExitCode);
+                    return;
+                }
             }
             ActionLogManager.getInstance().addActionLog("DynamicGroups", "Schedule DynamicGroups", ZActionResult.SUCCEDED, "Dynamic groups are scheduled at " + timeText);
             MessageBox.Show("Scheduled. Go to Windows task scheduler to verify or modify the scheduled task");

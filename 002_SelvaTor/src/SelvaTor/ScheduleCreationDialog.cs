@@ -72,10 +72,15 @@ namespace SelvaTor
                 return;
             }
             DateTime scheduleTerminationDate = calendarTermination.SelectedDate.Value;
-            // Throws if a box is empty, because the TextChanged checks allow blank text. For
+            // A blank box is refused here, because the TextChanged checks allow blank text. For
             // example, hour 3 and minute 30 on the selected day gives 03:30.
-            int hour = int.Parse(textBoxHour.Text);
-            int minute = int.Parse(textBoxMinute.Text);
+            int hour;
+            int minute;
+            if (!int.TryParse(textBoxHour.Text, out hour) || !int.TryParse(textBoxMinute.Text, out minute))
+            {
+                MessageBox.Show("Please enter the hour and minutes");
+                return;
+            }
             scheduleTerminationDate = scheduleTerminationDate.AddHours(hour);
             scheduleTerminationDate = scheduleTerminationDate.AddMinutes(minute);
 
@@ -87,10 +92,10 @@ namespace SelvaTor
                 return;
             }
 
-            // /SD takes the date in the form Util.getTaskScheduleDate builds. /ST is the raw box
-            // text, so "3" and "00" give "3:00".
+            // /SD takes the date in the form Util.getTaskScheduleDate builds. /ST is HH:mm, so
+            // "3" and "5" give "03:05".
             string dateValue = Util.getTaskScheduleDate(calendarTermination.SelectedDate.Value);
-            string timeValue = textBoxHour.Text + ":" + textBoxMinute.Text;
+            string timeValue = hour.ToString("00") + ":" + minute.ToString("00");
             commandLine = commandLine + " /SD " + dateValue;
             commandLine = commandLine + " /ST " + timeValue;
 
@@ -127,9 +132,16 @@ namespace SelvaTor
                 {
                     exeProcess.StartInfo = startInfo;
                     exeProcess.Start();
-                    // Waits for schtasks to finish, but its exit code is not read, so the success
-                    // log and message follow even if schtasks failed.
+                    // Waits for schtasks to finish and stops on a non-zero exit code, so the
+                    // success log and message follow only if schtasks succeeded.
                     exeProcess.WaitForExit();
+                    if (exeProcess.ExitCode != 0)
+                    {
+                        LoggerSimple.LogInfo("schtasks exited with code " + exeProcess.ExitCode);
+                        ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.FAILED, "schtasks exited with code " + exeProcess.ExitCode);
+                        MessageBox.Show("Scheduling failed. schtasks exited with code " + exeProcess.ExitCode);
+                        return;
+                    }
                 }
                 LoggerSimple.LogInfo("Command Executed");
                 ActionLogManager.getInstance().addActionLog(TargetAccountName, "Schedule Creation", ZActionResult.SUCCEDED, "Account termination is scheduled");

@@ -368,9 +368,15 @@ namespace SelvaTor
                 {
                     proc.StartInfo = psi;
                     proc.Start();
-                    // Waits for schtasks to finish before logging and showing the result. The
-                    // process exit code is not inspected.
+                    // Waits for schtasks to finish and stops on a non-zero exit code, so the
+                    // success log, message and mail follow only if schtasks succeeded.
                     proc.WaitForExit();
+                    if (proc.ExitCode != 0)
+                    {
+                        ActionLogManager.getInstance().addActionLog("AutoProvisioning", "Schedule AutoProvisioning", ZActionResult.FAILED, "schtasks exited with code " + proc.ExitCode);
+                        MessageBox.Show("Scheduling failed. schtasks exited with code " + proc.ExitCode);
+                        return;
+                    }
                 }
 
                 ActionLogManager.getInstance().addActionLog("AutoProvisioning", "Schedule AutoProvisioning", ZActionResult.SUCCEDED, "Auto provisioning is scheduled");

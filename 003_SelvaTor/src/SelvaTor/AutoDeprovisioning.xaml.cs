@@ -371,7 +371,16 @@ namespace SelvaTor
             LoggerSimple.LogDebug("Command: " + cmdStr);
             if (System.Windows.MessageBox.Show("Schedule to run Z-Hire auto deprovisioning at " + firstRunTimeString + "?", "Please confirm", System.Windows.MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.OK)
             {
-                Process.Start(proc);
+                using (Process p = Process.Start(proc))
+                {
+                    p.WaitForExit();
+                    if (p.ExitCode != 0)
+                    {
+                        ActionLogManager.getInstance().addActionLog("AutoDeprovisioning", "Schedule AutoDeprovisioning", ZActionResult.FAILED, "schtasks exited with code " + p.ExitCode);
+                        System.Windows.MessageBox.Show("Scheduling failed. schtasks exited with code " + p.ExitCode);
+                        return;
+                    }
+                }
                 ActionLogManager.getInstance().addActionLog("AutoDeprovisioning", "Schedule AutoDeprovisioning", ZActionResult.SUCCEDED, "Auto deprovisioning is scheduled");
                 System.Windows.MessageBox.Show("Scheduled. Go to Windows task scheduler to verify or modify the scheduled task");
                 Thread t = new Thread(new ParameterizedThreadStart(this.sendNotification));

@@ -1564,7 +1564,16 @@ namespace SelvaTor.DialogBoxes
 
                     if (System.Windows.MessageBox.Show("Schedule to update users at " + LogonStartTime + " on " + LogonDate + ".\n", "Please confirm", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.Yes)
                     {
-                        Process.Start(p);
+                        using (Process proc = Process.Start(p))
+                        {
+                            proc.WaitForExit();
+                            if (proc.ExitCode != 0)
+                            {
+                                MessageBox.Show("Scheduling failed. schtasks exited with code " + proc.ExitCode, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                                LoggerSimple.LogError("schtasks exited with code " + proc.ExitCode);
+                                return;
+                            }
+                        }
                         MessageBox.Show("Scheduled. Go to Windows task scheduler to verify or modify the scheduled task", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                         LoggerSimple.LogInfo("Job Scheduled Successfully.");
                         JobScheduled = IsJobScheduled = true;
