@@ -129,11 +129,18 @@ namespace SelvaTor
                 {
                     SearchResult result = null;
 
-                    LoggerSimple.LogInfo("Searching for groups by user: (&(objectClass=user)(SamAccountName=*" + escapeLdapFilterValue(SearchUser) + "*))");
+                    LoggerSimple.LogInfo("Searching for groups by user: (&(objectClass=user)(SamAccountName=" + escapeLdapFilterValue(SearchUser) + "))");
 
-                    searcher.Filter = ("(&(objectClass=user)(SamAccountName=*" + escapeLdapFilterValue(SearchUser) + "*))");
+                    searcher.Filter = ("(&(objectClass=user)(SamAccountName=" + escapeLdapFilterValue(SearchUser) + "))");
 
                     result = searcher.FindOne();
+                    // An exact account name is tried first; otherwise the first account whose
+                    // name contains the text is taken.
+                    if (result == null)
+                    {
+                        searcher.Filter = ("(&(objectClass=user)(SamAccountName=*" + escapeLdapFilterValue(SearchUser) + "*))");
+                        result = searcher.FindOne();
+                    }
                     if (result != null)
                     {
                         DirectoryEntry Entry = result.GetDirectoryEntry();
