@@ -115,6 +115,11 @@ namespace SelvaTor
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            if (!prefilled)
+            {
+                prefilled = true;
+                PrefillSelectedFromTextbox();
+            }
             var emails = new List<string>();
             foreach (string display in listBox2.Items)
             {
@@ -164,15 +169,22 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// Labels in the latest results resolve to their address. Any other label containing "@" is
-        /// returned whole. Anything else yields null and is dropped on save.
+        /// Labels in the latest results resolve to their address. Any other label containing "@"
+        /// yields its bracketed address if it ends with one, else the whole label. Anything else
+        /// yields null and is dropped on save.
         /// </summary>
         private string EmailForDisplay(string display)
         {
             Group group;
             if (groupsByDisplay.TryGetValue(display, out group) && !string.IsNullOrWhiteSpace(group.Email))
                 return group.Email;
-            if (display.Contains("@")) return display;
+            if (display.Contains("@"))
+            {
+                int open = display.LastIndexOf(" (");
+                if (open >= 0 && display.EndsWith(")"))
+                    return display.Substring(open + 2, display.Length - open - 3);
+                return display;
+            }
             return null;
         }
 

@@ -176,6 +176,11 @@ namespace SelvaTor
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            if (!prefilled)
+            {
+                prefilled = true;
+                PrefillSelectedFromTextbox();
+            }
             var names = new List<string>();
             foreach (string display in listBox2.Items)
             {
