@@ -128,8 +128,8 @@ namespace SelvaTor
             {
                 if (!string.IsNullOrWhiteSpace(this.DefaultEMail))
                 {
-                    // The whole DefaultEMail string is passed on. The SMTP path splits it only on
-                    // ',' and ';'.
+                    // The whole DefaultEMail string is passed on. The SMTP path splits it on
+                    // ' ', ',' and ';'.
                     await sendMail(this.DefaultEMail, subject, body, null, null, null);
                 }
                 if (emails != null)
@@ -212,11 +212,11 @@ namespace SelvaTor
                 {
                     MailAddress from = new MailAddress(FromAddress, FromName);
                     MailMessage mail = null;
-                    // A toEMail containing ',' or ';' becomes several To addresses on one message.
+                    // A toEMail containing ' ', ',' or ';' becomes several To addresses on one message.
                     // Otherwise it must be a single valid address. toEMail must not be null.
-                    if (toEMail.Contains(',') || toEMail.Contains(';'))
+                    if (toEMail.Contains(',') || toEMail.Contains(';') || toEMail.Trim().Contains(' '))
                     {
-                        string[] emails = toEMail.Split(',', ';');
+                        string[] emails = toEMail.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
                         mail = new MailMessage();
                         mail.From = from;
                         foreach (string email in emails)

@@ -72,7 +72,7 @@ namespace SelvaTor
             {
                 SmtpBralafen currentSetting = new SmtpBralafen(textBoxServer.Text, int.Parse(textBoxPort.Text), checkBoxUseSSL.IsChecked == true, textBoxSmtpUser.Text, Crypto.encrypt(passwordBoxSmtpUser.Password),
                                                     textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, radioButtonCloud.IsChecked == true);
-                string[] mailto = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' });
+                string[] mailto = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
                 await currentSetting.sendMail(mailto, "Bralafen SMTP setting test", "If you get this message, SMTP is configured correctly");
                 MessageBox.Show("Test message sent");
             }

@@ -83,9 +83,9 @@ namespace SelvaTor
                     textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, true);
 
 
-                // Splitting on space, comma and semicolon yields empty entries for doubled
+                // Splitting on space, comma and semicolon drops the empty entries of doubled
                 // separators such as "a; b".
-                String [] defAdrr = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' }  );
+                String [] defAdrr = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
                 await SmtpSetting.sendMail(defAdrr, "Bralafen SMTP setting test", "If you get this message, SMTP is configured correctly");
 
                 MessageBox.Show("Test message sent");

@@ -73,7 +73,7 @@ namespace SelvaTor
 				SmtpBralafen sz = new SmtpBralafen( this.textBoxServer.Text, int.Parse( this.textBoxPort.Text ), this.checkBoxUseSSL.IsChecked.GetValueOrDefault(), 
 					this.textBoxSmtpUser.Text, Crypto.encrypt( this.passwordBoxSmtpUser.Password ), this.textBoxSmtpFrom.Text, this.textBoxDefaultEMail.Text, false, true);
 
-				string[] recipients = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' });
+				string[] recipients = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
 
 				await sz.sendMail(recipients, "Bralafen SMTP setting test", "If you get this message, SMTP is configured correctly");
 				MessageBox.Show("Test message sent");
