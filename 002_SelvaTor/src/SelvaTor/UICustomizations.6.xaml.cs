@@ -792,6 +792,8 @@ namespace SelvaTor
             // pressing Cancel.
             if (fdlg.ShowDialog() == true)
             {
+                try
+                {
                 // Any stale temp file is removed first, because the File.Copy call below does not
                 // overwrite and would throw if the temp file already existed.
                 if (File.Exists(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TempUICustomization.xml")))
@@ -814,6 +816,18 @@ namespace SelvaTor
                 // opens it loads UICustomization.xml again.
                 File.Delete(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TempUICustomization.xml"));
                 this.Close();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                    try
+                    {
+                        File.Delete(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TempUICustomization.xml"));
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
 
             }
             else
