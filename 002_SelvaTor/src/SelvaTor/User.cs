@@ -29,8 +29,16 @@ namespace SelvaTor
                 string CountryNameRead = attributes.Where(p => p.LDAP == "co").First().value;
                 if (!CountryNameRead.Trim().Equals(""))
                 {
-                    CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
-                    // Cultures are tried in the order GetCultures returns them, and the first
+                    CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures)
+                        .OrderBy(c => ((CountryNameRead == c.EnglishName)
+                            || (CountryNameRead == c.DisplayName)
+                            || (CountryNameRead == c.Name)
+                            || (CountryNameRead == c.NativeName)
+                            || (CountryNameRead == new RegionInfo(c.Name).EnglishName)
+                            || (CountryNameRead == new RegionInfo(c.Name).DisplayName)) ? 0 : 1)
+                        .ToArray();
+                    // Cultures whose name, or whose region's name, equals the value are tried
+                    // first; the rest keep the order GetCultures returns them, and the first
                     // match wins. A match can be exact or a substring of the English, display,
                     // native or culture name, so a partial country name is enough.
                     foreach (var culture in cultures)
