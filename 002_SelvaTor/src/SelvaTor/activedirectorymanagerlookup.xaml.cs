@@ -129,6 +129,9 @@ namespace SelvaTor
         /// </summary>
         private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
+            DirectoryEntry entry = null;
+            DirectorySearcher search = null;
+            System.DirectoryServices.SearchResultCollection results = null;
             try
             {
                 // With no search text every user object is listed, up to SizeLimit.
@@ -166,9 +169,9 @@ namespace SelvaTor
                     }
                 }
 
-                DirectoryEntry entry = AdUtil.getDomainDirectoryEntry();
+                entry = AdUtil.getDomainDirectoryEntry();
 
-                DirectorySearcher search = new DirectorySearcher(entry);
+                search = new DirectorySearcher(entry);
                 search.SearchRoot = entry;
                 search.Filter = filter;
                 search.PropertiesToLoad.Add("SamAccountName");
@@ -181,8 +184,6 @@ namespace SelvaTor
                 // short.
                 search.SizeLimit = 9999;
                 search.PageSize = 1000;
-
-                System.DirectoryServices.SearchResultCollection results = null;
 
                 results = search.FindAll();
 
@@ -244,6 +245,21 @@ namespace SelvaTor
                 // owned by this window.
                 System.Windows.MessageBox.Show(ex.Message, "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
+            }
+            finally
+            {
+                if (results != null)
+                {
+                    results.Dispose();
+                }
+                if (search != null)
+                {
+                    search.Dispose();
+                }
+                if (entry != null)
+                {
+                    entry.Dispose();
+                }
             }
 
         } // End of BackgroundWorker_DoWork
