@@ -116,9 +116,10 @@ namespace SelvaTor
             }
             catch (Exception ex)
             {
-                // An exception leaves ResultDOESITEXIST false, so the completed handler then
-                // reports the address as available.
+                // The exception is passed on to the completed handler, which then shows no
+                // result for the address.
                 System.Windows.MessageBox.Show(ex.Message, "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                throw;
 
             }
 
@@ -133,6 +134,11 @@ namespace SelvaTor
             textBlock2.Visibility = Visibility.Collapsed;
             progressBar1.Visibility = Visibility.Collapsed;
             buttonSearch.IsEnabled = true;
+
+            if (e.Error != null)
+            {
+                return;
+            }
 
             if (this.ResultDOESITEXIST == true)
             {
