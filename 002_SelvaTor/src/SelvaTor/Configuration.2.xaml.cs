@@ -36,7 +36,6 @@ namespace SelvaTor
             // All the assignments above must come before this call, or they are not written by
             // this save.
             setting.SaveSetting();
-            setting.CommonSettings.setITSystemEnabled(ITSystem.WebEx, false);
             Close();
         }
 
@@ -61,7 +60,6 @@ namespace SelvaTor
             checkBoxPromptBeforeSaving.IsChecked = setting.PromptBeforeSaving;
             checkBoxAllowReuseSamAccountName.IsChecked = setting.AllowReuseSamAccountName;
             textBoxTemplate1EnvironmentConfigLookupOU.Text = setting.LookupContext;
-            setting.CommonSettings.setITSystemEnabled(ITSystem.WebEx, false);
         }
 
         /// <summary>

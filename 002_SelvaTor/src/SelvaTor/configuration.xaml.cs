@@ -42,7 +42,6 @@ namespace SelvaTor
             settingInstance.LookupContext = this.textBoxTemplate1EnvironmentConfigLookupOU.Text;
 
             settingInstance.SaveSetting();
-            settingInstance.CommonSettings.setITSystemEnabled(ITSystem.WebEx, false);
             this.Close();
         }
 
@@ -71,7 +70,6 @@ namespace SelvaTor
             checkBoxAllowReuseSamAccountName.IsChecked = settingInstance.AllowReuseSamAccountName;
 
             this.textBoxTemplate1EnvironmentConfigLookupOU.Text = settingInstance.LookupContext;
-            settingInstance.CommonSettings.setITSystemEnabled(ITSystem.WebEx, false);
         }
 
         private void checkBoxActiveDirectory_Checked(object sender, RoutedEventArgs e)
