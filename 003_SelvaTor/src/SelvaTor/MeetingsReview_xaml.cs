@@ -206,7 +206,7 @@ namespace SelvaTor
 			lookup.Owner = this;
 			lookup.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
 			lookup.ShowDialog();
-			// Only the first selected user becomes the new organizer. A failure is logged and not
+			// Only the first selected user becomes the new organizer. A failure is logged and
 			// shown to the user.
 			if ( lookup.selectedUserPrincipleNames.Count > 0)
 			{
@@ -219,6 +219,7 @@ namespace SelvaTor
 					}
 					catch ( Exception err) {
 						LoggerSimple.LogError(lookup.selectedUserPrincipleNames[0].PrincipalName, "Failed changing meeting organizer", err);
+						MessageBox.Show(this, "Failed to change meeting organizer. Error: " + err.Message);
 					}
 				}
 			}

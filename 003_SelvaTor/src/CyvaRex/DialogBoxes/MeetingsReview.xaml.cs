@@ -268,9 +268,10 @@ namespace CyvaRex.DialogBoxes
                     }
                     catch (Exception ex)
                     {
-                        // A failure here is only logged, never shown, so the user gets no message
-                        // that the change did not happen.
+                        // A failure here is logged and also shown, so the user knows the change
+                        // did not happen.
                         SelvaTor.LoggerSimple.LogError(adSamAccountNameLookup.selectedSamAccountName, "Failed changing meeting organizer", ex);
+                        MessageBox.Show(this, "Failed to change meeting organizer. Error: " + ex.Message);
                     }
                 }
             }      
