@@ -207,10 +207,14 @@ namespace FenroNex
                 textBox.Owner = this;
                 textBox.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                 textBox.ShowDialog();
-                if (textBox.Confirmed)
+                Template existing = TemplateManager.getInstance().getTemplate(textBox.Text);
+                if (textBox.Confirmed && existing != null && existing != selectedTemplate)
                 {
-                    // Rename does not check for an existing template with the new name, unlike the
-                    // add path.
+                    System.Windows.MessageBox.Show("Template: " + textBox.Text + " already exists");
+                }
+                else if (textBox.Confirmed)
+                {
+                    // As the add path, rename refuses a name another template already has.
                     TemplateManager.getInstance().renameTemplate(selectedTemplate, textBox.Text);
                     Utility.populateTemplateCombobox(comboBoxTemplateSelection);
                     comboBoxTemplateSelection.SelectedItem = selectedTemplate;

@@ -494,6 +494,12 @@ namespace SelvaTor
             {
                 return;
             }
+            Template existing = TemplateManager.getInstance().getTemplate(dialog.Text);
+            if (existing != null && existing != t)
+            {
+                MessageBox.Show("Template: " + dialog.Text + " already exists");
+                return;
+            }
             TemplateManager.getInstance().renameTemplate(t, dialog.Text);
             Utility.populateTemplateCombobox(comboBoxTemplateSelection);
             // This reselects the same object after repopulating, so it relies on the combo holding

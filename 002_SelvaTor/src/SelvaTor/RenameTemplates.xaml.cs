@@ -15,7 +15,8 @@ InitializeComponent();
 }
 
 /// <summary>
-/// An empty name is rejected; with no template selected nothing happens.
+/// An empty name, or one another template already has, is rejected; with no template selected
+/// nothing happens.
 /// </summary>
 private void button1_Click(object sender, RoutedEventArgs e)
 {
@@ -28,6 +29,12 @@ return;
 if (comboBox1.SelectedItem != null)
 {
 Template template = TemplateManager.getInstance().getTemplate(comboBox1.SelectedItem.ToString());
+Template existing = TemplateManager.getInstance().getTemplate(newTemplateName);
+if (existing != null && existing != template)
+{
+MessageBox.Show("Template: " + newTemplateName + " already exists");
+return;
+}
 TemplateManager.getInstance().renameTemplate(template, newTemplateName);
 }
 }

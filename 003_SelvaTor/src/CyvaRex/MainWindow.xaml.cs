@@ -521,6 +521,12 @@ namespace ZTerm
                 {
                     return;
                 }
+                Template existing = TemplateManager.getInstance().getTemplate(inputbox.Text);
+                if (existing != null && existing != template)
+                {
+                    MessageBox.Show("Template: " + inputbox.Text + " already exists");
+                    return;
+                }
                 // The same Template object is renamed in place, so the items it holds are kept.
                 // Refilling the combo box makes the new name appear, and reselecting the template
                 // reloads the form.

@@ -23,31 +23,31 @@ namespace ZTerm {
             if (textBoxTemplate1.Text.Length > 1 && templates.Count > 0)
             {
                 var newtemplatename = textBoxTemplate1.Text;
-                manager.renameTemplate(templates[0], newtemplatename);
+                renameUnlessTaken(manager, templates[0], newtemplatename);
             }
 
             if (textBoxTemplate2.Text.Length > 1 && templates.Count > 1)
             {
                 var newtemplatename = textBoxTemplate2.Text;
-                manager.renameTemplate(templates[1], newtemplatename);
+                renameUnlessTaken(manager, templates[1], newtemplatename);
             }
 
             if (textBoxTemplate3.Text.Length > 1 && templates.Count > 2)
             {
                 var newtemplatename = textBoxTemplate3.Text;
-                manager.renameTemplate(templates[2], newtemplatename);
+                renameUnlessTaken(manager, templates[2], newtemplatename);
             }
 
             if (textBoxTemplate4.Text.Length > 1 && templates.Count > 3)
             {
                 var newtemplatename = textBoxTemplate4.Text;
-                manager.renameTemplate(templates[3], newtemplatename);
+                renameUnlessTaken(manager, templates[3], newtemplatename);
             }
 
             if (textBoxTemplate5.Text.Length > 1 && templates.Count > 4)
             {
                 var newtemplatename = textBoxTemplate5.Text;
-                manager.renameTemplate(templates[4], newtemplatename);
+                renameUnlessTaken(manager, templates[4], newtemplatename);
             }
 
             // As the template bar's rename: the main window's list is refilled, its selection kept,
@@ -59,6 +59,18 @@ namespace ZTerm {
             PersistSetting.getInstance().SaveSetting();
 
             this.Close();
+        }
+
+        // A name another template already has is refused, as the template bar's rename refuses it.
+        private static void renameUnlessTaken(TemplateManager manager, Template template, string newtemplatename)
+        {
+            Template existing = manager.getTemplate(newtemplatename);
+            if (existing != null && existing != template)
+            {
+                MessageBox.Show("Template: " + newtemplatename + " already exists");
+                return;
+            }
+            manager.renameTemplate(template, newtemplatename);
         }
 	}
 }
