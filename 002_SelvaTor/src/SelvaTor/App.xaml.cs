@@ -204,6 +204,7 @@ namespace SelvaTor
                             }
                             Console.WriteLine();
                             printHelpAndExit();
+                            return;
                         }
                         // When the same option is given twice, the later value wins, as it does
                         // for every property option below.

@@ -110,8 +110,8 @@ namespace SelvaTor
 						}
 						i++;
 
-						// An unknown template lists the configured ones and asks for shutdown, but
-						// parsing does not return, so the loop goes on with a null template.
+						// An unknown template lists the configured ones, asks for shutdown and
+						// stops parsing.
 						Template template = TemplateManager.getInstance().getTemplate(e.Args[i]);
 						if (template == null)
 						{
@@ -125,6 +125,7 @@ namespace SelvaTor
 							}
 							System.Console.WriteLine();
 							printHelpAndExit();
+							return;
 						}
 						cmdArgs.TemplateToUse = template;
 					}
@@ -324,10 +325,14 @@ namespace SelvaTor
 						//check whether work day is change to current date
 						if (colName.Equals(autoDeprovisioningConfiguration.TermDateColName))
 						{
-							// Convert.ToDateTime uses the current culture, and a value it cannot
-							// parse throws out of the whole loop, so every row after a bad date is
-							// lost for this run.
-							DateTime termDate = Convert.ToDateTime(colValMap[colName]);
+							// DateTime.TryParse uses the current culture; a row whose date it
+							// cannot parse is logged and skipped.
+							DateTime termDate;
+							if (!DateTime.TryParse(colValMap[colName], out termDate))
+							{
+								LoggerSimple.LogError("Provisioning source file has invalid date in line: " + line);
+								break;
+							}
 
 							//only terminate when last working date is today or within the last two days
 							if (DateTime.Today >= termDate)
