@@ -87,10 +87,7 @@ namespace SelvaTor
             }
             textBoxTermDateColName.Text = currentAutoProvConfig.TermDateColName;
             textBoxTermUsername.Text = currentAutoProvConfig.TermUsername;
-            if (currentAutoProvConfig.ActionSystems.Contains(ITSystem.ActiveDirectory))
-            {
-                checkBoxSystemAD.IsChecked = true;
-            }
+            checkBoxSystemAD.IsChecked = currentAutoProvConfig.ActionSystems.Contains(ITSystem.ActiveDirectory);
             if (currentAutoProvConfig.ActionSystems.Contains(ITSystem.Exchange))
             {
                 checkBoxSystemExchange.IsChecked = true;
