@@ -32,6 +32,10 @@ namespace SelvaTor
             comboOperator.ItemsSource = Enum.GetNames(typeof(Operators));
             comboRuleTemplate.ItemsSource = TemplateManager.getInstance().getAllTemplates();
             this.rule = (rule == null) ? new Rule() : rule;
+            if (rule != null && rule.selector != ConditionLogic.AND)
+            {
+                RadioButtonOR.IsChecked = true;
+            }
             refreshRuleList();
         }
 

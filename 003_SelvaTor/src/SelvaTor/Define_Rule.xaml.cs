@@ -29,6 +29,10 @@ namespace SelvaTor
             // An edited rule is changed in place, so its conditions are updated even if the dialog
             // is closed without Done.
             this.rule = rule == null ? new Rule() : rule;
+            if (rule != null && rule.selector != ConditionLogic.And)
+            {
+                this.RadioButtonOR.IsChecked = true;
+            }
             this.refreshRuleList();
         }
 
