@@ -28,7 +28,7 @@ namespace SelvaTor
 			base.UpdateActions(isRefresh);
 
 
-			if (TaskGoogleEnable == true)
+			if (TaskGoogleEnable != true)
 			{
 				// Nothing to do
 			}
@@ -51,15 +51,15 @@ namespace SelvaTor
 				TraceLog.Debug("ts is " + ts);
 
 
-				// The values listed count as finished or stopped. Any other delete state,
-				// including null, leaves nothing queued on this pass.
-				if (stateDelete != "done" && stateDelete != "dependent_task_failed" && stateDelete != "dependent_task_pending" && stateDelete != "failed" && stateDelete != "cancelled" && stateDelete != "Google Manager not found" && stateDelete != "unknown Google manager mode")
+				// The values listed count as finished or stopped. Any other non-null delete
+				// state leaves nothing queued on this pass.
+				if (stateDelete != null && stateDelete != "done" && stateDelete != "dependent_task_failed" && stateDelete != "dependent_task_pending" && stateDelete != "failed" && stateDelete != "cancelled" && stateDelete != "Google Manager not found" && stateDelete != "unknown Google manager mode")
 				{
 					// Some state: pending, done, etc.
 				}
-				else if (stateCreate != "done" && stateCreate != "dependent_task_failed" && stateCreate != "dependent_task_pending" && stateCreate != "failed" && stateCreate != "cancelled" && stateCreate != "Google Manager not found" && stateCreate != "unknown Google manager mode")
+				else if (stateCreate != null)
 				{
-					// No delete previously done. We can consider creation.
+					// Creation already has a state. Nothing to queue.
 				}
 				else
 				{
