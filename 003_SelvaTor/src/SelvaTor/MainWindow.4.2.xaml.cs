@@ -64,6 +64,12 @@ namespace SelvaTor
             inputBox.ShowDialog();
             if (!inputBox.Confirmed)
                 return;
+            Template existingTemplate = TemplateManager.getInstance().getTemplate(inputBox.Text);
+            if (existingTemplate != null && existingTemplate != selectedTemplate)
+            {
+                MessageBox.Show("Template: " + inputBox.Text + " already exists");
+                return;
+            }
             // The name is changed on the existing object, so the combo box is repopulated to show
             // it and the same object is reselected.
             selectedTemplate.Name = inputBox.Text;
@@ -442,13 +448,13 @@ namespace SelvaTor
             if (this.textBoxCopyCustomFolderFrom.Text.Length < 1)
             {
                 MessageBox.Show("Please configure custom folder source path first under Tasks Config > File Operations", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                this.checkBoxFileMoveHomeFolder.IsChecked = false;
+                this.checkBoxCopyCustomFolderPathto.IsChecked = false;
                 return;
             }
             if (this.textBoxCopyCustomFolderTo.Text.Length < 1)
             {
                 MessageBox.Show("Please configure custom destination folder path first under Tasks Config > File Operations", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                this.checkBoxFileMoveHomeFolder.IsChecked = false;
+                this.checkBoxCopyCustomFolderPathto.IsChecked = false;
                 return;
             }
 

@@ -536,6 +536,12 @@ namespace SelvaTor
             {
                 return;
             }
+            Template existingTemplate = TemplateManager.getInstance().getTemplate(entryWindow.Text);
+            if (existingTemplate != null && existingTemplate != selectedTemplate)
+            {
+                System.Windows.MessageBox.Show("Template: " + entryWindow.Text + " already exists");
+                return;
+            }
 
 
             // The live template object is renamed in place. Repopulating afterwards makes the
