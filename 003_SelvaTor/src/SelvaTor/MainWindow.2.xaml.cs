@@ -315,17 +315,18 @@ namespace SelvaTor
             if (checkBoxClearADManagerField.IsChecked == false)
                 newUserData.TasksADClearManager = false;
 
-            // The operation combo is read only when description text is present. A selection is
-            // then required, because SelectedItem.ToString() throws on null.
+            // The operation combo is read only when description text is present, and only if it
+            // has a selection.
             if (this.textBoxDescription.Text.Length > 1)
             {
                 newUserData.TasksADDescription =
                     this.textBoxDescription.Text;
-                newUserData.TasksADDescriptionOperation =
-                     this.comboBoxTemplate1DescriptionOperation.SelectedItem.ToString();
+                if (this.comboBoxTemplate1DescriptionOperation.SelectedItem != null)
+                    newUserData.TasksADDescriptionOperation =
+                         this.comboBoxTemplate1DescriptionOperation.SelectedItem.ToString();
             }
 
-            // Same rule as the description: notes text needs a selected notes operation.
+            // Notes text needs a selected notes operation, or SelectedItem.ToString() throws.
             if (this.textBoxNotes.Text.Length > 1)
             {
                 newUserData.TasksADNotes =

@@ -176,15 +176,18 @@ namespace SelvaTor
             if (this.textBoxDescription.Text.Length > 1)
             {
                 data.TasksADDescription = this.textBoxDescription.Text;
-                // When description text is given, the operation combo must have a selection.
-                // Otherwise SelectedItem is null and ToString() throws.
-                data.TasksADDescriptionOperation = this.comboBoxTemplate1DescriptionOperation.SelectedItem.ToString();
+                // When description text is given, the operation is taken only if the operation
+                // combo has a selection.
+                if (this.comboBoxTemplate1DescriptionOperation.SelectedItem != null)
+                {
+                    data.TasksADDescriptionOperation = this.comboBoxTemplate1DescriptionOperation.SelectedItem.ToString();
+                }
             }
 
             if (this.textBoxNotes.Text.Length > 1)
             {
                 data.TasksADNotes = this.textBoxNotes.Text;
-                // The same rule applies here: notes text needs a selected notes operation.
+                // Notes text needs a selected notes operation, or SelectedItem.ToString() throws.
                 data.TasksADNotesOperation = this.comboBoxTemplate1NotesOperation.SelectedItem.ToString();
             }
             if (this.checkBoxUserConfigRemoveActiveDirectoryAccount.IsChecked.GetValueOrDefault())
@@ -262,10 +265,9 @@ namespace SelvaTor
             }
 
             // Get the custom job script - run at value
-            if (this.comboBoxTemplate1CustomScriptRunAt != null)
+            if (this.comboBoxTemplate1CustomScriptRunAt.SelectedItem != null)
             {
-                // This tests the combo box itself, not its selection. A null SelectedItem
-                // therefore throws on ToString().
+                // The value is taken only when the combo box has a selection.
                 data.TasksCustomScriptRunAt = this.comboBoxTemplate1CustomScriptRunAt.SelectedItem.ToString();
             }
 
