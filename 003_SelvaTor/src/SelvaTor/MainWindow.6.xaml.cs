@@ -187,6 +187,11 @@ namespace SelvaTor
         {
             // Both combo boxes must hold a selection naming a member of the enum, or Enum.Parse
             // throws.
+            if (comboBoxAdAttributeName.SelectedItem == null || comboBoxAdAttributeAction.SelectedItem == null)
+            {
+                MessageBox.Show("Please select an Attribute and an action before adding.");
+                return;
+            }
             var item = new AdAttributeModification
             {
                 adProperty = (AdUserProperty)Enum.Parse(typeof(AdUserProperty), (string)comboBoxAdAttributeName.SelectedItem),
