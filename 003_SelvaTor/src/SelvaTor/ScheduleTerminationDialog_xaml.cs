@@ -91,8 +91,8 @@ namespace SelvaTor
 				return;
 			}
 			string sDate = Util.getTaskScheduleDate(this.calendarTermination.SelectedDate.Value);
-			// The raw text is used, so an hour of "3" becomes "3:00" in the /ST value.
-			string sTime = this.textBoxHour.Text + ":" + this.textBoxMinute.Text;
+			// The parsed values are padded, so an hour of "3" becomes "03:00" in the /ST value.
+			string sTime = hour.ToString("00") + ":" + minute.ToString("00");
 			
 			args += " /SD " + sDate;
 			args += " /ST " + sTime;
@@ -104,8 +104,8 @@ namespace SelvaTor
 			args += " /TN " + quoteArgument("Z-Term-" + this.TargetAccountName + "_" + this.calendarTermination.SelectedDate.Value.ToString("d").Replace('/', '_'));
 			pStart.Arguments = args;
 			pStart.UseShellExecute = true;
-			// runas prompts for elevation. With UseShellExecute set, no output or exit code is
-			// read, so success is logged whatever schtasks did.
+			// runas prompts for elevation. With UseShellExecute set, no output is read; only the
+			// exit code of schtasks is checked.
 			if (Environment.OSVersion.Version.Major >= 6)
 				pStart.Verb = "runas";
 			LoggerSimple.LogInfo("Command: " + pStart.FileName );
@@ -130,8 +130,25 @@ namespace SelvaTor
 				using (Process p = new Process())
 				{
 					p.StartInfo = pStart;
-					p.Start();
+					try {
+						p.Start();
+					}
+					catch (System.ComponentModel.Win32Exception err) {
+						LoggerSimple.LogInfo("Command could not be started: " + err.Message);
+						ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.Schedule.ToString(),
+						                                            ZActionResult.FAILED, "Account termination could not be scheduled");
+						MessageBox.Show("Scheduling failed: " + err.Message);
+						return;
+					}
 					p.WaitForExit();
+					if (p.ExitCode != 0)
+					{
+						LoggerSimple.LogInfo("Command failed with exit code " + p.ExitCode);
+						ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.Schedule.ToString(),
+						                                            ZActionResult.FAILED, "Account termination could not be scheduled");
+						MessageBox.Show("Scheduling failed. The task scheduler returned exit code " + p.ExitCode);
+						return;
+					}
 				}
 				LoggerSimple.LogInfo("Command Executed");
 				ActionLogManager.getInstance().addActionLog(this.TargetAccountName, ZTermActions.Schedule.ToString(),
