@@ -29,6 +29,8 @@ namespace SelvaTor
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             //Select a column
+            if (listboxAllCSVcolumns.SelectedItem == null)
+                return;
             SelecteCol = ((ListBoxItem)listboxAllCSVcolumns.SelectedItem).Content.ToString();
             Close();
         }
