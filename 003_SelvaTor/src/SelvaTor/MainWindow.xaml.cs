@@ -548,7 +548,7 @@ namespace SelvaTor
 				this.checkBoxExchangeMailbox.IsChecked = false;
 				MessageBox.Show("Please configure Environment Config > Exchange", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
 			}
-			if (this.comboBoxEnvironmentConfigExchangeVersion.SelectedIndex == 0 && this.textBoxEnvironmentConfigExchangeServer.Text.Length < 1)
+			if (this.comboBoxEnvironmentConfigExchangeVersion.SelectedIndex > 0 && this.textBoxEnvironmentConfigExchangeServer.Text.Length < 1)
 			{
 				this.checkBoxExchangeMailbox.IsChecked = false;
 				MessageBox.Show("Please configure Exchange Server under Environment Config > Exchange", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);

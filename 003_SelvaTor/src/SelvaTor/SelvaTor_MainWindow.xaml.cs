@@ -451,7 +451,7 @@ namespace SelvaTor
                 this.checkBoxExchangeMailbox.IsChecked = new bool?(false);
                 MessageBox.Show("Please configure Environment Config > Exchange", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
-            if (this.comboBoxEnvironmentConfigExchangeVersion.SelectedIndex == 0 && this.textBoxEnvironmentConfigExchangeServer.Text.Length < 1)
+            if (this.comboBoxEnvironmentConfigExchangeVersion.SelectedIndex > 0 && this.textBoxEnvironmentConfigExchangeServer.Text.Length < 1)
             {
                 this.checkBoxExchangeMailbox.IsChecked = new bool?(false);
                 MessageBox.Show("Please configure Exchange Server under Environment Config > Exchange", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);

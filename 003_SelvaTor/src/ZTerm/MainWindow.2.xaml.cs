@@ -152,9 +152,10 @@ namespace ZTerm
                 MessageBox.Show("Please configure Environment Config > Exchange", "Bralafen Error", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
 
-            // The server-name check applies only to the version at index 0. A null selection gives
-            // index -1, so it skips this block but has already been refused above.
-            if (comboBoxEnvironmentConfigExchangeVersion.SelectedIndex == 0)
+            // The server-name check applies to the versions after index 0 (Exchange 2007, whose
+            // server box is hidden, is at 0). A null selection gives index -1, so it skips this
+            // block but has already been refused above.
+            if (comboBoxEnvironmentConfigExchangeVersion.SelectedIndex > 0)
             {
                 if (textBoxEnvironmentConfigExchangeServer.Text.Length < 1)
                 {
