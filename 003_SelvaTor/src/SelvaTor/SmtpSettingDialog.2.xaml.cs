@@ -76,11 +76,11 @@ namespace SelvaTor
             try
             {
                 // int.Parse throws on a non-numeric port, which the catch below reports as a
-                // failure. The last argument forces cloud mode off for the test even if the cloud
-                // radio button is selected.
+                // failure. The last argument follows the cloud radio button, so SMTP mode tests
+                // the entered server settings.
                 SmtpBralafen SmtpSetting = new SmtpBralafen(textBoxServer.Text, int.Parse(textBoxPort.Text), checkBoxUseSSL.IsChecked.GetValueOrDefault(),
                     textBoxSmtpUser.Text, BelneZo.Crypto.encrypt(passwordBoxSmtpUser.Password),
-                    textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, true);
+                    textBoxSmtpFrom.Text, textBoxDefaultEMail.Text, false, radioButtonCloud.IsChecked.GetValueOrDefault());
 
 
                 // Splitting on space, comma and semicolon drops the empty entries of doubled
