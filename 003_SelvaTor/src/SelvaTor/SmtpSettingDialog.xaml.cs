@@ -71,7 +71,7 @@ namespace SelvaTor
 				// A port that is not a number throws here and is reported through the catch below
 				// as "Failed".
 				SmtpBralafen sz = new SmtpBralafen( this.textBoxServer.Text, int.Parse( this.textBoxPort.Text ), this.checkBoxUseSSL.IsChecked.GetValueOrDefault(), 
-					this.textBoxSmtpUser.Text, Crypto.encrypt( this.passwordBoxSmtpUser.Password ), this.textBoxSmtpFrom.Text, this.textBoxDefaultEMail.Text, false, true);
+					this.textBoxSmtpUser.Text, Crypto.encrypt( this.passwordBoxSmtpUser.Password ), this.textBoxSmtpFrom.Text, this.textBoxDefaultEMail.Text, false, this.radioButtonCloud.IsChecked.GetValueOrDefault());
 
 				string[] recipients = textBoxDefaultEMail.Text.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
 
