@@ -365,7 +365,7 @@ namespace SelvaTor
                         Collection<PSObject> commandResults = AdUtil.invokePipeLine(pipeLine);
 
                         // The first returned mailbox supplies every exported value.
-                        if (commandResults != null)
+                        if (commandResults != null && commandResults.Count > 0)
                         {
                             foreach (String prop in ex2007ExportProperties)
                             {

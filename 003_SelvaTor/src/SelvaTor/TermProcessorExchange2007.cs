@@ -327,7 +327,7 @@ namespace SelvaTor
                         cmd.Parameters.Add("Identity", currentTermUser.UserAdData.SAMAccountName);
                         pipeline.Commands.Add(cmd);
                         Collection<PSObject> resultCollection = AdUtil.invokePipeLine(pipeline);
-                        if (resultCollection != null)
+                        if (resultCollection != null && resultCollection.Count > 0)
                         {
                             // Only the first returned mailbox is read, once per listed property.
                             foreach (string name in ex2007ExportProperties)

@@ -1953,7 +1953,7 @@ namespace ZTerm
             myPipeline.Commands.Add(cmdGetMailbox);
 
             Collection<PSObject> commandResultsEx2007 = AdUtil.invokePipeLine(myPipeline);
-            if (commandResultsEx2007 != null) {
+            if (commandResultsEx2007 != null && commandResultsEx2007.Count > 0) {
               foreach (String name in ex2007ExportProperties) {
                 addEx2007ToExportXml(ExportSettingsInstance, commandResultsEx2007, name);
               }
