@@ -164,7 +164,8 @@ namespace SelvaTor
                 CheckBox requrieCheck = new CheckBox();
                 // The initial state comes from the persisted names. It is set before the handlers
                 // are attached, so loading fires no handler.
-                if (setting.RequitedItems.Contains(item.Name))
+                item.Required = setting.RequitedItems.Contains(item.Name);
+                if (item.Required)
                 {
                     requrieCheck.IsChecked = true;
                 }
@@ -178,7 +179,8 @@ namespace SelvaTor
 
 
                 CheckBox hideCheck = new CheckBox();
-                if (setting.HiddenItems.Contains(item.Name))
+                item.Hidden = setting.HiddenItems.Contains(item.Name);
+                if (item.Hidden)
                 {
                     hideCheck.IsChecked = true;
                 }
@@ -275,7 +277,7 @@ namespace SelvaTor
             {
                 foreach (var panel in sec.uiConfigPanels)
                 {
-                    // Only one level of SubPanels is walked here.
+                    // Deeper levels of SubPanels are walked by collectPanelData.
                     if (panel.SubPanels != null)
                     {
                         foreach (var subpanel in panel.SubPanels)
@@ -301,6 +303,14 @@ namespace SelvaTor
         /// </summary>
         private void collectPanelData(UIItemConfigPanel panel, IList<string> requiredItemMap, IList<string> hiddenItemMap)
         {
+            if (panel.SubPanels != null)
+            {
+                foreach (var subpanel in panel.SubPanels)
+                {
+                    collectPanelData(subpanel, requiredItemMap, hiddenItemMap);
+                }
+                return;
+            }
             foreach (UIItemConfig uiItem in panel.uiItemConfigs)
             {
                 if (uiItem.Required)
