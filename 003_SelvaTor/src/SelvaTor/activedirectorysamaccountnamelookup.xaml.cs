@@ -301,6 +301,8 @@ namespace SelvaTor
                     impersonationContext = new WrapperImpersonationContext(runAsConfig.DomainName, runAsConfig.UserName, Crypto.decrypt(runAsConfig.Password));
                     impersonationContext.Enter();
                 }
+                try
+                {
                 using (var domainEntry = AdUtil.getDomainDirectoryEntry())
                 {
                     var searcher = new DirectorySearcher(domainEntry);
@@ -364,6 +366,10 @@ namespace SelvaTor
                         }
 
                     }
+                }
+                }
+                finally
+                {
                     if (impersonationContext != null) impersonationContext.Leave();
                 }
 
