@@ -16,7 +16,7 @@ namespace ZSalesForceProcessor
             // The login secret is the password followed by the security token, with all spaces
             // removed from both. A null password sends an empty string.
             string sfPassword = currentTermUser.EnvConfigSalesForceAdminPassword != null ? currentTermUser.EnvConfigSalesForceAdminPassword.Replace(" ", "") 
-                + currentTermUser.EnvConfigSalesForceSecurityToken.Replace(" ", "") : "";
+                + (currentTermUser.EnvConfigSalesForceSecurityToken ?? "").Replace(" ", "") : "";
 
             zsales.SforceService salesForceService = new zsales.SforceService();
             // The timeout is in milliseconds, so 60000 is 60 seconds per call.
@@ -37,6 +37,17 @@ namespace ZSalesForceProcessor
                 {
                     messageStore.addNotificationMessage("Salesforce loggin failed. Error: " + sex.Message);
                 }
+                return;
+            }
+            catch (System.Net.WebException wex)
+            {
+                LoggerSimple.LogError(currentTermUser.TaskConfigSalesForceUsername, "Failed to login to SalesForce", wex);
+                IdentConstants.CompletedWithErrors = true;
+                if (messageStore != null)
+                {
+                    messageStore.addNotificationMessage("Salesforce loggin failed. Error: " + wex.Message);
+                }
+                return;
             }
 
             try
@@ -80,11 +91,16 @@ namespace ZSalesForceProcessor
                 }
                 else
                 {
-                    // Failed save results are only logged. The notification below is still sent
-                    // and the run is not flagged as having errors.
+                    // Failed save results are logged and flag the run as having errors.
+                    bool allSaved = true;
                     foreach (zsales.SaveResult saveResult in sr)
                     {
                         LoggerSimple.LogDebug("SaleForce returned: " + saveResult.success.ToString());
+                        if (!saveResult.success)
+                        {
+                            allSaved = false;
+                            IdentConstants.CompletedWithErrors = true;
+                        }
                         if (!saveResult.success && saveResult.errors != null)
                         {
                             foreach (zsales.Error err in saveResult.errors)
@@ -97,7 +113,7 @@ namespace ZSalesForceProcessor
                     // The message store is optional. Without it, results go only to the log.
                     if (messageStore != null)
                     {
-                        messageStore.addNotificationMessage("Disabled salesforce user");
+                        messageStore.addNotificationMessage(allSaved ? "Disabled salesforce user" : "Disable salesforce user: Failed.");
                     }
                     LoggerSimple.LogInfo(currentTermUser.TaskConfigSalesForceUsername, "Disable SalesForce User - completed");
                 }
