@@ -7,6 +7,7 @@ using System.Windows;
 using System.Xml.Xsl;
 using System.Xml;
 using System.Xml.XPath;
+using System.Globalization;
 using ZXLib;
 using SelvaTor;
 
@@ -50,8 +51,25 @@ namespace ZTerm.AppCode
         }
         public int GetSetting(String xPath, int defaultValue)
         {            
-            Object intObj = xmlElement.XPathEvaluate(xPath);
-            return (intObj == null ? defaultValue : (int)intObj);
+            String intObj = evaluateToString(xmlElement.XPathEvaluate(xPath));
+            int intValue;
+            double doubleValue;
+            if (intObj != null && int.TryParse(intObj, out intValue)) return intValue;
+            if (intObj != null && double.TryParse(intObj, NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue) && !double.IsNaN(doubleValue) && doubleValue >= int.MinValue && doubleValue <= int.MaxValue) return (int)doubleValue;
+            return defaultValue;
+        }
+        private static String evaluateToString(Object result)
+        {
+            IEnumerable<Object> items = result as IEnumerable<Object>;
+            if (items != null)
+            {
+                Object first = items.FirstOrDefault();
+                if (first is XElement) return ((XElement)first).Value;
+                if (first is XAttribute) return ((XAttribute)first).Value;
+                if (first is XText) return ((XText)first).Value;
+                return null;
+            }
+            return (result == null ? null : Convert.ToString(result, CultureInfo.InvariantCulture));
         }
         public void PutSetting(String account, String xPath, int value)
         {
@@ -59,8 +77,8 @@ namespace ZTerm.AppCode
         }
         public String GetSetting(String xPath, String defaultValue)
         {
-            Object intObj = xmlElement.XPathEvaluate(xPath);
-            return (intObj == null ? defaultValue : (String)intObj);
+            String intObj = evaluateToString(xmlElement.XPathEvaluate(xPath));
+            return (intObj == null ? defaultValue : intObj);
         }
         public void PutSetting(String account, String xPath, String value)
         {
