@@ -316,8 +316,10 @@ namespace SelvaTor
                     searcher.PropertiesToLoad.Add("title");
                     searcher.PropertiesToLoad.Add("department");
                     searcher.PropertiesToLoad.Add("manager");
-                    // Caps the number of entries FindAll returns.
+                    // Caps the number of entries FindAll returns; paging keeps the server's own
+                    // per-query limit from cutting the result short.
                     searcher.SizeLimit = 9999;
+                    searcher.PageSize = 1000;
                     SearchResultCollection res = null;
                     res = searcher.FindAll();
 

@@ -175,6 +175,7 @@ namespace ZTerm.DialogBoxes
                 //Default value on the Active Directory searcher limit is 1000
                 //Set the limit to the maximum
                 searcher.SizeLimit = 9999;
+                searcher.PageSize = 1000;
 
                 SearchResultCollection Usersresults = null;
                 Usersresults = searcher.FindAll();
@@ -345,6 +346,11 @@ namespace ZTerm.DialogBoxes
 
         private void buttonSearch_Click(object sender, RoutedEventArgs e)
         {
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
+
             // Cleared before the worker starts so results from an earlier search never mix with
             // new ones.
             ADResultCollection.Clear();
@@ -356,8 +362,7 @@ namespace ZTerm.DialogBoxes
             SearchType = comboBoxSearch.SelectedItem.ToString();
             SearchData = textBoxSearch.Text;
 
-            // Search stays enabled here, so a second click while the worker runs would make
-            // RunWorkerAsync throw.
+            // Search stays enabled here; a second click while the worker runs is ignored above.
             backgroundWorker.RunWorkerAsync();
         }
     }
