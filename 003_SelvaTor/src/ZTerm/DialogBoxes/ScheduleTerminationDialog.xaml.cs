@@ -144,10 +144,10 @@ namespace ZTerm.DialogBoxes
             }
             
             dtNow2 = calendarTermination.SelectedDate.Value;
-            // The /SD and /ST text is built from the raw date and text fields rather than dtNow,
-            // so the task runs at the time typed, e.g. "3:00".
+            // The /SD text is built from the selected date and the /ST text from the parsed hour
+            // and minute in HH:mm form, e.g. "03:00".
             string sd = dtNow2.ToString("MM/dd/yyyy");
-            string st = textBoxHour.Text + ":" + textBoxMinute.Text;
+            string st = h.ToString("00") + ":" + m.ToString("00");
             commandLine += " /SD " + sd;
             commandLine += " /ST " + st;
             commandLine += " /TR \"" + RunCommandLine + "\"";
@@ -160,9 +160,18 @@ namespace ZTerm.DialogBoxes
                 , "Please confirm", MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.OK);
             if (mr == MessageBoxResult.OK)
             {
-                // The schtasks process is started without waiting for it, so success is logged and
-                // reported regardless of its exit code.
-                Process.Start(pi);
+                // The schtasks process is awaited, and success is logged and reported only when it
+                // exits with code zero.
+                using (Process p = Process.Start(pi))
+                {
+                    p.WaitForExit();
+                    if (p.ExitCode != 0)
+                    {
+                        ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ZActionResult.FAILED, "Account termination could not be scheduled, schtasks exit code " + p.ExitCode);
+                        MessageBox.Show("Scheduling failed. schtasks exit code: " + p.ExitCode);
+                        return;
+                    }
+                }
                 ActionLogManager.getInstance().addActionLog(TargetAccountName, ZTermActions.Schedule.ToString(), ZActionResult.SUCCEDED, "Account termination is scheduled");
                 MessageBox.Show("Scheduled. You can go to Windows task scheduler to verify or modify the scheduled task");
                 // The mail notice runs on a separate thread so a slow SMTP server does not hold
