@@ -107,6 +107,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public Recurrence Recurrence { get; set; }
         public string When { get; internal set; }
         public EmailAddress Organizer { get; private set; }
+        public string ICalUid { get; private set; }
         public AttendeeCollection RequiredAttendees { get; private set; }
         public AttendeeCollection OptionalAttendees { get; private set; }
         public AttendeeCollection Resources { get; private set; }
@@ -152,6 +153,7 @@ namespace Microsoft.Exchange.WebServices.Data
                     return;
                 calendar = service.Calendar;
                 Id = new ItemId(Guid.NewGuid().ToString("N"));
+                ICalUid = Guid.NewGuid().ToString("N");
                 Organizer = new EmailAddress(service.Mailbox);
                 calendar.Add(this);
             }

@@ -87,15 +87,17 @@ namespace Microsoft.Exchange.WebServices.Data
                     .OrderBy(a => a.Start));
         }
 
-        /// <summary>The items of the mailbox's calendar that match the filter, at most the view's page size.</summary>
+        /// <summary>The items of the mailbox's calendar that match the filter, one page of the view from its offset.</summary>
         public FindItemsResults<Item> FindItems(WellKnownFolderName parentFolderName, SearchFilter searchFilter, ItemView view)
         {
             lock (Lock)
-                return new FindItemsResults<Item>(Calendar
-                    .Where(a => searchFilter.Matches(a))
-                    .OrderBy(a => a.Start)
-                    .Take(view.PageSize)
-                    .Cast<Item>());
+            {
+                List<Item> matches = Calendar.Where(a => searchFilter.Matches(a)).OrderBy(a => a.Start).Cast<Item>().ToList();
+                FindItemsResults<Item> results = new FindItemsResults<Item>(matches.Skip(view.Offset).Take(view.PageSize));
+                if (view.Offset + results.Items.Count < matches.Count)
+                    results.NextPageOffset = view.Offset + results.Items.Count;
+                return results;
+            }
         }
 
         internal static Appointment Find(ItemId id)
@@ -112,6 +114,13 @@ namespace Microsoft.Exchange.WebServices.Data
         }
 
         public Collection<TItem> Items { get; private set; }
+
+        public int? NextPageOffset { get; internal set; }
+
+        public bool MoreAvailable
+        {
+            get { return NextPageOffset.HasValue; }
+        }
 
         public IEnumerator<TItem> GetEnumerator()
         {
@@ -144,6 +153,8 @@ namespace Microsoft.Exchange.WebServices.Data
         }
 
         internal int PageSize { get; private set; }
+
+        public int Offset { get; set; }
 
         public PropertySet PropertySet { get; set; }
     }

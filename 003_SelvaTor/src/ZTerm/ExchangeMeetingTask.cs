@@ -96,14 +96,13 @@ namespace ZTerm
                         if (appointment.IsMeeting && orgAddress.ToLower().Contains(this.PrimarySmtp))
                         {
 
-                            // Occurrences are deduplicated by subject, keeping the first id, and
-                            // the whole series is cancelled later through its master. If two
-                            // series share a subject, only the first one's id is kept.
+                            // Occurrences are deduplicated by series UID, keeping the first id, and
+                            // the whole series is cancelled later through its master.
                             if (appointment.AppointmentType == AppointmentType.Occurrence)
                             {
-                                if (!aptNames.Contains(appointment.Subject))
+                                if (!aptNames.Contains(appointment.ICalUid))
                                 {
-                                    aptNames.Add(appointment.Subject);
+                                    aptNames.Add(appointment.ICalUid);
                                     aptIds.Add(appointment.Id.ToString());
                                 }
 
@@ -202,7 +201,7 @@ namespace ZTerm
                     searchFilterCollection.Add(
                         new SearchFilter.IsEqualTo(AppointmentSchema.Organizer, PrimarySmtp));
 
-                    // The view is capped at the first 20 matching items; no paging follows.
+                    // The view returns 20 matching items per page; further pages are requested.
                     ItemView iv1 = new ItemView(20);
                     iv1.PropertySet =
                         new PropertySet(BasePropertySet.IdOnly,
@@ -218,7 +217,10 @@ namespace ZTerm
                                 ItemSchema.Subject});
 
 
-                    FindItemsResults<Item> items1 =
+                    FindItemsResults<Item> items1;
+                    do
+                    {
+                    items1 =
                         service.FindItems(WellKnownFolderName.Calendar, searchFilterCollection, iv1);
 
 
@@ -256,6 +258,9 @@ namespace ZTerm
 
                         }
                     }
+                    if (items1.NextPageOffset.HasValue)
+                        iv1.Offset = items1.NextPageOffset.Value;
+                    } while (items1.MoreAvailable);
 
                     return items;
                 }
@@ -334,7 +339,7 @@ namespace ZTerm
                     {
                         LoggerSimple.LogDebug("Cancelling meeting: " + appointment.Subject + ". Start: " + appointment.Start);
 
-                        appointment.CancelMeeting();
+                        appointment.CancelMeeting(msg);
                     }
                 }
             }
@@ -347,8 +352,7 @@ namespace ZTerm
 
         /// <summary>
         /// Cancels each selected meeting and recreates it in newOrg's mailbox through a second
-        /// impersonated service. Because the cancel comes before Save, a failed Save leaves the
-        /// meeting cancelled with no replacement.
+        /// impersonated service. The original is cancelled only after the new meeting is saved.
         /// </summary>
         public void ChangeMeetingOrganizer(IList<MeetingItem> items, string newOrg)
         {
@@ -368,8 +372,6 @@ namespace ZTerm
 
                     if (appointment.IsMeeting && appointment.Organizer.Address.ToString().ToLower().Contains(PrimarySmtp.ToLower()))
                     {
-                        appointment.CancelMeeting();
-
                         // The new item copies subject, times, body, location, attendees, resources
                         // and recurrence; other properties are not carried over.
                         Appointment appointment1 = new Appointment(service1);
@@ -403,6 +405,8 @@ namespace ZTerm
                         // Save sends no invitations by itself, so attendees get only the
                         // cancellation unless the default send mode applies.
                         appointment1.Save();
+
+                        appointment.CancelMeeting();
                     }
                 }
             }
