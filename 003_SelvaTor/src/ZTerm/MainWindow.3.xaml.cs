@@ -2455,6 +2455,8 @@ namespace ZTerm
                             foreach (string property in pvc)
                             { 
                             
+                                try
+                                {
                                 DirectorySearcher search2 = new DirectorySearcher(directoryObject);
                                 search.SearchRoot = directoryObject;
                                 SearchResult result2 = null;
@@ -2462,6 +2464,12 @@ namespace ZTerm
                                 result2 = search2.FindOne();
                                 DirectoryEntry directoryObject3 = result2.GetDirectoryEntry();
                                 directoryObject3.Invoke("remove", new object[] { de.Path.ToString() });
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logger.Log(termedUserSAMAccountName, "ERROR Message: Unable to remove group " + property + ": " + ex.Message);
+                                    if (ex.InnerException != null) { Logger.Log(termedUserSAMAccountName, "ERROR InnerException: " + ex.InnerException.ToString()); }
+                                }
                             }
                         }
 
