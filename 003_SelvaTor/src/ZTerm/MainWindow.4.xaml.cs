@@ -18,13 +18,23 @@ namespace ZTerm
 
 
         /// <summary>
-        /// Runs on the UI thread once the worker finishes; it re-enables the button and forces the
-        /// bar to 100 even though no step reports 100, and whether the work failed or was cancelled
-        /// is not checked here.
+        /// Runs on the UI thread once the worker finishes; it re-enables the button and, only when
+        /// the work succeeded, forces the bar to 100 even though no step reports 100. A failure or
+        /// cancellation is shown in the status line instead.
         /// </summary>
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             buttonTermUser.IsEnabled = true;
+            if (e.Error != null)
+            {
+                textBlockStatus.Text = "Failed: " + e.Error.Message;
+                return;
+            }
+            if (e.Cancelled)
+            {
+                textBlockStatus.Text = "Cancelled . . . ";
+                return;
+            }
             textBlockStatus.Text = "Completed . . . ";
             progressBar1.Value = 100;
         }
