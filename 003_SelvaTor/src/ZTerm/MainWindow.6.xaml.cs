@@ -18,6 +18,8 @@ namespace ZTerm
             // The selected item must be a Template. Every value below is written into it, so a
             // template has to be chosen before saving.
             Template template = (Template)comboBoxTemplateSelection.SelectedItem;
+            if (template == null)
+                return;
 
             /****************************************************************************
              *Environment Configration
@@ -397,15 +399,15 @@ namespace ZTerm
 
             // Commas are the only separator, so a group name that contains a comma comes back as
             // several entries.
-            string[] groups = temp_Groups.Split(new char[] { ',' });
+            string[] groups = temp_Groups.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             String temp;
             foreach (String group in groups)
             {
                 temp = group;
 
-                // Every piece produced by the split is added exactly as it is, with no trimming or
-                // filtering.
+                // Every non-empty piece produced by the split is added exactly as it is, with no
+                // trimming.
                 listBoxADgroups.Items.Add(temp);
             }
         }
