@@ -714,10 +714,9 @@ namespace ZTerm
         // The parent is taken before DeleteTree, because after deletion the object's container can
         // no longer be read from it.
         DirectoryEntry oOu = TermADUser.Parent;
-        // DeleteTree removes the user together with any child objects. Removing it from the
-        // parent's Children afterwards only updates the cached collection.
+        // DeleteTree removes the user together with any child objects. The parent's Children
+        // collection is not touched afterwards, because the deleted entry can no longer be read.
         TermADUser.DeleteTree();
-        oOu.Children.Remove(TermADUser);
         oOu.CommitChanges();
         oOu.Close();
         addNotificationMessage("AD Operation. Remove account");
@@ -2094,7 +2093,7 @@ namespace ZTerm
       String sForceAdminUser = this.currentTermUser.EnvConfigSalesForceAdminUser;
       // The Salesforce API login takes the password with the security token appended. Spaces are
       // removed from both.
-      String sForceAdvminPassAndSourceToken = this.currentTermUser.EnvConfigSalesForceAdminPassword.Replace(" ", "") + this.currentTermUser.EnvConfigSalesForceSecurityToken.Replace(" ", "");
+      String sForceAdvminPassAndSourceToken = this.currentTermUser.EnvConfigSalesForceAdminPassword.Replace(" ", "") + (this.currentTermUser.EnvConfigSalesForceSecurityToken ?? "").Replace(" ", "");
       SforceService binding;
       SaveResult[] saveResults;
       QueryResult queryResult;
@@ -2137,29 +2136,40 @@ namespace ZTerm
       // literal.
       String SOQL1 = "SELECT Id FROM User WHERE username = '" + escapeSoqlValue(this.currentTermUser.TaskConfigSalesForceUsername.Replace(" ", "")) + "'";
       LoggerSimple.LogDebug("Running SalesForce query: " + SOQL1);
-      queryResult = binding.query(SOQL1);
-      // assume that there is only one user
-      queryResult.records[0].Any = new XmlElement[] { e1 };
-
       sObject[] accounts1 = new sObject[1];
-      accounts1[0] = queryResult.records[0];
+      try {
+        queryResult = binding.query(SOQL1);
+        // assume that there is only one user
+        queryResult.records[0].Any = new XmlElement[] { e1 };
+        accounts1[0] = queryResult.records[0];
+      } catch (Exception eQuery) {
+        LoggerSimple.LogError(currentTermUser.TaskConfigSalesForceUsername, "Failed to find SalesForce user", eQuery);
+        addNotificationMessage("Disable salesforce user: Failed. Error: " + eQuery.Message);
+        return;
+      }
 
       try {
         saveResults = binding.update(accounts1);
 
         if (saveResults != null) {
+          bool allSucceeded = true;
           foreach (SaveResult sr in saveResults) {
             LoggerSimple.LogDebug("SaleForce returned: " + sr.success);
+            if (!sr.success) allSucceeded = false;
             if ((!sr.success) && (sr.errors != null)) {
               foreach (Error error in sr.errors) {
                 LoggerSimple.LogError("SaleForce returned error: " + error.message + ". Status Code: " + error.statusCode);                    
               }
             }
           }
-          // The success line is written whenever any result came back, even if a result reported
-          // failure. Errors are only logged.
-          addNotificationMessage("Disabled salesforce user");
-          LoggerSimple.LogInfo(currentTermUser.TaskConfigSalesForceUsername, "Disable SalesForce User - completed");
+          // The success line is written only when every result reported success.
+          if (allSucceeded) {
+            addNotificationMessage("Disabled salesforce user");
+            LoggerSimple.LogInfo(currentTermUser.TaskConfigSalesForceUsername, "Disable SalesForce User - completed");
+          } else {
+            addNotificationMessage("Disable salesforce user: Failed");
+            LoggerSimple.LogError(currentTermUser.TaskConfigSalesForceUsername, "Disable SalesForce User - failed");
+          }
         } else {
           LoggerSimple.LogError(currentTermUser.TaskConfigSalesForceUsername, "Disable SalesForce User - failed will null result");
         }
@@ -2278,7 +2288,8 @@ namespace ZTerm
       }
 
       //Exchange2010
-      termData.TasksExchange2010MeetingCancelationMessage = tp.getTemplateItemValueAsString(IdentConstants.TasksExchange2010CancelMeetings);
+      termData.TasksExchange2010CancelMeetings = tp.getTemplateItemValueAsBool(IdentConstants.TasksExchange2010CancelMeetings, false);
+      termData.TasksExchange2010MeetingCancelationMessage = tp.getTemplateItemValueAsString(IdentConstants.TasksExchange2010MeetingCancelationMessage);
       termData.TasksExchange2010MoveMailboxTo = tp.getTemplateItemValueAsString(IdentConstants.TasksExchange2010MoveMailboxTo);
       termData.TasksExchange2010DisableExchangeActiveSync = tp.getTemplateItemValueAsBool(IdentConstants.TasksExchange2010DisableExchangeActiveSync, false);
       termData.TasksExchange2010DisableOutlookWebApp = tp.getTemplateItemValueAsBool(IdentConstants.TasksExchange2010DisableOutlookWebApp, false);
