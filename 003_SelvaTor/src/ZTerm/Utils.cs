@@ -21,11 +21,10 @@ namespace ZTerm
         public static void DirectoryMove(string termusername, string sourceDirName, string destDirName)
         {
             // The copy always includes subfolders. The source is only deleted when the file and
-            // folder counts at the top level match, so a failed top-level copy keeps the source,
-            // while failures deeper down are not checked before the delete.
+            // folder counts across all levels match, so a failed copy at any level keeps the source.
             Utils.DirectoryCopy(termusername, sourceDirName, destDirName, true);
-            if ((Directory.GetFiles(sourceDirName).Length == Directory.GetFiles(destDirName).Length) &&
-                (Directory.GetDirectories(sourceDirName).Length == Directory.GetDirectories(destDirName).Length))
+            if ((Directory.GetFiles(sourceDirName, "*", SearchOption.AllDirectories).Length == Directory.GetFiles(destDirName, "*", SearchOption.AllDirectories).Length) &&
+                (Directory.GetDirectories(sourceDirName, "*", SearchOption.AllDirectories).Length == Directory.GetDirectories(destDirName, "*", SearchOption.AllDirectories).Length))
             {
                 Directory.Delete(sourceDirName, true);
             }
