@@ -21,5 +21,15 @@ namespace SelvaTor.Tests
             // HireProcessorAd.setAddressInfo looks c up with CountryList.getCountryByTwoDigitCode.
             Assert.Equal("DE", hire.getAdPropertyAsString(AdUserProperty.c));
         }
+
+        [Fact]
+        public void Data_sync_gives_a_country_named_inside_a_language_name_its_own_code()
+        {
+            ZNUser user = new ZNUser();
+            user.attributes.Add(new ActiveDirectoryAttribute { LDAP = "co", value = "Serbia" });
+            user.TranslateCountryCode();
+
+            Assert.Equal("RS", user.attributes.Find(a => a.LDAP == "c").value);
+        }
     }
 }
