@@ -79,5 +79,17 @@ namespace SelvaTor.Tests
             store.deleteDomain(domain);
             Assert.Null(store.getDomain("corea.example", null, null));
         }
+
+        [Fact]
+        public void Domain_cache_gives_back_saved_text_values_after_a_restart()
+        {
+            // A cache file as save() writes it: items in name order, plain text kept as text.
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "corea.restart");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "cached_data.xml"), new System.Xml.Linq.XElement(IdentConstants.CACHE_DATA,
+                new CacheItem("A_EMPTY", "").toXml(), new CacheItem("B_COMPANY", "R&D").toXml()).ToString());
+
+            Assert.Equal("R&D", CacheManager.getInstance("corea.restart").getCacheItem("B_COMPANY").Value);
+        }
     }
 }
