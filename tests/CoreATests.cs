@@ -41,6 +41,27 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Tsv_reader_keeps_an_empty_last_column()
+        {
+            string tsv = Path.GetTempFileName();
+            File.WriteAllText(tsv, "givenName\tsn\tdepartment\nAnna\tSmith\t\n");
+            try
+            {
+                CsvRow row = new CsvRow();
+                using (TsvFileReader reader = new TsvFileReader(tsv))
+                {
+                    reader.ReadRow(row);
+                    Assert.True(reader.ReadRow(row));
+                    Assert.Equal(new[] { "Anna", "Smith", "" }, row.ToArray());
+                }
+            }
+            finally
+            {
+                File.Delete(tsv);
+            }
+        }
+
+        [Fact]
         public void Tab_separated_provisioning_source_gives_its_column_names()
         {
             string tsv = Path.GetTempFileName();
