@@ -108,6 +108,26 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Naming_macros_whose_formats_refer_to_each_other_expand_to_nothing()
+        {
+            MacroManager macros = MacroManager.getInstance();
+            macros.initMacroDefinitions(EmbededResourceLoader.loadResource("SelvaTor.Resources.macrofields.json"));
+            Template template = new Template(TemplateType.HIRE) { Name = "Cycle" };
+            template.addTemplateItem("EnvironmentConfig_AD_DisplayNameFormat", "Active Directory", "%cn%");
+            template.addTemplateItem("EnvironmentConfig_AD_CNformat", "Active Directory", "%displayName%");
+            macros.clearMacroSourceValues();
+            macros.TemplateToUse = template;
+            try
+            {
+                Assert.Equal("", macros.computeMacro("%displayName%"));
+            }
+            finally
+            {
+                macros.TemplateToUse = null;
+            }
+        }
+
+        [Fact]
         public void First_start_runs_a_30_day_trial_kept_across_starts()
         {
             string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
