@@ -281,6 +281,27 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Summary_mail_reaches_each_default_address_separated_by_spaces()
+        {
+            TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            try
+            {
+                SmtpBralafen setting = new SmtpBralafen("127.0.0.1", ((IPEndPoint)smtp.LocalEndpoint).Port, false, "mailer", Crypto.encrypt("secret"), "hire@corp.example", "it@corp.example audit@corp.example", false, false);
+                Task sent = setting.sendMail((string[])null, "Z-Hire Data Sync Summary", "Task done");
+
+                string mail = ReceiveSmtpMessage(smtp);
+                Assert.True(sent.Wait(15000));
+                Assert.Contains("RCPT TO:<it@corp.example>", mail);
+                Assert.Contains("RCPT TO:<audit@corp.example>", mail);
+            }
+            finally
+            {
+                smtp.Stop();
+            }
+        }
+
+        [Fact]
         public void Salesforce_term_stops_when_the_login_is_refused()
         {
             IdentConstants.CompletedWithErrors = false;
