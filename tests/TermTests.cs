@@ -83,6 +83,20 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Exchange_2007_export_of_a_leaver_without_a_mailbox_goes_on_to_Lync()
+        {
+            Template template = TermTemplate(IdentConstants.EnvConfigExchangeServerVersion, "Exchange 2007", IdentConstants.EnvConfigFileExporttoxml, true,
+                "EnvConfigLyncLyncServer", "lync-export.test");
+            NewTermData user = Leaver("nomailbox2007", template, out NewTermDataExchange2007 exchange2007, out NewTermDataExchange2010 exchange2010);
+            user.UserConfigExchangeMailbox = user.UserConfigLyncAccount = user.UserConfigFileOperations = true;
+
+            new TermProcessor().processTermOprations(new List<NewTermData> { user }, exchange2007, exchange2010);
+
+            // Get-Mailbox returns no mailbox; the export still goes on to the Lync settings.
+            Assert.Contains(RunspaceFactory.Invoked, l => l.Contains("lync-export.test") && l.Contains("Get-CsUser -Identity nomailbox2007@corp.example"));
+        }
+
+        [Fact]
         public void Google_tasks_reach_Google_Workspace()
         {
             DirectoryService directory = new DirectoryService(new BaseClientService.Initializer());
