@@ -146,6 +146,21 @@ namespace SelvaTor.Tests
             Assert.Empty(task.getMeetings(true));
         }
 
+        [Fact]
+        public void Meetings_review_lists_more_meetings_than_one_page_holds()
+        {
+            ExchangeService mailbox = new ExchangeService(Microsoft.Exchange.WebServices.Data.ExchangeVersion.Exchange2010) { ImpersonatedUserId = new ImpersonatedUserId(ConnectingIdType.SmtpAddress, "busyleaver@corp.example") };
+            for (int i = 1; i <= 25; i++)
+            {
+                Appointment meeting = new Appointment(mailbox) { Subject = "Sync " + i, Start = DateTime.Today.AddDays(i), End = DateTime.Today.AddDays(i).AddHours(1) };
+                meeting.RequiredAttendees.Add(new Attendee());
+                meeting.Save();
+            }
+
+            ExchangeMeetingTask task = new ExchangeMeetingTask("busyleaver@corp.example", "busyleaver", "Bralafen ZTerm cancelling meeting", "Exchange2010", "exch01");
+            Assert.Equal(25, task.getMeetings(true).Count);
+        }
+
         // A service-account key file as the Google console hands it out, with a fresh RSA key (PKCS#8).
         internal static string ServiceAccountKey()
         {
