@@ -27,5 +27,22 @@ namespace SelvaTor.Tests
             Assert.True(File.Exists(Path.Combine(home, "notes.txt")));
             Directory.Delete(root, true);
         }
+
+        [Fact]
+        public void HomeFolderIsKeptWhenAFileInASubfolderCouldNotBeCopied()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "zterm-move-" + Guid.NewGuid().ToString("N"));
+            string home = Path.Combine(root, "home");
+            string dest = Path.Combine(root, "moved");
+            Directory.CreateDirectory(Path.Combine(home, "docs"));
+            File.WriteAllText(Path.Combine(home, "docs", "notes.txt"), "keep");
+            // The top level holds the same folder on both sides; only the file below fails.
+            Directory.CreateDirectory(Path.Combine(dest, "docs", "notes.txt"));
+
+            Utils.DirectoryMove("zt-files-2", home, dest);
+
+            Assert.True(File.Exists(Path.Combine(home, "docs", "notes.txt")));
+            Directory.Delete(root, true);
+        }
     }
 }
