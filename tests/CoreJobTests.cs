@@ -318,6 +318,17 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Salesforce_term_without_a_security_token_disables_the_user()
+        {
+            // The term window leaves the token unset when its box is empty.
+            SaleforceTermData data = new SaleforceTermData() { EnvConfigSalesForceAdminUser = "admin@corp.example", EnvConfigSalesForceAdminPassword = "x", TaskConfigSalesForceUsername = "asmith@corp.example" };
+            List<string> requests = RunSalesforce(() => new SalesforceTermProcessor().disableSalesForceUser(data, null));
+
+            Assert.True(requests.Count == 3, string.Join("\n", requests));
+            Assert.Contains(">false</IsActive>", requests[2]);
+        }
+
+        [Fact]
         public void Salesforce_hire_creates_the_user_and_sets_its_password()
         {
             MacroManager macros = MacroManager.getInstance();
