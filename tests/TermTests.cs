@@ -1,4 +1,4 @@
-// Jobs of the term program (003_SelvaTor/src/SelvaTor, window version B) that run without WPF: the
+// Jobs of the term program (term/, window version B) that run without WPF: the
 // TermProcessor chain that the window's background worker and the command line both end in. The
 // outside systems are the stand-ins in stubs/ (PowerShell records each pipeline, Google keeps users).
 extern alias term;
