@@ -75,7 +75,6 @@ namespace SelvaTor
                 logger.Error("Failed to decrypt data: " + e.Message, e);
                 throw;
             }
-            return odata;
         }
 
         public byte[] signData(byte[] odata)

@@ -84,7 +84,6 @@ namespace SelvaTor
                 logger.Error("Failed to decrypt data: " + exc.Message, exc);
                 throw;
             }
-            return odata;
         }
 
         public byte[] signData(byte[] odata)
