@@ -1157,8 +1157,6 @@ namespace SelvaTor
         /// <param name="methodParams"></param>
         private void PopulateComboBox(List<KeyValuePair<string, Type>> methodParams, ComboBox comboBox)
         {
-            string value = null;
-
             foreach (var parameter in methodParams)
             {
                 // this is sumple method for to add string value to combobox.
