@@ -701,7 +701,7 @@ namespace ZTerm
             }
         }
 
-#if ZTERM_SECOND_ESCAPE_COPY // EscapeLdapFilterValue is built once, from MainWindow.3.xaml.cs
+#if ZTERM_SECOND_ESCAPE_COPY // EscapeLdapFilterValue is built once, from MainWindow.TermJobSteps.cs
         /// <summary>
         /// Escapes the characters that have meaning inside an LDAP search filter value. Each
         /// character is handled exactly once, so a backslash is never escaped twice. For example,
