@@ -6,7 +6,7 @@ using System.Windows.Controls;
 namespace SelvaTor
 {
     /// <summary>
-    /// The term window's view. The control fields and their handlers come from MainWindow.7.xaml.cs;
+    /// The term window's view. The control fields and their handlers come from MainWindow.Controls.cs;
     /// this puts them in the window, in the layout the code-built window of the other version has,
     /// with the Google tabs last so the index-based Remove_* methods keep their tabs.
     /// </summary>

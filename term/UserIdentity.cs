@@ -1,7 +1,7 @@
 namespace SelvaTor
 {
     /// <summary>
-    /// The identity that MainWindow.4.xaml.cs's IndividualUserIdentityDeleteHandler hands over; no
+    /// The identity that MainWindow.TemplateLoad.cs's IndividualUserIdentityDeleteHandler hands over; no
     /// caller reads a member of it.
     /// </summary>
     public class UserIdentity
