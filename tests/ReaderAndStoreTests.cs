@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SelvaTor.Tests
 {
-    public class CoreATests
+    public class ReaderAndStoreTests
     {
         [Fact]
         public void Csv_and_tsv_readers_keep_quoted_separators_and_doubled_quotes()

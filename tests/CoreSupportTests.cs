@@ -15,7 +15,7 @@ using ZNLogManager;
 
 namespace SelvaTor.Tests
 {
-    public class CoreBTests
+    public class CoreSupportTests
     {
         [Fact]
         public void Task_log_is_written_to_its_own_file_at_the_level_set()

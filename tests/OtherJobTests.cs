@@ -1,5 +1,5 @@
-// Jobs no other test follows: the active systems the settings dialog saves (G11), the meetings
-// review of a leaver's mailbox (T7, on the EWS stand-in) and the operating instructions (G19).
+// Jobs no other test follows: the active systems the settings dialog saves, the meetings
+// review of a leaver's mailbox (on the EWS stand-in) and the operating instructions.
 using System.Collections.Generic;
 using Microsoft.Exchange.WebServices.Data;
 using Newtonsoft.Json;
@@ -8,7 +8,7 @@ using ZTerm;
 
 namespace SelvaTor.Tests
 {
-    public class AuditMiscTests
+    public class OtherJobTests
     {
         [Fact]
         public void Active_systems_chosen_in_the_settings_dialog_come_back_after_a_restart()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SelvaTor.Tests
 {
-    public class AuditO365Tests
+    public class Office365Tests
     {
         [Fact]
         public void Command_line_Office_365_hire_keeps_the_service_plans_the_template_disables()

@@ -9,7 +9,7 @@ using HireProcessor = hire::SelvaTor.HireProcessor;
 
 namespace SelvaTor.Tests
 {
-    public class AuditHireTests
+    public class HireTemplateTests
     {
         [Fact]
         public void Command_line_hire_takes_the_lync_telephony_and_custom_sip_address_the_window_saved()

@@ -6,7 +6,7 @@ using ZNLogManager;
 
 namespace SelvaTor.Tests
 {
-    public class AuditCoreTests
+    public class CoreSettingsTests
     {
         [Fact]
         public void Settings_file_gives_back_the_log_level_and_whole_data_sync_rules()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SelvaTor.Tests
 {
-    public class AuditCliTests
+    public class HireMacroTests
     {
         [Fact]
         public void Macro_definitions_cover_the_hire_fields_the_window_and_command_line_look_up()

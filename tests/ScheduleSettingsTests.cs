@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SelvaTor.Tests
 {
-    public class AuditDialogTests
+    public class ScheduleSettingsTests
     {
         [Fact]
         public void Settings_give_the_scheduled_runs_what_the_deprovisioning_and_dynamic_group_dialogs_saved()

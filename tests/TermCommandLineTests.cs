@@ -13,7 +13,7 @@ using ZSalesForceProcessor;
 
 namespace SelvaTor.Tests
 {
-    public class AuditTermTests
+    public class TermCommandLineTests
     {
         // The items the window's saveCurrentTemplate writes, under its keys, for the given values.
         private static Template SavedTemplate(params object[] nameValues)

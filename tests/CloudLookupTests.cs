@@ -11,7 +11,7 @@ using TermProcessor = term::SelvaTor.TermProcessor;
 
 namespace SelvaTor.Tests
 {
-    public class AuditLookupTests
+    public class CloudLookupTests
     {
         [Fact]
         public void Google_leaver_is_found_by_the_term_windows_format_and_the_domain_box()

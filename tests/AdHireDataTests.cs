@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SelvaTor.Tests
 {
-    public class AuditAdTests
+    public class AdHireDataTests
     {
         [Fact]
         public void Command_line_hire_hands_the_saved_country_on_as_the_two_letter_code()

@@ -11,7 +11,7 @@ using TermProcessor = term::SelvaTor.TermProcessor;
 
 namespace SelvaTor.Tests
 {
-    public class AuditReportTests
+    public class ReportTests
     {
         [Fact]
         public void Each_leavers_report_mail_holds_only_that_leavers_lines()

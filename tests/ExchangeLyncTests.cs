@@ -6,7 +6,7 @@ using BelneZo;
 
 namespace SelvaTor.Tests
 {
-    public class AuditExLyncTests
+    public class ExchangeLyncTests
     {
         [Fact]
         public void Cached_Lync_discovery_gives_the_dial_plan_lookup_its_dial_plans_back()

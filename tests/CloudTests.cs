@@ -19,7 +19,7 @@ using FenroNexHireProcessor = FenroNex.AppCode.HireProcessor;
 
 namespace SelvaTor.Tests
 {
-    public class AuditCloudTests
+    public class CloudTests
     {
         [Fact]
         public void Command_line_Office_365_hire_takes_groups_company_and_GAL_hiding_from_the_template()
