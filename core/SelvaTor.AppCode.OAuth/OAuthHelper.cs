@@ -65,6 +65,10 @@ namespace SelvaTor.AppCode.OAuth
             return graphClient;
         }
 
+        // Sent with the consent request; the local /adminconsent endpoint accepts only a reply
+        // that carries it back.
+        public static readonly string AdminConsentState = Guid.NewGuid().ToString("N");
+
         // For initial config, gets admin consent
         public static Task getAdminConsent()
         {
@@ -74,7 +78,7 @@ namespace SelvaTor.AppCode.OAuth
             return Task.Run(() =>
             {
                 LoggerSimple.LogInfo("Trying to get admin consent for Office 365 operations");
-                var state = "BralafenDesktop1";
+                var state = AdminConsentState;
                 // The "common" endpoint lets an admin of any tenant grant consent. The
                 // redirect_uri must match a reply URL registered for the app, or the sign-in page
                 // rejects the request.
@@ -990,8 +994,8 @@ namespace SelvaTor.AppCode.OAuth
                     switch (searchType)
                     {
                         case "Display Name":
-                            // Every case calls ToLower on the property itself, so a user with that
-                            // property unset throws instead of being skipped.
+                            // A user with an optional property (name, title, department) unset is
+                            // skipped by that test instead of failing the whole search.
                             if (user.DisplayName.ToLower().Contains(searchData))
                             {
                                 found = true;
@@ -1004,34 +1008,34 @@ namespace SelvaTor.AppCode.OAuth
                             }
                             break;
                         case "First Name":
-                            if (user.GivenName.ToLower().Contains(searchData))
+                            if (user.GivenName?.ToLower().Contains(searchData) == true)
                             {
                                 found = true;
                             }
                             break;
                         case "Last Name":
-                            if (user.Surname.ToLower().Contains(searchData))
+                            if (user.Surname?.ToLower().Contains(searchData) == true)
                             {
                                 found = true;
                             }
                             break;
                         case "Title":
-                            if (user.JobTitle.ToLower().Contains(searchData))
+                            if (user.JobTitle?.ToLower().Contains(searchData) == true)
                             {
                                 found = true;
                             }
                             break;
                         case "Department":
-                            if (user.Department.ToLower().Contains(searchData))
+                            if (user.Department?.ToLower().Contains(searchData) == true)
                             {
                                 found = true;
                             }
                             break;
                         default:
-                            if (user.Department.ToLower().Contains(searchData) ||
-                                user.JobTitle.ToLower().Contains(searchData) ||
-                                user.Surname.ToLower().Contains(searchData) ||
-                                user.GivenName.ToLower().Contains(searchData) ||
+                            if (user.Department?.ToLower().Contains(searchData) == true ||
+                                user.JobTitle?.ToLower().Contains(searchData) == true ||
+                                user.Surname?.ToLower().Contains(searchData) == true ||
+                                user.GivenName?.ToLower().Contains(searchData) == true ||
                                 user.UserPrincipalName.ToLower().Contains(searchData) ||
                                 user.DisplayName.ToLower().Contains(searchData))
                             {
@@ -1102,7 +1106,7 @@ namespace SelvaTor.AppCode.OAuth
                 IList<Microsoft.Graph.Models.User> allUsers = new List<Microsoft.Graph.Models.User>();
                 var usersResp = await graphServiceClient.Users.GetAsync((requestConfiguration) => {
                     requestConfiguration.QueryParameters.Top = 50;
-                    requestConfiguration.QueryParameters.Select = "id,country,state,city,companyName,department,officeLocation,displayName,surName,mail,givenName,userPrincipalName,postalCode,streetAddress".Split(',');
+                    requestConfiguration.QueryParameters.Select = "id,country,state,city,companyName,department,jobTitle,officeLocation,displayName,surName,mail,givenName,userPrincipalName,postalCode,streetAddress".Split(',');
                 });
 
                 while (usersResp?.Value != null)
