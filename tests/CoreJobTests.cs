@@ -217,7 +217,11 @@ namespace SelvaTor.Tests
             try
             {
                 int port = HttpServerConfig.port;
-                string granted = GetLocal(port, "/adminconsent?tenant=contoso-id&state=BralafenDesktop1&admin_consent=True");
+                // A reply without the state that the consent request sent is refused and raises nothing.
+                string forged = GetLocal(port, "/adminconsent?tenant=forged-id&state=BralafenDesktop1&admin_consent=True");
+                Assert.NotEqual(EmbededResourceLoader.loadResource("SelvaTor.Resources.adminconsent.html"), forged);
+                Assert.False(raised.Wait(500));
+                string granted = GetLocal(port, "/adminconsent?tenant=contoso-id&state=" + SelvaTor.AppCode.OAuth.OAuthHelper.AdminConsentState + "&admin_consent=True");
                 Assert.Equal(EmbededResourceLoader.loadResource("SelvaTor.Resources.adminconsent.html"), granted);
                 // The event follows the page.
                 Assert.True(raised.Wait(5000));
@@ -226,6 +230,23 @@ namespace SelvaTor.Tests
                 string denied = GetLocal(port, "/adminconsent?error=access_denied&error_description=" + Uri.EscapeDataString("<b>no</b>"));
                 Assert.Contains("&lt;b&gt;no&lt;/b&gt;", denied);
                 Assert.DoesNotContain("<b>no</b>", denied);
+
+                // A CORS preflight allows the configured cloud site's origin and no other.
+                Func<string, string> allowedOrigin = origin =>
+                {
+                    HttpWebRequest preflight = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + port + "/");
+                    preflight.Method = "OPTIONS";
+                    preflight.Host = "localhost:" + port;
+                    preflight.ConnectionGroupName = "coretest";
+                    preflight.Headers["Origin"] = origin;
+                    using (WebResponse response = preflight.GetResponse())
+                        return response.Headers["Access-Control-Allow-Origin"];
+                };
+                string cloudUrl = PersistSetting.getInstance().CloudData.CloudURL;
+                PersistSetting.getInstance().CloudData.CloudURL = "https://cloud.example.com";
+                Assert.Equal("https://cloud.example.com", allowedOrigin("https://cloud.example.com"));
+                Assert.Null(allowedOrigin("https://other.example.com"));
+                PersistSetting.getInstance().CloudData.CloudURL = cloudUrl;
                 // The client closes its connection first, so the server port is left free.
                 ServicePointManager.FindServicePoint(new Uri("http://127.0.0.1:" + port)).CloseConnectionGroup("coretest");
                 Thread.Sleep(200);

@@ -456,8 +456,8 @@ namespace SelvaTor
                 //Get the http request origin           
                 var origin = context.Request.Headers["origin"];
 
-                // A CORS preflight: it echoes the request origin and allows the custom
-                // notification headers.
+                // A CORS preflight: it echoes the request origin when it is the configured cloud
+                // site's, and allows the custom notification headers.
                 if (httpMethod.ToLower().Contains("options"))
                 {
                     LoggerSimple.LogInfo("Request type is options");
@@ -466,7 +466,11 @@ namespace SelvaTor
                     context.Response.ContentType = "application/json";
                     context.Response.AddHeader("Date", DateTime.Now.ToString("r"));            
 
-                    context.Response.Headers.Add("Access-Control-Allow-Origin", origin);               
+                    if (Uri.TryCreate(PersistSetting.getInstance().CloudData.CloudURL, UriKind.Absolute, out Uri cloudUri)
+                        && string.Equals(origin, cloudUri.GetLeftPart(UriPartial.Authority), StringComparison.OrdinalIgnoreCase))
+                    {
+                        context.Response.Headers.Add("Access-Control-Allow-Origin", origin);
+                    }
                     context.Response.Headers.Add("Access-Control-Allow-Methods", "POST, GET");
                     context.Response.Headers.Add("Access-Control-Allow-Headers", "NotificationType,NotificationText");
 
@@ -511,8 +515,9 @@ namespace SelvaTor
             LoggerSimple.LogInfo("Diag: adminConsent=" + adminConsent);
             
             string  responseString = null;
+            bool stateMatches = state == SelvaTor.AppCode.OAuth.OAuthHelper.AdminConsentState;
             // The comparison is case-sensitive, so "true" in lower case counts as a denial.
-            if (adminConsent == "True" && !string.IsNullOrEmpty(tenantId))
+            if (adminConsent == "True" && !string.IsNullOrEmpty(tenantId) && stateMatches)
             {
                 responseString = EmbededResourceLoader.loadResource("SelvaTor.Resources.adminconsent.html");
             }
@@ -540,8 +545,11 @@ namespace SelvaTor
             output.Close();
 
             // Raised on success and on denial alike; when consent was denied, tenantId may be
-            // null.
-            OnRaiseHttpServerEvent(new HttpServerEventArgs("AdminConsent", tenantId));
+            // null. A reply without the state that getAdminConsent sent raises nothing.
+            if (stateMatches)
+            {
+                OnRaiseHttpServerEvent(new HttpServerEventArgs("AdminConsent", tenantId));
+            }
 
         }
     }

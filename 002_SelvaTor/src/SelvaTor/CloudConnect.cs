@@ -61,13 +61,16 @@ namespace SelvaTor
                 LoggerSimple.LogInfo("Processing the http request from the cloud");
                 string method = context.Request.HttpMethod;
                 string custOrg = context.Request.Headers["origin"];
+                // Only the configured cloud site is allowed cross-origin access.
+                bool cloudOrigin = Uri.TryCreate(PersistSetting.getInstance().CloudData.CloudURL, UriKind.Absolute, out Uri cloudUri)
+                    && string.Equals(custOrg, cloudUri.GetLeftPart(UriPartial.Authority), StringComparison.OrdinalIgnoreCase);
                 if (method.ToLower().Contains("options"))
                 {
                     // Preflight request for CORS Options
                     LoggerSimple.LogInfo("Request type is options");   
                     context.Response.ContentType = "application/json";
                     context.Response.AddHeader("Date", DateTime.Now.ToString("r"));
-                    context.Response.Headers.Add("Access-Control-Allow-Origin", custOrg);
+                    if (cloudOrigin) context.Response.Headers.Add("Access-Control-Allow-Origin", custOrg);
                     context.Response.Headers.Add("Access-Control-Allow-Methods", "POST, GET");
                     context.Response.Headers.Add("Access-Control-Allow-Headers", "NotificationType,NotificationText");
                     context.Response.StatusCode = 200;
@@ -85,7 +88,7 @@ namespace SelvaTor
                     context.Response.ContentType = "application/json";
                     context.Response.ContentLength64 = relativeData.Length;
                     context.Response.AddHeader("Date", DateTime.Now.ToString("r"));
-                    context.Response.Headers.Add("Access-Control-Allow-Origin", custOrg);
+                    if (cloudOrigin) context.Response.Headers.Add("Access-Control-Allow-Origin", custOrg);
                     context.Response.Headers.Add("Access-Control-Allow-Methods", "POST, GET");
                     context.Response.Headers.Add("Access-Control-Allow-Headers", "NotificationType,NotificationText");
                     context.Response.StatusCode = 200;
