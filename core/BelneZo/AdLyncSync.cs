@@ -77,8 +77,8 @@ namespace BelneZo
         }
 
 		/// <summary>
-		/// Keeps only pools whose Services text contains "Registrar:" after position 0, so a match
-		/// at the very start is skipped. The "Tag:" prefix is removed from Identity.
+		/// Keeps only pools whose Services text contains "Registrar:" anywhere, the very start
+		/// included. The "Tag:" prefix is removed from Identity.
 		/// </summary>
 		private BlockingCollection<string> getLyncRegistra(AdLyncConfig adLyncConfig)
 		{
@@ -101,7 +101,7 @@ namespace BelneZo
 						// loop in the caller absorbs that.
 						string services = result.Properties["Services"] != null? result.Properties["Services"].Value.ToString() : null;
 						if (string.IsNullOrWhiteSpace(services)) continue;
-						if (services.IndexOf("Registrar:") > 0)
+						if (services.IndexOf("Registrar:") >= 0)
 						{
 							string id = result.Properties["Identity"] != null ? (string)result.Properties["Identity"].Value : null;
 							if (id != null)
