@@ -41,7 +41,6 @@ namespace BelneZo
             bool lAutoMapping = true == (string.IsNullOrWhiteSpace(AutoMapping) == false && bool.Parse(AutoMapping));
             string GrantFullAccessPermissionTo = account.getAccountData("UserConfig_Exchange_GrantFullAccessPermissionto") as string;
             string GrantSendasPermissionto = account.getAccountData("UserConfig_Exchange_GrantSendasPermissionto") as string;
-            bool lGrantSendasPermissionto = true == (string.IsNullOrWhiteSpace(GrantSendasPermissionto) == false && bool.Parse(GrantSendasPermissionto));
             string Forwardto = account.getAccountData("UserConfig_Exchange_Forwardto") as string;
             string Delivermessagetobothforwardingaddressandmailbox = account.getAccountData("UserConfig_Exchange_Delivermessagetobothforwardingaddressandmailbox") as string;
             bool lDelivermessagetobothforwardingaddressandmailbox = true == (string.IsNullOrWhiteSpace(Delivermessagetobothforwardingaddressandmailbox) == false && bool.Parse(Delivermessagetobothforwardingaddressandmailbox));
@@ -146,15 +145,14 @@ namespace BelneZo
                         cmdSetMailbox.Parameters.Add("DeliverToMailboxAndForward", 1);
                     }
                 }
-                if (lGrantSendasPermissionto)
+                if (string.IsNullOrWhiteSpace(GrantSendasPermissionto) == false)
                 {
                     if (logger.IsDebugEnabled)
                     {
-                        logger.DebugFormat("Add Exchange 2007 mailbox: {0}, Grant SendAs to: {1}", account.Name, lGrantSendasPermissionto);
+                        logger.DebugFormat("Add Exchange 2007 mailbox: {0}, Grant SendAs to: {1}", account.Name, GrantSendasPermissionto);
                     }
-                    // The parsed boolean itself is passed as the value here, not a user name taken
-                    // from the account data.
-                    cmdSetMailbox.Parameters.Add("GrantSendOnBehalfTo", lGrantSendasPermissionto);
+                    // The field holds the user name that gets send-on-behalf rights.
+                    cmdSetMailbox.Parameters.Add("GrantSendOnBehalfTo", GrantSendasPermissionto);
                 }
                 // Quotas are sent as strings with an "MB" suffix, for example 2048 becomes
                 // "2048MB". A value of 0 or less sends nothing.

@@ -76,7 +76,6 @@ namespace BelneZo
             bool lhiddenFromGAL = true == (string.IsNullOrWhiteSpace(HiddenFromGAL) == false && bool.Parse(HiddenFromGAL));
             string GrantFullAccessPermissionTo = account.getAccountData("UserConfig_Exchange_GrantFullAccessPermissionto") as string;
             string GrantSendasPermissionto = account.getAccountData("UserConfig_Exchange_GrantSendasPermissionto") as string;
-            bool lGrantSendasPermissionto = true == (string.IsNullOrWhiteSpace(GrantSendasPermissionto) == false && bool.Parse(GrantSendasPermissionto));
             string Forwardto = account.getAccountData("UserConfig_Exchange_Forwardto") as string;
             string Delivermessagetobothforwardingaddressandmailbox = account.getAccountData("UserConfig_Exchange_Delivermessagetobothforwardingaddressandmailbox") as string;
             bool lDelivermessagetobothforwardingaddressandmailbox = true == (string.IsNullOrWhiteSpace(Delivermessagetobothforwardingaddressandmailbox) == false && bool.Parse(Delivermessagetobothforwardingaddressandmailbox));
@@ -214,14 +213,14 @@ namespace BelneZo
                         setExchangeMailbox.Parameters.Add("DeliverToMailboxAndForward", 1);
                     }
                 }
-                if (lGrantSendasPermissionto)
+                if (string.IsNullOrWhiteSpace(GrantSendasPermissionto) == false)
                 {
                     if (logger.IsDebugEnabled)
                     {
-                        logger.DebugFormat("Add Exchange 2010 mailbox: {0}, Retention: {1}", account.Name, lGrantSendasPermissionto);
+                        logger.DebugFormat("Add Exchange 2010 mailbox: {0}, Retention: {1}", account.Name, GrantSendasPermissionto);
                     }
-                    // The parsed boolean is passed as the value, matching the 2007 processor.
-                    setExchangeMailbox.Parameters.Add("GrantSendOnBehalfTo", lGrantSendasPermissionto);
+                    // The field holds the user name, as in the 2007 processor.
+                    setExchangeMailbox.Parameters.Add("GrantSendOnBehalfTo", GrantSendasPermissionto);
                 }
                 // "MB" is appended to the integer, for example 500 becomes "500MB". A value of 0
                 // or less leaves the quota unchanged.
