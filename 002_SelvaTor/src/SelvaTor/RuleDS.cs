@@ -108,6 +108,8 @@ namespace SelvaTor
                     return !textboxValue.Equals(val);
                 case Operators.CONTAIN:
                     return val.Contains(textboxValue);
+                case Operators.NOT_CONTAIN:
+                    return !val.Contains(textboxValue);
                 case Operators.IS_EMPTY:
                     return val == String.Empty;
                 case Operators.IS_NOT_EMPTY:
