@@ -897,11 +897,11 @@ namespace FenroNex
             // Both hyperlinks share one RequestNavigate handler, so that handler must work out the
             // target from the sender or its NavigateUri rather than from which link raised it.
             TextBlock linksTextBlock = CreateTextBlock(string.Empty);
-            System.Windows.Documents.Hyperlink signInAssistantLink = new System.Windows.Documents.Hyperlink(new System.Windows.Documents.Run("Sign-in assistant"));
+            System.Windows.Documents.Hyperlink signInAssistantLink = new System.Windows.Documents.Hyperlink(new System.Windows.Documents.Run("Sign-in assistant")) { NavigateUri = new Uri("https://go.microsoft.com/fwlink/p/?LinkId=286152") };
             signInAssistantLink.RequestNavigate += Hyperlink_RequestNavigate;
             linksTextBlock.Inlines.Add(signInAssistantLink);
             linksTextBlock.Inlines.Add(new System.Windows.Documents.LineBreak());
-            System.Windows.Documents.Hyperlink powerShellModuleLink = new System.Windows.Documents.Hyperlink(new System.Windows.Documents.Run("PowerShell module"));
+            System.Windows.Documents.Hyperlink powerShellModuleLink = new System.Windows.Documents.Hyperlink(new System.Windows.Documents.Run("PowerShell module")) { NavigateUri = new Uri("https://go.microsoft.com/fwlink/p/?linkid=236297") };
             powerShellModuleLink.RequestNavigate += Hyperlink_RequestNavigate;
             linksTextBlock.Inlines.Add(powerShellModuleLink);
             panel.Children.Add(linksTextBlock);
