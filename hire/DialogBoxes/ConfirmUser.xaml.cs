@@ -249,6 +249,10 @@ namespace SelvaTor.DialogBoxes
                     }
                     if (!String.IsNullOrEmpty(this.HireData.AdHireData.ExchangeUM_NotifyEmail))
                     {
+                        contents.AppendLine("Notify Email: " + this.HireData.AdHireData.ExchangeUM_NotifyEmail);
+                    }
+                    if (!String.IsNullOrEmpty(this.HireData.AdHireData.ExchangeUM_PilotNumber))
+                    {
                         contents.AppendLine("Pilot Number: " + this.HireData.AdHireData.ExchangeUM_PilotNumber);
                     }
                     if (!String.IsNullOrEmpty(this.HireData.AdHireData.ExchangeUM_PIN))

@@ -337,11 +337,15 @@ namespace SelvaTor.DialogBoxes
                         strbEM.AppendLine("Exchange UM Mailbox Policy: " + HireData.AdHireData.ExchangeUM_MailboxPolicy);
                     }
 
-                    //Pilot Number
+                    //Notify Email
                     if (!string.IsNullOrEmpty(HireData.AdHireData.ExchangeUM_NotifyEmail))
                     {
-                        // The visibility of this line depends on the notify-email field, while the
-                        // value printed is the pilot number.
+                        strbEM.AppendLine("Notify Email: " + HireData.AdHireData.ExchangeUM_NotifyEmail);
+                    }
+
+                    //Pilot Number
+                    if (!string.IsNullOrEmpty(HireData.AdHireData.ExchangeUM_PilotNumber))
+                    {
                         strbEM.AppendLine("Pilot Number: " + HireData.AdHireData.ExchangeUM_PilotNumber);
                     }
 
