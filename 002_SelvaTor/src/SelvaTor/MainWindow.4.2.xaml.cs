@@ -184,9 +184,9 @@ namespace SelvaTor
                 tp.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", value);
 
             }
-            if (textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
-                var value = textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
+                var value = textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
                 tp.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", value);
 
             }
