@@ -498,9 +498,9 @@ namespace SelvaTor
                 String s80 = this.textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
                 dataCopy.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", s80);
             }
-            if (this.textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (this.textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
-                String s81 = this.textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
+                String s81 = this.textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
                 dataCopy.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", s81);
             }
             if (this.textBoxTemplate1ExchangeProhibitSendAt.Text != null)

@@ -540,10 +540,10 @@ namespace SelvaTor {
                 string textBoxTemplate1ExchangeArchiveQuota = this.textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
                 template.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", textBoxTemplate1ExchangeArchiveQuota);
             }
-            if (this.textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (this.textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
-                string textBoxTemplate1ExchangeArchiveQuota = this.textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
-                template.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", textBoxTemplate1ExchangeArchiveQuota);
+                string textBoxTemplate1ExchangeArchiveWarningQuota = this.textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
+                template.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", textBoxTemplate1ExchangeArchiveWarningQuota);
             }
 
 

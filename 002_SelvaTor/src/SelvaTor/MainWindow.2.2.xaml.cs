@@ -618,12 +618,10 @@ namespace SelvaTor
                 exchangeArchiveQuota = textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
                 newTemplate.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", (string)exchangeArchiveQuota);
             }
-            // The archive warning quota is read from the same ArchiveQuota text box as the item
-            // above, so the two keys always hold the same value.
-            if (textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
                 string exchangeArchiveWarningQuota;
-                exchangeArchiveWarningQuota = textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
+                exchangeArchiveWarningQuota = textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
                 newTemplate.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", (string)exchangeArchiveWarningQuota);
             }
             if (textBoxTemplate1ExchangeProhibitSendAt.Text != null)

@@ -837,12 +837,10 @@ namespace SelvaTor
                 tmpTemplate.addTemplateItem("UserConfig_Exchange_ArchiveQuota", "Active Directory", value);
             }
 
-            // The archive warning quota is read from the same ArchiveQuota text box as the item
-            // above, so both keys get the same value.
-            if (textBoxTemplate1ExchangeArchiveQuota.Text != null)
+            if (textBoxTemplate1ExchangeArchiveWarningQuota.Text != null)
             {
 
-                String value = textBoxTemplate1ExchangeArchiveQuota.Text.ToString();
+                String value = textBoxTemplate1ExchangeArchiveWarningQuota.Text.ToString();
 
                 tmpTemplate.addTemplateItem("UserConfig_Exchange_ArchiveWarningQuota", "Active Directory", value);
             }
