@@ -15,6 +15,11 @@ namespace SelvaTor
         /// Keys are the labels shown in both lists. Values carry the role name that is saved.
         /// </summary>
         private Dictionary<string, Role> rolesByDisplay = new Dictionary<string, Role>();
+        /// <summary>
+        /// Role name of each label put in the selected list, kept when later searches replace
+        /// rolesByDisplay.
+        /// </summary>
+        private Dictionary<string, string> selectedRoleNames = new Dictionary<string, string>();
         private string SearchUser = "";
         private GoogleIdentitySettings googleSettings;
         /// <summary>
@@ -212,7 +217,10 @@ namespace SelvaTor
                 if (string.IsNullOrWhiteSpace(roleName)) continue;
                 string display = DisplayForRoleName(roleName);
                 if (!listBox2.Items.Contains(display))
+                {
                     listBox2.Items.Add(display);
+                    selectedRoleNames[display] = RoleNameForDisplay(display);
+                }
             }
         }
 
@@ -230,11 +238,14 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// Labels not in the latest results are returned unchanged, so a raw role name from the
+        /// A label in the selected list gives the role name kept when it was put there. Other
+        /// labels not in the latest results are returned unchanged, so a raw role name from the
         /// prefill saves back as itself.
         /// </summary>
         private string RoleNameForDisplay(string display)
         {
+            string roleName;
+            if (selectedRoleNames.TryGetValue(display, out roleName)) return roleName;
             Role role;
             if (rolesByDisplay.TryGetValue(display, out role) && !string.IsNullOrWhiteSpace(role.RoleName))
                 return role.RoleName;
@@ -246,7 +257,10 @@ namespace SelvaTor
             foreach (string listBoxContent in listBox1.SelectedItems)
             {
                 if (!listBox2.Items.Contains(listBoxContent))
+                {
                     listBox2.Items.Add(listBoxContent);
+                    selectedRoleNames[listBoxContent] = rolesByDisplay[listBoxContent].RoleName;
+                }
             }
             // A sort description with no property name sorts the strings themselves.
             SortDescription sd = new SortDescription();
