@@ -410,7 +410,16 @@ namespace SelvaTor
                 // The chosen format is captured when the file is picked; the file is parsed right
                 // away so its column names are ready for the rule and column dialogs.
                 SourceFileFormatTsv = radioButtonTsv.IsChecked.GetValueOrDefault();
-                this.parseSourceFile(textboxDataSource.Text);
+                try
+                {
+                    this.parseSourceFile(textboxDataSource.Text);
+                }
+                catch (Exception ex)
+                {
+                    // The box goes back to the file still loaded, which the other buttons use.
+                    textboxDataSource.Text = this.CurrentProvioningSourceFile == null ? "" : this.CurrentProvioningSourceFile.SourceFilePath;
+                    MessageBox.Show("Failed to parse auto deprovisioning source file: " + dlg.FileName + ".\n Error: " + ex.Message);
+                }
             }
         }
 

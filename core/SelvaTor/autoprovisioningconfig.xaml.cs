@@ -170,7 +170,14 @@ namespace SelvaTor
                 // button's current state directly.
                 SourceFileFormatTsv = radioButtonTsv.IsChecked.GetValueOrDefault();
 
-                parseSourceFile(textboxDataSource.Text);
+                try
+                {
+                    parseSourceFile(textboxDataSource.Text);
+                }
+                catch (Exception)
+                {
+                    // parseSourceFile has shown the error; the previous source file stays loaded.
+                }
             }
         }
 
