@@ -130,13 +130,6 @@ namespace SelvaTor
                     // New-MoveRequest only queues the move.
                     moveMailbox2010(runspace, currentTermUser);
 
-                    // disable mailbox
-                    LoggerSimple.LogInfo("Disable mailbox");
-                    // Disable-Mailbox removes the Exchange attributes from the user. Every task
-                    // that names the mailbox by identity has to run before this point. The UM PIN
-                    // calls after it still use the same identity.
-                    disableMailbox2010(runspace, currentTermUser);
-
                     // set UM mailbox PIN
                     LoggerSimple.LogInfo("Set UM Mailbox pin");
                     // The plain PIN is set before the expiry flag, so the expiry applies to the
@@ -146,6 +139,13 @@ namespace SelvaTor
                     // set UM mailbox PIN Expired
                     LoggerSimple.LogInfo("Set UM mailbox pin expiration");
                     setUMMailboxPinExpired(runspace, currentTermUser);
+
+                    // disable mailbox
+                    LoggerSimple.LogInfo("Disable mailbox");
+                    // Disable-Mailbox removes the Exchange attributes from the user. Every task
+                    // that names the mailbox by identity, the UM PIN calls included, has to run
+                    // before this point.
+                    disableMailbox2010(runspace, currentTermUser);
 
                     // This success message is added even when individual tasks failed. Each task's
                     // own catch reports per-task failures through CompletedWithErrors and its own

@@ -72,7 +72,6 @@ namespace SelvaTor
                 // Each step below catches its own exceptions, logs them and sets
                 // CompletedWithErrors, so a failing step never stops the steps after it. Only
                 // failures before this point reach the outer catch.
-                PatchUserRecord(directory, currentTermUser);
                 TransferGroupOwnership(directory, currentTermUser);
                 RemoveUserFromGroups(directory, currentTermUser);
                 WipeMobileDevices(directory, currentTermUser);
@@ -82,6 +81,9 @@ namespace SelvaTor
                 TransferDriveFiles(googleSettings, currentTermUser);
                 DelegateCalendar(googleSettings, currentTermUser);
                 CancelFutureMeetings(googleSettings, currentTermUser);
+                // The suspend in the patch comes after the steps above that act as the user,
+                // because a suspended account cannot be acted as.
+                PatchUserRecord(directory, currentTermUser);
                 MoveAlias(directory, currentTermUser);
                 // DeleteUser runs last because every earlier step reads or changes the account
                 // itself, its mailbox, files, groups, calendars or aliases. None of these can be
@@ -767,14 +769,15 @@ namespace SelvaTor
                 {
                     try
                     {
-                        //  Add the alias address to the new primary account first, then delete it from the old one
+                        //  Delete the alias address from the old account, then add it to the new primary account
                         Google.Apis.Admin.Directory.directory_v1.Data.Alias newAlias = new Google.Apis.Admin.Directory.directory_v1.Data.Alias();
                         newAlias.AliasValue = alias.AliasValue;
 
-                        // If Insert throws, Delete is never reached and the alias stays on the old
-                        // account, so an address is not lost on failure.
-                        directory.Users.Aliases.Insert(newAlias, newPrimary).Execute();
+                        // An address held by one account cannot be added to another, so it is
+                        // deleted from the old account first. If Delete throws, the alias stays on
+                        // the old account; if Insert throws, the log below names the alias.
                         directory.Users.Aliases.Delete(termUserGoogleEmail, alias.AliasValue).Execute();
+                        directory.Users.Aliases.Insert(newAlias, newPrimary).Execute();
                         LoggerSimple.LogDebug("Moved Google Workspace alias " + alias.AliasValue + " to " + newPrimary);
                     }
                     catch (Exception ex)

@@ -87,7 +87,7 @@ namespace SelvaTor.Tests
                 UserConfigFileOperations = true,
                 TasksCustomScriptRunAt = "Start",
                 TasksFileRunCustomScript = true,
-                TasksFileCustomScriptPath = @"C:\scripts\leaver.ps1",
+                TasksFileCustomScriptPath = @"C:\Program Files\scripts\leaver.ps1",
                 TasksFileScriptUseSamAccountNameArgument = true,
                 TasksFileScriptArgumentCustom = "-Archive"
             };
@@ -98,7 +98,7 @@ namespace SelvaTor.Tests
             script.runTermScript(leaver, "End");
             Assert.Empty(RunspaceFactory.Invoked);
             script.runTermScript(leaver, "Start");
-            Assert.Contains(RunspaceFactory.Invoked, line => line.Contains(@"C:\scripts\leaver.ps1 asmith -Archive"));
+            Assert.Contains(RunspaceFactory.Invoked, line => line.Contains(@"& 'C:\Program Files\scripts\leaver.ps1' asmith -Archive"));
         }
     }
 }

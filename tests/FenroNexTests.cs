@@ -23,7 +23,7 @@ namespace SelvaTor.Tests
             new HireProcessor(hire).doHire();
 
             string snapin = "[local snapin=Microsoft.Exchange.Management.PowerShell.Admin] ";
-            Assert.Equal(new[] { @"[local] {C:\scripts\newhire.ps1 fnx2007}",
+            Assert.Equal(new[] { @"[local] {& 'C:\scripts\newhire.ps1' fnx2007}",
                 snapin + @"enable-mailbox -Identity fnx2007@corp.example -Database EX01\SG1\DB1",
                 snapin + "set-mailbox -Identity fnx2007@corp.example -HiddenFromAddressListsEnabled 1",
                 snapin + @"Add-MailboxPermission -Identity fnx2007 -User CORP\manager -AccessRights fullaccess" }, RunspaceFactory.Invoked);

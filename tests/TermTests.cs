@@ -52,19 +52,22 @@ namespace SelvaTor.Tests
                 "TasksExchangeHideFromGAL", true, IdentConstants.TasksExchange2010DisableOutlookWebApp, true, "TasksExchange2010SetOOO", "Left the company",
                 "EnvConfigLyncLyncServer", "lync-term.test", "TasksLyncDisableLync", true,
                 IdentConstants.TasksCustomScriptRunAt, "Start", "TasksFileRunCustomScript", true, "TasksFileCustomScriptPath", "term-start.ps1",
-                IdentConstants.TasksScriptArgumentSAMACcount, true);
+                IdentConstants.TasksScriptArgumentSAMACcount, true, IdentConstants.TasksExchangeDisableMailbox, true, IdentConstants.TasksExchange2010ExchangeUMPIN, "24680");
             NewTermData user = Leaver("leaver1", template, out NewTermDataExchange2007 exchange2007, out NewTermDataExchange2010 exchange2010);
             user.UserConfigExchangeMailbox = user.UserConfigLyncAccount = user.UserConfigFileOperations = true;
 
             new TermProcessor().processTermOprations(new List<NewTermData> { user }, exchange2007, exchange2010);
 
             List<string> sent = RunspaceFactory.Invoked.ToList();
-            int script = sent.FindIndex(l => l.Contains("term-start.ps1 leaver1"));
+            int script = sent.FindIndex(l => l.Contains("& 'term-start.ps1' leaver1"));
             int lync = sent.FindIndex(l => l.Contains("lync-term.test") && l.Contains("Disable-CSUser -Identity leaver1@corp.example"));
             int gal = sent.FindIndex(l => l.Contains("http://exch-term.test/PowerShell") && l.Contains("Set-Mailbox -identity leaver1 -HiddenFromAddressListsEnabled $true"));
             Assert.True(script >= 0 && lync > script && gal > lync, string.Join("\n", sent));
             Assert.Contains(sent, l => l.Contains("exch-term.test") && l.Contains("Set-CASMailbox -identity leaver1 -OWAEnabled $false"));
             Assert.Contains(sent, l => l.Contains("exch-term.test") && l.Contains("Set-MailboxAutoReplyConfiguration -identity leaver1 -InternalMessage 'Left the company'"));
+            // The UM PIN is set while the mailbox is still there, before it is disabled.
+            int pin = sent.FindIndex(l => l.Contains("exch-term.test") && l.Contains("Set-UMMailboxPIN -identity leaver1 -Pin 24680"));
+            Assert.True(pin >= 0 && sent.FindIndex(l => l.Contains("exch-term.test") && l.Contains("Disable-Mailbox -identity leaver1")) > pin, string.Join("\n", sent));
         }
 
         [Fact]

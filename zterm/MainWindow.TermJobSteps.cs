@@ -150,15 +150,15 @@ namespace ZTerm
                         {
                             backgroundWorker.ReportProgress(10); // Update the progress bar
                             Logger.Log(termedUserSAMAccountName, "Info: Running custom script …");
-                            string customscript = customScriptPath;
+                            string customarguments = "";
                             // "novalue" is the marker for no argument, e.g. path "C:\s.ps1" with
-                            // argument "-u jdoe" gives "C:\s.ps1 -u jdoe", while "novalue" leaves
-                            // just "C:\s.ps1".
+                            // argument "-u jdoe" runs "& 'C:\s.ps1' -u jdoe", while "novalue" runs
+                            // just "& 'C:\s.ps1'". The quoted path may contain spaces.
                             if (scriptArgument != "novalue")
                             {
-                                customscript = customScriptPath + " " + scriptArgument;
+                                customarguments = scriptArgument;
                             }
-                            ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(customscript);
+                            ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(customScriptPath, customarguments);
                       }
                     }
                     catch (Exception ex)
@@ -2856,15 +2856,15 @@ namespace ZTerm
                             backgroundWorker.ReportProgress(10); // Update the progress bar
                             Logger.Log(termedUserSAMAccountName, "Info: Running custom script …");
 
-                            string customscript = customScriptPath;
+                            string customarguments = "";
                             if (scriptArgument != "novalue")
                             {
-                                customscript = customScriptPath + " " + scriptArgument;
+                                customarguments = scriptArgument;
                             }
 
 
 
-                            ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(customscript);
+                            ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(customScriptPath, customarguments);
 
 
 

@@ -329,12 +329,12 @@ namespace ZTerm
             this.ReportProgress(10);
 
             LoggerSimple.LogInfo(currentTermUser.UserConfigSamAccountName, "Info: Running custom script …");
-            String args = currentTermUser.TasksFileCustomScriptPath;
+            String args = "";
             // "novalue" is the marker for no argument. A null argument is not equal to "novalue",
-            // so the path is followed by a space and an empty string.
+            // so it is passed on and runs as no argument. The path is passed apart, quoted.
             if (currentTermUser.TasksFileScriptArgument != "novalue")
-              args = currentTermUser.TasksFileCustomScriptPath + " " + currentTermUser.TasksFileScriptArgument;
-            CustomScriptSystem.RunCustomPSscriptInteractive(args);
+              args = currentTermUser.TasksFileScriptArgument;
+            CustomScriptSystem.RunCustomPSscriptInteractive(currentTermUser.TasksFileCustomScriptPath, args);
 
             addNotificationMessage("Run custom script");
           }
@@ -2199,13 +2199,13 @@ namespace ZTerm
           if (currentTermUser.TasksFileRunCustomScript & (currentTermUser.TasksFileCustomScriptPath != null)) {
             this.ReportProgress(10);
             LoggerSimple.LogDebug(currentTermUser.UserConfigSamAccountName, "Running custom script: " + currentTermUser.TasksFileCustomScriptPath);
-            String args = currentTermUser.TasksFileCustomScriptPath;
+            String args = "";
             if (currentTermUser.TasksFileScriptArgument != "novalue") {
-              args = currentTermUser.TasksFileCustomScriptPath + " " + currentTermUser.TasksFileScriptArgument;
+              args = currentTermUser.TasksFileScriptArgument;
               LoggerSimple.LogDebug("Running script: ");
               LoggerSimple.LogDebug(args);
             }
-            CustomScriptSystem.RunCustomPSscriptInteractive(args);
+            CustomScriptSystem.RunCustomPSscriptInteractive(currentTermUser.TasksFileCustomScriptPath, args);
             addNotificationMessage("Running custom script is done");
             LoggerSimple.LogDebug("Running script suceeded.");
           }

@@ -161,7 +161,7 @@ namespace FenroNex.AppCode
                 }
 
                 LoggerSimple.LogInfo(currentHire.SamAccountName, "Info: Script command is " + myscript);
-                CustomScriptSystem.RunCustomPSscriptInteractive(myscript);
+                CustomScriptSystem.RunCustomPSscriptInteractive(scriptPath, scriptargument);
                 reportProgress(10, "Finished running custom script");
             }
         }
@@ -874,7 +874,7 @@ namespace FenroNex.AppCode
                     myscript = scriptPath + " " + scriptargument;
                 }
                 LoggerSimple.LogInfo(currentHire.SamAccountName, "Info: Script command is " + myscript);
-                CustomScriptSystem.RunCustomPSscriptInteractive(myscript);
+                CustomScriptSystem.RunCustomPSscriptInteractive(scriptPath, scriptargument);
             }
         }
 

@@ -41,18 +41,19 @@ namespace BelneZo
                         ReportProgress(10);
                         LoggerSimple.LogDebug(currentTermUser.UserAdData.SAMAccountName, "Running custom script: " + currentTermUser.TasksFileCustomScriptPath);
 
-                        // The command is the path, then the account name if enabled, then the
-                        // custom arguments, joined by single spaces. For example, "C:\s\t.ps1"
-                        // with "user1" and "-Force" gives "C:\s\t.ps1 user1 -Force".
-                        string command = currentTermUser.TasksFileCustomScriptPath;
+                        // The arguments are the account name if enabled, then the custom
+                        // arguments, joined by single spaces. The path goes apart, quoted, so one
+                        // with spaces stays whole: "C:\My Scripts\t.ps1" with "user1" and
+                        // "-Force" runs "& 'C:\My Scripts\t.ps1' user1 -Force".
+                        string arguments = "";
                         if (currentTermUser.TasksFileScriptUseSamAccountNameArgument)
-                            command += " " + currentTermUser.UserAdData.SAMAccountName;
+                            arguments += " " + currentTermUser.UserAdData.SAMAccountName;
                         if (currentTermUser.TasksFileScriptArgumentCustom != null)
-                            command += " " + currentTermUser.TasksFileScriptArgumentCustom;
+                            arguments += " " + currentTermUser.TasksFileScriptArgumentCustom;
 
-                        LoggerSimple.LogDebug("Running custom script: " + command);
+                        LoggerSimple.LogDebug("Running custom script: " + currentTermUser.TasksFileCustomScriptPath + arguments);
 
-                        ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(command);
+                        ZTermFunctions.CustomScriptSystem.RunCustomPSscriptInteractive(currentTermUser.TasksFileCustomScriptPath, arguments.TrimStart());
 
                         addNotificationMessage("Running custom script is done", currentTermUser);
 
