@@ -564,7 +564,7 @@ namespace BelneZo
             reportProgress(75, "Creating Office365 user account");
 
             // Create the Office365 user account
-            OAuthHelper.createNewOffice365Account(currentHire);
+            OAuthHelper.createNewOffice365Account(currentHire).Wait();
 
             // Wait for the Office365 account to be fully provisioned before assigning license
             reportProgress(76, "Waiting for Office365 account to be ready for license assignment");

@@ -325,7 +325,8 @@ namespace BelneZo
         }
 
         /// <summary>
-        /// SearchUser is not used here. The API helper returns every group, unfiltered.
+        /// Lists group display names, filtered by a case-insensitive substring; a blank SearchUser
+        /// returns all groups.
         /// </summary>
         public override IList<string> findOffice365Groups(string SearchUser)
         {
@@ -334,7 +335,14 @@ namespace BelneZo
             {
                 Office365Manager manager = Office365Manager.getInstance();
 
-                return OAuthHelper.getOffice365Groups().Result;
+                foreach (string displayName in OAuthHelper.getOffice365Groups().Result)
+                {
+                    if (String.IsNullOrWhiteSpace(SearchUser) || displayName.IndexOf(SearchUser, StringComparison.CurrentCultureIgnoreCase) > -1)
+                    {
+                        result.Add(displayName);
+                    }
+                }
+                return result;
             }
             catch (Exception ex)
             {

@@ -406,9 +406,10 @@ namespace SelvaTor.AppCode.OAuth
                         {
                             foreach (var evt in eventsResp.Value)
                             {
-                                // Events are deleted while later pages are still to be fetched,
-                                // and the next page is followed through the server's nextLink. The
-                                // first failure stops the whole loop and is only logged.
+                                // After a page is deleted the first page is fetched again,
+                                // because the server's skip-based nextLink would pass over the
+                                // events that moved up. The first failure stops the whole loop and
+                                // is only logged.
                                 await graphServiceClient.Users[upn].Events[evt.Id].DeleteAsync();
                             }
 
@@ -417,9 +418,10 @@ namespace SelvaTor.AppCode.OAuth
                                 break;
                             }
 
-                            eventsResp = await graphServiceClient.Users[upn].Events
-                                .WithUrl(eventsResp.OdataNextLink)
-                                .GetAsync();
+                            eventsResp = await graphServiceClient.Users[upn].Events.GetAsync((requestConfiguration) =>
+                            {
+                                requestConfiguration.QueryParameters.Top = 50;
+                            });
                         }
                     }
                     catch (Exception ex)
@@ -617,8 +619,8 @@ namespace SelvaTor.AppCode.OAuth
         }
 
         /// <summary>
-        /// The manager is resolved by display name and put on the user object, so it is sent inside
-        /// a user patch rather than through the manager reference endpoint.
+        /// The manager is resolved by display name and set through the manager reference endpoint.
+        /// A name that matches no user throws.
         /// </summary>
         public static Task setUserManager(string upn, string manager)
         {
@@ -627,9 +629,14 @@ namespace SelvaTor.AppCode.OAuth
                 var graphServiceClient = getGraphServiceClient();
 
                 var managerUser = findUserByDisplayName(manager).Result;
-                var user = new Microsoft.Graph.Models.User();
-                user.Manager = managerUser;
-                await graphServiceClient.Users[upn].PatchAsync(user);
+                if (managerUser == null)
+                {
+                    throw new Exception("Cannot find manager: " + manager);
+                }
+                await graphServiceClient.Users[upn].Manager.Ref.PutAsync(new Microsoft.Graph.Models.ReferenceUpdate
+                {
+                    OdataId = "https://graph.microsoft.com/v1.0/users/" + managerUser.Id
+                });
             });
         }
 
@@ -847,8 +854,7 @@ namespace SelvaTor.AppCode.OAuth
                     user.PostalCode = currentHire.UserConfig_Office365_Zip;
 
                 // A creation failure, such as a duplicate UPN or a password that breaks policy, is
-                // logged and not rethrown. Later steps for this hire then run against a missing
-                // account.
+                // logged and rethrown, so the task fails.
                 try
                 {
                     await graphServiceClient.Users.PostAsync(user);
@@ -856,6 +862,7 @@ namespace SelvaTor.AppCode.OAuth
                 catch (Exception ex)
                 {
                     LoggerSimple.LogError(currentHire.UserConfig_Office365_AccountUPN, "Failed to create Office 365 account", ex);
+                    throw;
                 }
             });
         }
@@ -887,7 +894,10 @@ namespace SelvaTor.AppCode.OAuth
                             // Every directory object in memberOf is fetched as a group. A
                             // membership that is not a group, such as a directory role, makes this
                             // call throw and ends the loop through the catch below.
-                            var groupResp = await graphServiceClient.Groups[dir.Id].GetAsync();
+                            var groupResp = await graphServiceClient.Groups[dir.Id].GetAsync((requestConfiguration) =>
+                            {
+                                requestConfiguration.QueryParameters.Expand = new string[] { "owners" };
+                            });
                             if (groupResp != null)
                             {
                                 // Only mail enabled groups are considered
