@@ -530,8 +530,8 @@ namespace BelneZo
                 reportProgress(15, "Setting AD user proxy address");
                 PropertyValueCollection proxyAddressProperty = newUser.Properties["proxyAddresses"];
                 // Addresses are separated by ";". Empty pieces, such as the one after a trailing
-                // ";", are added as empty values.
-                proxyAddressProperty.AddRange(proxyAddresses.Split(";".ToCharArray()));
+                // ";", are skipped.
+                proxyAddressProperty.AddRange(proxyAddresses.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
             }
         }
 
@@ -1030,6 +1030,10 @@ namespace BelneZo
                 if (resultADManager != null)
                 {
                     string managerPath = resultADManager.Path.ToString();
+                    if (null != currentHire.DomainConfig && !string.IsNullOrWhiteSpace(currentHire.DomainConfig.DomainController))
+                    {
+                        managerPath = managerPath.Replace(currentHire.DomainConfig.DomainController + "/", "");
+                    }
                     if (currentHire.EnvironmentConfig_AD_DCselection == "SpecifyDC")
                     {
                         string target_ES_dc = currentHire.EnvironmentConfig_AD_DC.Replace(" ", "");

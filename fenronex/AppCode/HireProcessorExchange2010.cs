@@ -24,10 +24,11 @@ namespace FenroNex.AppCode {
       LoggerSimple.LogInfo(currentHire.SamAccountName, "Info: Exchange: Connecting to " + currentHire.Exchange2010Server);
       using (Runspace runspace = openExchange2010Runspace()) {
         bool DOEStheUSERexist_Exchange = false;
+        int checks = 0;
         do {
           LoggerSimple.LogInfo(currentHire.SamAccountName, "Info: Exchange: Verifying Exchange can see the AD object ");
           DOEStheUSERexist_Exchange = waitForAdUserSeenOnExchange(runspace, DOEStheUSERexist_Exchange);
-        } while (!DOEStheUSERexist_Exchange);
+        } while (!DOEStheUSERexist_Exchange && ++checks < 100);
 
         reportProgress(35, "Enabling mailbox for Exchange 2010");
         enableExchange2010MailboxeForUser(runspace);
