@@ -279,6 +279,25 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Local_http_server_reports_a_port_that_another_program_holds()
+        {
+            DesktopHTTPServer server = DesktopHTTPServer.getInstance();
+            TcpListener taken = new TcpListener(IPAddress.Loopback, 0);
+            taken.Start();
+            try
+            {
+                string port = ((IPEndPoint)taken.LocalEndpoint).Port.ToString();
+                Assert.StartsWith("Failed", server.Start(port));
+                Assert.False(server.IsServerRunning);
+            }
+            finally
+            {
+                server.ShutDownHttpServer();
+                taken.Stop();
+            }
+        }
+
+        [Fact]
         public void Notification_mail_goes_to_the_smtp_server()
         {
             TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);

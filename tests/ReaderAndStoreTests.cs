@@ -102,6 +102,16 @@ namespace SelvaTor.Tests
         }
 
         [Fact]
+        public void Domain_cache_counts_a_completed_import_as_a_discovery_run()
+        {
+            AdDomainCacheFile store = AdDomainCacheFile.getInstance("corea.discovered");
+            Assert.False(store.isDiscoveryRun());
+            // With no directory to read, the import saves an empty list and completes.
+            store.importUpnSuffixes();
+            Assert.True(store.isDiscoveryRun());
+        }
+
+        [Fact]
         public void Domain_cache_gives_back_saved_text_values_after_a_restart()
         {
             // A cache file as save() writes it: items in name order, plain text kept as text.

@@ -65,6 +65,7 @@ namespace SelvaTor
                 // save() persists every cache item, including ones added earlier without a save,
                 // such as the domains from importDomains.
                 CacheManager.getInstance().save();
+                lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception e)
             {
@@ -85,6 +86,7 @@ namespace SelvaTor
                 CacheItem ci = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(DomainConfig.Companies.ToList()));
                 CacheManager.getInstance().addCacheItem(ci);
                 CacheManager.getInstance().save();
+                lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception e)
             {
@@ -137,6 +139,7 @@ namespace SelvaTor
                 //Save
                 CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, DomainConfig.OrgUnitsOrContainer.toXml().ToString());
                 CacheManager.getInstance().save();
+                lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception e)
             {
@@ -175,9 +178,8 @@ namespace SelvaTor
         }
 
         /// <summary>
-        /// lastDiscoveryTime starts at tick zero and is not assigned in this class. In that state
-        /// the elapsed time is far over 24 hours, so this returns false unless the time is set
-        /// elsewhere.
+        /// True when no run is forced and an import completed less than 24 hours ago.
+        /// lastDiscoveryTime starts at tick zero, so this returns false until an import completes.
         /// </summary>
         public bool isDiscoveryRun()
         {
@@ -206,6 +208,7 @@ namespace SelvaTor
                 CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_DEPARTMENTS, listToXmlString(DomainConfig.Departments.ToList(), IdentConstants.CACHED_DEPARTMENT));
                 CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(DomainConfig.Offices.ToList()));
                 CacheManager.getInstance().save();
+                lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception e)
             {

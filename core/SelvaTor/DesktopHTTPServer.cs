@@ -155,7 +155,7 @@ namespace SelvaTor
                 }
                 LoggerSimple.LogInfo("Trying to start server");
                 // remoteAddress is a port or an address such as http://localhost:28889; its port
-                // becomes HttpServerConfig.port, which Listen and the admin consent address use.
+                // becomes HttpServerConfig.port, which the listener and the admin consent address use.
                 HttpServerConfig.port = Convert.ToInt32(remoteAddress.Substring(remoteAddress.LastIndexOf(':') + 1));
                 LoggerSimple.LogInfo("Initializing http server with port:" + HttpServerConfig.port);
                
@@ -173,8 +173,7 @@ namespace SelvaTor
                 LoggerSimple.LogError("There is an error starting http server error:" + ex.Message);
                 return "Failed: " + ex.Message;
             }
-            // Reports success even if Listen later finds the port in use and returns without
-            // listening.
+            // Reached only when Initialize has started the listener.
             return "HTTP Server is started at port: " + HttpServerConfig.port;
         }
 
@@ -240,28 +239,7 @@ namespace SelvaTor
         /// </summary>
         private void Listen()
         {
-
-            // This only finds ports with active TCP connections; a port held by a bare listener is
-            // not seen here and shows up as a failure in _listener.Start.
-            if(IsPortIsUse(HttpServerConfig.port))
-            {
-                LoggerSimple.LogError("Port number " + HttpServerConfig.port + " is in use please try different port", "Information");
-                return;
-            }
-            try
-            {
-                LoggerSimple.LogInfo("listening to server with port" + HttpServerConfig.port);
-                _listener = new HttpListener();
-                _listener.Prefixes.Add(HttpServerConfig.GetLocalHttpAddress() + "/");
-                _listener.Start();
-            }
-            catch (Exception)
-            {
-                // If Start fails, the loop below still runs; GetContext then throws on every pass,
-                // so the error is logged repeatedly while IsServerRunning stays true.
-                LoggerSimple.LogError("Port number " + HttpServerConfig.port + " is in use please try different port", "Information");
-            }
-
+            // Initialize has started the listener before this thread runs.
             while (IsServerRunning)
             {
                 try
@@ -343,7 +321,18 @@ namespace SelvaTor
         /// <param name="port"></param>
         private void Initialize(int port)
         {
-            // The port argument is not used; Listen reads HttpServerConfig.port itself.
+            // This only finds ports with active TCP connections; a port held by a bare listener is
+            // not seen here and shows up as a failure in _listener.Start.
+            if(IsPortIsUse(port))
+            {
+                throw new Exception("Port number " + port + " is in use please try different port");
+            }
+            // The listener is started here, on the caller's thread, so a failure reaches Start's
+            // catch: Start reports it and the server is not marked running.
+            LoggerSimple.LogInfo("listening to server with port" + port);
+            _listener = new HttpListener();
+            _listener.Prefixes.Add(HttpServerConfig.GetLocalHttpAddress() + "/");
+            _listener.Start();
             _serverThread = new Thread(this.Listen);
         }
 

@@ -566,8 +566,8 @@ namespace SelvaTor
 
         /// <summary>
         /// Fills the UI from the persisted configuration. If there is none, the constructor
-        /// defaults stay: the first template and the AD system checked. Checkboxes are only ever
-        /// set to true here, so AD stays checked even when the saved config excludes it.
+        /// defaults stay: the first template and the AD system checked. A saved config sets the
+        /// AD check to match it; the other system checkboxes are only ever set to true here.
         /// </summary>
         private void initFromConfig()
         {
@@ -609,10 +609,7 @@ namespace SelvaTor
             if (CurrentProvioningSourceFile != null && CurrentProvioningSourceFile.IsTsv) radioButtonTsv.IsChecked = true;
 
             //check IT systems
-            if (currentAutoProvConfig.ActionSystems.Contains(ITSystem.ACTIVE_DIRECTORY))
-            {
-                checkBoxSystemAD.IsChecked = true;
-            }
+            checkBoxSystemAD.IsChecked = currentAutoProvConfig.ActionSystems.Contains(ITSystem.ACTIVE_DIRECTORY);
             if (currentAutoProvConfig.ActionSystems.Contains(ITSystem.OUT_LOOK_CORP))
             {
                 checkBoxSystemExchange.IsChecked = true;

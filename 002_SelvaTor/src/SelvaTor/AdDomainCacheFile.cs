@@ -67,6 +67,7 @@ namespace SelvaTor
                 CacheItem item = new CacheItem(IdentConstants.CACHED_UPNS, upnsToXmlString(this.DomainConfig.UpnSuffixes.ToList<string>()));
                 CacheManager.getInstance().addCacheItem(item);
                 CacheManager.getInstance().save();
+                this.lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception exc)
             {
@@ -95,6 +96,7 @@ namespace SelvaTor
                 CacheItem item = new CacheItem(IdentConstants.CACHED_COMPANIES, upnsToXmlString(this.DomainConfig.Companies.ToList<string>()));
                 CacheManager.getInstance().addCacheItem(item);
                 CacheManager.getInstance().save();
+                this.lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception exc)
             {
@@ -160,6 +162,7 @@ namespace SelvaTor
 
                 CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OUS, this.DomainConfig.OrgUnitsOrContainer.toXml().ToString());
                 CacheManager.getInstance().save();
+                this.lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception exc)
             {
@@ -253,6 +256,7 @@ namespace SelvaTor
 
                 CacheManager.getInstance().addCacheItem(IdentConstants.CACHED_OFFICES, AdUtil.officesToXmlString(this.DomainConfig.Offices.ToList<ADOffice>()));
                 CacheManager.getInstance().save();
+                this.lastDiscoveryTime = DateTime.Now;
             }
             catch (Exception exc)
             {
