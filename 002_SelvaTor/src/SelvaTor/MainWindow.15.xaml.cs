@@ -315,9 +315,8 @@ namespace SelvaTor
                     try
                     {
                         nextExecutionMessage = "Operation Aborted due to exchange connectivity error. If the error is with connectivity to exchange for Mailbox creation please uncheck option and proceed with account creation";
-                        // The Exchange URI is passed to the same DsGetDcName wrapper used for the
-                        // domain controller.
-                        isCheckExchange = NativeMethods.DsGetDcName(_ExchangeURI);
+                        // The server named in the Exchange URI must resolve.
+                        isCheckExchange = System.Net.Dns.GetHostAddresses(new Uri(_ExchangeURI).Host).Length > 0;
                         Debug.WriteLine($"Exchange Connection Is True for server{_ExchangeURI}");
                     }
                     catch (Exception ex)
@@ -352,7 +351,7 @@ namespace SelvaTor
                     try
                     {
                         nextExecutionMessage = "Operation Aborted due to exchange connectivity error. If the error is with connectivity to lync for account creation please uncheck option and proceed with account creation";
-                        isCheckLync = NativeMethods.DsGetDcName(_Lync2010URI);
+                        isCheckLync = System.Net.Dns.GetHostAddresses(new Uri(_Lync2010URI).Host).Length > 0;
                         Debug.WriteLine($"Lync Connection Is True for server{_Lync2010URI}");
                     }
                     catch (Exception ex)
